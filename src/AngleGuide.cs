@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class AngleGuide : FunctionGuide{
+	#region 构造函数
+	public AngleGuide(){}
+	#endregion
+
+
+	public static string [] descs;
+	public static int [] manFramePositions;
+	public static int [] arrowPositions;
+	public static int [] selectAreaSOPs;
+	public static float [] scaleXs;
+	public static float [] scaleYs;
+
+
+	public override void CreateGuide(int openL,int guideS,int guideT,GameObject guideO){
+		base.CreateGuide(openL,guideS,guideT,guideO);
+	}
+	public override void RunGuide(float x,float y){
+
+	}
+	/// <summary>
+	/// Each call moves the guide object to the target and moves on one step; once the step reaches
+	/// the total, the call only holds the step there.
+	/// </summary>
+	public override void SetTransform(GameObject targetObj,float x,float y,bool isoverWirte){
+
+		if(guideStep>=guideTotle){
+			guideStep=guideTotle;return;
+		}	
+		ChangeParent(guideObj,targetObj,x,y,isoverWirte);
+
+		if(guideStep<guideTotle){
+			guideStep++;
+		}	
+	}
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// Same layout as the castle fight activity, except the host-name block is read and discarded.
+/// </summary>
+public class ChargeOperatorActivity : OperatorActivity {
+
+    private int[] giftTypes;
+
+    private int[] giftIds;
+
+    private int[] values;
+
+    public override object bytesRead(ByteBuffer data)
+    {
+        base.bytesRead(data);
+        int len = data.readUnsignedByte();
+        giftPackges = new GiftPackage[len];
+        for (int i = 0; i < len; i++)
+        {
+            int sid = data.readUnsignedShort();
+            giftPackges[i] = (GiftPackage)Prop.factory.newSample(sid);
+            giftPackges[i].bytesRead(data);
+        }
+        len = data.readUnsignedByte();
+        conditions = new string[len];
+        for (int i = 0; i < len; i++)
+        {
+            conditions[i] = data.readUTF();
+        }
+
+        // Host-name count; the value is overwritten at once. With a nonzero count, no names are
+        // read before the next field.
+        len = data.readUnsignedByte(); 
+
+        len = data.readUnsignedByte();
+        changeConditions = new string[len];
+        for (int i = 0; i < len; i++)
+        {
+            changeConditions[i] = data.readUTF();
+        }
+        len = data.readUnsignedByte();
+        giftPackMsgs = new GiftPackMsg[len];
+        for (int i = 0; i < len; i++)
+        {
+            giftPackMsgs[i].index = data.readUnsignedByte();
+            giftPackMsgs[i].isget = (data.readUnsignedByte() == 1) ? true : false;
+        }
+        return this;
+    }
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Reads the full layout, host names included, like the castle fight activity.
+/// </summary>
+public class RankingOperatorActivity : OperatorActivity {
+
+    private int[] giftTypes;
+
+    private int[] giftIds;
+
+    private int[] values;
+
+    public override object bytesRead(ByteBuffer data)
+    {
+        base.bytesRead(data);
+        int len = data.readUnsignedByte();
+        giftPackges = new GiftPackage[len];
+        for (int i = 0; i < len; i++)
+        {
+            int sid = data.readUnsignedShort();
+            giftPackges[i] = (GiftPackage)Prop.factory.newSample(sid);
+            giftPackges[i].bytesRead(data);
+        }
+        len = data.readUnsignedByte();
+        conditions = new string[len];
+        for (int i = 0; i < len; i++)
+        {
+            conditions[i] = data.readUTF();
+        }
+        len = data.readUnsignedByte();
+        hostNames = new string[len];
+        for (int i = 0; i < len; i++)
+        {
+            hostNames[i] = data.readUTF();
+        }
+        len = data.readUnsignedByte();
+        changeConditions = new string[len];
+        for (int i = 0; i < len; i++)
+        {
+            changeConditions[i] = data.readUTF();
+        }
+        len = data.readUnsignedByte();
+        giftPackMsgs = new GiftPackMsg[len];
+        for (int i = 0; i < len; i++)
+        {
+            giftPackMsgs[i].index = data.readUnsignedByte();
+            giftPackMsgs[i].isget = (data.readUnsignedByte() == 1) ? true:false;
+        }
+        return this;
+    }
+}
