@@ -20,6 +20,7 @@ public class Alert : NGUI_windowBase {
 
 	public UILabel noLabel;
 	public static bool enable = true;
+	public const string ALERT = "@alert", OK = "@ok", CANCLE = "@cancle";
 	/// <summary>
 	/// Bit 1 keeps yesFun and bit 2 keeps noFun after waitClose; each show sets 3, 1 or 0.
 	/// </summary>

@@ -530,7 +530,7 @@ public class ArmyTaskManager : ChangeListenerList, ActionListener, TimerListener
                     _armyQueue.addArmy(army, VipFunction.getMaxCount(VipFunction.maxCountType_army, Player.self.getVipLevel()));
                     Tips.show("@window army task desc1");
                     WindowManager.setWindowAllOpen();
-                    WindowManager.closeWindow("WindowArmy", true, -1);
+                    WindowManager.closeWindow("WindowArmy", true);
                     WindowUIButtonGroup.marching1 = true;
                 }
                 else
@@ -555,7 +555,7 @@ public class ArmyTaskManager : ChangeListenerList, ActionListener, TimerListener
                     else if (result == 3)
                     {
                         WindowManager.setWindowAllOpen();
-                        WindowManager.closeWindow("WindowArmy", true, -1);
+                        WindowManager.closeWindow("WindowArmy", true);
                         WindowWorldBackGround windowWorldTmp = (WindowWorldBackGround)WindowManager.getWindow("WindowWorldBackGround");
                         windowWorldTmp.requestData();
                     }
@@ -775,7 +775,7 @@ public class ArmyTaskManager : ChangeListenerList, ActionListener, TimerListener
                     mail = new DetectLogMail();
                     mail.bytesRead(data);
                     DetectLogMail detectLogMail = (DetectLogMail)mail;
-                    WindowMail_SeeSurvey window = (WindowMail_SeeSurvey)WindowManager.openWindow("WindowMail_SeeSurvey", WindowManager.getWindow("WindowUI"),-10);
+                    WindowMail_SeeSurvey window = (WindowMail_SeeSurvey)WindowManager.openWindow("WindowMail_SeeSurvey", WindowManager.getWindow("WindowUI"));
                     window.setMail(detectLogMail);
                 }
                 else if (mailType == Mail.type_log_resourceDetect)
@@ -783,7 +783,7 @@ public class ArmyTaskManager : ChangeListenerList, ActionListener, TimerListener
                     mail = new ResourceDetectLogMail();
                     mail.bytesRead(data);
                     ResourceDetectLogMail resourceDetectLogMail = (ResourceDetectLogMail)mail;
-                    WindowMail_ResourceSurvey window = (WindowMail_ResourceSurvey)WindowManager.openWindow("WindowMail_ResourceSurvey", WindowManager.getWindow("WindowUI"), -10);
+                    WindowMail_ResourceSurvey window = (WindowMail_ResourceSurvey)WindowManager.openWindow("WindowMail_ResourceSurvey", WindowManager.getWindow("WindowUI"));
                     window.setMail(resourceDetectLogMail);
                 }
             }

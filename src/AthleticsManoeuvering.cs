@@ -2,9 +2,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using ZhuXian;
 
-using SM;
 
 /// <summary>
 /// Arena defence line-up screen. It edits a local Army copy and sends it to the server on change

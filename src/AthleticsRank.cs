@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SM;
-using ZhuXian;
-using ZhuXian.CommandManager;
 
 /// <summary>
 /// Arena ranking list. It asks for the ranking once with sub-command 9 on request 1041 and builds

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using SM;
-using ZhuXian;
 
 /// <summary>
 /// Arena battle records tab. Rows come from the locally stored ArenaInfo, and the read and unread

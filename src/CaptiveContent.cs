@@ -1,6 +1,4 @@
 using UnityEngine;
-using ZhuXian;
-using ZhuXian.CommandManager;
 
 
 /// <summary>

@@ -1,7 +1,4 @@
 using UnityEngine;
-using ZhuXian;
-using ZhuXian.CommandManager;
-using SM;
 
 /// <summary>
 /// Row for one challenge target.

@@ -4,6 +4,7 @@ public enum CurTaskState
     /// HasNotBegin is 0, so an unset field reads as not started.
     /// </summary>
     HasNotBegin,
+    NoStart = HasNotBegin,
     HasBegin,
     Over,
 }

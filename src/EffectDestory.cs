@@ -1,11 +1,4 @@
 using UnityEngine;
-/// <summary>
-/// Chooses whether Start may hide disableObjs.
-/// </summary>
-public enum EffectSetting{
-		Enable,
-		Disable
-}
 public class EffectDestory : MonoBehaviour {
 	/// <summary>
 	/// Shared by all effects; states 7 and 8 set -1 and any other value sets 1, which hides

@@ -8,6 +8,7 @@ public enum EffectSetting
 {
 	None,
 	Enable,
+	Disable,
 }
 
 /// <summary>

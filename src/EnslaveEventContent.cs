@@ -1,7 +1,4 @@
 using UnityEngine;
-using ZhuXian;
-using ZhuXian.CommandManager;
-using SM;
 
 /// <summary>
 /// Row for one enslave event. It shows the name coloured by quality, the description and the

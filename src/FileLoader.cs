@@ -31,9 +31,10 @@ public class FileLoader : Loader, TimerListener
             // read in one pass.
             bytes = new byte[fs.Length];
             timerEvent = new TimerEvent(this, "fixtimer", 500);
-            // endRead runs on the stream's completion, which may be a thread other than Unity's
-            // main thread.
-            fs.BeginRead(bytes, 0, Convert.ToInt32(fs.Length), endRead, null);
+            // Unity's Mono completes BeginRead on a non-async stream at once, on the calling (main)
+            // thread; .NET would finish it on a pool thread, so the read is done here the same way.
+            fs.ReadExactly(bytes, 0, Convert.ToInt32(fs.Length));
+            endRead(null);
             
         }
         catch (Exception error)

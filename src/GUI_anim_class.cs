@@ -6,6 +6,7 @@ using UnityEngine;
 public enum GUI_anim_class
 {
     None,
+    NoAnim = None, // no animation: open and close complete at once
 
     // Tween动画类
     AlphaInOut,                     // 淡入淡出

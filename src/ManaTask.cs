@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Common.Xml;
 
 public class ManaTask : QueueTask
 {

@@ -2825,7 +2825,7 @@ public class ManorBases : Bases
 
     public void bytesWriteEffects(ByteBuffer data)
     {
-        int length = effectArray.size();
+        int length = this.effectArray.size();
         data.writeByte(length);
         ChangeAttributeEffect[] effectArray = new ChangeAttributeEffect[length];
         this.effectArray.toArray(effectArray);
@@ -2853,7 +2853,7 @@ public class ManorBases : Bases
 
     public void bytesWriteAngles(ByteBuffer data)
     {
-        int length = angles.size();
+        int length = this.angles.size();
         data.writeByte(length);
         Angle[] angles = new Angle[length];
         this.angles.toArray(angles);

@@ -1,5 +1,4 @@
 using System;
-using Services;
 
 /// <summary>
 /// Wraps a Message so it can take part in entry serialization; the message must be set before read

@@ -29,6 +29,7 @@ public class ResourceManager : MonoBehaviour
     /// </summary>
     public static string PACKAGE_PATH = "D:/xmlloader/";
     public static string CACHE_PATH = "D:/xmlloader/";
+    public const string SCENES_PATH = "scenes/";
     public static readonly string PACKAGE_LOACLPATH = Application.streamingAssetsPath + "/";
     public static readonly string CACHE_LOCALPATH = Application.persistentDataPath + "/StreamingAssets/";
 

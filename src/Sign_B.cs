@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 
-using org.ddz.player;
-using org.ddz.common;
-using org.ddz.action.data;
-using org.ddz.action;
 
 /// <summary>
 /// Panel for the seven login rewards, for either the consecutive or the cumulative track. The track

@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 
-using org.ddz.player;
-using org.ddz.common;
-using org.ddz.action.data;
-using org.ddz.action;
 
 /// <summary>
 /// Prize draw panel. It tracks a daily free-draw count and a separate paid draw count, both reset

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-using org.ddz.player;
-using org.ddz.common;
-using org.ddz.action.data;
-using org.ddz.action;
 
 /// <summary>
 /// Panel with no server actions. It implements the listener interfaces only so the sign window can

@@ -182,7 +182,7 @@ public class Soldier : Sample
 	}
 	/**获得部队特效 */
 	public ChangeAttributeEffect getEffect(int sid) {
-		Object[] array = effectArray.getArray();
+		object[] array = effectArray.getArray();
 		ChangeAttributeEffect effect1=null;
 		// The first entry with the sid wins. Every entry is cast, so effectArray must hold only
 		// ChangeAttributeEffect.
@@ -196,7 +196,7 @@ public class Soldier : Sample
 	}
 	
 	public ObjectArray getPassiveEffects() {
-		Object[] array = effectArray.getArray();
+		object[] array = effectArray.getArray();
 		ObjectArray list = new ObjectArray();
 		ChangeAttributeEffect effect = null;
 		for (int i = 0; i < array.Length; i++) {
@@ -271,7 +271,7 @@ public class Soldier : Sample
 	
 	/** 计算部分value */
 	private double computeValueForAbility(int attributeType,int soldierType,int addType,double value,int quality) {
-		Object[] obj=effectArray.toArray();
+		object[] obj=effectArray.toArray();
 		double sum=0;
 		ChangeAttributeEffect effect=null;
 		// Walks backwards over a snapshot array. Order does not change the sum.
@@ -296,7 +296,7 @@ public class Soldier : Sample
 	
 	/**带有战斗类型的自带加成 */	
 	public double getValueForAbility(int attributeType,int soldierType,int addType,int quality,int fightType) {
-		Object[] obj=effectArray.toArray();
+		object[] obj=effectArray.toArray();
 		double sum=0;
 		ChangeAttributeEffect effect=null;
 		for(int i=obj.Length-1;i>=0;i--){

@@ -1,5 +1,4 @@
 using UnityEngine;
-using zlib;
 using LitJson;
 
 public class TargetManager

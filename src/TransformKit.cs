@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class TransformKit 
+public static class TransformKit 
 {
 	
 	//destory all objs in Transform not include itself
@@ -15,7 +15,7 @@ public class TransformKit
 	}
 	
 	//destory all objs in Transform not include itself
-	public static void destroyImmediateChilds(Transform parent)
+	public static void destroyImmediateChilds(this Transform parent)
 	{
 		// Copying first matters here, because DestroyImmediate removes each child at once and
 		// would shift the live child indices.

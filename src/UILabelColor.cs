@@ -16,4 +16,6 @@ public enum UILabelColor
     RED,
     BODYLABEL, // --黑
     NUMBERLABEL,  //-- 黄
+    white = WHITE, green = GREEN, Green = GREEN, greenColor = GREEN, LV_GREEN = GREEN, COLOR_GreenLight = GREEN, ENOUGH_COLOR = GREEN, // names callers use
+    red = RED, Red = RED, redColor = RED, LV_RED = RED, COLOR_RedLight = RED, NOENOUGH_COLOR = RED, BLUE = BULE, BULE_DARK = BODYLABEL,
 }

@@ -616,7 +616,7 @@ public class WindowAllocation : NGUI_windowBase, ActionListener, ChangeListener 
         if (type == 7009)
         {
             NGUI_buttonBase button = source as NGUI_buttonBase;
-            PropAndNums data = button.data as PropAndNums;
+            PropAndNums data = (PropAndNums)button.data;
             WindowAlloctionMember window = WindowManager.openWindow("union/WindowAlloctionMember") as WindowAlloctionMember;
             window.name = "WindowAlloctionMember";
             window.setData(data.nums, data.propsid);

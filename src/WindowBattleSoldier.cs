@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using BattleField;
-using Utils.Math;
 
 /// <summary>
 /// Plays a precomputed squad battle: twelve groups, indices 0-5 on one side and 6-11 on the other,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Character;
 public class WindowGetTreasure : NGUI_windowBase, ActionListener {
 	
     public UIInput input;

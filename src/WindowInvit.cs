@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using org.ddz.player;
-using org.ddz.common;
-using org.ddz.action;
 using System.Text.RegularExpressions;
 
 /// <summary>

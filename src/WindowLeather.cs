@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using com.eldabex.util;
-using com.ixvato.game;
-using com.eldabex.net;
 public class WindowLeather : NGUI_windowBase, ActionListener, ChangeListener, TimerListener{
 	public Build mode;
 	public UILabel labelBuildNameLv;//刻字室Lv

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Engine.Utility;
 
 public class WindowLoading:NGUI_windowBase,TimerListener
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Engine.Utility;
 using LitJson;
 
 public class WindowLogin : NGUI_windowBase

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Cross;
 using UnityEngine;
 
 public class WindowMagic : NGUI_windowBase, ActionListener, ChangeListener

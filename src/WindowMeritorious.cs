@@ -1,5 +1,3 @@
-using Character;
-using UData;
 using System.Collections;
 using UnityEngine;
 

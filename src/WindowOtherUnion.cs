@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.zaldedor.damnation;
-using proto;
 
 /// <summary>
 /// Read-only view of another guild's name, rank, leader, member count, level and declaration.

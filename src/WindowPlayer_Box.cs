@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Common.Xml;
 
 /// <summary>
 /// Row for a building with no running upgrade: help and upgrade buttons only.

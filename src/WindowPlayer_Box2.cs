@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Common.Xml;
 
 /// <summary>
 /// Row for a building that may have an upgrade running; SetData switches between idle and countdown

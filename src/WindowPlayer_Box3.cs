@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Xml;
 
 /// <summary>
 /// Row for a running upgrade only; it offers cancel and finish-now.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Text;
-using SimpleFramework;
 
 /// <summary>
 /// Server picker window: shows the servers in pages of MAX_ELEMENT, the last used server and the

@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.zaldedor.damnation;
-using proto;
 
 /// <summary>
 /// Window for editing the player's own guild declaration; on success it refreshes fawindow and

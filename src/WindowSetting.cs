@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SimpleFramework;
 
 /// <summary>
 /// Settings panel: the feature switches, the screen-lock timer, sharing an invite code, and logout.

@@ -1,11 +1,5 @@
 using UnityEngine;
 
-using org.ddz.common;
-using org.ddz.action;
-using org.ddz.player;
-using org.ddz.ui.data;
-using org.ddz.player.VO;
-using org.ddz.action.data;
 
 /// <summary>
 /// Hosts the sign-in panels A, B and C. It registers them as listeners so button events reach them,

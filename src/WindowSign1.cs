@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 
-using org.ddz.player;
-using org.ddz.common;
-using org.ddz.player.VO;
-using org.ddz.action;
 
 /// <summary>
 /// Combined sign-in window. It shows consecutive rewards as fixed items and cumulative rewards as

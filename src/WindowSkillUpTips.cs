@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleFramework;
 
 /// <summary>
 /// Tooltip for the next skill level: the player level required and the upgrade books needed versus

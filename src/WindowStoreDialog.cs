@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Text.RegularExpressions;
-using Expand;
 
 
 /// <summary>

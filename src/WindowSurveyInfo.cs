@@ -66,7 +66,7 @@ public class WindowSurveyInfo : NGUI_windowBase{
 			
 			string[] soldierName = detemail.getSoldierNames();
 			int[] soldierNum = detemail.getSoldierNums();
-			int[] soldierStyle = detemail.getSoldierStyles();
+			string[] soldierStyle = detemail.getSoldierStyles();
 			// The name, count and style arrays are read by the same index. An entry with a null
 			// name leaves that slot's labels as they were.
 			int length = soldierName.Length;
@@ -107,7 +107,7 @@ public class WindowSurveyInfo : NGUI_windowBase{
 				
 				string[] soldierName = resDeteMail.getSoldierNames();
 				int[] soldierNum = resDeteMail.getSoldierNums();
-				int[] soldierStyle = resDeteMail.getSoldierStyles();
+				string[] soldierStyle = resDeteMail.getSoldierStyles();
 				int length = soldierName.Length;
 				for(int i=0; i<length; i++)
 				{

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Game.UI.UIPhysics;
 using SmoothMoves;
 public class WindowTavern : NGUI_windowBase,ActionListener 
 {

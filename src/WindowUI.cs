@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public class WindowUI : NGUI_windowBase,ActionListener ,TimerListener{
+	public enum GN { JINGHUAYING = 30 } // player level that opens a function; rune camp as Rune.PLAYER_LIMIT_LEVEL
 
 	public static readonly string[] SCENES_NAMES = new string[]{"SceneCity","SceneManor","SceneWorld"};
 	public const int SCENE_MAX = 3;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.zaldedor.damnation;
-using proto;
 
 /// <summary>
 /// Window for donating the player's troops to the guild stock (left group) and listing guild armies

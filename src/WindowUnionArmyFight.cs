@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.zaldedor.damnation;
-using proto;
 
 /// <summary>
 /// Window for building a guild army from the guild's troop stock and sending it to one city, plus

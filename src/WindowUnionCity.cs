@@ -183,7 +183,7 @@ public class WindowUnionCity : NGUI_windowBase,ActionListener,TimerListener {
       base.change (source , type);
       if (type == 3045) {//攻城
          CastleBases _castle = ((NGUI_buttonBase)source).data as CastleBases;
-         long nowTime=TimeKit.getSecondTime();
+         int nowTime=TimeKit.getSecondTime();
          // While a city is protected, only members of the guild whose name matches the city's may
          // open the fight window. Otherwise an alert is shown. An unprotected city opens the fight
          // window for anyone.

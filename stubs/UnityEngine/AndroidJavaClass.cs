@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: a Java class on Android; it answers nothing.
+namespace UnityEngine
+{
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}

@@ -1,0 +1,66 @@
+// Stand-in for the Unity engine: assets under Assets/Resources; missing art and prefabs load as blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		static readonly string[] textExts = { ".txt", ".xml", ".json", ".bytes", ".csv", "" };
+		static readonly string[] imageExts = { ".png", ".jpg" };
+		/// <summary>Prefab names whose component class is named otherwise.</summary>
+		public static readonly Dictionary<string, string> prefabClasses = new Dictionary<string, string>
+		{
+			{ "WindowArmy", "windowReadyFight" }, { "WindowBattle", "BattleWindow" }, { "WindowMail_SEEFIGHT", "WindowMail_seefight" },
+			{ "WindowAthletic_SeeFight", "WindowAthletics_SeeFight" }, { "WindowTips", "Tips" }, { "WindowGiftPackTips", "GiftTips" },
+			{ "WindowVIP", "WindowRecharge" },
+		};
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		public static Object Load(string path, Type type)
+		{
+			string key = path + "|" + type.FullName;
+			if (cache.TryGetValue(key, out Object found) && Object.Alive(found)) return found;
+			found = Make(path, type);
+			if (found != null) cache[key] = found;
+			return found;
+		}
+
+		static Object Make(string path, Type type)
+		{
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			string file = Application.dataPath + "/Resources/" + path;
+			if (type == typeof(Object) || type == typeof(TextAsset))
+				foreach (string ext in textExts)
+					if (File.Exists(file + ext)) return new TextAsset(name, File.ReadAllBytes(file + ext));
+			if (type == typeof(Object) || typeof(Texture).IsAssignableFrom(type))
+				foreach (string ext in imageExts)
+					if (File.Exists(file + ext)) return new Texture2D { name = name };
+			if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(path, name);
+			if (typeof(Component).IsAssignableFrom(type)) return Prefab(path, name).GetComponent(type);
+			if (type == typeof(TextAsset) || type.IsAbstract) return null;
+			Object blank = (Object)Activator.CreateInstance(type, true);
+			blank.name = name;
+			return blank;
+		}
+
+		static GameObject Prefab(string path, string name)
+		{
+			string key = path + "|" + typeof(GameObject).FullName;
+			if (cache.TryGetValue(key, out Object o) && Object.Alive(o)) return (GameObject)o;
+			GameObject g = new GameObject(name, true) { isBlank = true, tag = name };
+			cache[key] = g;
+			string cls;
+			if (!prefabClasses.TryGetValue(name, out cls)) cls = name;
+			Type t = Engine.FindType(cls, typeof(MonoBehaviour));
+			if (t != null) g.AddComponent(t);
+			return g;
+		}
+
+		public static void UnloadAsset(Object assetToUnload) { }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine: a text or binary file under Resources.
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		byte[] data = new byte[0];
+
+		public TextAsset() { }
+		internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
+		public byte[] bytes { get { return data; } }
+		public string text
+		{
+			get
+			{
+				int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(data, skip, data.Length - skip);
+			}
+		}
+		public override string ToString() { return text; }
+	}
+}

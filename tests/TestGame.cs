@@ -1,0 +1,82 @@
+// Drives the joined game as DESIGN.md says: the game-server stand-in in-process with the test's own
+// book, GameRoot's start through the engine stand-in's frame call, windows and buttons as the player
+// would press them.
+using System;
+using System.IO;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class TestGame : IDisposable
+{
+	public static readonly string DefaultBook = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "default.book"));
+
+	public readonly GameServer.Server server;
+	public GameRoot root;
+
+	/// <summary>The default book, with the keys that `answers` names replaced by its replies.</summary>
+	public TestGame(string answers = "")
+	{
+		Engine.Reset();
+		Engine.echo = false;
+		server = new GameServer.Server(DefaultBook).Start(0, 0);
+		answer(answers);
+		SceneLoginPortDef.SOCKET_PROT = server.TcpPort;
+		SceneLoginPortDef.CERTIFY_PORT = server.HttpPort;
+		root = StartScene.load();
+	}
+
+	public void answer(string answers)
+	{
+		Book own = Book.Parse(answers);
+		foreach (var pair in own.Replies) server.Book.Replies[pair.Key] = pair.Value;
+		server.Book.Pushes.AddRange(own.Pushes);
+	}
+
+	/// <summary>Runs frames of 20 ms until the condition holds; network replies come in real time.</summary>
+	public void runUntil(Func<bool> done, float seconds = 30)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!done()) {
+			if (DateTime.Now > end) throw new TimeoutException("not reached; log:\n" + string.Join("\n", Engine.log.FindAll(l => !l.Contains("success. ["))));
+			Engine.Tick(0.02f);
+			Thread.Sleep(1);
+		}
+	}
+
+	public void run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.02f) Engine.Tick(0.02f);
+	}
+
+	public static T window<T>(string name) where T : NGUI_windowBase
+	{
+		return WindowManager.getWindow(name) as T;
+	}
+
+	/// <summary>The start job: loading, server list, test login as a new account, role creation, the city.</summary>
+	public void toCity(string user = "tester", string role = "Tester")
+	{
+		runUntil(() => WindowManager.getWindow("WindowServerList") != null);
+		window<NGUI_windowBase>("WindowServerList").change(this, 3055);
+		runUntil(() => WindowManager.getWindow("WindowLogin") != null);
+		WindowLogin login = window<WindowLogin>("WindowLogin");
+		login.userInput.text = user;
+		login.change(this, 0);
+		runUntil(() => WindowManager.getWindow("WindowCreatRole") != null);
+		WindowCreatRole create = window<WindowCreatRole>("WindowCreatRole");
+		create.userNameInput.text = role;
+		create.change(this, 9);
+		runUntil(() => SceneManager.instance.compareScene("SceneCity") && WindowManager.getWindow("WindowUI") != null);
+	}
+
+	public void Dispose()
+	{
+		File.WriteAllLines(Path.Combine(Path.GetTempPath(), "game-test.log"), Engine.log);
+		server.Dispose();
+		TcpManager.instance.Dispose();
+	}
+}
