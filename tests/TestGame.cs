@@ -60,17 +60,10 @@ public sealed class TestGame : IDisposable
 	/// <summary>The start job: loading, server list, test login as a new account, role creation, the city.</summary>
 	public void toCity(string user = "tester", string role = "Tester")
 	{
-		runUntil(() => WindowManager.getWindow("WindowServerList") != null);
-		window<NGUI_windowBase>("WindowServerList").change(this, 3055);
-		runUntil(() => WindowManager.getWindow("WindowLogin") != null);
-		WindowLogin login = window<WindowLogin>("WindowLogin");
-		login.userInput.text = user;
-		login.change(this, 0);
-		runUntil(() => WindowManager.getWindow("WindowCreatRole") != null);
-		WindowCreatRole create = window<WindowCreatRole>("WindowCreatRole");
-		create.userNameInput.text = role;
-		create.change(this, 9);
-		runUntil(() => SceneManager.instance.compareScene("SceneCity") && WindowManager.getWindow("WindowUI") != null);
+		runUntil(() => {
+			StartScene.login(user, role);
+			return SceneManager.instance.compareScene("SceneCity") && WindowManager.getWindow("WindowUI") != null;
+		});
 	}
 
 	public void Dispose()

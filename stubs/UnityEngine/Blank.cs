@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	internal static class Blank
 	{
-		const int ArrayLength = 3;
+		const int ArrayLength = 8;
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		internal static void FillPending(Component c)
