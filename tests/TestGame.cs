@@ -62,7 +62,7 @@ public sealed class TestGame : IDisposable
 	{
 		runUntil(() => {
 			StartScene.login(user, role);
-			return SceneManager.instance.compareScene("SceneCity") && WindowManager.getWindow("WindowUI") != null;
+			return SceneManager.instance.getScene() != null && SceneManager.instance.compareScene("SceneCity") && WindowManager.getWindow("WindowUI") != null;
 		});
 	}
 
