@@ -7,8 +7,8 @@ public static class ConstantMap {
 	public const int MAP_NUM=9;
 	public const int MAP_GLASS_WIDTH=640;
 	public const int MAP_GLASS_HEIGHT=960;
-	public const int MAP_RECT_WIDTH=160;
-	public const int MAP_RECT_HEIGHT=160;
+	public const int MAP_RECT_WIDTH=128;
+	public const int MAP_RECT_HEIGHT=120;
 	public const int MAP_RECT_LINE_NUM=MAP_GLASS_WIDTH/MAP_RECT_WIDTH;
 	public const int MAP_RECT_ROW_NUM=MAP_GLASS_HEIGHT/MAP_RECT_HEIGHT;
 	public const int MAP_WORLD_LINE_NUM=500;

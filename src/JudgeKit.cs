@@ -29,6 +29,7 @@ public class JudgeKit
 	public void clearKit()
 	{
 		bitSet=0;
+		oldjudgeStr.msg=null;
 	}
 	
 	// bitSet设置，如果为第一次出现返回false 

@@ -464,6 +464,7 @@ public class WindowBarracks1 : NGUI_windowBase, ActionListener, ChangeListener, 
 		{
 			NGUI_buttonBase nGUI_buttonBase = source as NGUI_buttonBase;
 			int needNum = ((WindowBarracks1_box)nGUI_buttonBase.data).getNeedNum();
+			numNeed = needNum;
 			int buildType = Build.getBuildType(mode);
 			int fixedIndex2 = fixedIndex;
 			// checkRecruit returns 0 when recruiting is allowed. openSoSid is the soldier picked

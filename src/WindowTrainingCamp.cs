@@ -747,6 +747,7 @@ public class WindowTrainingCamp : NGUI_windowBase, ActionListener, TimerListener
             WindowBarracks1_box fa = baseTemp.data as WindowBarracks1_box;
             // A count of zero shows a tip but still goes on to checkTrain.
             int num = fa.getNeedNum();
+            numNeed = num;
             int type1 = Build.getBuildType(camp);
             if (num == 0)
             {

@@ -33,6 +33,8 @@ namespace UnityEngine
 		{
 			GameObject g = (GameObject)src.ShallowCopy();
 			g.isTemplate = false;
+			// A copy of a blank prefab is a whole blank prefab: its depth counts from the copy.
+			if (g.isBlank) g.blankDepth = parent == null ? 0 : parent.go.blankDepth + 1;
 			g.components = new List<Component>();
 			map[src] = g;
 			foreach (Component c in src.components)

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public override string name { get { return go == null ? base.name : go.name; } set { if (go == null) base.name = value; else go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) { return go.tag == t; }
-		public Collider collider { get { return (Collider)go.GetComponent(typeof(Collider)); } }
+		public Collider collider { get { return (Collider)(go.isBlank && go.Find(typeof(Collider)) == null ? go.GetComponent(typeof(BoxCollider)) : go.GetComponent(typeof(Collider))); } }
 		public Rigidbody rigidbody { get { return (Rigidbody)go.GetComponent(typeof(Rigidbody)); } }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }

@@ -103,7 +103,7 @@ namespace UnityEngine
 			if (mb == null || mb.awoken || mb.destroyed) return;
 			mb.awoken = true;
 			behaviours.Add(mb);
-			if (mb.go.isBlank && mb.go.blankDepth < 3) Blank.FillPending(mb);
+			if (mb.go.isBlank && mb.go.blankDepth < Blank.Depth) Blank.FillPending(mb);
 			Call(mb, "Awake");
 			if (mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Call(mb, "OnEnable");
 		}

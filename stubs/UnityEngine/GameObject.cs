@@ -106,7 +106,8 @@ namespace UnityEngine
 				c = ch.go.GetComponentInChildren(type);
 				if (c != null) return c;
 			}
-			return null;
+			// A blank object answers as GetComponent does: with a blank component added at first request.
+			return isBlank ? GetComponent(type) : null;
 		}
 		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }

@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine: input with no key pressed and no touch.
+// Stand-in for the Unity engine: input with no touch; a key is down while a test holds it in keysDown.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public static class Input
@@ -6,7 +8,9 @@ namespace UnityEngine
 		public static int touchCount { get { return 0; } }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static Touch GetTouch(int index) { return new Touch(); }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		/// <summary>The keys that GetKeyDown reports as pressed (a test adds and clears them).</summary>
+		public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }

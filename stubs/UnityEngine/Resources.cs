@@ -17,6 +17,11 @@ namespace UnityEngine
 			{ "WindowAthletic_SeeFight", "WindowAthletics_SeeFight" }, { "WindowTips", "Tips" }, { "WindowGiftPackTips", "GiftTips" },
 			{ "WindowVIP", "WindowRecharge" },
 		};
+		/// <summary>Prefab names whose tag is not the name (the tag the game's code looks for).</summary>
+		public static readonly Dictionary<string, string> prefabTags = new Dictionary<string, string>
+		{
+			{ "WindowBeginnerGuide", "windowbeginguide" },
+		};
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -51,7 +56,9 @@ namespace UnityEngine
 		{
 			string key = path + "|" + typeof(GameObject).FullName;
 			if (cache.TryGetValue(key, out Object o) && Object.Alive(o)) return (GameObject)o;
-			GameObject g = new GameObject(name, true) { isBlank = true, tag = name };
+			string tag;
+			if (!prefabTags.TryGetValue(name, out tag)) tag = name;
+			GameObject g = new GameObject(name, true) { isBlank = true, tag = tag };
 			cache[key] = g;
 			string cls;
 			if (!prefabClasses.TryGetValue(name, out cls)) cls = name;

@@ -22,6 +22,8 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if ((object)p == parentTr) return;
+			// As in Unity, a transform cannot become its own parent or the child of its own child.
+			for (Transform t = p; (object)t != null; t = t.parentTr) if ((object)t == this) return;
 			bool was = go.activeInHierarchy;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;

@@ -1,0 +1,428 @@
+// Military, research and army jobs (J16-J24 of shared/jobs/jobs.md): barracks recruitment and its
+// queue, training camp, science, altar, runes, magic-tower guards, army arrangement and healing.
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class MilitaryTests
+{
+	// The stand-in's clock: 6 "timeFix" in the default book (seconds).
+	const int NOW = 1765000000;
+
+	static T openBuilding<T>(int sid, int index) where T : NGUI_windowBase
+	{
+		BuildManager.instance.getBuildView(sid, index).OnClick();
+		return WindowManager.getWindow(typeof(T) == typeof(windowReadyFight) ? "WindowArmy" : typeof(T).Name) as T;
+	}
+
+	/// <summary>A tab button as the window's prefab names it (change type 14 reads its name).</summary>
+	static ButtonBase tab(string name)
+	{
+		return new GameObject(name).AddComponent<ButtonBase>();
+	}
+
+	static void click(Component c)
+	{
+		c.gameObject.SendMessage("OnClick");
+	}
+
+	static string tip()
+	{
+		Tips tips = WindowManager.getWindow("WindowTips") as Tips;
+		return tips == null ? null : tips.msgLabel.text;
+	}
+
+	static void alertOk()
+	{
+		WindowManager.getWindow("Alert").change(null, (int)ButtonCommand.CMD_ALERT_OK);
+	}
+
+	static Request last(TestGame game, int port, int sub)
+	{
+		return game.server.Requests.LastOrDefault(r => r.Port == port && r.Sub == sub);
+	}
+
+	static ByteBuffer body(Request r)
+	{
+		ByteBuffer b = new ByteBuffer(r.Body);
+		return b;
+	}
+
+	// ---- J16 / J17 barracks ----
+
+	/// <summary>One running recruit task of the barracks in function slot 1 (SoldierTask bytes).</summary>
+	static string soldierQueue(int taskSid, int soldierSid, int nums, int endTime)
+	{
+		return "byte 0\nbyte 0\nbyte 1\nbyte 3\nint " + taskSid + "\nshort 2\nbyte 1\nbyte 1\nint " + endTime + "\nshort " + soldierSid + "\nint " + nums + "\nbyte 0\n";
+	}
+
+	/// <summary>The task of the building in function slot `index`, or null.</summary>
+	static QueueTask task(int index, int taskSid)
+	{
+		return Player.self.getManorBases().getBuild(Build.FUNCTIONBUILD_TYPE, index).getTask(taskSid);
+	}
+
+	/// <summary>Recruit tab, then the soldier's row: the row calls OnSubItemPop (blank list rows carry the
+	/// detail box's picker, so their own click would close instead of open).</summary>
+	static WindowBarracks1_box recruitBox(TestGame game, WindowBarracks1 barracks, int soldierSid)
+	{
+		// the window opens on its first tab (blank prefab groups start active)
+		barracks.change(tab("buildButton1"), 14);
+		barracks.change(tab("buildButton2"), 14);
+		game.run(0.1f);
+		Assert.Equal(8, barracks.contentResearch.GetComponentsInChildren<WindowBarracks1_box>().Length);
+		barracks.OnSubItemPop(Soldier.factory.newSample(soldierSid) as Soldier);
+		return barracks.dialogHook.GetComponentInChildren<WindowBarracks1_box>();
+	}
+
+	[Fact]
+	public void recruitSoldiersInTheBarracks()
+	{
+		using (TestGame game = new TestGame("reply 1009 1\nbyte 0\n" + soldierQueue(501, 1, 3, NOW + 600))) {
+			game.toCity();
+			WindowBarracks1 barracks = openBuilding<WindowBarracks1>(2, 1);
+			WindowBarracks1_box box = recruitBox(game, barracks, 1);
+			for (int i = 0; i < 3; i++) click(box.addButtonLis);
+			Assert.Equal("3", box.allNum.text);
+			barracks.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
+			game.runUntil(() => task(1, 501) != null);
+			ByteBuffer sent = body(last(game, 1009, 1));
+			sent.readUnsignedByte();
+			Assert.Equal(new[] { 1, 1, 1, 3 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort(), sent.readInt() });
+			// 3 militia at 10 money, 5 iron, 5 wood, 2 leather, 5 food each
+			ManorBases bases = Player.self.getManorBases();
+			Assert.Equal(new[] { 4970, 4985, 4985, 4994, 4985 }, new[] { bases.getMoney(), bases.getIron(), bases.getWood(), bases.getLeather(), bases.getFood() });
+			barracks.change(tab("buildButton3"), 14);
+			WindowBarracks1_Box3 row = barracks.contentResearching.GetComponentInChildren<WindowBarracks1_Box3>();
+			Assert.Equal(Translator.trans("WindowBarracks_2") + 3, row.labelCurNum.text);
+			Assert.Equal(DateKit.toString(600), row.labelTime.text);
+		}
+	}
+
+	/// <summary>Recruits `count` of soldier `soldierSid` as the player does: box, + pressed count times, recruit.</summary>
+	static void recruit(TestGame game, WindowBarracks1 barracks, int soldierSid, int count)
+	{
+		WindowBarracks1_box box = recruitBox(game, barracks, soldierSid);
+		for (int i = 0; i < count; i++) click(box.addButtonLis);
+		barracks.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
+	}
+
+	static int requests(TestGame game, int port, int sub)
+	{
+		return game.server.Requests.Count(r => r.Port == port && r.Sub == sub);
+	}
+
+	[Fact]
+	public void recruitIsRefusedByTheBarracksRulesBeforeAnyRequest()
+	{
+		// money 20: the picker's maximum counts iron, wood, leather and food only
+		string book = "reply 1002 5\nint 20\nint 5000\nint 5000\nint 5000\nint 5000\n"
+			+ "reply 1009 1\nbyte 0\n" + soldierQueue(501, 1, 1, NOW + 600);
+		using (TestGame game = new TestGame(book)) {
+			game.toCity();
+			game.runUntil(() => Player.self.getManorBases().getMoney() == 20);
+			WindowBarracks1 barracks = openBuilding<WindowBarracks1>(2, 1);
+			recruit(game, barracks, 2, 1);
+			Assert.Equal(Translator.trans("@Barracks1 build add task error,error1"), tip());   // swordsman needs barracks level 2
+			recruit(game, barracks, 1, 3);
+			Assert.Equal(Translator.trans("@Barracks1 build add task error,error2"), tip());   // 30 money > 20
+			Assert.Equal(0, requests(game, 1009, 1));
+			recruit(game, barracks, 1, 1);
+			game.runUntil(() => task(1, 501) != null);
+			recruit(game, barracks, 1, 1);
+			Assert.Equal(Translator.trans("@Barracks1 build add task error,error4"), tip());   // militia already recruiting
+			recruit(game, barracks, 3, 1);
+			Assert.Equal(Translator.trans("@Barracks1 build add task error,error3"), tip());   // one run slot, no wait slot
+			Assert.Equal(1, requests(game, 1009, 1));
+		}
+	}
+
+	[Fact]
+	public void aRefusedRecruitShowsTheServersReasonAndCostsNothing()
+	{
+		using (TestGame game = new TestGame("reply 1009 1\nerror 12 queue busy\n")) {
+			game.toCity();
+			WindowBarracks1 barracks = openBuilding<WindowBarracks1>(2, 1);
+			recruit(game, barracks, 1, 2);
+			game.runUntil(() => tip() == "queue busy");
+			Assert.Equal(5000, Player.self.getManorBases().getMoney());
+			Assert.Null(task(1, 501));
+		}
+	}
+
+	/// <summary>16 soldier slots, the first ones holding (sid, count) pairs.</summary>
+	static string soldierSlots(params int[] sidCount)
+	{
+		string text = "byte 16\n";
+		for (int i = 0; i < 16; i++)
+			text += 2 * i < sidCount.Length ? "byte 1\nshort " + sidCount[2 * i] + "\nint " + sidCount[2 * i + 1] + "\nbyte 0\n" : "byte 0\n";
+		return text;
+	}
+
+	/// <summary>Barracks with 3 militia recruiting (task 501, ending at endTime), its queue tab open.</summary>
+	static WindowBarracks1_Box3 recruiting(TestGame game, int endTime)
+	{
+		game.answer("reply 1009 1\nbyte 0\n" + soldierQueue(501, 1, 3, endTime));
+		game.toCity();
+		WindowBarracks1 barracks = openBuilding<WindowBarracks1>(2, 1);
+		recruit(game, barracks, 1, 3);
+		game.runUntil(() => task(1, 501) != null);
+		barracks.change(tab("buildButton3"), 14);
+		return barracks.contentResearching.GetComponentInChildren<WindowBarracks1_Box3>();
+	}
+
+	static void assertQueueRequest(Request r, int sub, int taskSid)
+	{
+		ByteBuffer b = body(r);
+		Assert.Equal(sub, b.readUnsignedByte());
+		Assert.True(b.readBoolean());
+		Assert.Equal(new[] { taskSid, 1, 1 }, new[] { b.readInt(), b.readUnsignedByte(), b.readUnsignedByte() });
+	}
+
+	[Fact]
+	public void speedUpRecruitmentWithGoldThenTheSoldiersArrive()
+	{
+		// the finished queue is flushed: 3 militia in the first slot, an empty queue
+		string book = "reply 1009 5\nreply 1009 7\n" + soldierSlots(1, 3) + "byte 0\nbyte 0\nbyte 0\nbyte 0\n";
+		using (TestGame game = new TestGame(book)) {
+			WindowBarracks1_Box3 row = recruiting(game, NOW + 600);
+			click(row.vButton);
+			Assert.Equal(Translator.trans("WindowMagicT13", "10"), (WindowManager.getWindow("Alert") as Alert).message.text);
+			alertOk();
+			game.runUntil(() => Player.self.getManorBases().getSoldierCount(1) == 3);
+			assertQueueRequest(last(game, 1009, 5), 5, 501);
+			Assert.Equal(490, Player.self.getGold());
+			Assert.Null(task(1, 501));
+		}
+	}
+
+	[Fact]
+	public void cancelRecruitmentRemovesTheQueueRow()
+	{
+		using (TestGame game = new TestGame("reply 1009 4\n")) {
+			WindowBarracks1_Box3 row = recruiting(game, NOW + 600);
+			click(row.xButton);
+			alertOk();
+			game.runUntil(() => task(1, 501) == null);
+			assertQueueRequest(last(game, 1009, 4), 4, 501);
+			WindowBarracks1 barracks = TestGame.window<WindowBarracks1>("WindowBarracks1");
+			game.run(0.1f);
+			Assert.Empty(barracks.contentResearching.GetComponentsInChildren<WindowBarracks1_Box3>());
+		}
+	}
+
+	[Fact]
+	public void speedUpBeyondTheGoldOffersRecharge()
+	{
+		using (TestGame game = new TestGame()) {
+			// 10 hours left: 600 gold, the player has 500
+			WindowBarracks1_Box3 row = recruiting(game, NOW + 36000);
+			click(row.vButton);
+			Assert.Equal(Translator.trans("WindowMagicT10", "600"), (WindowManager.getWindow("Alert") as Alert).message.text);
+			alertOk();
+			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
+			Assert.Equal(0, requests(game, 1009, 5));
+		}
+	}
+
+	// ---- shared: the player load (212) of the default book, edited ----
+
+	const string EMPTY_SOLDIERS = "byte 16\n# 16 empty slots (ManorBases.SOLDIER_LENGTH in config/main.xml)\n";
+
+	/// <summary>The default book's 212 "load" reply with each (old, new) text pair replaced.</summary>
+	static string load(params string[] oldNew)
+	{
+		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
+		int start = book.IndexOf("reply 212 *");
+		string reply = book.Substring(start, book.IndexOf("\nreply ", start) - start + 1);
+		for (int i = 0; i < oldNew.Length; i += 2) {
+			Assert.Contains(oldNew[i], reply);
+			reply = reply.Replace(oldNew[i], oldNew[i + 1]);
+		}
+		return reply;
+	}
+
+	/// <summary>Load edit: the soldier slots hold (sid, count) pairs.</summary>
+	static string[] soldiers(params int[] sidCount)
+	{
+		string empty = EMPTY_SOLDIERS;
+		for (int i = 0; i < 16; i++) empty += "byte 0\n";
+		return new[] { empty, soldierSlots(sidCount) };
+	}
+
+	static string[] join(params string[][] edits)
+	{
+		return edits.SelectMany(e => e).ToArray();
+	}
+
+	// ---- J18 training camp ----
+
+	static readonly string[] CAMP_LEVEL1 = { "short 18\nbyte 0\n", "short 18\nbyte 1\n" };
+
+	/// <summary>Training camp (slot 9) at level 1, its soldier tab, and the detail box of soldierSid.</summary>
+	static WindowBarracks1_box trainBox(TestGame game, int soldierSid)
+	{
+		WindowTrainingCamp camp = TestGame.window<WindowTrainingCamp>("WindowTrainingCamp") ?? openBuilding<WindowTrainingCamp>(18, 9);
+		camp.change(camp.button2.GetComponent<ButtonBase>(), 14);
+		camp.OnSubItemPop(Soldier.factory.newSample(soldierSid) as Soldier);
+		return camp.dialoghook.GetComponentInChildren<WindowBarracks1_box>();
+	}
+
+	[Fact]
+	public void trainMilitiaIntoSwordsmenInTheTrainingCamp()
+	{
+		// queue: one training task (type 7) of 5 swordsmen in function slot 9
+		string queue = "byte 0\nbyte 0\nbyte 1\nbyte 7\nint 601\nshort 18\nbyte 1\nbyte 9\nint " + (NOW + 600) + "\nshort 2\nint 5\nbyte 0\n";
+		using (TestGame game = new TestGame(load(join(CAMP_LEVEL1, soldiers(1, 50))) + "reply 1009 11\nbyte 0\n" + queue)) {
+			game.toCity();
+			WindowTrainingCamp camp = openBuilding<WindowTrainingCamp>(18, 9);
+			camp.change(camp.button2.GetComponent<ButtonBase>(), 14);
+			Assert.Equal(4, camp.centerContent.GetComponentsInChildren<WindowBarracks1_box>().Length);   // swordsman, knight, ranger, arbalest
+			WindowBarracks1_box box = trainBox(game, 2);
+			for (int i = 0; i < 5; i++) click(box.addButtonLis);
+			camp.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_BARRACK_TRAIN);
+			game.runUntil(() => task(9, 601) != null);
+			ByteBuffer sent = body(last(game, 1009, 11));
+			sent.readUnsignedByte();
+			Assert.Equal(new[] { 1, 9, 2, 5 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort(), sent.readInt() });
+			// 5 swordsmen: 5 militia and 20 money, 10 iron, 10 wood, 5 leather, 10 food each
+			ManorBases bases = Player.self.getManorBases();
+			Assert.Equal(45, bases.getSoldierCount(1));
+			Assert.Equal(new[] { 4900, 4950, 4950, 4975, 4950 }, new[] { bases.getMoney(), bases.getIron(), bases.getWood(), bases.getLeather(), bases.getFood() });
+			camp.change(camp.button3.GetComponent<ButtonBase>(), 14);
+			WindowBarracks1_Box3 row = camp.rightContent.GetComponentInChildren<WindowBarracks1_Box3>();
+			Assert.Equal(Translator.trans("WindowBarracks_2") + 5, row.labelCurNum.text);
+		}
+	}
+
+	[Fact]
+	public void trainingIsLimitedByTheLowerSoldiersAndTheCampLevel()
+	{
+		using (TestGame game = new TestGame(load(join(CAMP_LEVEL1, soldiers(1, 2))))) {
+			game.toCity();
+			WindowBarracks1_box box = trainBox(game, 2);
+			for (int i = 0; i < 3; i++) click(box.addButtonLis);
+			Assert.Equal(Translator.trans("@Barracks1 build train task error,error7"), tip());
+			Assert.Equal("2", box.allNum.text);
+			WindowTrainingCamp camp = TestGame.window<WindowTrainingCamp>("WindowTrainingCamp");
+			box = trainBox(game, 6);
+			click(box.addButtonLis);
+			camp.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_BARRACK_TRAIN);
+			Assert.Equal(Translator.trans("@Barracks1 build train task error,error1"), tip());   // rangers need camp level 2
+			Assert.Equal(0, requests(game, 1009, 11));
+		}
+	}
+
+	// ---- J19 science ----
+
+	static readonly string[] SCIENCE_LEVEL1 = { "short 3\nbyte 0\n", "short 3\nbyte 1\n" };
+	static readonly string[] RENOWN_LEVEL1 = { "byte 0\n# dailyTaskCount", "byte 1\n# dailyTaskCount" };
+
+	/// <summary>Science centre (slot 3), its research tab, then the detail of effectSid (the row's type 42).</summary>
+	static WindowScience scienceDetail(int effectSid)
+	{
+		WindowScience science = openBuilding<WindowScience>(3, 3);
+		// the detail panel's prefab points back at its window
+		science.scienceDes.fawin = science;
+		science.change(tab("buildButton1"), 14);
+		science.change(tab("buildButton2"), 14);
+		NGUI_buttonBase row = new GameObject("buttonDes").AddComponent<NGUI_buttonBase>();
+		row.data = ChangeAttributeEffect.factory.newSample(effectSid);
+		science.change(row, (int)ButtonCommand.CMD_BUILD_OPEN_DES);
+		return science;
+	}
+
+	[Fact]
+	public void researchAScience()
+	{
+		// queue: one technology task (type 4) for effect 1, 60 s
+		string queue = "byte 0\nbyte 0\nbyte 1\nbyte 4\nint 701\nshort 3\nbyte 1\nbyte 3\nint " + (NOW + 60) + "\nshort 1\nbyte 0\n";
+		using (TestGame game = new TestGame(load(join(SCIENCE_LEVEL1, RENOWN_LEVEL1)) + "reply 1009 3\nbyte 0\n" + queue)) {
+			game.toCity();
+			WindowScience science = scienceDetail(1);
+			Assert.True(science.scienceDes.upgradeButton.gameObject.activeSelf);
+			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
+			game.runUntil(() => task(3, 701) != null);
+			ByteBuffer sent = body(last(game, 1009, 3));
+			sent.readUnsignedByte();
+			Assert.Equal(new[] { 1, 3, 1 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort() });
+			Assert.False(science.scienceDes.upgradeButton.gameObject.activeSelf);
+			Assert.True(science.scienceDes.cancelButton.gameObject.activeSelf);
+			science.change(tab("buildButton3"), 14);
+			Assert.Equal(DateKit.toString(60), science.contentResearch.GetComponentInChildren<WindowScience_Box3>().labelTime.text);
+		}
+	}
+
+	[Fact]
+	public void researchNeedsRenownAndTheCentresLevel()
+	{
+		using (TestGame game = new TestGame(load(SCIENCE_LEVEL1))) {
+			game.toCity();
+			WindowScience science = scienceDetail(1);
+			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
+			Assert.Equal(Translator.trans("@Science build add task error,error8"), tip());   // renown level 0 < 1
+			science = scienceDetail(3);
+			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
+			Assert.Equal(Translator.trans("@Science build add task error,error7"), tip());   // Vitality needs centre level 2
+			Assert.Equal(0, requests(game, 1009, 3));
+		}
+	}
+
+	// ---- J20 altar ----
+
+	static readonly string[] ALTAR_LEVEL1 = { "short 5\nbyte 0\n", "short 5\nbyte 1\n" };
+	const string EMPTY_BUNDLE = "# (PropList.cs:79): ushort prop count 0 (each prop would be ushort sid + Prop.bytesRead: int nums)\nshort 0\n";
+	/// <summary>Load edit: two blank books (prop 21) in the bag.</summary>
+	static readonly string[] BLANK_BOOKS = { EMPTY_BUNDLE, "short 1\nshort 21\nint 2\n" };
+
+	/// <summary>Altar (slot 4), its book tab (the prefab opens on the first tab), then book 101's detail.</summary>
+	static WindowMagic_box bookBox(WindowMagic altar, int bookSid)
+	{
+		altar.centerGroup.SetActive(false);
+		altar.rightGroup.SetActive(false);
+		altar.change(tab("buildButton2"), (int)SelfEventType.BUTTON_CLICK);
+		altar.OnSubItemPop(Prop.factory.newSample(bookSid) as MagicBook);
+		return altar.dialogHook.GetComponentInChildren<WindowMagic_box>();
+	}
+
+	[Fact]
+	public void produceAMagicBookAtTheAltar()
+	{
+		// queue: one book task (type 5) for book 101, 600 s
+		string queue = "byte 0\nbyte 0\nbyte 1\nbyte 5\nint 801\nshort 5\nbyte 1\nbyte 4\nint " + (NOW + 600) + "\nshort 101\nbyte 0\n";
+		using (TestGame game = new TestGame(load(join(ALTAR_LEVEL1, BLANK_BOOKS)) + "reply 1009 2\nbyte 0\n" + queue)) {
+			game.toCity();
+			WindowMagic altar = openBuilding<WindowMagic>(5, 4);
+			WindowMagic_box box = bookBox(altar, 101);
+			Assert.True(box.devButton.gameObject.activeSelf);
+			altar.change(box.devButton, (int)SelfEventType.ADD_TASK);
+			game.runUntil(() => task(4, 801) != null);
+			ByteBuffer sent = body(last(game, 1009, 2));
+			sent.readUnsignedByte();
+			Assert.Equal(new[] { 1, 4, 101 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort() });
+			Assert.False(box.devButton.gameObject.activeSelf);
+			Assert.True(box.cancelButton.gameObject.activeSelf);
+			Assert.Equal(DateKit.toString(600), box.labelBarTime.text);
+		}
+	}
+
+	[Theory]
+	[InlineData(false, 5000, 5)]   // no blank book
+	[InlineData(true, 50, 1)]      // 100 money needed
+	public void aBookNeedsABlankBookAndItsMoney(bool blankBook, int money, int error)
+	{
+		string book = load(blankBook ? join(ALTAR_LEVEL1, BLANK_BOOKS) : ALTAR_LEVEL1)
+			+ "reply 1002 5\nint " + money + "\nint 5000\nint 5000\nint 5000\nint 5000\n";
+		using (TestGame game = new TestGame(book)) {
+			game.toCity();
+			game.runUntil(() => Player.self.getManorBases().getMoney() == money);
+			WindowMagic altar = openBuilding<WindowMagic>(5, 4);
+			WindowMagic_box box = bookBox(altar, 101);
+			altar.change(box.devButton, (int)SelfEventType.ADD_TASK);
+			Assert.Equal(Translator.trans("@Magic build add task error,error" + error), tip());
+			Assert.Equal(0, requests(game, 1009, 2));
+		}
+	}
+}

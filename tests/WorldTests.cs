@@ -1,0 +1,534 @@
+// World map and campaign jobs (J33–J43 of shared/jobs/jobs.md): each test runs the job through the
+// game's own code from the city, with the server replies the job needs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests
+{
+	// 1002/6 "addManorBases" (SceneWorld.cs:30): int x, int y of the placed manor.
+	const string PlaceManor = "reply 1002 6\nint 100\nint 100\n";
+
+	// 1002/1 "requestWorldBases" (WindowWorldBackGround.cs:497): ushort count, per base ushort sid +
+	// bytesShowRead. Another player's manor (ManorBases.bytesShowRead: level, x, y, name, unionId,
+	// protectedEndTime, id, vip) and a gold field (ResourceBases.bytesShowRead: level, x, y, playerName, id).
+	const string WorldBases = @"reply 1002 1
+short 2
+short 1
+byte 3
+short 102
+short 100
+utf Enemy
+long 0
+int 0
+long 20002
+byte 0
+short 2
+byte 2
+short 98
+short 102
+utf
+int 7
+";
+
+	// The same list with the player's own manor at (100,100) added.
+	const string WorldBasesWithHome = WorldBases + @"reply 1002 1
+short 3
+short 1
+byte 3
+short 102
+short 100
+utf Enemy
+long 0
+int 0
+long 20002
+byte 0
+short 2
+byte 2
+short 98
+short 102
+utf
+int 7
+short 1
+byte 1
+short 100
+short 100
+utf Tester
+long 0
+int 0
+long 10001
+byte 0
+";
+
+
+	/// <summary>
+	/// The default load reply (212) with the five fixed resource slots all holding an Iron Mine
+	/// (level 1, then level 0, as the manor view needs: BuildView.update reads every fixed slot's
+	/// building), if soldiers &gt; 0 the first soldier slot holding that many Militia (sid 1), the
+	/// manor's money, and `records` resource bookmarks.
+	/// </summary>
+	static string load(int soldiers, int money = 5000, int records = 0)
+	{
+		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
+		int start = book.IndexOf("reply 212 *");
+		int end = book.IndexOf("\nreply ", start + 1);
+		string body = book.Substring(start, end - start + 1);
+		string fixedSlots = "byte 5\nbool true\nshort 11\nbyte 1\nbool false\nbool false\nbool false\nbool false\n";
+		Assert.Contains(fixedSlots, body);
+		body = body.Replace(fixedSlots, "byte 5\nbool true\nshort 11\nbyte 1\nbool true\nshort 12\nbyte 0\nbool true\nshort 15\nbyte 0\nbool true\nshort 16\nbyte 0\nbool true\nshort 17\nbyte 0\n");
+		if (soldiers > 0) {
+			string slots = "byte 16\n# 16 empty slots (ManorBases.SOLDIER_LENGTH in config/main.xml)\nbyte 0\n";
+			Assert.Contains(slots, body);
+			// slot 0: byte 1, ushort sid, Soldier.bytesRead: int nums, byte 0 effects
+			body = body.Replace(slots, "byte 16\nbyte 1\nshort 1\nint " + soldiers + "\nbyte 0\n");
+		}
+		string cash = "# money, iron, wood, leather, food\nint 5000\n";
+		Assert.Contains(cash, body);
+		body = body.Replace(cash, "int " + money + "\n");
+		string marks = "# bytesReadRecord (Player.cs:2315): byte 0\nbyte 0\n";
+		Assert.Contains(marks, body);
+		string list = "byte " + records + "\n";
+		for (int i = 0; i < records; i++) list += "int " + (2 * i) + "\nint 0\nutf Mark " + i + "\n";
+		body = body.Replace(marks, list);
+		return body;
+	}
+
+
+	// 1002/12 "getBasesInfo" (ArmyTaskManager.cs:722 -> WindowBasesInfo.SetData), zlib body: ushort style,
+	// ManorBases.bytesViewRead (level, x, y, name, sex, nobilityLevel, unionName, fightPower, vip),
+	// byte garrison count (utf name, int power each), int remaining time.
+	const string EnemyInfo = @"reply 1002 12
+zip
+short 1
+byte 3
+short 102
+short 100
+utf Enemy
+byte 1
+byte 2
+utf Wolves
+int 1500
+byte 0
+byte 1
+utf Ally
+int 2500
+int 3600
+end
+";
+
+	// The gold field's view (ResourceBases.bytesViewRead: level, x, y, playerName, commanderLevel,
+	// unionName, comatValue, playerLevel) held by `owner` ("" = NPC), then int remaining time.
+	static string fieldInfo(string owner)
+	{
+		return "reply 1002 12\nzip\nshort 2\nbyte 2\nshort 98\nshort 102\nutf " + owner + "\nbyte 1\nutf\nint 100\nbyte 5\nint 0\nend\n";
+	}
+
+	/// <summary>Army.bytesRead (Army.cs:519): `nums` Militia in slot 0, the target, times, no loot.</summary>
+	static string army(int id, int nums, int x, int y, int start, int arrive)
+	{
+		return "byte " + id + "\nbyte 6\nshort 1\nshort 0\nshort 0\nshort 0\nshort 0\nshort 0\nbyte 6\nint " + nums
+			+ "\nint 0\nint 0\nint 0\nint 0\nint 0\nbyte 6\nint 0\nint 0\nint 0\nint 0\nint 0\nint 0\nint " + x + "\nint " + y
+			+ "\nint " + arrive + "\nint " + start + "\nutf Enemy\nint 0\nint 0\nint 0\nint 0\nint 0\nint 0\nint 0\nshort 0\nbyte 0\nbool false\n";
+	}
+
+	const int Now = 1765000000; // the stand-in's clock (default book, 6 "timeFix")
+
+	/// <summary>Taps the world map view whose label holds `name` and waits for WindowBasesInfo's data.</summary>
+	static WindowBasesInfo inspect(TestGame game, string name)
+	{
+		game.runUntil(() => basesViews().Any(v => v.label.text.Contains(name)));
+		basesViews().First(v => v.label.text.Contains(name)).gameObject.SendMessage("OnClick");
+		WindowBasesInfo info = TestGame.window<WindowBasesInfo>("WindowBasesInfo");
+		game.runUntil(() => info.positionLabel.text != "");
+		return info;
+	}
+
+	static windowReadyFight armyWindow()
+	{
+		return TestGame.window<windowReadyFight>("WindowArmy");
+	}
+
+	static void pressAlertYes()
+	{
+		TestGame.window<Alert>("Alert").change(null, (int)ButtonCommand.CMD_ALERT_OK);
+	}
+
+	static int[] ints(byte[] body, int from, int count)
+	{
+		int[] r = new int[count];
+		for (int i = 0; i < count; i++) r[i] = (body[from + 4 * i] << 24) | (body[from + 4 * i + 1] << 16) | (body[from + 4 * i + 2] << 8) | body[from + 4 * i + 3];
+		return r;
+	}
+
+	static string tr(string key, params string[] args) { return Translator.trans(key, args); }
+
+	static string tip()
+	{
+		Tips t = TestGame.window<Tips>("WindowTips");
+		return t == null ? null : t.msgLabel.text;
+	}
+
+	static string alert()
+	{
+		Alert a = TestGame.window<Alert>("Alert");
+		return a == null ? null : a.message.text;
+	}
+
+	/// <summary>The HUD's scene button (type 11) twice: city → manor → world.</summary>
+	static WindowWorldBackGround toWorld(TestGame game)
+	{
+		foreach (string scene in new[] { "SceneManor", "SceneWorld" }) {
+			WindowUI ui = TestGame.window<WindowUI>("WindowUI");
+			ui.change(ui.goCityBtn.GetComponent<NGUI_buttonBase>(), 11);
+			game.runUntil(() => SceneManager.instance.compareScene(scene) && WindowManager.getWindow("WindowUI") != null);
+		}
+		game.runUntil(() => WindowManager.getWindow("WindowWorldBackGround") != null);
+		return TestGame.window<WindowWorldBackGround>("WindowWorldBackGround");
+	}
+
+	static List<BasesView> basesViews()
+	{
+		WindowWorldBackGround w = TestGame.window<WindowWorldBackGround>("WindowWorldBackGround");
+		return w == null ? new List<BasesView>() : w.GetComponentsInChildren<BasesView>(true).ToList();
+	}
+
+	[Fact]
+	public void worldMapShowsTheBasesAroundTheManor()
+	{
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases)) {
+			game.toCity();
+			toWorld(game);
+			game.runUntil(() => basesViews().Count == 2);
+			Assert.Contains(basesViews(), v => v.label.text.Contains("Enemy"));
+			Assert.Contains(basesViews(), v => v.label.text == "Gold Field Lv.2");
+			var req = game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 1);
+			// left = centre x − 3, top = centre y − 4
+			Assert.Equal(new byte[] { 1, 0, 97, 0, 96, 5, 8 }, req.Body);
+		}
+	}
+
+	[Theory]
+	[InlineData("150", "200", 147, 196)]
+	// values past 500 are clamped to the map edge
+	[InlineData("900", "0", 497, 0)]
+	public void coordinateSearchCentresTheMapOnTheTypedCell(string x, string y, int left, int top)
+	{
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases)) {
+			game.toCity();
+			toWorld(game);
+			game.runUntil(() => basesViews().Count == 2);
+			int asked = game.server.Requests.Count(r => r.Port == 1002 && r.Sub == 1);
+			WindowUI ui = TestGame.window<WindowUI>("WindowUI");
+			ui.xcoordinate.selected = true;
+			game.run(0.04f);
+			ui.xcoordinate.text = x;
+			ui.ycoordinate.selected = true;
+			game.run(0.04f);
+			ui.ycoordinate.text = y;
+			ui.change(null, 78);
+			game.runUntil(() => game.server.Requests.Count(r => r.Port == 1002 && r.Sub == 1) > asked);
+			var req = game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 1);
+			Assert.Equal(new byte[] { 1, (byte)(left >> 8), (byte)left, (byte)(top >> 8), (byte)top, 5, 8 }, req.Body);
+		}
+	}
+
+	[Theory]
+	[InlineData("1a", "5")]
+	[InlineData("5", "")]
+	public void coordinateSearchRefusesWhatIsNotANumber(string x, string y)
+	{
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases)) {
+			game.toCity();
+			toWorld(game);
+			game.runUntil(() => basesViews().Count == 2);
+			WindowUI ui = TestGame.window<WindowUI>("WindowUI");
+			ui.xcoordinate.selected = true;
+			game.run(0.04f);
+			ui.xcoordinate.text = x;
+			ui.ycoordinate.selected = true;
+			game.run(0.04f);
+			ui.ycoordinate.text = y;
+			int asked = game.server.Requests.Count;
+			ui.change(null, 78);
+			Assert.Equal(tr("inputNumber"), tip());
+			game.run(1.5f);
+			Assert.DoesNotContain(game.server.Requests.Skip(asked), r => r.Port == 1002 && r.Sub == 1);
+		}
+	}
+
+	[Fact]
+	public void inspectingAnEnemyManorShowsItsOwnerAndOffersAttack()
+	{
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + EnemyInfo)) {
+			game.toCity();
+			toWorld(game);
+			WindowBasesInfo info = inspect(game, "Enemy");
+			var req = game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 12);
+			Assert.Equal(new[] { 102, 100 }, ints(req.Body, 1, 2));
+			Assert.Equal("EnemyLv.3", info.nameLabel.text);
+			Assert.Equal(" (102,100)", info.positionLabel.text);
+			Assert.Equal("Wolves", info.unionLabel.text);
+			Assert.True(info.attackButton.activeSelf);
+			Assert.True(info.detectButton.activeSelf);
+			Assert.False(info.enterButton.activeSelf);
+			Assert.False(info.assistButton.activeSelf);
+			UILabel garrison = info.grid.transform.GetChild(0).FindChild("nameLabel").GetComponent<UILabel>();
+			Assert.Equal("1.  Ally", garrison.text);
+		}
+	}
+
+	[Theory]
+	// held by nobody: NPC troops, no union row, attack offered
+	[InlineData("", true, false)]
+	// held by the player's own garrison: only "cancel garrison" is offered
+	[InlineData("Tester", false, true)]
+	public void inspectingAResourceFieldShowsWhoHoldsIt(string owner, bool attack, bool cancel)
+	{
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + fieldInfo(owner))) {
+			game.toCity();
+			toWorld(game);
+			WindowBasesInfo info = inspect(game, "Gold Field");
+			Assert.Equal("Gold Field Lv.2", info.nameLabel.text);
+			Assert.Equal(owner == "" ? tr("resource_have", tr("NPC army")) : tr("resource_have", "Tester Lv.5"), info.nobilityLabel.text);
+			Assert.Equal(owner != "", info.unionLabel.gameObject.activeSelf);
+			Assert.Equal(attack, info.attackButton.activeSelf);
+			Assert.Equal(cancel, info.garrisonCancleButton.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void attackingAManorSendsTheArmyAndQueuesItsMarch()
+	{
+		string answers = load(100) + PlaceManor + WorldBases + EnemyInfo
+			+ "reply 1002 7\nbyte 0\n" + army(0, 40, 102, 100, Now, Now + 600);
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			toWorld(game);
+			WindowBasesInfo info = inspect(game, "Enemy");
+			info.change(null, 3036);
+			Assert.Null(WindowManager.getWindow("WindowBasesInfo"));
+			windowReadyFight fight = armyWindow();
+			fight.change(null, 3027);
+			fight.change(null, 23);
+			game.runUntil(() => WindowManager.getWindow("WindowArmy") == null);
+			var req = game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 7);
+			// Army.bytesWrite: id, 6 sids, 6 nums, 6 wounded, then the target x, y
+			Assert.Equal(new[] { 102, 100 }, ints(req.Body, 3 + 12 + 1 + 24 + 1 + 24, 2));
+			Assert.Equal(tr("window army task desc1"), tip());
+			Assert.Equal(1, ArmyTaskManager.instance.getArmyQueue().getArmyLength());
+			Assert.Equal(95, Player.self.getGinger());
+			Assert.Equal(60, Player.self.getManorBases().getSoldiers()[0].getNums());
+		}
+	}
+
+	[Theory]
+	// nothing arranged: refused before any request
+	[InlineData(false, "", "window army error1")]
+	// the server refuses: an army is already going there
+	[InlineData(true, "reply 1002 7\nbyte 4\n", "window army task err4")]
+	public void anAttackThatCannotGoShowsWhy(bool arrange, string reply, string key)
+	{
+		using (TestGame game = new TestGame(load(100) + PlaceManor + WorldBases + EnemyInfo + reply)) {
+			game.toCity();
+			toWorld(game);
+			inspect(game, "Enemy").change(null, 3036);
+			windowReadyFight fight = armyWindow();
+			if (arrange) fight.change(null, 3027);
+			fight.change(null, 23);
+			game.runUntil(() => alert() != null);
+			Assert.Equal(tr(key), alert());
+			Assert.NotNull(WindowManager.getWindow("WindowArmy"));
+			Assert.Equal(0, ArmyTaskManager.instance.getArmyQueue().getArmyLength());
+			Assert.Equal(100, Player.self.getGinger());
+		}
+	}
+
+	[Fact]
+	public void attackingWithAFullMarchQueueIsRefused()
+	{
+		// 1002/8 "requestArmyTask" (ArmyTaskManager.cs:491): bool true, ArmyQueue.bytesRead: byte slots, per slot bool + Army
+		// Four armies on the march: the queue's size at VIP 0 (VipFunction.maxCounts[2]).
+		string queue = "reply 1002 8\nbool true\nbyte 4\n";
+		for (int i = 0; i < 4; i++) queue += "bool true\n" + army(i, 10, 90 + 2 * i, 90, Now, Now + 600);
+		using (TestGame game = new TestGame(load(100) + PlaceManor + WorldBases + EnemyInfo + queue)) {
+			game.toCity();
+			toWorld(game);
+			inspect(game, "Enemy").change(null, 3036);
+			windowReadyFight fight = armyWindow();
+			fight.change(null, 3027);
+			int sent = game.server.Requests.Count;
+			fight.change(null, 23);
+			Assert.Equal(tr("window army task err1"), alert());
+			game.run(0.5f);
+			Assert.DoesNotContain(game.server.Requests.Skip(sent), r => r.Port == 1002 && r.Sub == 7);
+		}
+	}
+
+	// 1002/11 "detectArmy" (ArmyTaskManager.cs:704): long mail uid; then 1017/12 "type_read" (:762), zlib body:
+	// byte mail type 7 (DetectLogMail), Mail.bytesRead (uid, state, subject, toPlayerName, type, time),
+	// DetectLogMail.bytesRead (place, x, y, money, food, wood, iron, leather, basesType, distanceTime,
+	// unionName, soldier names, styles, nums, qualities).
+	const string ScoutReport = @"reply 1002 11
+long 555
+reply 1017 12
+zip
+byte 7
+long 555
+byte 0
+utf Scout
+utf Tester
+byte 7
+int 1765000000
+utf Enemy
+int 102
+int 100
+int 1200
+int 800
+int 600
+int 400
+int 200
+byte 0
+short 60
+utf Wolves
+byte 1
+utf Militia
+byte 1
+utf soldier_1
+byte 1
+int 30
+byte 1
+int 1
+end
+";
+
+	[Fact]
+	public void scoutingAManorPaysAndOpensTheScoutReport()
+	{
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + EnemyInfo + ScoutReport)) {
+			game.toCity();
+			toWorld(game);
+			inspect(game, "Enemy").change(null, 3035);
+			// level 3 base: Army.DETECT_MONEY_CONSUME[3]
+			Assert.Equal(tr("window army detect decs1", "300"), alert());
+			pressAlertYes();
+			game.runUntil(() => WindowManager.getWindow("WindowMail_SeeSurvey") != null);
+			Assert.Null(WindowManager.getWindow("WindowBasesInfo"));
+			Assert.Equal(new[] { 102, 100 }, ints(game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 11).Body, 1, 2));
+			var read = game.server.Requests.Last(r => r.Port == 1017 && r.Sub == 12);
+			Assert.Equal(new byte[] { 12, 2, 0, 0, 0, 0, 0, 0, 0, 0, 2, 43 }, read.Body);
+			WindowMail_SeeSurvey report = TestGame.window<WindowMail_SeeSurvey>("WindowMail_SeeSurvey");
+			Assert.Equal(tr("Mail_ZC1", "Enemy", "102", "100"), report.label_MuBiao[0].text);
+			Assert.Equal("1,200", report.label_ZiYuan_Num[0].text);
+			Assert.Contains("Militia 30", report.label_JunDui[0].text);
+			Assert.True(report.attackButton.activeSelf);
+			Assert.Equal(4700, Player.self.getManorBases().getMoney());
+		}
+	}
+
+	[Fact]
+	public void scoutingWithoutTheMoneyIsRefused()
+	{
+		string poor = load(0, 100) + "reply 1002 5\nint 100\nint 5000\nint 5000\nint 5000\nint 5000\n";
+		using (TestGame game = new TestGame(poor + PlaceManor + WorldBases + EnemyInfo + ScoutReport)) {
+			game.toCity();
+			toWorld(game);
+			inspect(game, "Enemy").change(null, 3035);
+			Assert.Equal(tr("alert2"), alert());
+			pressAlertYes();
+			game.run(0.5f);
+			Assert.DoesNotContain(game.server.Requests, r => r.Port == 1002 && r.Sub == 11);
+			Assert.Equal(100, Player.self.getManorBases().getMoney());
+		}
+	}
+
+	[Fact]
+	public void enteringTheOwnManorFromTheMapReturnsToTheCity()
+	{
+		string own = EnemyInfo.Replace("short 102\nshort 100\nutf Enemy", "short 100\nshort 100\nutf Tester");
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBasesWithHome + own)) {
+			game.toCity();
+			toWorld(game);
+			WindowBasesInfo info = inspect(game, "Tester");
+			Assert.True(info.enterButton.activeSelf);
+			Assert.False(info.attackButton.activeSelf);
+			info.change(null, 3037);
+			game.runUntil(() => SceneManager.instance.compareScene("SceneCity") && WindowManager.getWindow("WindowBuilding") != null);
+		}
+	}
+
+	[Fact]
+	public void cancellingAGarrisonTheQueueDoesNotHoldShowsAnError()
+	{
+		// the queue holds one army, marching elsewhere (an empty queue has no array: see the report)
+		string queue = "reply 1002 8\nbool true\nbyte 1\nbool true\n" + army(0, 10, 90, 90, Now, Now + 600);
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + fieldInfo("Tester") + queue)) {
+			game.toCity();
+			toWorld(game);
+			inspect(game, "Gold Field").change(null, 3038);
+			Assert.Equal(tr("error"), TestGame.window<Alert>("Alert").title.text);
+			Assert.Null(WindowManager.getWindow("WindowBasesInfo"));
+			game.run(0.5f);
+			Assert.DoesNotContain(game.server.Requests, r => r.Port == 1002 && r.Sub == 13);
+		}
+	}
+
+	[Fact]
+	public void bookmarkingABaseSavesItAndTheListDeletesIt()
+	{
+		// 1002/20 "addRecordMessage" (WindowUI.cs:724): byte list type, Player.bytesReadRecord: byte n, (int x, int y, utf name) each
+		string saved = "reply 1002 20\nbyte 1\nbyte 1\nint 102\nint 100\nutf Enemy\n";
+		// 1002/21 "deleterecordMessage" (WindowRecordPosition.cs:168): only isOK() is read
+		string deleted = "reply 1002 21\n";
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + EnemyInfo + saved + deleted)) {
+			game.toCity();
+			toWorld(game);
+			inspect(game, "Enemy").change(null, 83);
+			WindowSelectRecord select = TestGame.window<WindowSelectRecord>("WindowSelectRecord");
+			select.checkBoxs[0].isChecked = true;
+			select.change(null, 7014);
+			game.runUntil(() => WindowManager.getWindow("WindowSelectRecord") == null);
+			Assert.Equal(tr("recordsuccess"), tip());
+			var add = game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 20);
+			Assert.Equal(new[] { 102, 100 }, ints(add.Body, 1, 2));
+			Assert.Equal(1, add.Body[add.Body.Length - 1]);
+			Assert.Equal(1, Player.self.getLocationXY().size());
+
+			TestGame.window<WindowUI>("WindowUI").change(null, 76);
+			WindowRecordPosition list = TestGame.window<WindowRecordPosition>("WindowRecordPosition");
+			Transform rows = list.parentsRoots[0];
+			Assert.Equal(1, rows.childCount);
+			RecordMessageBox row = rows.GetChild(0).GetComponent<RecordMessageBox>();
+			Assert.Equal("Enemy", row.nameLabel.text);
+			list.change(row.deleteBase, (int)Tab2FuncType.BUTTONCLICK);
+			Assert.Equal(tr("deletePositionRecord"), alert());
+			pressAlertYes();
+			game.runUntil(() => Player.self.getLocationXY().size() == 0);
+			Assert.Equal(new byte[] { 21, 0, 1 }, game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 21).Body);
+			Assert.Equal(0, rows.childCount);
+		}
+	}
+
+	[Theory]
+	// no list ticked
+	[InlineData(false, 0, "recorderror01")]
+	// the resource list already holds its 10 bookmarks
+	[InlineData(true, 10, "WindowBaseInfo1_3")]
+	public void aBookmarkThatCannotBeSavedShowsWhy(bool tick, int stored, string key)
+	{
+		using (TestGame game = new TestGame(load(0, 5000, stored) + PlaceManor + WorldBases + EnemyInfo)) {
+			game.toCity();
+			toWorld(game);
+			inspect(game, "Enemy").change(null, 83);
+			WindowSelectRecord select = TestGame.window<WindowSelectRecord>("WindowSelectRecord");
+			select.checkBoxs[0].isChecked = tick;
+			select.change(null, 7014);
+			Assert.Equal(tr(key), tip());
+			Assert.NotNull(WindowManager.getWindow("WindowSelectRecord"));
+			game.run(0.5f);
+			Assert.DoesNotContain(game.server.Requests, r => r.Port == 1002 && r.Sub == 20);
+			Assert.Equal(stored, Player.self.getLocationXY().size());
+		}
+	}
+}
