@@ -1,5 +1,6 @@
 // The start scene as Unity would load it: the root object with GameRoot and what its inspector
-// fields name, and the UI camera (tag "uiCamera") that the windows look for. Its art (the loading
+// fields name, the SDK bridge (AndroidSDKManager, which answers nothing off Android) and the UI camera
+// (tag "uiCamera") that the windows look for. Its art (the loading
 // screen, the font) is blank. Also the player's part of the start: the presses that the login
 // windows wait for, delivered as the pressed buttons would deliver them.
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ public static class StartScene
 		GameObject rootObject = new GameObject("GameRoot");
 		rootObject.SetActive(false);
 		GameRoot root = rootObject.AddComponent<GameRoot>();
+		rootObject.AddComponent<AndroidSDKManager>();
 		root.mainFont = new Font();
 		root.managerLoading = GameObject.Find("/UI Root/ManagerLoading").GetComponent<ManagerLoading>();
 		GameObject camera = GameObject.Find("/UI Root/Camera");

@@ -91,6 +91,8 @@ public class WindowMail_SeeSurvey : NGUI_windowBase, ActionListener
 	{
 		windowReadyFight gatherWin = WindowManager.openWindow("WindowArmy") as windowReadyFight;
 		gatherWin.setState(6);
+		gatherWin.targetX = x;
+		gatherWin.targetY = y;
 		// A sample base carries only the x and y; the army task manager takes it as the gather
 		// target.
 		Bases _base = Bases.factory.newSample(1) as Bases;

@@ -185,6 +185,7 @@ public class WindowMoveHome : NGUI_windowBase, ActionListener {
             contentLabel.text = "@othermovehouse";
             attackButton.SetActive(true);
             noMoveButton.SetActive(false);
+            getMoveHouseMoney(xyPosition);
         }
         else {
             noMoveButton.SetActive(true);

@@ -6,7 +6,7 @@ public class Windowsign1_box : MonoBehaviour {
 	public UILabel dayLabel;  //累计7天
 	public UILabel awardDesc;//奖励描述
 	public NGUI_buttonBase button;
-	private AwardIndex awardindex;
+	private AwardIndex awardindex = new AwardIndex();
 	public GameObject noAward;
 	
 	public UISprite getSprite;
@@ -21,8 +21,6 @@ public class Windowsign1_box : MonoBehaviour {
 	public void setData(int day, int index,string awardDescribe) {
 		dayLabel.text = Translator.trans("WindowSign1_desc", day.ToString());
 		awardDesc.text = awardDescribe;
-		// awardindex is never assigned in this class, so it must be set before this runs or this
-		// line throws.
 		awardindex.index = index+1;
 		awardindex.awardDesc = awardDescribe;
 		int state = Player.self.canGetTotalLoginGift(index+1);

@@ -50,11 +50,11 @@ public class AccountTests
 	}
 
 	/// <summary>Presses through the login windows (as StartScene does) until cond holds.</summary>
-	static void login(TestGame game, Func<bool> cond, string role = "Tester")
+	static void login(TestGame game, Func<bool> cond)
 	{
 		game.runUntil(() => {
 			if (cond()) return true;
-			StartScene.login("tester", role);
+			StartScene.login("tester", "Tester");
 			return false;
 		});
 	}
@@ -328,8 +328,6 @@ public class AccountTests
 		try {
 			using (TestGame game = new TestGame()) {
 				game.toCity();
-				// the SDK object that the start scene holds on the phone (StartScene lacks it)
-				game.root.gameObject.AddComponent<AndroidSDKManager>();
 				WindowGameSetting setting = openGameSetting();
 				setting.change(setting, 3056);
 				WindowServerSetting servers = TestGame.window<WindowServerSetting>("WindowServerSetting");
@@ -344,7 +342,6 @@ public class AccountTests
 				Assert.Equal(Translator.trans("window_serverlistName", "Local Test 2"), TestGame.window<WindowServerList>("WindowServerList").currentServerLabel.text);
 			}
 		} finally {
-			AndroidSDKManager.current = null;
 			deleteServerCache();
 		}
 	}

@@ -1,27 +1,34 @@
 // Jobs J07-J15 (jobs.md "B. City, manor and buildings"): moving between city, manor and world,
 // constructing, upgrading, speeding up / cancelling, demolishing, build queues, resources and buffs.
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class CityTests
 {
-	readonly ITestOutputHelper output;
-	public CityTests(ITestOutputHelper output) { this.output = output; }
-
-	// The default book leaves the manor's fixed resource slots 1-4 empty, which WindowManor cannot
-	// show (BuildView.update reads the slot's building); a real server sends them as level-0 buildings.
-	const string FIXED_SLOTS = "byte 5\nbool true\nshort 11\nbyte 1\nbool false\nbool false\nbool false\nbool false\n";
-
 	const string HALL = "# slot 0: Hall (sid 1, level 1)\nbool true\nshort 1\nbyte 1\n";
 
-	static string manorBook(string more = "", int hallLevel = 1)
+	// The default book with the hall at `hallLevel`, and the replies `more`.
+	static string bookWith(string more = "", int hallLevel = 1)
 	{
-		Assert.Contains(FIXED_SLOTS, TestGame.DefaultBook);
-		Assert.Contains(HALL, TestGame.DefaultBook);
-		return TestGame.DefaultBook.Replace(HALL, "bool true\nshort 1\nbyte " + hallLevel + "\n").Replace(FIXED_SLOTS, "byte 5\nbool true\nshort 11\nbyte 1\nbool true\nshort 12\nbyte 0\nbool true\nshort 15\nbyte 0\nbool true\nshort 16\nbyte 0\nbool true\nshort 17\nbyte 0\n") + "\n" + more;
+		return edit(TestGame.DefaultBook, HALL, "bool true\nshort 1\nbyte " + hallLevel + "\n") + "\n" + more;
+	}
+
+	// The book `book` with one passage of the default load reply replaced (asserted present).
+	static string edit(string book, string old, string now)
+	{
+		Assert.Contains(old, book);
+		return book.Replace(old, now);
+	}
+
+	const string GOLD = "# dailyTaskCount, dailyTaskTime, gold, systemGold, getNobilityLevelRenownTime, getRenownLevelRenownTime, mailTime\nbyte 0\nint 0\nint 500\n";
+	const string VIP = "# sendMailNum, recruitTimes, lastRecruitTime, vipLevel, muteTime, gingerTime, gingerCount\nshort 0\nbyte 0\nint 0\nbyte 0\n";
+	const string BUILD_QUEUE = "# byte buySize, byte buyWaitSize, byte 0 running tasks, byte 0 waiting tasks\nbyte 0\nbyte 0\nbyte 0\nbyte 0\n";
+
+	static string goldAndVip(int gold, int vip)
+	{
+		string book = edit(TestGame.DefaultBook, GOLD, "byte 0\nint 0\nint " + gold + "\n");
+		return edit(book, VIP, "short 0\nbyte 0\nint 0\nbyte " + vip + "\n");
 	}
 
 	static WindowUI ui()
@@ -55,16 +62,11 @@ public class CityTests
 		return game.server.Requests.Count(r => r.Port == port && r.Sub == sub);
 	}
 
-	void dump(int from = 0)
-	{
-		foreach (string l in Engine.log.Skip(from)) output.WriteLine(l);
-	}
-
 	// J07: the scene button cycles city -> manor -> world (placing the manor on first entry) -> city.
 	[Fact]
 	public void sceneButtonCyclesCityManorWorld()
 	{
-		using (TestGame game = new TestGame(manorBook("reply 1002 6\nint 123\nint 45\n"))) {
+		using (TestGame game = new TestGame(bookWith("reply 1002 6\nint 123\nint 45\n"))) {
 			game.toCity();
 			pressGoCity();
 			game.runUntil(() => WindowManager.getWindow("WindowManor") != null);
@@ -91,7 +93,7 @@ public class CityTests
 	[Fact]
 	public void nextSceneStopsBelowWorldLevel()
 	{
-		using (TestGame game = new TestGame(manorBook())) {
+		using (TestGame game = new TestGame(bookWith())) {
 			game.toCity();
 			ui().change(null, 69);
 			game.runUntil(() => WindowManager.getWindow("WindowManor") != null);
@@ -111,7 +113,7 @@ public class CityTests
 	public void buildFarmOnEmptyManorSlot()
 	{
 		string reply = "reply 1002 2\nbyte 0\nbyte 0\nbyte 1\nbyte 2\nint 501\nshort 8\nbyte 2\nbyte 1\nint 1765000600\nbyte 0\n";
-		using (TestGame game = new TestGame(manorBook(reply))) {
+		using (TestGame game = new TestGame(bookWith(reply))) {
 			game.toCity();
 			ui().change(null, 69);
 			game.runUntil(() => WindowManager.getWindow("WindowManor") != null);
@@ -166,16 +168,61 @@ public class CityTests
 		game.run(0.1f);
 	}
 
+	// J08 checks: the city's second barracks slot is still locked at hall level 1 (tip naming the
+	// hall level that opens it, no window); a farm the stock cannot pay is refused by
+	// checkAddResourceVariableBuild (code 1). Nothing reaches the server.
+	[Fact]
+	public void constructionRefusals()
+	{
+		string stock = "# money, iron, wood, leather, food\nint 5000\nint 5000\nint 5000\nint 5000\nint 5000\n";
+		using (TestGame game = new TestGame(edit(bookWith(), stock, "int 5000\nint 5000\nint 5000\nint 5000\nint 10\n"))) {
+			game.toCity();
+			view(11).SendMessage("OnClick");
+			// (The level shown is 25, not 12: the default book sends unbuilt slots as level-0
+			// buildings, which getFunctionBuildNums counts; see the report.)
+			Assert.StartsWith("Create build error,error 7: Barracks, ", tip());
+			Assert.Null(WindowManager.getWindow("WindowBarracks1"));
+
+			ui().change(null, 69);
+			game.runUntil(() => WindowManager.getWindow("WindowManor") != null);
+			view(13).SendMessage("OnClick");
+			WindowBuildCreate create = TestGame.window<WindowBuildCreate>("WindowBuildCreate");
+			create.change(null, 48);
+			create.change(null, 54);
+			Assert.Equal("Create build error,error 1", tip());
+			Assert.Equal(0, sent(game, 1002, 2));
+		}
+	}
+
+	// J08 error reply: the server's refusal of 1002/2 reaches NetErrorManager, which shows its text;
+	// nothing is charged and no construction is queued.
+	[Fact]
+	public void buildRefusedByServer()
+	{
+		using (TestGame game = new TestGame(bookWith("reply 1002 2\nerror 7 Slot is taken\n"))) {
+			game.toCity();
+			ui().change(null, 69);
+			game.runUntil(() => WindowManager.getWindow("WindowManor") != null);
+			int food = Player.self.getManorBases().getFood();
+			view(13).SendMessage("OnClick");
+			WindowBuildCreate create = TestGame.window<WindowBuildCreate>("WindowBuildCreate");
+			create.change(null, 48);
+			create.change(null, 54);
+			game.runUntil(() => tip() == "Slot is taken");
+			Assert.Equal(food, Player.self.getManorBases().getFood());
+			Assert.Equal(0, Player.self.getManorBases().getBuildQueue().getRunSize());
+		}
+	}
+
 	// J09: the farm's upgrade button sends 1002/4 (sid, index), charges the level's cost and shows the
 	// running upgrade (time bar, speed-up and cancel buttons).
 	[Fact]
 	public void upgradeFarmFromItsWindow()
 	{
-		using (TestGame game = new TestGame(manorBook("", 2))) {
-			ManorBases bases = null;
+		using (TestGame game = new TestGame(bookWith("", 2))) {
 			game.answer(upgradeReply(1765000600));
 			WindowFarm farm = openFarm(game);
-			bases = Player.self.getManorBases();
+			ManorBases bases = Player.self.getManorBases();
 			int money = bases.getMoney();
 			Assert.True(farm.buttonUpgrade.gameObject.activeSelf);
 			farm.change(null, 55);
@@ -189,13 +236,32 @@ public class CityTests
 		}
 	}
 
+	// J09 in the city: the hall's window (city slot 0) upgrades the hall through the same 1002/4.
+	[Fact]
+	public void upgradeHallInTheCity()
+	{
+		string reply = "reply 1002 4\nbyte 0\nbyte 0\nbyte 1\nbyte 1\nint 701\nshort 1\nbyte 1\nbyte 0\nint 1765000060\nbyte 0\n";
+		using (TestGame game = new TestGame(reply)) {
+			game.toCity();
+			ManorBases bases = Player.self.getManorBases();
+			int money = bases.getMoney();
+			view(0).SendMessage("OnClick");
+			WindowOffice office = TestGame.window<WindowOffice>("WindowOffice");
+			office.change(null, 55);
+			game.runUntil(() => tip() == "Level Up Build Success");
+			Assert.Equal(new byte[] { 4, 0, 1, 0 }, game.server.Requests.Single(r => r.Port == 1002 && r.Sub == 4).Body);
+			Assert.Equal(money - 200, bases.getMoney());
+			Assert.NotNull(bases.getBuildQueue().getTask(701));
+		}
+	}
+
 	// J09 input checks: the window's requirement rows (hall below the next level) and the level cap
 	// stop the upgrade with a tip; a second upgrade of the same building is refused by
 	// ManorBases.checkUpLevelBuild (code 6) with an alert. None of them reaches the server.
 	[Fact]
 	public void upgradeRefusals()
 	{
-		using (TestGame game = new TestGame(manorBook("", 2))) {
+		using (TestGame game = new TestGame(bookWith("", 2))) {
 			WindowFarm farm = upgradeFarm(game);
 			farm.change(null, 55);
 			Assert.Equal("Up Level build error,error 6", alert().message.text);
@@ -218,7 +284,7 @@ public class CityTests
 	[Fact]
 	public void speedUpUpgradeWithGold()
 	{
-		using (TestGame game = new TestGame(manorBook("reply 1009 5\n", 2))) {
+		using (TestGame game = new TestGame(bookWith("reply 1009 5\n", 2))) {
 			WindowFarm farm = upgradeFarm(game);
 			QueueTask task = Player.self.getManorBases().getBuildQueue().getTask(601);
 			int cost = (task.getLeaveTime() + 59) / 60;
@@ -237,7 +303,7 @@ public class CityTests
 	[Fact]
 	public void speedUpWithoutGoldLeadsToRecharge()
 	{
-		using (TestGame game = new TestGame(manorBook("", 2))) {
+		using (TestGame game = new TestGame(bookWith("", 2))) {
 			WindowFarm farm = upgradeFarm(game, 1765000000 + 600 * 60);
 			farm.change(null, 56);
 			Assert.Equal("Not enough gold", alert().title.text);
@@ -253,7 +319,7 @@ public class CityTests
 	[Fact]
 	public void cancelUpgrade()
 	{
-		using (TestGame game = new TestGame(manorBook("reply 1009 4\n", 2))) {
+		using (TestGame game = new TestGame(bookWith("reply 1009 4\n", 2))) {
 			WindowFarm farm = upgradeFarm(game);
 			farm.change(null, 52);
 			Assert.Equal("Cancel the upgrade?", alert().message.text);
@@ -270,7 +336,7 @@ public class CityTests
 	[Fact]
 	public void demolishFarm()
 	{
-		using (TestGame game = new TestGame(manorBook("reply 1002 3\n"))) {
+		using (TestGame game = new TestGame(bookWith("reply 1002 3\n"))) {
 			WindowFarm farm = openFarm(game);
 			ManorBases bases = Player.self.getManorBases();
 			int food = bases.getFood();
@@ -289,13 +355,208 @@ public class CityTests
 	[Fact]
 	public void demolishRefusedWhileUpgrading()
 	{
-		using (TestGame game = new TestGame(manorBook("", 2))) {
+		using (TestGame game = new TestGame(bookWith("", 2))) {
 			WindowFarm farm = upgradeFarm(game);
 			farm.change(null, 53);
 			confirm(game);
 			Assert.Equal("Delete build error,error 2", tip());
 			Assert.Equal(0, sent(game, 1002, 3));
 			Assert.NotNull(Player.self.getManorBases().getResourceVariableBuild(0));
+		}
+	}
+
+	// J12: at VIP 1 the queue panel's buy button asks for the first extra queue's price (100 gold),
+	// sends 1002/19 (int cost) and on the reply takes the gold and adds a running build slot.
+	[Fact]
+	public void buyBuildQueue()
+	{
+		using (TestGame game = new TestGame(goldAndVip(500, 1) + "\nreply 1002 19\n")) {
+			game.toCity();
+			BuildQueue queue = Player.self.getManorBases().getBuildQueue();
+			int slots = queue.getRunMaxSize(Player.self);
+			ui().queue.change(null, 25);
+			Assert.Equal("Window Queue buy Build Queue: 100", alert().message.text);
+			confirm(game);
+			game.runUntil(() => tip() == "Window Pop Buy Success Title");
+			Assert.Equal(new byte[] { 19, 0, 0, 0, 100 }, game.server.Requests.Single(r => r.Port == 1002 && r.Sub == 19).Body);
+			Assert.Equal(400, Player.self.getTolGold());
+			Assert.Equal(1, queue.getBuySize());
+			Assert.Equal(slots + 1, queue.getRunMaxSize(Player.self));
+		}
+	}
+
+	// J12 check: short of gold, the purchase is not sent and the gold alert leads to recharge.
+	[Fact]
+	public void buyBuildQueueWithoutGold()
+	{
+		using (TestGame game = new TestGame(goldAndVip(30, 1))) {
+			game.toCity();
+			ui().queue.change(null, 25);
+			confirm(game);
+			Assert.Equal("Not enough gold", alert().title.text);
+			Assert.Equal("You need 70 more gold.", alert().message.text);
+			confirm(game);
+			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
+			Assert.Equal(0, sent(game, 1002, 19));
+			Assert.Equal(0, Player.self.getManorBases().getBuildQueue().getBuySize());
+		}
+	}
+
+	// J13: with both build slots busy the queue panel counts down to the earliest end; its build
+	// buff button opens the resource window on its buff tab. (Its build button, 2005,
+	// throws in the stand-in: see the report.)
+	[Fact]
+	public void queuePanelShowsBusyBuildQueue()
+	{
+		string tasks = "byte 0\nbyte 0\nbyte 2\n"
+			+ "byte 1\nint 601\nshort 8\nbyte 2\nbyte 0\nint 1765000300\n"
+			+ "byte 1\nint 602\nshort 1\nbyte 1\nbyte 0\nint 1765000125\n"
+			+ "byte 0\n";
+		using (TestGame game = new TestGame(edit(TestGame.DefaultBook, BUILD_QUEUE, tasks))) {
+			game.toCity();
+			WindowQueues queues = ui().queue;
+			game.run(0.3f);
+			Assert.Equal("00:02:05", queues.disText[0].text);
+			Assert.False(queues.add_text[0].gameObject.activeSelf);
+			queues.change(null, 2998);
+			WindowResourceList list = TestGame.window<WindowResourceList>("WindowResourceList");
+			Assert.True(list.rightGroup.activeSelf);
+			Assert.False(list.leftGroup.activeSelf);
+		}
+	}
+
+	// Once the store's price list is in (GameDataPort, 1015/1), the resource window from the HUD's resource button (WindowUI 3017), switched to its buff tab
+	// by the tab button (type 14 from "rightTabButton").
+	static WindowResourceList openBuffTab(TestGame game)
+	{
+		game.runUntil(() => GameDataPort.Instance.StoreAllGoods.Any(g => g.goodssId == 5001));
+		ui().change(null, 3017);
+		WindowResourceList list = TestGame.window<WindowResourceList>("WindowResourceList");
+		list.change(new GameObject("rightTabButton").AddComponent<NGUI_buttonBase>(), 14);
+		return list;
+	}
+
+	static Transform buffRow(WindowResourceList list, int i)
+	{
+		return list.magicEffectPanel.panelRoot.transform.Find(i.ToString("D6"));
+	}
+
+	const string BUFF_PRICES = "reply 1015 1\nshort 2\nshort 5001\nint 30\n";
+
+	// J15: the buff tab lists the gold book at its store price; buying it asks for the price, sends
+	// 1015/4 (sid, 1), takes the gold the reply gives and starts the gold buff (the row turns into
+	// an active-effect row, the queue panel counts it).
+	[Fact]
+	public void buyGoldBuffBook()
+	{
+		using (TestGame game = new TestGame(BUFF_PRICES + "reply 1015 4\nbyte 0\nint 470\nint 0\n")) {
+			game.toCity();
+			WindowResourceList list = openBuffTab(game);
+			WindowMagicEffect_box row = buffRow(list, 0).GetComponent<WindowMagicEffect_box>();
+			Assert.Equal("30", row.priceLabel.text);
+			list.change(row.buyButton, 2009);
+			Assert.Equal("Window Resource List 6: 30", alert().message.text);
+			confirm(game);
+			game.runUntil(() => tip() == "Window Resource List 6 1");
+			Assert.Equal(new byte[] { 4, 0x13, 0x89, 0, 1 }, game.server.Requests.Single(r => r.Port == 1015 && r.Sub == 4).Body);
+			Assert.Equal(470, Player.self.getTolGold());
+			Assert.NotNull(Player.self.getManorBases().getTypeService(10));
+			Assert.NotNull(buffRow(list, 0).GetComponent<WindowMagicEffect_box1>());
+			Assert.Equal("1/5", ui().queue.resourceListLabe.text);
+		}
+	}
+
+	// J15 check: with less gold than the price nothing is sent and the gold alert leads to recharge.
+	[Fact]
+	public void buyBuffBookWithoutGold()
+	{
+		using (TestGame game = new TestGame(goldAndVip(10, 0) + BUFF_PRICES)) {
+			game.toCity();
+			WindowResourceList list = openBuffTab(game);
+			list.change(buffRow(list, 0).GetComponent<WindowMagicEffect_box>().buyButton, 2009);
+			confirm(game);
+			Assert.Equal("You need 20 more gold.", alert().message.text);
+			confirm(game);
+			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
+			Assert.Equal(0, sent(game, 1015, 4));
+			Assert.Null(Player.self.getManorBases().getTypeService(10));
+		}
+	}
+
+	// The resource rows PanelResourceList clones under its grid: money, food, wood, leather, iron.
+	static GridResource[] resourceRows(WindowResourceList list)
+	{
+		return list.panel.grid.GetComponentsInChildren<GridResource>(true);
+	}
+
+	const string ITEM_PRICES = "reply 1015 3\nint 10\nreply 1015 3\nint 20\nreply 1015 3\nint 30\n";
+
+	// Opens the resource window from the HUD and the detail of resource row `row`, whose three item
+	// prices arrive from 1015/3.
+	static ResourceMore openResourceDetail(TestGame game, int row)
+	{
+		ui().change(null, 3017);
+		WindowResourceList list = TestGame.window<WindowResourceList>("WindowResourceList");
+		ResourceMore more = list.panel.resourceMoreObject.GetComponent<ResourceMore>();
+		// The stand-in fills blank prefabs four levels deep; the store boxes' button labels lie one
+		// level deeper (window, panel, detail, box, button), so the test gives them their label.
+		foreach (StoreBox box in more.storeBoxs)
+			if (box.baseData.textLabel == null) box.baseData.textLabel = box.baseData.gameObject.AddComponent<UILabel>();
+		list.change(resourceRows(list)[row].buttonBase, 3016);
+		game.runUntil(() => more.storeBoxs[2].storeGoodsPrice.text == "30");
+		return more;
+	}
+
+	// J14: the resource list shows stock against storage; a row's detail asks the price of its three
+	// items (1015/3 sid each); buying one confirms the price, sends 1015/4 (sid, 1) and sets the
+	// gold from the reply.
+	[Fact]
+	public void viewResourcesAndBuyResourceItem()
+	{
+		using (TestGame game = new TestGame(ITEM_PRICES + "reply 1015 4\nbyte 0\nint 490\nint 0\n")) {
+			game.toCity();
+			ManorBases bases = Player.self.getManorBases();
+			ResourceMore more = openResourceDetail(game, 0);
+			Assert.StartsWith("5,000/", more.resourceItem.percentLabel.text);
+			Assert.Equal(new[] { 8001, 8002, 8003 }, game.server.Requests.Where(r => r.Port == 1015 && r.Sub == 3).Select(r => r.Body[1] * 256 + r.Body[2]));
+			Assert.Equal("Money Pack 1", more.storeBoxs[0].storeGoodsName.text);
+			WindowResourceList list = TestGame.window<WindowResourceList>("WindowResourceList");
+			list.change(more.storeBoxs[0].baseData, 4013);
+			Assert.Equal("Window Resource List 6: 10", alert().message.text);
+			confirm(game);
+			game.runUntil(() => tip() == "Window Resource List 6 1");
+			Assert.Equal(new byte[] { 4, 0x1F, 0x41, 0, 1 }, game.server.Requests.Single(r => r.Port == 1015 && r.Sub == 4).Body);
+			Assert.Equal(490, Player.self.getTolGold());
+		}
+	}
+
+	// J14: every resource row's detail offers that resource's items (PanelResourceList fixes the sid
+	// ranges per row: money 8001-, food 8013-, wood 8007-, leather 8010-, iron 8004-).
+	[Theory]
+	[InlineData(1, "Food Pack 1")]
+	[InlineData(4, "Iron Pack 1")]
+	public void resourceDetailOffersItsOwnItems(int row, string item)
+	{
+		using (TestGame game = new TestGame(ITEM_PRICES)) {
+			game.toCity();
+			Assert.Equal(item, openResourceDetail(game, row).storeBoxs[0].storeGoodsName.text);
+		}
+	}
+
+	// J14 checks: the buy reply's codes 1-3 keep the gold and show their reason.
+	[Theory]
+	[InlineData(1, "Not enough gold")]
+	[InlineData(2, "Goods Not Found")]
+	[InlineData(3, "Backpack Not Enough Space")]
+	public void resourceItemPurchaseRefused(int code, string text)
+	{
+		using (TestGame game = new TestGame(ITEM_PRICES + "reply 1015 4\nbyte " + code + "\nint 0\nint 0\n")) {
+			game.toCity();
+			ResourceMore more = openResourceDetail(game, 0);
+			TestGame.window<WindowResourceList>("WindowResourceList").change(more.storeBoxs[0].baseData, 4013);
+			confirm(game);
+			game.runUntil(() => tip() == text);
+			Assert.Equal(500, Player.self.getTolGold());
 		}
 	}
 }

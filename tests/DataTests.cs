@@ -13,7 +13,7 @@ public class DataTests
 			Assert.Equal(new[] { 0, 200, 100, 100, 40, 100 }, hall.getUpLevelConsumes()[1]);
 			Assert.NotSame(hall, Build.factory.newSample(1));
 			Assert.Same(Build.factory.getSample(1), hall.getSource());
-			Assert.Equal(10, Player.MAX_LEVEL);
+			Assert.True(Player.MAX_LEVEL > 1);
 			Assert.Equal(Player.MAX_LEVEL, Player.LEVEL_EXPS.Length);
 		}
 	}

@@ -28,6 +28,12 @@ public class MilitaryTests
 		c.gameObject.SendMessage("OnClick");
 	}
 
+	/// <summary>Nothing the game ran threw (the engine logs exceptions as "Error" lines).</summary>
+	static void noErrors()
+	{
+		Assert.Equal("", string.Join("\n", Engine.log.FindAll(l => l.StartsWith("Error") && !l.StartsWith("Error: [error]"))));
+	}
+
 	static string tip()
 	{
 		Tips tips = WindowManager.getWindow("WindowTips") as Tips;
@@ -98,6 +104,7 @@ public class MilitaryTests
 			WindowBarracks1_Box3 row = barracks.contentResearching.GetComponentInChildren<WindowBarracks1_Box3>();
 			Assert.Equal(Translator.trans("WindowBarracks_2") + 3, row.labelCurNum.text);
 			Assert.Equal(DateKit.toString(600), row.labelTime.text);
+			noErrors();
 		}
 	}
 
@@ -136,6 +143,7 @@ public class MilitaryTests
 			recruit(game, barracks, 3, 1);
 			Assert.Equal(Translator.trans("@Barracks1 build add task error,error3"), tip());   // one run slot, no wait slot
 			Assert.Equal(1, requests(game, 1009, 1));
+			noErrors();
 		}
 	}
 
@@ -149,6 +157,7 @@ public class MilitaryTests
 			game.runUntil(() => tip() == "queue busy");
 			Assert.Equal(5000, Player.self.getManorBases().getMoney());
 			Assert.Null(task(1, 501));
+			noErrors();
 		}
 	}
 
@@ -195,6 +204,7 @@ public class MilitaryTests
 			assertQueueRequest(last(game, 1009, 5), 5, 501);
 			Assert.Equal(490, Player.self.getGold());
 			Assert.Null(task(1, 501));
+			noErrors();
 		}
 	}
 
@@ -210,6 +220,7 @@ public class MilitaryTests
 			WindowBarracks1 barracks = TestGame.window<WindowBarracks1>("WindowBarracks1");
 			game.run(0.1f);
 			Assert.Empty(barracks.contentResearching.GetComponentsInChildren<WindowBarracks1_Box3>());
+			noErrors();
 		}
 	}
 
@@ -224,6 +235,7 @@ public class MilitaryTests
 			alertOk();
 			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
 			Assert.Equal(0, requests(game, 1009, 5));
+			noErrors();
 		}
 	}
 
@@ -294,6 +306,7 @@ public class MilitaryTests
 			camp.change(camp.button3.GetComponent<ButtonBase>(), 14);
 			WindowBarracks1_Box3 row = camp.rightContent.GetComponentInChildren<WindowBarracks1_Box3>();
 			Assert.Equal(Translator.trans("WindowBarracks_2") + 5, row.labelCurNum.text);
+			noErrors();
 		}
 	}
 
@@ -312,20 +325,26 @@ public class MilitaryTests
 			camp.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_BARRACK_TRAIN);
 			Assert.Equal(Translator.trans("@Barracks1 build train task error,error1"), tip());   // rangers need camp level 2
 			Assert.Equal(0, requests(game, 1009, 11));
+			noErrors();
 		}
 	}
 
 	// ---- J19 science ----
 
 	static readonly string[] SCIENCE_LEVEL1 = { "short 3\nbyte 0\n", "short 3\nbyte 1\n" };
-	static readonly string[] RENOWN_LEVEL1 = { "byte 0\n# dailyTaskCount", "byte 1\n# dailyTaskCount" };
+	/// <summary>Load edit: the player's renown level (the value just before the dailyTaskCount comment).</summary>
+	static string[] renown(int level)
+	{
+		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
+		int end = book.IndexOf("\n# dailyTaskCount");
+		string line = book.Substring(book.LastIndexOf('\n', end - 1) + 1, end - book.LastIndexOf('\n', end - 1) - 1);
+		return new[] { line + "\n# dailyTaskCount", "byte " + level + "\n# dailyTaskCount" };
+	}
 
 	/// <summary>Science centre (slot 3), its research tab, then the detail of effectSid (the row's type 42).</summary>
 	static WindowScience scienceDetail(int effectSid)
 	{
 		WindowScience science = openBuilding<WindowScience>(3, 3);
-		// the detail panel's prefab points back at its window
-		science.scienceDes.fawin = science;
 		science.change(tab("buildButton1"), 14);
 		science.change(tab("buildButton2"), 14);
 		NGUI_buttonBase row = new GameObject("buttonDes").AddComponent<NGUI_buttonBase>();
@@ -339,7 +358,7 @@ public class MilitaryTests
 	{
 		// queue: one technology task (type 4) for effect 1, 60 s
 		string queue = "byte 0\nbyte 0\nbyte 1\nbyte 4\nint 701\nshort 3\nbyte 1\nbyte 3\nint " + (NOW + 60) + "\nshort 1\nbyte 0\n";
-		using (TestGame game = new TestGame(load(join(SCIENCE_LEVEL1, RENOWN_LEVEL1)) + "reply 1009 3\nbyte 0\n" + queue)) {
+		using (TestGame game = new TestGame(load(join(SCIENCE_LEVEL1, renown(1))) + "reply 1009 3\nbyte 0\n" + queue)) {
 			game.toCity();
 			WindowScience science = scienceDetail(1);
 			Assert.True(science.scienceDes.upgradeButton.gameObject.activeSelf);
@@ -352,13 +371,14 @@ public class MilitaryTests
 			Assert.True(science.scienceDes.cancelButton.gameObject.activeSelf);
 			science.change(tab("buildButton3"), 14);
 			Assert.Equal(DateKit.toString(60), science.contentResearch.GetComponentInChildren<WindowScience_Box3>().labelTime.text);
+			noErrors();
 		}
 	}
 
 	[Fact]
 	public void researchNeedsRenownAndTheCentresLevel()
 	{
-		using (TestGame game = new TestGame(load(SCIENCE_LEVEL1))) {
+		using (TestGame game = new TestGame(load(join(SCIENCE_LEVEL1, renown(0))))) {
 			game.toCity();
 			WindowScience science = scienceDetail(1);
 			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
@@ -367,6 +387,7 @@ public class MilitaryTests
 			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
 			Assert.Equal(Translator.trans("@Science build add task error,error7"), tip());   // Vitality needs centre level 2
 			Assert.Equal(0, requests(game, 1009, 3));
+			noErrors();
 		}
 	}
 
@@ -405,6 +426,7 @@ public class MilitaryTests
 			Assert.False(box.devButton.gameObject.activeSelf);
 			Assert.True(box.cancelButton.gameObject.activeSelf);
 			Assert.Equal(DateKit.toString(600), box.labelBarTime.text);
+			noErrors();
 		}
 	}
 
@@ -423,6 +445,307 @@ public class MilitaryTests
 			altar.change(box.devButton, (int)SelfEventType.ADD_TASK);
 			Assert.Equal(Translator.trans("@Magic build add task error,error" + error), tip());
 			Assert.Equal(0, requests(game, 1009, 2));
+			noErrors();
+		}
+	}
+
+	// ---- J21 runes ----
+
+	static readonly string[] LEVEL30 = { "int 100\nbyte 1\nint 0\n", "int 100\nbyte 30\nint 0\n" };
+
+	/// <summary>Load edit: `count` rune stones (prop 30) in the bag.</summary>
+	static string[] runeStones(int count)
+	{
+		return new[] { EMPTY_BUNDLE, "short 1\nshort 30\nint " + count + "\n" };
+	}
+
+	/// <summary>Altar's rune tab (opens at level 30; the runes are made there), rune 2 picked.</summary>
+	static RuneGroup runeTab()
+	{
+		WindowMagic altar = openBuilding<WindowMagic>(5, 4);
+		altar.change(tab("buildButton1"), (int)SelfEventType.BUTTON_CLICK);
+		Assert.True(altar.runeGroup.gameObject.activeSelf);
+		altar.runeGroup.change(null, (int)ButtonCommand.CMD_WINDOWMAGIC_RUNE_ELF);
+		return altar.runeGroup;
+	}
+
+	[Fact]
+	public void upgradeARuneWithItsStones()
+	{
+		using (TestGame game = new TestGame(load(join(ALTAR_LEVEL1, LEVEL30, runeStones(3))) + "reply 1034 1\nbool true\n")) {
+			game.toCity();
+			RuneGroup runes = runeTab();
+			Rune rune = Player.self.getManorBases().getRune(2);
+			int level = rune.getLevel();
+			Assert.Equal(3, rune.getPropNum());
+			Assert.Equal("CMD_WINDOWMAGIC_RUNE_STRONGTH", runes.button1.cmd);
+			runes.change(runes.button1, ButtonBase.getCmdType(runes.button1.cmd));
+			game.runUntil(() => rune.getLevel() == level + 1);
+			ByteBuffer sent = body(last(game, 1034, 1));
+			sent.readUnsignedByte();
+			Assert.Equal(2, sent.readUnsignedShort());
+			Assert.Equal(Translator.trans("@WindowMagic_rune_updatelevelsuc"), tip());
+			Assert.Equal(0, Player.self.getBundle().getPropCount(30));
+			noErrors();
+		}
+	}
+
+	[Fact]
+	public void missingRuneStonesAreBoughtWithGoldAndTheRuneUpgraded()
+	{
+		// 1015/3 price 10 a stone; 1034/2: bought (0), upgraded, gold 480 + 0 system gold
+		string book = "reply 1015 3\nint 10\nreply 1034 2\nbyte 0\nbool true\nint 480\nint 0\n";
+		using (TestGame game = new TestGame(load(join(ALTAR_LEVEL1, LEVEL30, runeStones(1))) + book)) {
+			game.toCity();
+			RuneGroup runes = runeTab();
+			Rune rune = Player.self.getManorBases().getRune(2);
+			int level = rune.getLevel();
+			Assert.Equal("CMD_WINDOWMAGIC_RUNE_BUYUPLEVEL", runes.button1.cmd);
+			runes.change(runes.button1, ButtonBase.getCmdType(runes.button1.cmd));
+			game.runUntil(() => WindowManager.getWindow("Alert") != null);
+			Assert.Equal(Translator.trans("windowMagic_rune_buyNotice", "20"), (WindowManager.getWindow("Alert") as Alert).message.text);
+			alertOk();
+			game.runUntil(() => rune.getLevel() == level + 1);
+			ByteBuffer sent = body(last(game, 1034, 2));
+			sent.readUnsignedByte();
+			Assert.Equal(new[] { 30, 2, 2 }, new[] { sent.readUnsignedShort(), sent.readUnsignedShort(), sent.readUnsignedShort() });
+			Assert.Equal(480, Player.self.getGold());
+			Assert.Equal(Translator.trans("@WindowMagic_rune_updatelevelsuc"), tip());
+			noErrors();
+		}
+	}
+
+	// ---- J22 magic-tower guards ----
+
+	[Fact]
+	public void upgradeAMagicTowerGuardWithCrystals()
+	{
+		// two crystals (prop 11); 1043/1 answers with an empty body
+		string[] crystals = { EMPTY_BUNDLE, "short 1\nshort 11\nint 2\n" };
+		string[] tower = { "short 19\nbyte 0\n", "short 19\nbyte 1\n" };
+		using (TestGame game = new TestGame(load(join(tower, crystals)) + "reply 1043 1\n")) {
+			game.toCity();
+			BuildManager.instance.getBuildView(19, 10).OnClick();
+			WindowMagicTowers towers = TestGame.window<WindowMagicTowers>("WindowMagicTowers");
+			NGUI_buttonBase guardButton = new GameObject("guard").AddComponent<NGUI_buttonBase>();
+			guardButton.data = Guard.factory.newSample(1);
+			towers.change(guardButton, 10050);
+			Assert.True(towers.towerContent.gameObject.activeSelf);
+			towers.change(guardButton, (int)ButtonCommand.CMD_BUILD_UPLEVEL);
+			game.runUntil(() => Player.self.getManorBases().getGuard(1) != null);
+			ByteBuffer sent = body(last(game, 1043, 1));
+			sent.readUnsignedByte();
+			Assert.Equal(new[] { 1, 0 }, new[] { sent.readUnsignedShort(), sent.readUnsignedShort() });
+			Assert.Equal(1, Player.self.getManorBases().getGuard(1).getLevel());
+			Assert.Equal(1, Player.self.getBundle().getPropCount(11));
+			Assert.Equal(Translator.trans("@upSuccess"), tip());
+			noErrors();
+		}
+	}
+
+	// ---- J23 / J24 army window ----
+
+	/// <summary>The HUD's arming button (3021): the army window in state 2 (own army / defence).</summary>
+	static windowReadyFight armyWindow()
+	{
+		WindowUI ui = TestGame.window<WindowUI>("WindowUI");
+		ui.change(new GameObject("armingButton").AddComponent<NGUI_buttonBase>(), (int)ButtonCommand.CMD_WINDOW_UI_ARMING);
+		return TestGame.window<windowReadyFight>("WindowArmy");
+	}
+
+	static Army arranged(windowReadyFight army)
+	{
+		return army.armyGroup.GetComponent<ArmyGroup>().getArmy();
+	}
+
+	static NGUI_buttonBase button()
+	{
+		return new GameObject("button").AddComponent<NGUI_buttonBase>();
+	}
+
+	[Fact]
+	public void arrangeTheArmySetItAsDefenceAndCancelIt()
+	{
+		// 1006/5 setDefendArmy: true; 1006/6 cancel: true, then the soldiers as they are back home
+		string book = "reply 1006 5\nbool true\nreply 1006 6\nbool true\n" + soldierSlots(1, 50);
+		using (TestGame game = new TestGame(load(soldiers(1, 50)) + book)) {
+			game.toCity();
+			windowReadyFight army = armyWindow();
+			Assert.Equal(Translator.trans("@WindowArmy Label arming"), army.armingLabel.text);
+			army.change(button(), (int)ButtonCommand.CMD_WINDOW_READY_FIGHT_MOST);
+			Assert.Equal(1, arranged(army).getSoldierSids()[0]);
+			int placed = arranged(army).getSoldierNums().Sum();
+			Assert.True(placed > 0);
+			army.change(button(), (int)ButtonCommand.CMD_WINDOW_ARMY_ARMING);
+			game.runUntil(() => !Player.self.getManorBases().getDefendArmy().isNull());
+			Assert.Equal(5, game.server.Requests.Last(r => r.Port == 1006 && r.Sub == 5).Body[0]);
+			Assert.Equal(Translator.trans("@window army set defense army desc1"), tip());
+			Assert.Equal(Translator.trans("@windowArmy_Disaming"), army.armingLabel.text);
+			Assert.Equal(50 - placed, Player.self.getManorBases().getSoldierCount(1));
+			army.change(button(), (int)ButtonCommand.CMD_WINDOW_ARMY_DISARMING);
+			game.runUntil(() => Player.self.getManorBases().getDefendArmy().isNull());
+			Assert.Equal(Translator.trans("@window army set defense army desc2"), tip());
+			Assert.Equal(Translator.trans("@WindowArmy Label arming"), army.armingLabel.text);
+			Assert.Equal(50, Player.self.getManorBases().getSoldierCount(1));
+			noErrors();
+		}
+	}
+
+	[Fact]
+	public void anEmptyArmyIsNotSetAsDefence()
+	{
+		using (TestGame game = new TestGame(load(soldiers(1, 50)))) {
+			game.toCity();
+			windowReadyFight army = armyWindow();
+			army.change(button(), (int)ButtonCommand.CMD_WINDOW_ARMY_ARMING);
+			game.run(0.5f);
+			Assert.Equal(0, requests(game, 1006, 5));
+			Assert.True(Player.self.getManorBases().getDefendArmy().isNull());
+			noErrors();
+		}
+	}
+
+	/// <summary>Load edit: the wounded slots hold (sid, count) pairs.</summary>
+	static string[] wounded(params int[] sidCount)
+	{
+		string empty = "# bytesReadWoundeds (ManorBases.cs:2809): byte slot count, per slot byte 0 = empty\nbyte 16\n";
+		for (int i = 0; i < 16; i++) empty += "byte 0\n";
+		return new[] { empty, soldierSlots(sidCount) };
+	}
+
+	/// <summary>The army window's cure tab ("fixButton") with its wounded list built.</summary>
+	static PanelCureArmy cureTab(TestGame game, windowReadyFight army)
+	{
+		army.change(tab("fixButton"), 14);
+		PanelCureArmy cure = army.cureGroup.GetComponent<PanelCureArmy>();
+		game.run(0.1f);
+		return cure;
+	}
+
+	static NGUI_buttonBase woundedButton(int sid)
+	{
+		NGUI_buttonBase b = button();
+		b.data = Player.self.getManorBases().getWoundeds().First(w => w != null && w.getSid() == sid);
+		return b;
+	}
+
+	static string alertText()
+	{
+		Alert alert = WindowManager.getWindow("Alert") as Alert;
+		return alert == null ? null : alert.message.text;
+	}
+
+	[Fact]
+	public void healWoundedSoldiersWithGold()
+	{
+		// 1006/2: cured (0), gold 498, system gold 0, money 5000, soldiers (20 militia), no wounded
+		string book = "reply 1006 2\nbyte 0\nint 498\nint 0\nint 5000\n" + soldierSlots(1, 20) + soldierSlots();
+		using (TestGame game = new TestGame(load(wounded(1, 20)) + book)) {
+			game.toCity();
+			windowReadyFight army = armyWindow();
+			PanelCureArmy cure = cureTab(game, army);
+			Assert.True(cure.firstItem.activeSelf);   // the cure-all row shows while there are wounded
+			cure.change(woundedButton(1), (int)ButtonCommand.CMD_CURE_ITEM_GOLD);
+			Assert.Contains("Militia", alertText());
+			alertOk();
+			game.runUntil(() => Player.self.getManorBases().getSoldierCount(1) == 20);
+			Assert.Equal(new byte[] { 2, 1, 0, 1 }, last(game, 1006, 2).Body);
+			Assert.Equal(498, Player.self.getGold());
+			Assert.Equal(Translator.trans("@Curing soldier success"), tip());
+			Assert.Equal(0, Player.self.getManorBases().getCurrentWoundeds());
+			Assert.True(army.armyGroup.activeSelf);   // nothing left to heal: back to the army tab
+			noErrors();
+		}
+	}
+
+	[Fact]
+	public void healingBeyondTheGoldOrMoneyIsRefused()
+	{
+		// 6000 wounded militia: 600 gold (the player has 500) or 6000 money (5000)
+		using (TestGame game = new TestGame(load(wounded(1, 6000)))) {
+			game.toCity();
+			PanelCureArmy cure = cureTab(game, armyWindow());
+			cure.change(woundedButton(1), (int)ButtonCommand.CMD_CURE_ITEM_GOLD);
+			Assert.Equal(Translator.trans("WindowMagicT10", "600"), alertText());
+			WindowManager.getWindow("Alert").change(null, (int)ButtonCommand.CMD_ALERT_CANCEL);
+			cure.change(woundedButton(1), (int)ButtonCommand.CMD_CURE_ITEM_MONEY);
+			Assert.Equal(Translator.trans("Curing soldier failed2"), alertText());
+			Assert.Equal(0, requests(game, 1006, 2));
+			noErrors();
+		}
+	}
+
+	// ---- speed-up and cancel in the other queue windows (J18, J19, J20) ----
+
+	/// <summary>Load edit: building `sid` at level 1 whose queue runs one task (type byte and fields as book lines).</summary>
+	static string[] runningTask(int sid, string task)
+	{
+		string old = "short " + sid + "\nbyte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0\n";
+		return new[] { old, "short " + sid + "\nbyte 1\nbyte 0\nbyte 0\nbyte 1\n" + task + "byte 0\n" };
+	}
+
+	static void assertQueueRequest(Request r, int sub, int taskSid, int index)
+	{
+		ByteBuffer b = body(r);
+		Assert.Equal(sub, b.readUnsignedByte());
+		Assert.True(b.readBoolean());
+		Assert.Equal(new[] { taskSid, 1, index }, new[] { b.readInt(), b.readUnsignedByte(), b.readUnsignedByte() });
+	}
+
+	[Fact]
+	public void cancelTrainingInTheCamp()
+	{
+		string training = "byte 7\nint 601\nshort 18\nbyte 1\nbyte 9\nint " + (NOW + 600) + "\nshort 2\nint 5\n";
+		using (TestGame game = new TestGame(load(runningTask(18, training)) + "reply 1009 4\n")) {
+			game.toCity();
+			WindowTrainingCamp camp = openBuilding<WindowTrainingCamp>(18, 9);
+			camp.change(camp.button3.GetComponent<ButtonBase>(), 14);
+			WindowBarracks1_Box3 row = camp.rightContent.GetComponentInChildren<WindowBarracks1_Box3>();
+			Assert.Equal(Translator.trans("WindowBarracks_2") + 5, row.labelCurNum.text);
+			click(row.xButton);
+			alertOk();
+			game.runUntil(() => task(9, 601) == null);
+			assertQueueRequest(last(game, 1009, 4), 4, 601, 9);
+			game.run(0.1f);
+			Assert.Empty(camp.rightContent.GetComponentsInChildren<WindowBarracks1_Box3>());
+			noErrors();
+		}
+	}
+
+	[Fact]
+	public void cancelAResearch()
+	{
+		string research = "byte 4\nint 701\nshort 3\nbyte 1\nbyte 3\nint " + (NOW + 60) + "\nshort 1\n";
+		using (TestGame game = new TestGame(load(runningTask(3, research)) + "reply 1009 4\n")) {
+			game.toCity();
+			WindowScience science = scienceDetail(1);
+			Assert.True(science.scienceDes.cancelButton.gameObject.activeSelf);
+			click(science.scienceDes.cancelButton);
+			alertOk();
+			game.runUntil(() => task(3, 701) == null);
+			assertQueueRequest(last(game, 1009, 4), 4, 701, 3);
+			Assert.True(science.scienceDes.upgradeButton.gameObject.activeSelf);
+			noErrors();
+		}
+	}
+
+	[Fact]
+	public void speedUpAMagicBookWithGold()
+	{
+		string book = "byte 5\nint 801\nshort 5\nbyte 1\nbyte 4\nint " + (NOW + 600) + "\nshort 101\n";
+		using (TestGame game = new TestGame(load(runningTask(5, book)) + "reply 1009 5\n")) {
+			game.toCity();
+			WindowMagic altar = openBuilding<WindowMagic>(5, 4);
+			WindowMagic_box box = bookBox(altar, 101);
+			game.run(0.1f);
+			Assert.True(box.addSpeedButton.gameObject.activeSelf);
+			click(box.addSpeedButton);
+			Assert.Equal(Translator.trans("WindowMagicT13", "10"), alertText());
+			alertOk();
+			game.runUntil(() => Player.self.getGold() == 490);
+			assertQueueRequest(last(game, 1009, 5), 5, 801, 4);
+			Assert.Equal(0, task(4, 801).getLeaveTime());
+			noErrors();
 		}
 	}
 }

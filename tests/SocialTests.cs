@@ -233,6 +233,107 @@ end
 		}
 	}
 
+	[Theory]
+	[InlineData(40, 42, false)]
+	[InlineData(100, 100, true)]
+	public void counterAttackFromAReportAimsAtItsPlaceButNotAtOwnManor(int x, int y, bool ownManor)
+	{
+		string answers = OneReport.Replace("utf Farm\nint 40\nint 42\n", "utf Farm\nint " + x + "\nint " + y + "\n");
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowMail_ResourceSurvey report = openReport(game);
+			report.change(report, 39);
+			game.run(0.1f);
+			windowReadyFight army = TestGame.window<windowReadyFight>("WindowArmy");
+			if (ownManor) {
+				Assert.Equal(Translator.trans("window army task desc8"), alert().message.text);
+				Assert.Null(army);
+			} else {
+				Assert.Equal(x, army.targetX);
+				Assert.Equal(y, army.targetY);
+			}
+		}
+	}
+
+	const string BattleReport = @"
+reply 1017 3
+zip
+short 1
+short 1
+short 1
+long 99
+byte 0
+utf Battle
+utf System
+int 1765000000
+end
+reply 1017 12
+zip
+byte 3
+long 99
+byte 0
+utf Battle
+utf Tester
+byte 3
+int 1765000000
+utf Enemy
+utf Reds
+utf Castle
+int 50
+int 60
+byte 1
+int 0
+int 100
+int 0
+int 0
+int 0
+int 0
+long 777
+byte 1
+int 10
+int 20
+short 65534
+int 0
+int 0
+int 0
+int 0
+int 0
+byte 0
+byte 0
+end
+reply 1023 1
+bool false
+reply 1011 2
+";
+
+	[Fact]
+	public void battleReportIsReplayedAndSharedToWorldChat()
+	{
+		using (TestGame game = new TestGame(BattleReport)) {
+			game.toCity();
+			MessagePort.LAST_SEND_TIME = 0;
+			WindowMail mail = open<WindowMail>(game, 26, "WindowMail");
+			mail.change(mail, 16);
+			game.runUntil(() => mail.getShowLogMailNum() == 1);
+			mail.contentGetLogMail.transform.GetChild(0).gameObject.SendMessage("OnClick");
+			game.runUntil(() => TestGame.window<WindowMail_seefight>("WindowMail_SEEFIGHT") != null);
+			WindowMail_seefight report = TestGame.window<WindowMail_seefight>("WindowMail_SEEFIGHT");
+
+			report.change(report, 36);
+			waitTip(game, "@invaild fight id");
+			Assert.Equal(Book.Encode("byte 1\nlong 777"), sent(game, 1023, 1).Single().Body);
+
+			report.change(report, 40);
+			game.runUntil(() => count(game, 1011, 2) == 1);
+			byte[] body = sent(game, 1011, 2)[0].Body;
+			Assert.Equal(Book.Encode("int 9\nbyte 1\nlong 777"), body.Skip(body.Length - 13).ToArray());
+			Assert.Equal(2, body[0]);
+			game.run(0.2f);
+			Assert.Null(TestGame.window<WindowMail_seefight>("WindowMail_SEEFIGHT"));
+			Assert.Null(TestGame.window<WindowMail>("WindowMail"));
+		}
+	}
+
 	[Fact]
 	public void reportDeleteRefusedShowsTheServerError()
 	{
@@ -392,6 +493,710 @@ end
 			Assert.Equal(Book.Encode("byte 5\nlong 77\nshort 0"), sent(game, 1017, 5).Single().Body);
 			Assert.Null(TestGame.window<WindowWriteMail>("WindowWriteMail"));
 			Assert.NotNull(TestGame.window<WindowMail>("WindowMail"));
+		}
+	}
+
+	// ---- J48 chat ----
+
+	/// <summary>
+	/// What the WindowChat1 prefab holds and the engine stand-in's blank prefab lacks: 30 message
+	/// rows named "0".."29" under parentsMessageObjcet (WindowChat1.init indexes them by name), and
+	/// the tagged objects that WindowChatName.Start finds (input, name label, channel tabs, private
+	/// tab). The test puts them into the prefab before the game instantiates it.
+	/// </summary>
+	static void chatPrefab()
+	{
+		GameObject root = Resources.Load("scenes/windows/WindowChat1") as GameObject;
+		WindowChat1 prefab = root.GetComponent<WindowChat1>();
+		Transform rows = prefab.parentsMessageObjcet.transform;
+		for (int i = rows.GetChildCount(); i < 30; i++) part<MessageContent>(rows, i.ToString(), "Untagged");
+		prefab.chatInput.gameObject.tag = "windowChatInput";
+		prefab.nameLabelShow.tag = "windowchatNameLabel";
+		if (!root.GetComponentsInChildren<NGUI_TapContentBase>(true).Any(t => t.gameObject.tag == "windowchatbuttonGroup")) {
+			part<NGUI_TapContentBase>(root.transform, "buttonGroup", "windowchatbuttonGroup");
+			part<PVZ_TapbuttonBase>(root.transform, "privateButton", "RightprivateButton");
+		}
+	}
+
+	static void part<T>(Transform parent, string name, string tag)
+	{
+		GameObject g = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("scenes/windows/chat/" + typeof(T).Name));
+		g.name = name;
+		g.tag = tag;
+		g.transform.parent = parent;
+	}
+
+	static WindowChat1 openChat(TestGame game)
+	{
+		MessagePort.LAST_SEND_TIME = 0; // a static of the game: the last test's send must not count
+		chatPrefab();
+		return open<WindowChat1>(game, 4004, "WindowChat1");
+	}
+
+	static void say(WindowChat1 chat, string text)
+	{
+		chat.chatInput.input.text = text;
+		chat.change(chat, 4003);
+	}
+
+	[Fact]
+	public void worldChatIsSentAndShown()
+	{
+		using (TestGame game = new TestGame("reply 1011 2\n")) {
+			game.toCity();
+			WindowChat1 chat = openChat(game);
+			say(chat, "hello all");
+			game.runUntil(() => MessagePort.worldCache.size() > 0 && ((Message)MessagePort.worldCache.get(MessagePort.worldCache.size() - 1)).getText() == "hello all");
+			Assert.Equal(Book.Encode("byte 2\nutf hello all\nint 0"), sent(game, 1011, 2).Single().Body);
+			game.run(0.2f);
+			Assert.Contains(chat.parentsMessageObjcet.GetComponentsInChildren<MessageContent>(true), m => m.firstNameMessage.text.Contains("hello all"));
+		}
+	}
+
+	[Theory]
+	[InlineData("world", "  ", null)]
+	[InlineData("union", "hi", "You are not in a union.")]
+	[InlineData("muted", "hi", "You are muted for ")]
+	[InlineData("twice", "hi", "Wait ")]
+	public void chatChecksStopTheSend(string when, string text, string alertStart)
+	{
+		using (TestGame game = new TestGame("reply 1011 2\nreply 1011 3\n")) {
+			game.toCity();
+			WindowChat1 chat = openChat(game);
+			int before = 0;
+			if (when == "union") chat.change(chat, 4001);
+			if (when == "muted") Player.self.setMuteTime(TimeKit.getSecondTime() + 100);
+			if (when == "twice") {
+				say(chat, "first");
+				game.runUntil(() => MessagePort.LAST_SEND_TIME != 0);
+				before = 1;
+			}
+			say(chat, text);
+			game.run(0.5f);
+			Assert.Equal(before, game.server.Requests.Count(r => r.Port == 1011));
+			if (alertStart == null) Assert.Null(alert());
+			else Assert.StartsWith(alertStart, alert().message.text);
+		}
+	}
+
+	// ---- J49 chat sender: profile, private chat ----
+
+	[Fact]
+	public void pressingASenderShowsProfileAndStartsPrivateChat()
+	{
+		string answers = "reply 1020 1\nutf Knights\nint 12345\nutf head_2\nreply 1011 1\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowChat1 chat = openChat(game);
+			game.server.Push(TcpManager.MESSAGE_PORT, Book.Encode("short 3\nutf Friend\nlong 20002\nutf hi there\nint 0"));
+			MessageContent row = null;
+			game.runUntil(() => (row = chat.parentsMessageObjcet.GetComponentsInChildren<MessageContent>(true)
+				.FirstOrDefault(m => m.showMessage != null && m.showMessage.getText() == "hi there")) != null);
+
+			chat.change(row.nguibuttonbase, 4009);
+			game.runUntil(() => TestGame.window<WindowChatName>("WindowChatName") != null);
+			WindowChatName profile = TestGame.window<WindowChatName>("WindowChatName");
+			Assert.Equal(Book.Encode("byte 1\nlong 20002"), sent(game, 1020, 1).Single().Body);
+			Assert.Equal("Friend", profile.roleName.text);
+			Assert.Equal("Knights", profile.unionName.text);
+			Assert.Equal("12,345", profile.battleValue.text);
+
+			game.run(0.1f);
+			var f = typeof(WindowChat1).GetField("MessageObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			profile.change(profile, 4012);
+			say(chat, "psst");
+			game.runUntil(() => count(game, 1011, 1) == 1);
+			Assert.Equal(Book.Encode("byte 1\nlong 20002\nutf psst\nint 0"), sent(game, 1011, 1)[0].Body);
+		}
+	}
+
+	[Fact]
+	public void pressingASharedReportAsksForTheReplayAndRejectsABadId()
+	{
+		using (TestGame game = new TestGame("reply 1023 1\nbool false\n")) {
+			game.toCity();
+			WindowChat1 chat = openChat(game);
+			game.server.Push(TcpManager.MESSAGE_PORT, Book.Encode("short 3\nutf Friend\nlong 20002\nutf look\nint 9\nbyte 1\nlong 4242"));
+			MessageContent row = null;
+			game.runUntil(() => (row = chat.parentsMessageObjcet.GetComponentsInChildren<MessageContent>(true)
+				.FirstOrDefault(m => m.showMessage != null && m.showMessage.getFightLogId() == 4242)) != null);
+			chat.change(row.nguibuttonbase, 4009);
+			waitTip(game, "@invaild fight id");
+			Assert.Equal(Book.Encode("byte 1\nlong 4242"), sent(game, 1023, 1).Single().Body);
+			Assert.Empty(sent(game, 1020, 1));
+			Assert.True(SceneManager.instance.compareScene("SceneCity"));
+		}
+	}
+
+	[Fact]
+	public void pressingOwnOrSystemMessageDoesNothing()
+	{
+		using (TestGame game = new TestGame()) {
+			game.toCity();
+			WindowChat1 chat = openChat(game);
+			game.server.Push(TcpManager.MESSAGE_PORT, Book.Encode("short 2\nutf System\nlong 1\nutf server notice\nint 0"));
+			game.server.Push(TcpManager.MESSAGE_PORT, Book.Encode("short 3\nutf Tester\nlong 10001\nutf my words\nint 0"));
+			MessageContent[] rows = null;
+			game.runUntil(() => (rows = chat.parentsMessageObjcet.GetComponentsInChildren<MessageContent>(true)
+				.Where(m => m.showMessage != null && (m.showMessage.getText() == "server notice" || m.showMessage.getText() == "my words")).ToArray()).Length == 2);
+			foreach (MessageContent row in rows) chat.change(row.nguibuttonbase, 4009);
+			game.run(0.5f);
+			Assert.Empty(sent(game, 1020, 1));
+			Assert.Null(TestGame.window<WindowChatName>("WindowChatName"));
+		}
+	}
+
+	// ---- J50 invite friends, share, rate ----
+
+	/// <summary>
+	/// The SDK bridge (AndroidSDKManager, a component of the start scene in Unity: its Awake sets
+	/// `current`) is not made by example/StartScene.cs; sharing and rating call it.
+	/// </summary>
+	static void sdk(TestGame game)
+	{
+		game.root.gameObject.AddComponent<AndroidSDKManager>();
+	}
+
+	static WindowInvit openInvit(TestGame game)
+	{
+		sdk(game);
+		WindowManager.openWindow("WindowInvit");
+		game.run(0.1f);
+		return TestGame.window<WindowInvit>("WindowInvit");
+	}
+
+	[Fact]
+	public void bindingAFriendCodeGrantsTheAward()
+	{
+		using (TestGame game = new TestGame("reply 1030 3\nshort 1\nint 1024\nint 10\n")) {
+			game.toCity();
+			WindowInvit invit = openInvit(game);
+			int gold = Player.self.getSystemGold();
+			invit.input.text = "123456";
+			invit.change(invit, 93);
+			game.runUntil(() => tip() != null && tip().StartsWith("Share success"), 10);
+			Assert.Equal(Book.Encode("byte 3\nlong 123456"), sent(game, 1030, 3).Single().Body);
+			Assert.Equal(gold + 10, Player.self.getSystemGold());
+		}
+	}
+
+	[Theory]
+	[InlineData("")]
+	[InlineData("12a4")]
+	public void friendCodeMustBeDigits(string code)
+	{
+		using (TestGame game = new TestGame("reply 1030 3\nshort 1\nint 1024\nint 10\n")) {
+			game.toCity();
+			WindowInvit invit = openInvit(game);
+			invit.input.text = code;
+			invit.change(invit, 93);
+			waitTip(game, "@chatinputErrorOnlyNum");
+			game.run(0.3f);
+			Assert.Empty(sent(game, 1030, 3));
+		}
+	}
+
+	[Fact]
+	public void sharingFetchesTheShareCodeOnce()
+	{
+		using (TestGame game = new TestGame("reply 1030 1\nlong 5551234\n")) {
+			game.toCity();
+			WindowInvit invit = openInvit(game);
+			invit.change(invit, 88);
+			game.runUntil(() => Player.self.getShareCode() == 5551234);
+			invit.change(invit, 88);
+			game.run(0.3f);
+			Assert.Single(sent(game, 1030, 1));
+		}
+	}
+
+	[Fact]
+	public void claimingAnInviteTierGrantsItsAward()
+	{
+		using (TestGame game = new TestGame("reply 1030 2\nshort 1\nint 1024\nint 7\n")) {
+			game.toCity();
+			WindowInvit invit = openInvit(game);
+			int gold = Player.self.getSystemGold();
+			NGUI_buttonBase tier = invit.gameObject.AddComponent<NGUI_buttonBase>();
+			tier.data = 2;
+			invit.change(tier, 94);
+			game.runUntil(() => Player.self.getSystemGold() == gold + 7);
+			Assert.Equal(Book.Encode("byte 2\nbyte 2"), sent(game, 1030, 2).Single().Body);
+			Assert.True(ShareManager.instance.checkGetShareAward(2));
+		}
+	}
+
+	[Fact]
+	public void ratingTheGamePaysOnlyOnce()
+	{
+		using (TestGame game = new TestGame("reply 1039 1\n")) {
+			game.toCity();
+			WindowInvit invit = openInvit(game);
+			int gold = Player.self.getSystemGold();
+			invit.change(invit, 102);
+			game.runUntil(() => Player.self.getEvaluate());
+			invit.change(invit, 102);
+			game.run(0.3f);
+			Assert.Single(sent(game, 1039, 1));
+			Assert.Equal(gold + 20, Player.self.getSystemGold());
+		}
+	}
+
+	// ---- J51 gift code ----
+
+	static WindowGetTreasure openTreasure(TestGame game)
+	{
+		// The settings prefab has one switch button per STATES bit (7); the stand-in's blank
+		// array has 8, which WindowSetting.init cannot index.
+		WindowSetting prefab = (Resources.Load("scenes/windows/WindowSetting") as GameObject).GetComponent<WindowSetting>();
+		prefab.selects = prefab.selects.Take(7).ToArray();
+		WindowGameSetting setting = open<WindowGameSetting>(game, 3072, "WindowGameSetting");
+		setting.change(setting, 72);
+		WindowSetting more = TestGame.window<WindowSetting>("WindowSetting");
+		more.change(more.gameObject.AddComponent<NGUI_buttonBase>(), 94);
+		return TestGame.window<WindowGetTreasure>("WindowGetTreasure");
+	}
+
+	[Fact]
+	public void giftCodeIsSentAndRefusalShown()
+	{
+		using (TestGame game = new TestGame("reply 1042 1\nerror 2 code used\n")) {
+			game.toCity();
+			WindowGetTreasure treasure = openTreasure(game);
+			treasure.input.text = "ABCDEFGH12345678";
+			treasure.change(treasure, 3045);
+			game.runUntil(() => tip() == "code used", 10);
+			Assert.Equal(Book.Encode("byte 1\nutf ABCDEFGH12345678"), sent(game, 1042, 1).Single().Body);
+		}
+	}
+
+	[Theory]
+	[InlineData("ABCDEFGH1234567")]
+	[InlineData("ABCDEFGH123456789")]
+	public void giftCodeMustHave16Characters(string code)
+	{
+		using (TestGame game = new TestGame("reply 1042 1\n")) {
+			game.toCity();
+			WindowGetTreasure treasure = openTreasure(game);
+			treasure.input.text = code;
+			treasure.change(treasure, 3045);
+			waitTip(game, "@WindowGetTreasure_Error");
+			game.run(0.3f);
+			Assert.Empty(sent(game, 1042, 1));
+		}
+	}
+
+	// ---- J52 rankings ----
+
+	static string rankReply(int sub, int ownRank)
+	{
+		return "reply 1024 " + sub + "\nint " + ownRank + "\nutf Tester\nshort 1\nint 900\n"
+			+ "short 2\nint 1\nutf Alpha\nshort 30\nint 123456\nint 2\nutf Beta\nshort 28\nint 99000\n";
+	}
+
+	[Fact]
+	public void rankingsShowOwnEntryFirstAndFetchEachTabOnce()
+	{
+		using (TestGame game = new TestGame(rankReply(3, -1) + rankReply(2, 7))) {
+			game.toCity();
+			WindowRankTop rank = open<WindowRankTop>(game, 4017, "WindowRankTop");
+			Transform fight = rank.rankParentsContents[0].transform;
+			game.runUntil(() => fight.GetChildCount() == 3);
+			Assert.Equal(Book.Encode("byte 3\nshort 1"), sent(game, 1024, 3).Single().Body);
+			RankCell own = fight.Find("000000").GetComponent<RankCell>();
+			Assert.Equal("[118c0a]" + Translator.trans("WIndowRankNotChart") + "[-]", own.rankLabel.text);
+			Assert.Contains("123,456", fight.Find("000001").GetComponent<RankCell>().totleStarNumLabel.text);
+
+			rank.change(rank, 4020);
+			Transform honour = rank.rankParentsContents[2].transform;
+			game.runUntil(() => honour.GetChildCount() == 3);
+			Assert.Equal("[118c0a]7[-]", honour.Find("000000").GetComponent<RankCell>().rankLabel.text);
+
+			rank.change(rank, 4018);
+			game.run(0.3f);
+			Assert.Single(sent(game, 1024, 3));
+			Assert.Equal(3, fight.GetChildCount());
+		}
+	}
+
+	[Theory]
+	[InlineData(4019, 1, false)]
+	[InlineData(0, 3, true)]
+	public void rankingErrorsAreShown(int tab, int sub, bool asTip)
+	{
+		using (TestGame game = new TestGame("reply 1024 " + sub + "\nerror 5 rank busy\n")) {
+			game.toCity();
+			WindowRankTop rank = open<WindowRankTop>(game, 4017, "WindowRankTop");
+			if (tab != 0) rank.change(rank, tab);
+			if (asTip) game.runUntil(() => tip() == "rank busy", 10);
+			else game.runUntil(() => alert() != null && alert().message.text == "rank busy", 10);
+		}
+	}
+
+	// ---- J53 chronicle ----
+
+	/// <summary>The WindowChronicle prefab holds 20 rows named "0".."19" in its list panel (init indexes them by name).</summary>
+	static void chroniclePrefab()
+	{
+		WindowChronicle prefab = (Resources.Load("scenes/windows/WindowChronicle") as GameObject).GetComponent<WindowChronicle>();
+		Transform rows = prefab.draggPanel.transform;
+		for (int i = rows.GetChildCount(); i < 20; i++) part<ChronicleMessage>(rows, i.ToString(), "Untagged");
+	}
+
+	const string ChronicleReply = @"
+reply 1032 3
+short 2
+int 300
+utf benji
+utf Alpha
+utf 2025-12-06
+int 1
+byte 0
+int 400
+utf zhanji
+utf Lions
+utf 2025-12-06
+int 7
+byte 0
+utf Boss
+short 45
+";
+
+	static string rowText(WindowChronicle chronicle, int row)
+	{
+		return chronicle.draggPanel.transform.Find(row.ToString()).GetComponent<ChronicleMessage>().contentLabel.text;
+	}
+
+	static byte[] lastChronicleRequest(TestGame game)
+	{
+		return sent(game, 1032, 3).Last().Body;
+	}
+
+	[Fact]
+	public void chronicleShowsEntriesAndPagesWithinBounds()
+	{
+		using (TestGame game = new TestGame(ChronicleReply)) {
+			game.toCity();
+			chroniclePrefab();
+			WindowChronicle chronicle = open<WindowChronicle>(game, 3999, "WindowChronicle");
+			game.runUntil(() => chronicle.Pages.text == "1/3");
+			Assert.Equal(Book.Encode("byte 3\nshort 0\nbyte 20"), lastChronicleRequest(game));
+			Assert.Equal("     Windowchronicle joureny 300: Alpha\n", rowText(chronicle, 0));
+			Assert.Equal("     Windowchronicle joureny 400: Lions, Boss\n", rowText(chronicle, 1));
+
+			chronicle.change(chronicle, 4031);
+			game.runUntil(() => count(game, 1032, 3) == 2);
+			Assert.Equal(Book.Encode("byte 3\nshort 0\nbyte 20"), lastChronicleRequest(game));
+			for (int page = 2; page <= 4; page++) {
+				chronicle.change(chronicle, 4032);
+				game.runUntil(() => count(game, 1032, 3) == page + 1);
+			}
+			Assert.Equal(Book.Encode("byte 3\nshort 40\nbyte 20"), lastChronicleRequest(game));
+			game.runUntil(() => chronicle.Pages.text == "3/3");
+		}
+	}
+
+	// ---- J54 bag items: use / sell ----
+
+	static void giveProp(int sid, int nums)
+	{
+		Prop prop = (Prop)Prop.factory.newSample(sid);
+		prop.setNums(nums);
+		Player.self.getBundle().incrProp(prop);
+	}
+
+	static GoodsBox goodsRow(TestGame game, string name)
+	{
+		WindowGoods goods = open<WindowGoods>(game, 60, "WindowGoods");
+		game.run(0.1f);
+		return goods.GetComponentsInChildren<GoodsBox>(true).First(b => b.nameLabel.text == name);
+	}
+
+	static WindowGoodsDialog pressUse(TestGame game, GoodsBox row)
+	{
+		row.useListener.gameObject.SendMessage("OnClick");
+		game.runUntil(() => TestGame.window<WindowGoodsDialog>("player/WindowGoodsDialog") != null);
+		return TestGame.window<WindowGoodsDialog>("player/WindowGoodsDialog");
+	}
+
+	[Fact]
+	public void usingBagItemsSpendsThemAndRefreshesTheBag()
+	{
+		using (TestGame game = new TestGame("reply 1013 1\n")) {
+			game.toCity();
+			giveProp(8001, 3);
+			GoodsBox row = goodsRow(game, "Money Pack 1");
+			Assert.Equal("3", row.countLabel.text);
+			WindowGoodsDialog dialog = pressUse(game, row);
+			dialog.OnAddButton(null);
+			dialog.OnUseButton(null);
+			waitTip(game, "@WindowResourceList9");
+			Assert.Equal(Book.Encode("byte 1\nshort 8001\nshort 0\nshort 2"), sent(game, 1013, 1).Single().Body);
+			Assert.Equal(1, Player.self.getBundle().getPropCount(8001));
+		}
+	}
+
+	[Fact]
+	public void sellingBagItemsRemovesThem()
+	{
+		using (TestGame game = new TestGame("reply 1013 2\n")) {
+			game.toCity();
+			giveProp(8001, 3);
+			WindowGoodsDialog dialog = pressUse(game, goodsRow(game, "Money Pack 1"));
+			dialog.OnMaxButton(null);
+			dialog.OnSaleButton(null);
+			waitTip(game, "@WindowResourceList10");
+			Assert.Equal(Book.Encode("byte 2\nshort 8001\nshort 3"), sent(game, 1013, 2).Single().Body);
+			Assert.Equal(0, Player.self.getBundle().getPropCount(8001));
+		}
+	}
+
+	[Fact]
+	public void refusedUseKeepsTheItems()
+	{
+		using (TestGame game = new TestGame("reply 1013 1\nerror 4 not now\n")) {
+			game.toCity();
+			giveProp(8001, 3);
+			pressUse(game, goodsRow(game, "Money Pack 1")).OnUseButton(null);
+			game.runUntil(() => tip() == "not now", 10);
+			Assert.Equal(3, Player.self.getBundle().getPropCount(8001));
+		}
+	}
+
+	[Fact]
+	public void unusableItemHasNoUseButton()
+	{
+		using (TestGame game = new TestGame()) {
+			game.toCity();
+			giveProp(30, 1);
+			Assert.False(goodsRow(game, "Rune Order").useListener.gameObject.activeSelf);
+		}
+	}
+
+	// ---- J55 store ----
+
+	static string catalogue(int price)
+	{
+		return "reply 1015 1\nshort 2\nshort 8001\nint " + price + "\n";
+	}
+
+	/// <summary>The catalogue comes from GameDataPort's login-time request (a static of the game), so the test waits for this game's reply.</summary>
+	static WindowStoreDialog openStoreDialog(TestGame game, int price = 10)
+	{
+		game.runUntil(() => count(game, 1015, 1) > 0 && GameDataPort.Instance.StoreAllGoods.Any(g => g.goodssId == 8001 && g.goodsPrice == price));
+		WindowGoods goods = open<WindowGoods>(game, 103, "WindowGoods");
+		StoreBox row = null;
+		game.runUntil(() => (row = goods.GetComponentsInChildren<StoreBox>(true).FirstOrDefault(b => b.storeGoodsName.text == "Money Pack 1")) != null);
+		goods.store.change(row.baseData, 4013);
+		return TestGame.window<WindowStoreDialog>("WindowStoreDialog");
+	}
+
+	[Fact]
+	public void buyingInTheStorePutsGoodsInTheBag()
+	{
+		string answers = catalogue(10) + "reply 1015 2\nbyte 0\nshort 8001\nint 2\nint 480\nint 0\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowStoreDialog dialog = openStoreDialog(game);
+			Assert.Equal("10", dialog.sNumMoney.text);
+			dialog.OnAddButton(null);
+			Assert.Equal("20", dialog.sNumMoney.text);
+			dialog.change(dialog, 4015);
+			waitTip(game, "@StoreBuyMessage");
+			Assert.Equal(Book.Encode("byte 2\nshort 8001\nshort 2"), sent(game, 1015, 2).Single().Body);
+			Assert.Equal(2, Player.self.getBundle().getPropCount(8001));
+			Assert.Equal(480, Player.self.getGold());
+		}
+	}
+
+	[Theory]
+	[InlineData(1, "@windowGoodsMoneyErrorTitle")]
+	[InlineData(2, "@GoodsNotFound")]
+	[InlineData(3, "@BackpackNotEnoughSpace")]
+	public void storeRefusalsAreShownAndNothingIsAdded(int code, string tipKey)
+	{
+		using (TestGame game = new TestGame(catalogue(10) + "reply 1015 2\nbyte " + code + "\n")) {
+			game.toCity();
+			WindowStoreDialog dialog = openStoreDialog(game);
+			dialog.change(dialog, 4015);
+			waitTip(game, tipKey);
+			Assert.Equal(0, Player.self.getBundle().getPropCount(8001));
+			Assert.Equal(500, Player.self.getGold());
+		}
+	}
+
+	[Fact]
+	public void emptyQuantityClosesTheStoreDialogWithoutBuying()
+	{
+		using (TestGame game = new TestGame(catalogue(10) + "reply 1015 2\nbyte 0\nshort 8001\nint 1\nint 490\nint 0\n")) {
+			game.toCity();
+			WindowStoreDialog dialog = openStoreDialog(game);
+			dialog.input.text = " ";
+			dialog.change(dialog, 4015);
+			game.run(0.3f);
+			Assert.Null(TestGame.window<WindowStoreDialog>("WindowStoreDialog"));
+			Assert.Empty(sent(game, 1015, 2));
+		}
+	}
+
+	[Fact]
+	public void tooLittleGoldOffersRechargeInsteadOfBuying()
+	{
+		using (TestGame game = new TestGame(catalogue(800))) {
+			game.toCity();
+			WindowStoreDialog dialog = openStoreDialog(game, 800);
+			dialog.change(dialog, 4015);
+			game.run(0.2f);
+			Assert.Empty(sent(game, 1015, 2));
+			Assert.Equal(Translator.trans("BuildUpError1_1", "300"), alert().message.text);
+			alert().closeAlert(alert().yesButton, 0, false);
+			game.runUntil(() => TestGame.window<WindowRecharge>("WindowRecharge") != null);
+		}
+	}
+
+	// ---- J56 merit exchange ----
+
+	/// <summary>
+	/// The default book's role has no exchange-count slots (bytesReadChangeNum reads 0 values), so
+	/// no daily count can be kept; this login gives it one (sid 0, count 0) pair as the server
+	/// sends one pair per merit good.
+	/// </summary>
+	static string withExchangeSlot(string answers)
+	{
+		const string none = "# bytesReadChangeNum (Player.cs:1800): ushort 0\nshort 0\n";
+		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
+		Assert.Contains(none, book);
+		return book.Replace(none, "short 2\nshort 0\nshort 0\n") + answers;
+	}
+
+	/// <summary>Opens the merit shop once the login-time list (default book: Random Move, limit 5 a day, 100 merit) is in.</summary>
+	static WindowStoreDialog openMeritDialog(TestGame game, int merit)
+	{
+		game.runUntil(() => count(game, 1015, 6) > 0 && GameDataPort.Instance.MeritorallGoods.Length == 1);
+		Player.self.getManorBases().setFightScore(merit);
+		WindowMeritorious shop = (WindowMeritorious)WindowManager.openWindow("WindowMeritorious");
+		StoreBox row = null;
+		game.runUntil(() => (row = shop.GetComponentsInChildren<StoreBox>(true).FirstOrDefault(b => b.storeGoodsName.text == "Random Move")) != null);
+		shop.change(row.baseData, (int)UIGoodsClickType.MERITORIOUS);
+		return TestGame.window<WindowStoreDialog>("WindowStoreDialog");
+	}
+
+	[Fact]
+	public void meritIsExchangedForGoods()
+	{
+		using (TestGame game = new TestGame(withExchangeSlot("reply 1015 5\nbyte 0\nshort 22\nint 1\nint 900\n"))) {
+			game.toCity();
+			WindowStoreDialog dialog = openMeritDialog(game, 1000);
+			Assert.Equal("100", dialog.sNumMoney.text);
+			dialog.change(dialog, 3069);
+			waitTip(game, "@StorechangeMessage");
+			Assert.Equal(Book.Encode("byte 5\nshort 0\nshort 22\nshort 1"), sent(game, 1015, 5).Single().Body);
+			Assert.Equal(1, Player.self.getBundle().getPropCount(22));
+			Assert.Equal(900, Player.self.getManorBases().getFightScore());
+			Assert.Equal(1, Player.self.getChangeNumBySid(22, 0));
+			Assert.Equal(Translator.trans("unioncityplaymsg", "900"), TestGame.window<WindowMeritorious>("WindowMeritorious").currentMeritor.text);
+		}
+	}
+
+	[Theory]
+	[InlineData(100, 0, "@unioncityerror4")]
+	[InlineData(1000, 5, "@unioncityerror1")]
+	public void meritExchangeChecksSendNothing(int merit, int exchangedToday, string tipKey)
+	{
+		using (TestGame game = new TestGame(withExchangeSlot("reply 1015 5\nbyte 0\nshort 22\nint 1\nint 900\n"))) {
+			game.toCity();
+			Player.self.setChangeTime((int)TimeKit.getSecondTime());
+			if (exchangedToday > 0) Player.self.incrChangeNumBySid(22, exchangedToday, 0);
+			WindowStoreDialog dialog = openMeritDialog(game, merit);
+			dialog.change(dialog, 3069);
+			waitTip(game, tipKey);
+			game.run(0.3f);
+			Assert.Empty(sent(game, 1015, 5));
+		}
+	}
+
+	// ---- J57 VIP ----
+
+	/// <summary>Each VIP row of the WindowVip prefab holds 9 labels (level, six benefits, badge, cap); the stand-in's blank rows hold none.</summary>
+	static void vipPrefab()
+	{
+		WindowVip prefab = (Resources.Load("scenes/windows/WindowVip") as GameObject).GetComponent<WindowVip>();
+		foreach (GameObject row in prefab.VipMessageObjects)
+			for (int i = row.GetComponentsInChildren<UILabel>(true).Length; i < 9; i++)
+				part<UILabel>(row.transform, "label" + i, "Untagged");
+	}
+
+	[Theory]
+	[InlineData(0, "Vip Recharge: 300, 1")]
+	[InlineData(9, "Vip Recharge 1")]
+	public void vipWindowShowsGoldToNextLevel(int vip, string need)
+	{
+		using (TestGame game = new TestGame("reply 1021 1\nint 300\n")) {
+			game.toCity();
+			Player.self.setVipLevel(vip);
+			vipPrefab();
+			WindowVip window = open<WindowVip>(game, 4016, "WindowVip");
+			game.runUntil(() => window.needGoldNum.text == need);
+			Assert.Equal(Book.Encode("byte 1"), sent(game, 1021, 1).Single().Body);
+			Assert.Equal(Translator.trans("VipCurVipLabel", vip.ToString()), window.curvipValue.text);
+			Assert.Equal(Translator.trans("vip_v1_1"), window.VipMessageObjects[1].GetComponentsInChildren<UILabel>()[1].text);
+		}
+	}
+
+	[Fact]
+	public void vipRechargeLinkOpensRecharge()
+	{
+		using (TestGame game = new TestGame("reply 1021 1\nint 300\nreply 1021 2\nint 0\nint 60\nreply 1031 5\nbyte 0\n")) {
+			game.toCity();
+			vipPrefab();
+			WindowVip window = open<WindowVip>(game, 4016, "WindowVip");
+			window.change(window, 3054);
+			game.runUntil(() => TestGame.window<WindowRecharge>("WindowRecharge") != null);
+			game.run(0.1f);
+			Assert.Null(TestGame.window<WindowVip>("WindowVip"));
+		}
+	}
+
+	// ---- J58 recharge (in-app purchase) ----
+
+	const string RechargeAnswers = "reply 1021 2\nint 40\nint 60\nreply 1031 5\nbyte 1\nshort 202\nint 2\n";
+
+	[Fact]
+	public void rechargeWindowShowsGoldVipProgressGoodsAndGifts()
+	{
+		using (TestGame game = new TestGame(RechargeAnswers)) {
+			game.toCity();
+			WindowRecharge recharge = open<WindowRecharge>(game, 115, "WindowRecharge");
+			game.runUntil(() => recharge.chargeDes.text != "" && recharge.grid.transform.GetChildCount() == 3 && recharge.giftGrid.transform.GetChildCount() == 1);
+			Assert.Equal(Translator.trans("windowrechargetitlegold", "500"), recharge.goldLabel.text);
+			Assert.Equal(Translator.trans("WindowRecharge_currentVIP", "0"), recharge.vipLabel.text);
+			Assert.Equal(Translator.trans("WindowRecharge_chargeTips", "40", "1", "60"), recharge.chargeDes.text);
+			Assert.Equal(0.4f, recharge.slider.sliderValue, 3);
+			Assert.Equal("300 Gold", recharge.grid.transform.Find("1").GetComponent<WindowRechargeBox>().nameLabel.text);
+			Assert.Equal("Gold Pack*2", recharge.giftGrid.GetComponentInChildren<GiftItem>().name.text);
+			Assert.Equal(Book.Encode("byte 5"), sent(game, 1031, 5).Single().Body);
+			Assert.Equal(Book.Encode("byte 2"), sent(game, 1021, 2).Single().Body);
+		}
+	}
+
+	[Fact]
+	public void payButtonBuysNothing()
+	{
+		using (TestGame game = new TestGame(RechargeAnswers)) {
+			game.toCity();
+			WindowRecharge recharge = open<WindowRecharge>(game, 115, "WindowRecharge");
+			game.runUntil(() => recharge.grid.transform.GetChildCount() == 3);
+			int requests = game.server.Requests.Count;
+			WindowRechargeBox second = recharge.grid.transform.Find("1").GetComponent<WindowRechargeBox>();
+			recharge.change(second.GetComponent<NGUI_buttonBase>(), 110);
+			Assert.Equal("icon_radio_fg", second.selectSprite.spriteName);
+			recharge.change(recharge, 10007);
+			waitTip(game, "@WindowRecharge_noOpen");
+			game.run(1);
+			Assert.Equal(500, Player.self.getGold());
+			// only the city's background refreshes (time, resources, vigor, shop lists) may follow
+			Assert.DoesNotContain(game.server.Requests.Skip(requests), r => !(r.Port == 6 || r.Port == 1002 || r.Port == 1003 || (r.Port == 1015 && (r.Sub == 1 || r.Sub == 6))));
+			Assert.DoesNotContain(Engine.log, l => l.Contains("you are buying good"));
 		}
 	}
 }

@@ -35,6 +35,13 @@ public class TaskTests
 		return new[] { GOLD, "byte " + dailyTaskCount + "\nint " + dailyTaskTime + "\nint " + gold };
 	}
 
+	/// <summary>Runs frames for 300 ms of real time, so that replies already sent are handled.</summary>
+	static void settle(TestGame game)
+	{
+		DateTime end = DateTime.Now.AddMilliseconds(300);
+		game.runUntil(() => DateTime.Now > end);
+	}
+
 	static NGUI_buttonBase button(string name)
 	{
 		return new GameObject(name).AddComponent<NGUI_buttonBase>();
@@ -163,7 +170,7 @@ public class TaskTests
 			Assert.False(Player.self.getManorBases().getDailyTaskContainer().getDailyTask(1).getIsAccept());
 			// nothing selected: giving up sends nothing
 			w.change(button("Discard Button"), 67);
-			game.run(0.5f);
+			settle(game);
 			Assert.Equal(1, game.server.Requests.Count(r => r.Port == 1007 && r.Sub == 4));
 		}
 	}
@@ -217,7 +224,7 @@ public class TaskTests
 			Assert.Equal("You need 5 more gold.", alert().message.text);
 			yes();
 			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
-			game.run(0.5f);
+			settle(game);
 			Assert.False(game.server.Requests.Any(r => r.Port == 1007 && r.Sub != 1));
 		}
 		answers = load(gold(500, 5, NOW).Concat(new[] { RESETS, RESETS.Replace("short 0", "short 4") }).ToArray()) + "reply 1007 1\n" + dailies(1, false, false, 0);
@@ -227,8 +234,477 @@ public class TaskTests
 			w.change(w, 66);
 			yes();
 			Assert.Equal("Window Task Msg 3", tip());
-			game.run(0.5f);
+			settle(game);
 			Assert.False(asked(game, 1007, 7));
+		}
+	}
+
+	// ---- J62-J63 sign-in ----
+
+	const string LOGIN_GIFT = "# bytesReadLoginGift (Player.cs:2271): ushort 0\nshort 0";
+	const string AWARD_1000 = "short 1\nint 1\nint 1000\n";
+
+	static NGUI_buttonBase day(int index)
+	{
+		NGUI_buttonBase b = button("day" + index);
+		b.data = new AwardIndex { index = index, awardDesc = "day " + index };
+		return b;
+	}
+
+	[Fact]
+	public void signInDailyGiftLoginGiftAndFreeDraw()
+	{
+		// login gift of day 1 waiting to be claimed
+		string answers = load(LOGIN_GIFT, "short 1\nbyte 1") + "reply 1028 1\nbool true\n" + AWARD_1000
+			+ "reply 1028 2\nbool true\n" + AWARD_1000 + "reply 1028 3\nbool true\n" + AWARD_1000;
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			ui().change(ui(), 5004);
+			WindowSign w = TestGame.window<WindowSign>("WindowSign");
+			int before = money();
+			w.change(button("getDailyGift"), 5000);
+			game.runUntil(() => money() == before + 1000);
+			Assert.Equal(new byte[] { 1 }, request(game, 1028, 1).Body);
+			Assert.Contains("1000", tip());
+			w.change(button("getDailyGift"), 5000);
+			Assert.Equal(Translator.trans("Sign2"), w.signA.getDailyGiftButton.textLabel.text);
+
+			w.change(day(1), 5005);
+			game.runUntil(() => money() == before + 2000);
+			Assert.Equal(new byte[] { 2, 1 }, request(game, 1028, 2).Body);
+			Assert.NotEqual(1, Player.self.canGetLoginGift(1));
+			w.change(day(1), 5005);
+
+			w.change(button("chou"), 5001);
+			game.runUntil(() => money() == before + 3000);
+			Assert.Equal(new byte[] { 3, 1 }, request(game, 1028, 3).Body);
+			Assert.Equal(1, Player.self.getChouJiangCount());
+			settle(game);
+			Assert.Equal(1, game.server.Requests.Count(r => r.Port == 1028 && r.Sub == 1));
+			Assert.Equal(1, game.server.Requests.Count(r => r.Port == 1028 && r.Sub == 2));
+		}
+	}
+
+	[Fact]
+	public void signInDrawLimitAndGold()
+	{
+		// today's free draw used; 15 gold (big draw GOLD_CONSUME12[1] = 20)
+		string answers = load(gold(15).Concat(new[] { DRAWS, DRAWS.Replace("short 0\nint 0\nshort 0\nint 0", "short 0\nint 0\nshort 1\nint " + NOW) }).ToArray());
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			ui().change(ui(), 5004);
+			WindowSign w = TestGame.window<WindowSign>("WindowSign");
+			w.change(button("chou"), 5001);
+			Assert.Equal(Translator.trans("Sign1"), tip());
+			w.change(button("chou20"), 5003);
+			Assert.Equal(Translator.trans("Sign6", "20"), alert().message.text);
+			yes();
+			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
+			settle(game);
+			Assert.False(asked(game, 1028, 3));
+		}
+		answers = load(gold(500)) + "reply 1028 3\nbool true\n" + AWARD_1000;
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			ui().change(ui(), 5004);
+			WindowSign w = TestGame.window<WindowSign>("WindowSign");
+			w.change(button("chou20"), 5003);
+			Assert.Equal(Translator.trans("Sign4", "20"), alert().message.text);
+			yes();
+			game.runUntil(() => Player.self.getGold() == 480);
+			Assert.Equal(new byte[] { 3, 3 }, request(game, 1028, 3).Body);
+			Assert.Contains("1000", tip());
+		}
+	}
+
+	const string DRAWS = "# resetDailyTaskNum, dailyGiftTime, chouJiangCount, chouJiangTime, moveBasesNum, chouJiangCount10\nshort 0\nint 0\nshort 0\nint 0";
+	const string TOTAL_GIFT = "# bytesReadTotalLoginGift (Player.cs:2287): ushort 0\nshort 0";
+
+	[Fact]
+	public void loginRewardsStreakAndCumulative()
+	{
+		string answers = load(LOGIN_GIFT, "short 1\nbyte 1", TOTAL_GIFT, "short 2\nbyte 0\nbyte 1")
+			+ "reply 1028 2\nbool true\n" + AWARD_1000 + "reply 1028 4\nbool true\n" + AWARD_1000;
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			ui().change(ui(), 4999);
+			WindowSign1 w = TestGame.window<WindowSign1>("WindowSign1");
+			int before = money();
+			w.change(day(2), 5005);
+			Assert.Equal("day 2", w.lianxuAwardDesc.text);
+			w.change(day(1), 5005);
+			game.runUntil(() => money() == before + 1000);
+			Assert.Equal(new byte[] { 2, 1 }, request(game, 1028, 2).Body);
+			Assert.Contains("1000", tip());
+			w.change(day(1), 5005);
+
+			w.change(day(1), 4998);
+			w.change(day(2), 4998);
+			game.runUntil(() => money() == before + 2000);
+			Assert.Equal(new byte[] { 4, 2 }, request(game, 1028, 4).Body);
+			w.change(day(2), 4998);
+			settle(game);
+			Assert.Equal(1, game.server.Requests.Count(r => r.Port == 1028 && r.Sub == 2));
+			Assert.Equal(1, game.server.Requests.Count(r => r.Port == 1028 && r.Sub == 4));
+		}
+	}
+
+	// ---- J64-J65 activities and growth targets ----
+
+	const string CHARGE_HEAD = "short 1\nint 7\nutf Recharge Feast\nutf Recharge and win\nint 0\nint 0\n";
+
+	/// <summary>A game whose activity dates (a static of ActivityDateManager) come from its own 1035/1 reply.</summary>
+	static TestGame activityGame(string answers)
+	{
+		ActivityDateManager.Instance.activityDates = null;
+		return new TestGame(answers);
+	}
+
+	static WindowActiving openActivities(TestGame game, string targets)
+	{
+		game.answer("reply 1040 1\nshort 0\nreply 1044 1\n" + targets);
+		game.runUntil(() => asked(game, 1035, 1) && ActivityDateManager.Instance.getActivityDates() != null);
+		ui().change(new GameObject("lowPersonButton").AddComponent<ButtonBase>(), 79);
+		WindowActiving w = TestGame.window<WindowActiving>("WindowActiving");
+		game.runUntil(() => asked(game, 1031, 1) && asked(game, 1040, 1) && asked(game, 1044, 1));
+		settle(game);
+		return w;
+	}
+
+	static NGUI_buttonBase holding(object data)
+	{
+		NGUI_buttonBase b = button("item");
+		b.data = data;
+		return b;
+	}
+
+	[Fact]
+	public void activityListDetailAndPackClaim()
+	{
+		// ChargeOperatorActivity: packs (Starter Pack x1), conditions, host names, change conditions, pack states
+		string detail = "bool true\n" + CHARGE_HEAD + "byte 1\nshort 201\nint 1\nbyte 1\nutf 100\nbyte 0\nbyte 1\nutf 100\nbyte 1\nbyte 0\nbyte 0\n";
+		string answers = "reply 1031 1\nshort 1\n" + CHARGE_HEAD + "reply 1031 2\n" + detail + "reply 1031 3\n";
+		using (TestGame game = activityGame(answers)) {
+			game.toCity();
+			WindowActiving w = openActivities(game, "short 0\n");
+			ActiveContent row = w.activeParent.GetComponentsInChildren<ActiveContent>().Single();
+			Assert.Equal("Recharge Feast", row.actName.text);
+			Assert.Equal(Translator.trans("startactiving"), row.openLabel.text);
+
+			w.change(holding(row.button.data), 4081);
+			game.runUntil(() => w.singleActive.activeParent.GetComponentsInChildren<PacksMessage>().Length == 1);
+			Assert.Equal(new byte[] { 2, 0, 0, 0, 7 }, request(game, 1031, 2).Body);
+			Assert.Equal("Starter Pack", w.singleActive.activeParent.GetComponentInChildren<PacksMessage>().packName.text);
+			Assert.Equal("Recharge 100 gold in total to win the packs", w.singleActive.changeLabel.text);
+
+			w.singleActive.change(holding(0), 4082);
+			game.runUntil(() => game.server.Requests.Count(r => r.Port == 1031 && r.Sub == 2) == 2);
+			Assert.Equal(new byte[] { 3, 0, 0, 0, 7, 0 }, request(game, 1031, 3).Body);
+		}
+	}
+
+	[Fact]
+	public void growthTargetClaimOnlyWhenReached()
+	{
+		// target 3 (WindowActiving.TASKSIDS): state 2 = reached, not claimed
+		string answers = "reply 1031 1\nshort 0\nreply 1044 2\n" + AWARD_1000;
+		using (TestGame game = activityGame(answers)) {
+			game.toCity();
+			WindowActiving w = openActivities(game, "short 1\nshort 3\nbyte 2\nint 1\n");
+			w.change(button("targetButton"), 117);
+			Assert.True(w.target.activeSelf);
+			Assert.Single(w.targetContent.GetComponentsInChildren<WindowTargetBox_1>());
+			TargetTask task = Player.self.getManorBases().getTargetTask(3);
+			w.change(holding(task), 118);
+			Assert.True(w.targetItem.gameObject.activeSelf);
+			int before = money();
+			w.change(holding(task), 120);
+			game.runUntil(() => tip() != null);
+			Assert.Equal(new byte[] { 2, 0, 3 }, request(game, 1044, 2).Body);
+			Assert.Equal(before + 1000, money());
+			Assert.Equal(TargetTask.STATE3, task.getGetState());
+			w.change(holding(task), 120);
+			settle(game);
+			Assert.Single(game.server.Requests, r => r.Port == 1044 && r.Sub == 2);
+		}
+	}
+
+	// ---- J66 dragon boss ----
+
+	const string LEVEL = "# sex (1 male), ginger, level, exp, nobilityLevel, commanderLevel, renownExp, renownLevel\nbyte 1\nint 100\nbyte 1";
+	const string FIGHT = "# shareGiftState, friendGiftState, shareCode, shareFriendNums, changeTime, activityFight, fightTime, state\nint 0\nint 0\nlong 0\nint 0\nint 0\nutf\nint 0";
+	/// <summary>1035/1: one started boss event (ActivityDate sid 1, type BOSSTYPE).</summary>
+	const string BOSS_EVENT = "reply 1035 1\nshort 1\nshort 1\nutf Dragon Raid\nutf Fight the dragon\nbool true\nint 0\nint 0\nutf boss_1\nbyte 1\n";
+
+	static string[] boss(int level, string fights, int fightTime)
+	{
+		return new[] { LEVEL, LEVEL.Replace("byte 1\nint 100\nbyte 1", "byte 1\nint 100\nbyte " + level),
+			FIGHT, FIGHT.Replace("utf\nint 0", "utf " + fights + "\nint " + fightTime) };
+	}
+
+	/// <summary>Opens the boss window the way the activity list does (7008 on the boss event's row).</summary>
+	static WindowMagicDragon openBoss(TestGame game)
+	{
+		WindowActiving w = openActivities(game, "short 0\n");
+		ActiveContent row = w.generalContent.GetComponentsInChildren<ActiveContent>().Single();
+		Assert.Equal("Dragon Raid", row.actName.text);
+		w.change(holding(row.button1.data), 7008);
+		return TestGame.window<WindowMagicDragon>("WindowMagicDragon");
+	}
+
+	[Fact]
+	public void dragonBossEncourageAndPaidAttack()
+	{
+		// level 5 (WindowActiving.LIMITLEVEL), 0 of 3 encouragements today, attack cooling down
+		string answers = load(gold(500).Concat(boss(5, NOW + ":1:0:3", NOW + 600)).ToArray()) + BOSS_EVENT
+			+ "reply 1031 1\nshort 0\nreply 1036 1\nbool true\nlong 1000\nlong 800\nint 0\nint 0\n"
+			+ "reply 1036 2\nbool true\nutf " + NOW + ":1:1:3\nreply 1036 4\nbool true\n";
+		using (TestGame game = activityGame(answers)) {
+			game.toCity();
+			WindowMagicDragon w = openBoss(game);
+			Assert.NotNull(w);
+			game.runUntil(() => asked(game, 1036, 1));
+			Assert.Equal(new byte[] { 1, 0, 1 }, request(game, 1036, 1).Body);
+			settle(game);
+
+			w.change(w, 7001);
+			Assert.Equal(Translator.trans("windowMagicDragon_timeError0"), tip());
+
+			w.change(w, 7003);
+			Assert.StartsWith(Translator.trans("BuildUpError1_3", ""), alert().message.text);
+			yes();
+			game.runUntil(() => Player.self.getGold() == 490);
+			Assert.Equal(new byte[] { 2, 0, 1 }, request(game, 1036, 2).Body);
+			Assert.Equal(Translator.trans("WindowMagicDragon_ensourage_suc"), tip());
+			Assert.Equal(1, Player.self.getActivityFightNum(1));
+
+			w.change(w, 7002);
+			yes();
+			Assert.NotNull(WindowManager.getWindow("WindowArmy"));
+			game.runUntil(() => Player.self.getGold() == 480);
+			Assert.Equal(new byte[] { 4, 0, 1 }, request(game, 1036, 4).Body);
+			Assert.Equal(0, Player.self.getFightTime());
+		}
+	}
+
+	[Fact]
+	public void dragonBossRefusals()
+	{
+		// level 1: below WindowActiving.LIMITLEVEL (5)
+		using (TestGame game = activityGame(BOSS_EVENT + "reply 1031 1\nshort 0\n")) {
+			game.toCity();
+			Assert.Null(openBoss(game));
+			Assert.Equal(Translator.trans("WindowMagicDragon_error", "5"), tip());
+		}
+		// encouragements used up; then the server says the event is over
+		string answers = load(gold(5).Concat(boss(5, NOW + ":1:3:3", 0)).ToArray()) + BOSS_EVENT
+			+ "reply 1031 1\nshort 0\nreply 1036 1\nbool true\nlong 1000\nlong 800\nint 0\nint 0\nreply 1036 1\nbool false\n";
+		using (TestGame game = activityGame(answers)) {
+			game.toCity();
+			WindowMagicDragon w = openBoss(game);
+			game.runUntil(() => asked(game, 1036, 1));
+			settle(game);
+			w.change(w, 7003);
+			Assert.Equal(Translator.trans("WindowMagicDragon_ensourage_num"), tip());
+			Assert.False(asked(game, 1036, 2));
+
+			w.ApplyData();
+			game.runUntil(() => WindowManager.getWindow("WindowMagicDragon") == null);
+			Assert.Equal(Translator.trans("WindowMagicDragon_End"), tip());
+		}
+	}
+
+	// ---- J67-J70 arena ----
+
+	const string ARENA = "# ushort 0 sids, ushort 0 soldier nums, ushort 0 fight infos\nint 0\nint 0\nint 0\nshort 5\nshort 0\nbool false\nint 0\nint 0";
+
+	/// <summary>ArenaInfo: ranking, fights used today, challenge cooldown end, award ranking index.</summary>
+	static string[] arena(int ranking, int fightsUsed = 0, int challengeEnd = 0, int awardIndex = 0)
+	{
+		return new[] { ARENA, ARENA.Substring(0, ARENA.IndexOf("\nint 0")) + "\nint " + ranking + "\nint " + NOW + "\nint 0\nshort " + fightsUsed
+			+ "\nshort 0\nbool false\nint " + challengeEnd + "\nint " + awardIndex };
+	}
+
+	/// <summary>Arenaer.bytesRead: pid, name, rank, sex, level, fight count.</summary>
+	static string arenaer(long pid, string name, int rank)
+	{
+		return "long " + pid + "\nutf " + name + "\nint " + rank + "\nbyte 1\nbyte 3\nint 1200\n";
+	}
+
+	/// <summary>1041/1: the player (rank 5) and one rival (rank 4).</summary>
+	static readonly string RIVALS = "reply 1041 1\nbool true\n" + arenaer(10001, "Tester", 5) + "utf 100 gold a day\nshort 1\nbool true\n" + arenaer(20002, "Rival", 4);
+
+	static WindowAthletics openArena(TestGame game)
+	{
+		WindowAthletics w = WindowManager.openWindow("WindowAthletics") as WindowAthletics;
+		game.runUntil(() => asked(game, 1041, 1));
+		game.runUntil(() => w.athleticsChallenge.parents.GetComponentsInChildren<ChallengeContent>().Length == 1);
+		return w;
+	}
+
+	[Fact]
+	public void arenaChallengeARival()
+	{
+		string answers = load(gold(500).Concat(arena(5, 1)).ToArray()) + RIVALS + "reply 1041 4\nint " + (NOW + 600) + "\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowAthletics w = openArena(game);
+			AthleticsChallenge c = w.athleticsChallenge;
+			Assert.Equal(Translator.trans("challenge_num") + "4", c.challengeNumsLabel.text);
+			ChallengeContent row = c.parents.GetComponentInChildren<ChallengeContent>();
+			Assert.Equal(Translator.trans("WindowRankrank") + ": 4", row.rankLabel.text);
+			Assert.Equal("    100 gold a day", c.awardShowLabel.text);
+
+			c.change(row.button, 10014);
+			game.runUntil(() => Player.self.getManorBases().getArenaInfo().getChallengeEndTime() == NOW + 600);
+			Assert.Equal(new byte[] { 4, 0, 0, 0, 4, 0, 0, 0, 0, 0, 0, 0x4E, 0x22 }, request(game, 1041, 4).Body);
+			Assert.Equal(3, Player.self.getManorBases().getArenaInfo().getFightCount(0));
+		}
+	}
+
+	[Fact]
+	public void arenaChallengeRefusals()
+	{
+		// no ranking yet: challenge tab closed
+		using (TestGame game = new TestGame()) {
+			game.toCity();
+			WindowAthletics w = WindowManager.openWindow("WindowAthletics") as WindowAthletics;
+			w.change(w, 10009);
+			Assert.Equal(Translator.trans("WindowArena_False_changeWindow"), tip());
+		}
+		// all 5 challenges used
+		using (TestGame game = new TestGame(load(arena(5, 5)) + RIVALS)) {
+			game.toCity();
+			AthleticsChallenge c = openArena(game).athleticsChallenge;
+			c.change(c.parents.GetComponentInChildren<ChallengeContent>().button, 10014);
+			Assert.Equal(Translator.trans("chllenge_error0"), tip());
+		}
+		// cooling down for 125 s (3 gold to skip) with 2 gold
+		using (TestGame game = new TestGame(load(gold(2).Concat(arena(5, 0, NOW + 125)).ToArray()) + RIVALS)) {
+			game.toCity();
+			AthleticsChallenge c = openArena(game).athleticsChallenge;
+			c.change(c.parents.GetComponentInChildren<ChallengeContent>().button, 10014);
+			Assert.Equal(Translator.trans("chllenge_chear_time", "3"), alert().message.text);
+			yes();
+			Assert.Equal(Translator.trans("needgoldmovehouse", "1"), alert().message.text);
+			yes();
+			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
+			settle(game);
+			Assert.False(game.server.Requests.Any(r => r.Port == 1041 && r.Sub != 1));
+		}
+	}
+
+	[Fact]
+	public void arenaDefenceLineUpSave()
+	{
+		// no ranking: the window opens on the defence tab; saved line-up 10 Militia (sid 1)
+		string answers = load(ARENA + "\nshort 0\nshort 0\nshort 0", "int 0\nint 0\nint 0\nshort 5\nshort 0\nbool false\nint 0\nint 0\nshort 1\nshort 1\nshort 1\nshort 10\nshort 0")
+			+ "reply 1041 2\nbool true\nreply 1041 2\nbool false\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowAthletics w = WindowManager.openWindow("WindowAthletics") as WindowAthletics;
+			AthleticsManoeuvering m = w.athleticsManoe;
+			Assert.True(w.childsObjs[2].activeSelf);
+			Assert.Equal("10", m.armyBoxs[0].num.text);
+			m.change(button("save"), 4088);
+			game.runUntil(() => tip() != null);
+			Assert.Equal(new byte[] { 2, 0, 1, 0, 1, 0, 1, 0, 10 }, request(game, 1041, 2).Body);
+			Assert.Equal(Translator.trans("WindowArena_TrueOK"), tip());
+			m.change(button("save"), 4088);
+			game.runUntil(() => tip() == Translator.trans("WindowArena_FalseOK"));
+		}
+	}
+
+	[Fact]
+	public void arenaRankingAndRankReward()
+	{
+		string answers = load(arena(5, 0, 0, 3)) + RIVALS
+			+ "reply 1041 9\nutf Tester\nshort 3\nshort 5\nint 1200\nshort 1\nutf Rival\nshort 4\nshort 4\nint 1500\n"
+			+ "reply 1041 6\nbool true\n" + AWARD_1000;
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowAthletics w = openArena(game);
+			w.change(w, 10010);
+			game.runUntil(() => w.athleticsRank.parents.GetComponentsInChildren<RankCell>().Length == 2);
+			Assert.Equal(new[] { "00000", "00004" }, w.athleticsRank.parents.GetComponentsInChildren<RankCell>().Select(c => c.name).OrderBy(n => n));
+
+			int before = money();
+			w.athleticsChallenge.change(button("get"), 10015);
+			game.runUntil(() => money() == before + 1000);
+			Assert.Equal(new byte[] { 6, 0, 0, 0, 3 }, request(game, 1041, 6).Body);
+			Assert.True(Player.self.getManorBases().getArenaInfo().getIsGetAward());
+			Assert.Contains("1000", tip());
+		}
+	}
+
+	[Fact]
+	public void arenaRecordsReadReplayDeleteAndClear()
+	{
+		// one unread fight record (log id 77)
+		string record = "short 1\nutf Rival\nutf\nbyte 1\nlong 77\nint " + NOW + "\nbyte 0\nutf Arena\nutf Rival attacked you\nshort 0\nint 0\nint 0\nint 0\nint 0\nbyte 0\nbyte 0";
+		string[] arenaSwap = arena(5);
+		string answers = load(arenaSwap[0] + "\nshort 0\nshort 0\nshort 0", arenaSwap[1] + "\nshort 0\nshort 0\n" + record)
+			+ RIVALS + "reply 1041 5\nreply 1023 1\nbool false\nreply 1041 7\nreply 1041 8\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowAthletics w = openArena(game);
+			w.athleticsChallenge.change(button("records"), 10011);
+			AthleticsRecords r = w.athleticsRecord;
+			WindowMailBox box = r.parents.GetComponentsInChildren<WindowMailBox>().Single();
+			Assert.Equal("Rival attacked you", box.mailTitle.text);
+			Assert.Equal("1", r.labelNewLogMailNum.text);
+
+			r.change(holding(box), 31);
+			WindowAthletics_SeeFight see = WindowManager.getWindow("WindowAthletic_SeeFight") as WindowAthletics_SeeFight;
+			Assert.NotNull(see);
+			Assert.Equal("0", r.labelNewLogMailNum.text);
+			game.runUntil(() => asked(game, 1041, 5));
+			Assert.Equal(new byte[] { 5, 0, 0 }, request(game, 1041, 5).Body);
+
+			see.change(see, 36);
+			game.runUntil(() => tip() == Translator.trans("invaild fight id"));
+			Assert.Equal(new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 77 }, request(game, 1023, 1).Body);
+
+			see.change(see, 30);
+			game.runUntil(() => WindowManager.getWindow("WindowAthletic_SeeFight") == null);
+			Assert.Equal(new byte[] { 7, 0, 0 }, request(game, 1041, 7).Body);
+			Assert.Empty(Player.self.getManorBases().getArenaInfo().getArenaFightInfo());
+			Assert.Equal(Translator.trans("Mail_DelOk"), tip());
+
+			r.change(button("clear"), 28);
+			Assert.Equal(Translator.trans("windowMail_Clear_1"), tip());
+			game.runUntil(() => asked(game, 1041, 8));
+		}
+	}
+
+	[Fact]
+	public void arenaPaysToSkipTheCooldownAndFights()
+	{
+		// cooling down for 125 s: 3 gold to skip
+		string answers = load(gold(500).Concat(arena(5, 0, NOW + 125)).ToArray()) + RIVALS + "reply 1041 11\nint " + (NOW + 600) + "\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			AthleticsChallenge c = openArena(game).athleticsChallenge;
+			c.change(c.parents.GetComponentInChildren<ChallengeContent>().button, 10014);
+			Assert.Equal(Translator.trans("chllenge_chear_time", "3"), alert().message.text);
+			yes();
+			game.runUntil(() => Player.self.getGold() == 497);
+			Assert.Equal(new byte[] { 11, 0, 0, 0, 4, 0, 0, 0, 0, 0, 0, 0x4E, 0x22, 0, 3 }, request(game, 1041, 11).Body);
+			Assert.Equal(NOW + 600, Player.self.getManorBases().getArenaInfo().getChallengeEndTime());
+		}
+	}
+
+	[Fact]
+	public void dailyTaskRefusedShowsTheErrorAndReloads()
+	{
+		string answers = "reply 1007 1\n" + dailies(1, false, false, 0) + "reply 1007 3\nerror 9 no such task\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowTask w = openTask(game);
+			w.change(button(dailyButton(w, 1)), 64);
+			game.runUntil(() => alert() != null && game.server.Requests.Count(r => r.Port == 1007 && r.Sub == 1) == 2);
+			Assert.Equal("no such task", alert().message.text);
+			Assert.False(Player.self.getManorBases().getDailyTaskContainer().getDailyTask(1).getIsAccept());
 		}
 	}
 }

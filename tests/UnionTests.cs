@@ -11,7 +11,7 @@ public class UnionTests
 
 	/// <summary>A union in Union.bytesRead order; members and applicants are "pid:name" lists.</summary>
 	static string union(long id = 77, string name = "Lions", int level = 3, long chairman = ME, long[] vices = null,
-		string members = "10001:Tester 20002:Bob", string applicants = "", string declaration = "Hello", int memberMax = 30, int money = 1000, string effects = "byte 0\n", string troops = "byte 0\n", string tasks = "byte 0\n")
+		string members = "10001:Tester 20002:Bob", string applicants = "", string declaration = "Hello", int memberMax = 30, int money = 1000, string effects = "byte 0\n", string troops = "byte 0\n", string tasks = "byte 0\n", string records = "byte 0\n")
 	{
 		vices = vices ?? new long[0];
 		string[] mem = members.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -26,7 +26,7 @@ public class UnionTests
 		b.Append($"short {app.Length}\n");
 		foreach (string m in app) { string[] p = m.Split(':'); b.Append($"long {p[0]}\nutf {p[1]}\nbyte 5\nint 300\nint 1765000000\n"); }
 		// records, effects, queue (buySize, buyWaitSize, running tasks, waiting tasks), castles, long trials, troops
-		b.Append("byte 0\n" + effects + "byte 1\nbyte 0\n" + tasks + "byte 0\nshort 0\nshort 0\n" + troops);
+		b.Append(records + effects + "byte 1\nbyte 0\n" + tasks + "byte 0\nshort 0\nshort 0\n" + troops);
 		return b.ToString();
 	}
 
@@ -43,7 +43,6 @@ public class UnionTests
 
 	static int count(TestGame game, int port, int sub) { return game.server.Requests.Count(r => r.Port == port && r.Sub == sub); }
 
-
 	static string alertText() { Alert a = TestGame.window<Alert>("Alert"); return a == null ? null : a.message.text; }
 
 	static void waitAlert(TestGame game, string key) { game.runUntil(() => alertText() == tr(key)); }
@@ -56,11 +55,7 @@ public class UnionTests
 		game.run(0.1f);
 	}
 
-	static byte[] body(GameServer.Request r) { return r.Body; }
-
 	static GameServer.Request last(TestGame game, int port, int sub) { return game.server.Requests.Last(r => r.Port == port && r.Sub == sub); }
-
-	static void waitRequest(TestGame game, int port, int sub, int before) { game.runUntil(() => count(game, port, sub) > before); }
 
 	/// <summary>The request body as the server reads it: the sub byte, then the values.</summary>
 	static ByteBuffer read(GameServer.Request r) { ByteBuffer b = new ByteBuffer(r.Body); b.readUnsignedByte(); return b; }
@@ -71,18 +66,6 @@ public class UnionTests
 	static NGUI_buttonBase button(object data) { NGUI_buttonBase b = new GameObject("button").AddComponent<NGUI_buttonBase>(); b.data = data; return b; }
 
 	static byte[] pushBody(string text) { return GameServer.Book.Parse("push 2003 after 0 0\n" + text).Pushes[0].Body; }
-
-
-	/// <summary>The panels' links back to their window, as the window's prefab holds them (blank prefabs leave them unset).</summary>
-	static void prefab(NGUI_windowBase w)
-	{
-		foreach (var f in w.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)) {
-			Component panel = f.GetValue(w) as Component;
-			var back = panel == null ? null : panel.GetType().GetField("fawin");
-			if (back != null && back.FieldType.IsInstanceOfType(w)) back.SetValue(panel, w);
-		}
-	}
-
 
 	/// <summary>The default player load (212) with one passage of it replaced.</summary>
 	static string playerLoad(string find, string replace)
@@ -95,16 +78,11 @@ public class UnionTests
 		return load.Replace(find, replace) + "\n";
 	}
 
-	/// <summary>The default player load (212) with sid soldiers in the first slot.</summary>
+	/// <summary>The default player load (212) with sid soldiers in the first of its 16 empty slots.</summary>
 	static string playerWithSoldiers(int sid, int nums)
 	{
-		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
-		int start = book.IndexOf("reply 212 *");
-		int end = book.IndexOf("\nreply ", start + 1);
-		string load = book.Substring(start, end - start + 1);
-		string slots = "byte 16\n# 16 empty slots (ManorBases.SOLDIER_LENGTH in config/main.xml)\nbyte 0\n";
-		Assert.Contains(slots, load);
-		return load.Replace(slots, "byte 16\nbyte 1\nshort " + sid + "\nint " + nums + "\nbyte 0\n") + "\n";
+		string empty = "# 16 empty slots (ManorBases.SOLDIER_LENGTH in config/main.xml)\nbyte 0\n";
+		return playerLoad(empty, "byte 1\nshort " + sid + "\nint " + nums + "\nbyte 0\n");
 	}
 
 	static WindowUnion openUnion(TestGame game)
@@ -114,24 +92,6 @@ public class UnionTests
 		WindowUnion w = WindowManager.openWindow("WindowUnion", WindowManager.getWindow("WindowUI")) as WindowUnion;
 		game.runUntil(() => count(game, 1016, 2) > before && w.labelLeftGroup[0].text == w.union?.getName());
 		return w;
-	}
-
-	// J76: the union hall shows the union's info and its members.
-	[Fact]
-	public void unionWindowShowsMyUnion()
-	{
-		using (TestGame game = new TestGame(inUnion())) {
-			game.toCity();
-			WindowUnion w = openUnion(game);
-			Assert.Equal("Lions", w.labelLeftGroup[0].text);
-			Assert.Equal("2/30", w.labelLeftGroup[1].text);
-			Assert.Equal("Hello", w.labelLeftGroup[5].text);
-			Assert.True(w.msgSettingButton.gameObject.activeSelf);
-			w.change(w, 1510);
-			game.run(0.1f);
-			Assert.Equal(2, w.tableAllMember.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
-			clean();
-		}
 	}
 
 	// J74: the apply list shows the unions; applying sends the union's id and shows the result; the accept push makes the player a member.
@@ -158,6 +118,19 @@ public class UnionTests
 			alertOk(game, "@JoinUnionOK");
 			Assert.Null(WindowManager.getWindow("WindowUnion_Apply"));
 			Assert.Equal("Bears", Player.self.getManorBases().getUnionName());
+			clean();
+		}
+	}
+
+	// J74 check: an error reply to the list goes to NetErrorManager, which shows its text.
+	[Fact]
+	public void unionListErrorShowsTheServersText()
+	{
+		using (TestGame game = new TestGame("reply 1016 3\nerror 5 Server busy\n")) {
+			game.toCity();
+			WindowManager.openWindow("WindowUnion_Apply", WindowManager.getWindow("WindowUI"));
+			game.runUntil(() => tip() == "Server busy");
+			Assert.Empty(TestGame.window<WindowUnion_Apply>("WindowUnion_Apply").contentXBOX.GetComponentsInChildren<WindowUnion_ApplyBOX>());
 			clean();
 		}
 	}
@@ -203,13 +176,43 @@ public class UnionTests
 		}
 	}
 
-	// J77: the chairman accepts an applicant and kicks a member; the table and counts follow the server's union.
+	// J76: the union hall shows the union's info and its members; the right tab shows the message board and all unions.
+	[Fact]
+	public void unionWindowShowsMyUnion()
+	{
+		string board = "byte 1\nbyte 1\nutf Bob\nint 1765000000\nint 0\n";
+		using (TestGame game = new TestGame(inUnion(union(records: board)) + "reply 1016 3\nshort 1\nlong 78\nutf Bears\nbyte 2\nint 2\nutf Bo\nshort 5\nshort 20\nutf Yo\n")) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			Assert.Equal("Lions", w.labelLeftGroup[0].text);
+			Assert.Equal("2/30", w.labelLeftGroup[1].text);
+			Assert.Equal("Tester", w.labelLeftGroup[2].text);
+			Assert.Equal("Hello", w.labelLeftGroup[5].text);
+			Assert.True(w.msgSettingButton.gameObject.activeSelf);
+			w.change(tab("buildButton2"), 14);
+			Assert.True(w.centerGroup.activeSelf);
+			string[] names = w.tableAllMember.GetComponentsInChildren<WindowUnion_MemberBOX>().Select(r => r.labelName.text).ToArray();
+			Assert.Equal(2, names.Length);
+			Assert.Contains("Bob", names);
+			Assert.Contains(ColorKit.setLabelColor("Tester", UILabelColor.BULE), names);
+			w.change(tab("buildButton3"), 14);
+			game.runUntil(() => w.winUnionMsg.gridMsg.GetComponentsInChildren<WindowUnion_MsgBOX>().Length == 1 && w.winAllUnions.contentXBOX.GetComponentsInChildren<WindowUnion_LookUnionBOX>().Length == 1);
+			Assert.Equal(tr("unionmsg1").Replace("{0}", "Bob"), w.winUnionMsg.gridMsg.GetComponentsInChildren<WindowUnion_MsgBOX>()[0].labelName.text);
+			WindowUnion_LookUnionBOX bears = w.winAllUnions.contentXBOX.GetComponentsInChildren<WindowUnion_LookUnionBOX>()[0];
+			Assert.Equal("Bears", bears.LabelName.text);
+			w.winAllUnions.change(bears.lookButton, 1514);
+			Assert.NotNull(WindowManager.getWindow("WindowOtherUnion"));
+			clean();
+		}
+	}
+
+	// J77: the chairman accepts an applicant, kicks a member and clears the applicants; the table and counts follow the server's union.
 	[Fact]
 	public void acceptAndKickMembers()
 	{
 		using (TestGame game = new TestGame(inUnion(union(applicants: "30003:Cat")) +
 			"reply 1016 5\nbyte 0\n" + union(members: "10001:Tester 20002:Bob 30003:Cat") +
-			"reply 1016 6\nbyte 0\n" + union(members: "10001:Tester 30003:Cat"))) {
+			"reply 1016 6\nbyte 0\n" + union(members: "10001:Tester 30003:Cat") + "reply 1016 7\nbyte 0\n" + union(members: "10001:Tester 30003:Cat"))) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(w, 1511);
@@ -227,6 +230,44 @@ public class UnionTests
 			Assert.Equal(20002, read(last(game, 1016, 6)).readLong());
 			Assert.Equal("2/30", w.labelMember.text);
 			Assert.Null(w.union.getMemberBox().getMember(20002));
+			w.change(w, 1521);
+			alertOk(game, "@Union2_13");
+			waitTip(game, "@CLEAR_APPLYS_0");
+			Assert.Equal(1, count(game, 1016, 7));
+			clean();
+		}
+	}
+
+	// J77 checks on accepting: a plain member may not accept; a full union takes nobody.
+	[Theory]
+	[InlineData(20002L, 30, "3")]
+	[InlineData(ME, 2, "1")]
+	public void acceptChecks(long chairman, int memberMax, string code)
+	{
+		using (TestGame game = new TestGame(inUnion(union(chairman: chairman, memberMax: memberMax, applicants: "30003:Cat")))) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			w.change(w, 1511);
+			w.change(w.tableAllJoin.GetComponentsInChildren<WindowUnion_MemberBOX>().Single().allowButton, 1509);
+			waitTip(game, "@AddMemeber_" + code);
+			Assert.Equal(0, count(game, 1016, 5));
+			clean();
+		}
+	}
+
+	// J77 checks on kicking: nobody kicks himself; a vice-chairman may not kick the chairman.
+	[Theory]
+	[InlineData(ME, ME, "3")]
+	[InlineData(20002L, 20002L, "2")]
+	public void kickChecks(long chairman, long kicked, string code)
+	{
+		using (TestGame game = new TestGame(inUnion(union(chairman: chairman, vices: chairman == ME ? null : new long[] { ME })))) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			w.outMember(w.union.getMemberBox().getMember(kicked));
+			waitTip(game, "@RemoveMemeber_" + code);
+			Assert.Null(WindowManager.getWindow("Alert"));
+			Assert.Equal(0, count(game, 1016, 6));
 			clean();
 		}
 	}
@@ -254,6 +295,37 @@ public class UnionTests
 		}
 	}
 
+	// J78 checks: no third vice-chairman; dismissing a vice-chairman sends REMOVE_VICECHAIRMAN.
+	[Fact]
+	public void viceChairmanLimitAndDismissal()
+	{
+		string members = "10001:Tester 20002:Bob 30003:Cat 40004:Dan";
+		using (TestGame game = new TestGame(inUnion(union(members: members, vices: new long[] { 30003, 40004 })) +
+			"reply 1002 17\nbool false\nreply 1016 11\nbyte 0\n" + union(members: members, vices: new long[] { 40004 }))) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			w.change(button(w.union.getMemberBox().getMember(20002)), 4023);
+			WindowUnionMemberSetting s = TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
+			s.memberCheckbox.isChecked = false;
+			s.viceCheckbox.isChecked = true;
+			s.change(s, 4022);
+			waitTip(game, "@AddVicechairman_4");
+			Assert.Equal(0, count(game, 1016, 10));
+			WindowManager.closeWindow("WindowUnionMemberSetting", true);
+			game.run(0.1f);
+			w.change(button(w.union.getMemberBox().getMember(30003)), 4023);
+			s = TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
+			Assert.Equal(tr("MemberSetting4"), s.labelWork.text);
+			s.viceCheckbox.isChecked = false;
+			s.memberCheckbox.isChecked = true;
+			s.change(s, 4022);
+			waitTip(game, "@RemoveVicechairman_0");
+			Assert.Equal(30003, read(last(game, 1016, 11)).readLong());
+			Assert.False(Player.self.getManorBases().getUnion().isViceChairman(30003));
+			clean();
+		}
+	}
+
 	// J79: the chairman edits the declaration; the hall shows the new one.
 	[Fact]
 	public void editTheDeclaration()
@@ -274,6 +346,26 @@ public class UnionTests
 		}
 	}
 
+	// J79 checks: a declaration over Union.MAX_DECLARATION or with a forbidden word is refused before sending.
+	[Theory]
+	[InlineData(101, "message error2")]
+	[InlineData(0, "message error1")]
+	public void declarationChecks(int length, string key)
+	{
+		using (TestGame game = new TestGame(inUnion())) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			w.change(w, 1506);
+			WindowSetUnionMessage m = TestGame.window<WindowSetUnionMessage>("WindowSetUnionMessage");
+			m.unionMessage.text = length > 0 ? new string('a', length) : "call the admin";
+			m.change(m, NGUITools.CHANGE_CONFIRM);
+			waitTip(game, Translator.trans(key, "100"));
+			Assert.Equal(0, count(game, 1016, 12));
+			Assert.NotNull(WindowManager.getWindow("WindowSetUnionMessage"));
+			clean();
+		}
+	}
+
 	// J80: a member leaves: confirm, the server says gone, the hall closes and the apply window opens.
 	[Fact]
 	public void leaveTheUnion()
@@ -281,7 +373,6 @@ public class UnionTests
 		using (TestGame game = new TestGame(inUnion(union(chairman: 20002)) + "reply 1016 8\nbool true\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
-			w.winUnionMsg.fawin = w;
 			w.change(tab("buildButton3"), 14);
 			game.run(0.2f);
 			game.answer("reply 1016 2\nbool false\n");
@@ -303,7 +394,6 @@ public class UnionTests
 		using (TestGame game = new TestGame(inUnion() + "reply 1016 9\nbool true\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
-			w.winUnionMsg.fawin = w;
 			w.change(tab("buildButton3"), 14);
 			game.run(0.2f);
 			w.winUnionMsg.change(w, 1515);
@@ -315,6 +405,25 @@ public class UnionTests
 			Assert.Equal(1, count(game, 1016, 9));
 			Assert.Null(WindowManager.getWindow("WindowUnionDissolution"));
 			Assert.Null(Player.self.getManorBases().getUnion());
+			clean();
+		}
+	}
+
+	// J80 check: a refused disband keeps the union and shows the server's code.
+	[Fact]
+	public void disbandRefused()
+	{
+		using (TestGame game = new TestGame(inUnion() + "reply 1016 9\nbool false\nbyte 2\n" + union())) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			w.change(tab("buildButton3"), 14);
+			w.winUnionMsg.change(w, 1515);
+			WindowUnionDissolution d = TestGame.window<WindowUnionDissolution>("WindowUnionDissolution");
+			d.change(d, 1525);
+			alertOk(game, "@UnionDis5");
+			waitTip(game, "@UnionDis_2");
+			Assert.NotNull(WindowManager.getWindow("WindowUnion"));
+			Assert.Equal(77, Player.self.getManorBases().getUnionId());
 			clean();
 		}
 	}
@@ -349,11 +458,41 @@ public class UnionTests
 		}
 	}
 
+	// J81 checks: gold cannot be given; giving 0 just closes; a refusal keeps the window with the server's code.
+	[Fact]
+	public void contributionChecks()
+	{
+		using (TestGame game = new TestGame(inUnion() + "reply 1016 13\nbyte 3\n" + union())) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			openContribute(game, w, 0);
+			waitTip(game, "@UnionContrMsg2");
+			Assert.Null(WindowManager.getWindow("ShowUnionContributeUI"));
+			WindowUnionScience sc = TestGame.window<WindowUnionScience>("WindowUnionScience");
+			sc.unionContribute.conButtons[1].gameObject.SendMessage("OnClick");
+			ShowUnionContributeUI c = TestGame.window<ShowUnionContributeUI>("ShowUnionContributeUI");
+			c.okButton.gameObject.SendMessage("OnClick");
+			game.run(0.2f);
+			Assert.Null(WindowManager.getWindow("ShowUnionContributeUI"));
+			Assert.Equal(0, count(game, 1016, 13));
+			sc.unionContribute.conButtons[1].gameObject.SendMessage("OnClick");
+			c = TestGame.window<ShowUnionContributeUI>("ShowUnionContributeUI");
+			c.addButton.gameObject.SendMessage("OnClick");
+			c.okButton.gameObject.SendMessage("OnClick");
+			waitTip(game, "@UnionContrMsg3");
+			ByteBuffer sent = read(last(game, 1016, 13));
+			Assert.Equal(1, sent.readUnsignedByte());
+			Assert.Equal(1000, sent.readInt());
+			Assert.NotNull(WindowManager.getWindow("ShowUnionContributeUI"));
+			clean();
+		}
+	}
+
 	static ShowUnionScienceDes openScience(TestGame game, WindowUnion w)
 	{
 		w.change(w, 1516);
 		WindowUnionScience sc = TestGame.window<WindowUnionScience>("WindowUnionScience");
-		prefab(sc);
+		// A [HideInInspector] link that only the window's prefab sets (no code does); blank prefabs leave it unset.
 		sc.unionScienceDes.fawin = sc;
 		game.runUntil(() => count(game, 1016, 2) >= 3);
 		game.run(0.1f);
@@ -458,6 +597,29 @@ public class UnionTests
 		}
 	}
 
+	// J83: recalling a union march: confirm, the army leaves the list and its troops return to the union.
+	[Fact]
+	public void recallAUnionMarch()
+	{
+		string march = "bool true\nbyte 1\nbool true\nbyte 0\nbyte 1\nshort 1\nbyte 1\nint 100\nbyte 1\nint 0\nint 100\nint 200\nint 1765000300\nint 1765000000\nutf Castle\nint 0\n" +
+			"int 0\nint 0\nint 0\nint 0\nint 0\nint 0\nshort 0\nbyte 0\nbool false\n";
+		using (TestGame game = new TestGame(inUnion(union(troops: "byte 1\nshort 1\nint 50\nbyte 0\n")) + "reply 1016 23\n" + march + "reply 1002 15\nbool true\n")) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			w.change(w, 114);
+			WindowUnionArmy a = TestGame.window<WindowUnionArmy>("WindowUnionArmy");
+			game.runUntil(() => a.rightContent.GetComponentsInChildren<WindowArmyTaskItem>().Length == 1);
+			Assert.Equal(tr("WIndowUnionArmy_armyTask").Replace("{0}", "1").Replace("{1}", "5"), a.curArmy.text);
+			a.change(a.rightContent.GetComponentsInChildren<WindowArmyTaskItem>()[0].cancleButton, NGUITools.CHANGE_TROOP);
+			alertOk(game, "@WindowUnionArmyFight_troop");
+			game.runUntil(() => Player.self.getManorBases().getUnion().getSoldier(1).getNums() == 150);
+			Assert.Equal(0, read(last(game, 1002, 15)).readUnsignedByte());
+			Assert.Equal(tr("WIndowUnionArmy_armyTask").Replace("{0}", "0").Replace("{1}", "5"), a.curArmy.text);
+			Assert.Equal("150", a.leftContent.GetChild(0).GetComponent<WindowArmySelectItem>().num.text);
+			clean();
+		}
+	}
+
 	// J83 check: a player without troops of the picked kind sends nothing.
 	[Fact]
 	public void donateWithoutSoldiersSendsNothing()
@@ -484,7 +646,9 @@ public class UnionTests
 		AllocationMessage row = a.activeParent.GetComponentsInChildren<AllocationMessage>()[0];
 		Assert.Equal("Commander Seal", row.nameLabel.text);
 		a.change(row.button, 7009);
-		return TestGame.window<WindowAlloctionMember>("WindowAlloctionMember") ?? TestGame.window<WindowAlloctionMember>("union/WindowAlloctionMember");
+		WindowAlloctionMember m = TestGame.window<WindowAlloctionMember>("WindowAlloctionMember");
+		Assert.NotNull(m);
+		return m;
 	}
 
 	// J84: the chairman gives one of two gift packs to a member; the remaining count follows.
@@ -554,6 +718,26 @@ public class UnionTests
 		}
 	}
 
+	// J85 check: after MAX attacks today the trial refuses to open the march.
+	[Fact]
+	public void dragonTrialDailyLimit()
+	{
+		long now = 1765000000; // the stand-in's clock (default book, timeFix)
+		using (TestGame game = new TestGame(playerLoad("bool false\nshort 0\nint 0\nutf icon_head_male1", "bool false\nshort 20\nint " + now + "\nutf icon_head_male1") +
+			inUnion() + "reply 1016 21\nshort 1\nshort 1\nutf Bob\n")) {
+			game.toCity();
+			WindowUnion w = openUnion(game);
+			w.change(w, 2021);
+			WindowDragonTrial t = TestGame.window<WindowDragonTrial>("WindowDragonTrial");
+			game.runUntil(() => t.contents.GetComponentsInChildren<WindowDragonTrialBox>().Any(b => b.button.data != null));
+			Assert.Equal(tr("WindowDragonTrial_challengecount").Replace("{0}", "20").Replace("{1}", "20"), t.countLabel.text);
+			t.change(t.contents.GetComponentsInChildren<WindowDragonTrialBox>().First(b => b.button.data != null).button, 2120);
+			waitTip(game, "@WindowDragonTrial_attacklimit");
+			Assert.Null(WindowManager.getWindow("WindowArmy"));
+			clean();
+		}
+	}
+
 	const string CASTLES = "reply 1022 1\nbyte 1\nbool true\nshort 10\nbyte 1\nshort 100\nshort 200\nint 0\nint 0\nutf Wolves\nbyte 0\n";
 
 	static string castleView(int protectedEnd) { return "reply 1022 2\nshort 10\nbyte 1\nshort 100\nshort 200\nutf Wolf\nint " + protectedEnd + "\nutf Wolves\nint 5000\nshort 80\n"; }
@@ -615,6 +799,25 @@ public class UnionTests
 		}
 	}
 
+	// J86 check: only the chairman or a vice-chairman may lead the union to a castle.
+	[Fact]
+	public void castleWarOnlyForOfficers()
+	{
+		using (TestGame game = new TestGame(inUnion(union(chairman: 20002)) + "reply 1016 18\nshort 3\n" + CASTLES + castleView(0))) {
+			game.toCity();
+			game.runUntil(() => Player.self.getManorBases().getUnion() != null);
+			WindowWorldCity c = openWorldCity(game);
+			game.runUntil(() => c.boxs[0].cityName.text == "Castle");
+			c.cityButtons[0].gameObject.SendMessage("OnClick");
+			WindowWorldCityOne one = TestGame.window<WindowWorldCityOne>("WindowWorldCityOne");
+			game.runUntil(() => count(game, 1022, 2) == 1);
+			one.joinButton.gameObject.SendMessage("OnClick");
+			waitTip(game, "@window army task err19");
+			Assert.Null(WindowManager.getWindow("WindowUnionArmyFight"));
+			clean();
+		}
+	}
+
 	static WindowBattleCityInfo openCastle(TestGame game)
 	{
 		CastleBases castle = Bases.factory.newSample(10) as CastleBases;
@@ -648,6 +851,32 @@ public class UnionTests
 		}
 	}
 
+	// J87: the battle's parties list the unions on each side; a union already in the battle may send help (march in state 4).
+	[Fact]
+	public void castleBattlePartiesAndAssist()
+	{
+		using (TestGame game = new TestGame(inUnion() + castleView(0) + "reply 1022 3\nzip\nbool false\nend\n" +
+			"reply 1022 4\nzip\nbool true\nshort 1\nlong 90\nutf Wolves\nint 9000\nint 3\nshort 1\nlong 77\nutf Lions\nint 4000\nint 2\nend\n")) {
+			game.toCity();
+			WindowBattleCityInfo info = openCastle(game);
+			info.change(info, (int)PlayEnum.WINDOW_BATTLE_CITY_FIGHT);
+			WindowBattleCityFight fight = TestGame.window<WindowBattleCityFight>("WindowBattleCityFight");
+			game.runUntil(() => count(game, 1022, 3) > 0);
+			fight.change(fight, (int)PlayEnum.WINDOW_BATTLE_CITY_ARMY_PARTY);
+			WindowBattleCityArmyParty party = TestGame.window<WindowBattleCityArmyParty>("WindowBattleCityArmyParty");
+			game.runUntil(() => party.grids.GetComponentsInChildren<WindowBattleCityAssistItem>().Length == 2);
+			ByteBuffer asked = read(last(game, 1022, 4));
+			Assert.Equal(100, asked.readUnsignedShort());
+			Assert.Equal(200, asked.readUnsignedShort());
+			Assert.Contains(party.grids.GetComponentsInChildren<WindowBattleCityAssistItem>(), i => i.unionNameLabel.text.Contains("Wolves"));
+			Assert.True(party.assistButton.activeSelf);
+			party.change(party, 3047);
+			Assert.NotNull(WindowManager.getWindow("WindowArmy"));
+			Assert.Null(WindowManager.getWindow("WindowBattleCityArmyParty"));
+			clean();
+		}
+	}
+
 	// J87 check: a protected castle of another union cannot be joined.
 	[Fact]
 	public void protectedCastleOfAnotherUnion()
@@ -659,193 +888,6 @@ public class UnionTests
 			waitAlert(game, "@window army task err14");
 			Assert.Null(WindowManager.getWindow("WindowBattleCityFight"));
 			Assert.Equal(0, count(game, 1022, 3));
-			clean();
-		}
-	}
-
-	// J74 check: an error reply to the list goes to NetErrorManager, which shows its text.
-	[Fact]
-	public void unionListErrorShowsTheServersText()
-	{
-		using (TestGame game = new TestGame("reply 1016 3\nerror 5 Server busy\n")) {
-			game.toCity();
-			WindowManager.openWindow("WindowUnion_Apply", WindowManager.getWindow("WindowUI"));
-			game.runUntil(() => tip() == "Server busy");
-			Assert.Empty(TestGame.window<WindowUnion_Apply>("WindowUnion_Apply").contentXBOX.GetComponentsInChildren<WindowUnion_ApplyBOX>());
-			clean();
-		}
-	}
-
-	// J77 checks on accepting: a plain member may not accept; a full union takes nobody.
-	[Theory]
-	[InlineData(20002L, 30, "3")]
-	[InlineData(ME, 2, "1")]
-	public void acceptChecks(long chairman, int memberMax, string code)
-	{
-		using (TestGame game = new TestGame(inUnion(union(chairman: chairman, memberMax: memberMax, applicants: "30003:Cat")))) {
-			game.toCity();
-			WindowUnion w = openUnion(game);
-			w.change(w, 1511);
-			w.change(w.tableAllJoin.GetComponentsInChildren<WindowUnion_MemberBOX>().Single().allowButton, 1509);
-			waitTip(game, "@AddMemeber_" + code);
-			Assert.Equal(0, count(game, 1016, 5));
-			clean();
-		}
-	}
-
-	// J77 checks on kicking: nobody kicks himself; a vice-chairman may not kick the chairman.
-	[Theory]
-	[InlineData(ME, ME, "3")]
-	[InlineData(20002L, 20002L, "2")]
-	public void kickChecks(long chairman, long kicked, string code)
-	{
-		using (TestGame game = new TestGame(inUnion(union(chairman: chairman, vices: chairman == ME ? null : new long[] { ME })))) {
-			game.toCity();
-			WindowUnion w = openUnion(game);
-			w.outMember(w.union.getMemberBox().getMember(kicked));
-			waitTip(game, "@RemoveMemeber_" + code);
-			Assert.Null(WindowManager.getWindow("Alert"));
-			Assert.Equal(0, count(game, 1016, 6));
-			clean();
-		}
-	}
-
-	// J78 checks: no third vice-chairman; dismissing a vice-chairman sends REMOVE_VICECHAIRMAN.
-	[Fact]
-	public void viceChairmanLimitAndDismissal()
-	{
-		string members = "10001:Tester 20002:Bob 30003:Cat 40004:Dan";
-		using (TestGame game = new TestGame(inUnion(union(members: members, vices: new long[] { 30003, 40004 })) +
-			"reply 1002 17\nbool false\nreply 1016 11\nbyte 0\n" + union(members: members, vices: new long[] { 40004 }))) {
-			game.toCity();
-			WindowUnion w = openUnion(game);
-			w.change(button(w.union.getMemberBox().getMember(20002)), 4023);
-			WindowUnionMemberSetting s = TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
-			s.memberCheckbox.isChecked = false;
-			s.viceCheckbox.isChecked = true;
-			s.change(s, 4022);
-			waitTip(game, "@AddVicechairman_4");
-			Assert.Equal(0, count(game, 1016, 10));
-			WindowManager.closeWindow("WindowUnionMemberSetting", true);
-			game.run(0.1f);
-			w.change(button(w.union.getMemberBox().getMember(30003)), 4023);
-			s = TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
-			Assert.Equal(tr("MemberSetting4"), s.labelWork.text);
-			s.viceCheckbox.isChecked = false;
-			s.memberCheckbox.isChecked = true;
-			s.change(s, 4022);
-			waitTip(game, "@RemoveVicechairman_0");
-			Assert.Equal(30003, read(last(game, 1016, 11)).readLong());
-			Assert.False(Player.self.getManorBases().getUnion().isViceChairman(30003));
-			clean();
-		}
-	}
-
-	// J79 checks: a declaration over Union.MAX_DECLARATION or with a forbidden word is refused before sending.
-	[Theory]
-	[InlineData(101, "message error2")]
-	[InlineData(0, "message error1")]
-	public void declarationChecks(int length, string key)
-	{
-		using (TestGame game = new TestGame(inUnion())) {
-			game.toCity();
-			WindowUnion w = openUnion(game);
-			w.change(w, 1506);
-			WindowSetUnionMessage m = TestGame.window<WindowSetUnionMessage>("WindowSetUnionMessage");
-			m.unionMessage.text = length > 0 ? new string('a', length) : "call the admin";
-			m.change(m, NGUITools.CHANGE_CONFIRM);
-			waitTip(game, Translator.trans(key, "100"));
-			Assert.Equal(0, count(game, 1016, 12));
-			Assert.NotNull(WindowManager.getWindow("WindowSetUnionMessage"));
-			clean();
-		}
-	}
-
-	// J80 check: a refused disband keeps the union and shows the server's code.
-	[Fact]
-	public void disbandRefused()
-	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 9\nbool false\nbyte 2\n" + union())) {
-			game.toCity();
-			WindowUnion w = openUnion(game);
-			w.winUnionMsg.fawin = w;
-			w.change(tab("buildButton3"), 14);
-			w.winUnionMsg.change(w, 1515);
-			WindowUnionDissolution d = TestGame.window<WindowUnionDissolution>("WindowUnionDissolution");
-			d.change(d, 1525);
-			alertOk(game, "@UnionDis5");
-			waitTip(game, "@UnionDis_2");
-			Assert.NotNull(WindowManager.getWindow("WindowUnion"));
-			Assert.Equal(77, Player.self.getManorBases().getUnionId());
-			clean();
-		}
-	}
-
-	// J81 checks: gold cannot be given; giving 0 just closes; a refusal keeps the window with the server's code.
-	[Fact]
-	public void contributionChecks()
-	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 13\nbyte 3\n" + union())) {
-			game.toCity();
-			WindowUnion w = openUnion(game);
-			openContribute(game, w, 0);
-			waitTip(game, "@UnionContrMsg2");
-			Assert.Null(WindowManager.getWindow("ShowUnionContributeUI"));
-			WindowUnionScience sc = TestGame.window<WindowUnionScience>("WindowUnionScience");
-			sc.unionContribute.conButtons[1].gameObject.SendMessage("OnClick");
-			ShowUnionContributeUI c = TestGame.window<ShowUnionContributeUI>("ShowUnionContributeUI");
-			c.okButton.gameObject.SendMessage("OnClick");
-			game.run(0.2f);
-			Assert.Null(WindowManager.getWindow("ShowUnionContributeUI"));
-			Assert.Equal(0, count(game, 1016, 13));
-			sc.unionContribute.conButtons[1].gameObject.SendMessage("OnClick");
-			c = TestGame.window<ShowUnionContributeUI>("ShowUnionContributeUI");
-			c.addButton.gameObject.SendMessage("OnClick");
-			c.okButton.gameObject.SendMessage("OnClick");
-			waitTip(game, "@UnionContrMsg3");
-			ByteBuffer sent = read(last(game, 1016, 13));
-			Assert.Equal(1, sent.readUnsignedByte());
-			Assert.Equal(1000, sent.readInt());
-			Assert.NotNull(WindowManager.getWindow("ShowUnionContributeUI"));
-			clean();
-		}
-	}
-
-	// J85 check: after MAX attacks today the trial refuses to open the march.
-	[Fact]
-	public void dragonTrialDailyLimit()
-	{
-		long now = 1765000000; // the stand-in's clock (default book, timeFix)
-		using (TestGame game = new TestGame(playerLoad("bool false\nshort 0\nint 0\nutf icon_head_male1", "bool false\nshort 20\nint " + now + "\nutf icon_head_male1") +
-			inUnion() + "reply 1016 21\nshort 1\nshort 1\nutf Bob\n")) {
-			game.toCity();
-			WindowUnion w = openUnion(game);
-			w.change(w, 2021);
-			WindowDragonTrial t = TestGame.window<WindowDragonTrial>("WindowDragonTrial");
-			game.runUntil(() => t.contents.GetComponentsInChildren<WindowDragonTrialBox>().Any(b => b.button.data != null));
-			Assert.Equal(tr("WindowDragonTrial_challengecount").Replace("{0}", "20").Replace("{1}", "20"), t.countLabel.text);
-			t.change(t.contents.GetComponentsInChildren<WindowDragonTrialBox>().First(b => b.button.data != null).button, 2120);
-			waitTip(game, "@WindowDragonTrial_attacklimit");
-			Assert.Null(WindowManager.getWindow("WindowArmy"));
-			clean();
-		}
-	}
-
-	// J86 check: only the chairman or a vice-chairman may lead the union to a castle.
-	[Fact]
-	public void castleWarOnlyForOfficers()
-	{
-		using (TestGame game = new TestGame(inUnion(union(chairman: 20002)) + "reply 1016 18\nshort 3\n" + CASTLES + castleView(0))) {
-			game.toCity();
-			game.runUntil(() => Player.self.getManorBases().getUnion() != null);
-			WindowWorldCity c = openWorldCity(game);
-			game.runUntil(() => c.boxs[0].cityName.text == "Castle");
-			c.cityButtons[0].gameObject.SendMessage("OnClick");
-			WindowWorldCityOne one = TestGame.window<WindowWorldCityOne>("WindowWorldCityOne");
-			game.runUntil(() => count(game, 1022, 2) == 1);
-			one.joinButton.gameObject.SendMessage("OnClick");
-			waitTip(game, "@window army task err19");
-			Assert.Null(WindowManager.getWindow("WindowUnionArmyFight"));
 			clean();
 		}
 	}

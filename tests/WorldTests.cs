@@ -34,7 +34,7 @@ int 7
 ";
 
 	// The same list with the player's own manor at (100,100) added.
-	const string WorldBasesWithHome = WorldBases + @"reply 1002 1
+	const string WorldBasesWithHome = @"reply 1002 1
 short 3
 short 1
 byte 3
@@ -62,22 +62,16 @@ long 10001
 byte 0
 ";
 
-
 	/// <summary>
-	/// The default load reply (212) with the five fixed resource slots all holding an Iron Mine
-	/// (level 1, then level 0, as the manor view needs: BuildView.update reads every fixed slot's
-	/// building), if soldiers &gt; 0 the first soldier slot holding that many Militia (sid 1), the
-	/// manor's money, and `records` resource bookmarks.
+	/// The default load reply (212) with, if soldiers &gt; 0, the first soldier slot holding that many Militia (sid 1), the
+	/// manor's money, `records` resource bookmarks (the first at (150,200)), the gold, and `moveItems` Targeted Move items (sid 23) in the bag.
 	/// </summary>
-	static string load(int soldiers, int money = 5000, int records = 0)
+	static string load(int soldiers, int money = 5000, int records = 0, int gold = 500, int moveItems = 0)
 	{
 		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
 		int start = book.IndexOf("reply 212 *");
 		int end = book.IndexOf("\nreply ", start + 1);
 		string body = book.Substring(start, end - start + 1);
-		string fixedSlots = "byte 5\nbool true\nshort 11\nbyte 1\nbool false\nbool false\nbool false\nbool false\n";
-		Assert.Contains(fixedSlots, body);
-		body = body.Replace(fixedSlots, "byte 5\nbool true\nshort 11\nbyte 1\nbool true\nshort 12\nbyte 0\nbool true\nshort 15\nbyte 0\nbool true\nshort 16\nbyte 0\nbool true\nshort 17\nbyte 0\n");
 		if (soldiers > 0) {
 			string slots = "byte 16\n# 16 empty slots (ManorBases.SOLDIER_LENGTH in config/main.xml)\nbyte 0\n";
 			Assert.Contains(slots, body);
@@ -90,11 +84,16 @@ byte 0
 		string marks = "# bytesReadRecord (Player.cs:2315): byte 0\nbyte 0\n";
 		Assert.Contains(marks, body);
 		string list = "byte " + records + "\n";
-		for (int i = 0; i < records; i++) list += "int " + (2 * i) + "\nint 0\nutf Mark " + i + "\n";
+		for (int i = 0; i < records; i++) list += "int " + (150 + 2 * i) + "\nint 200\nutf Mark " + i + "\n";
 		body = body.Replace(marks, list);
+		string purse = "byte 0\nint 0\nint 500\n";
+		Assert.Contains(purse, body);
+		body = body.Replace(purse, "byte 0\nint 0\nint " + gold + "\n");
+		string bag = "# (PropList.cs:79): ushort prop count 0 (each prop would be ushort sid + Prop.bytesRead: int nums)\nshort 0\n";
+		Assert.Contains(bag, body);
+		body = body.Replace(bag, moveItems == 0 ? "short 0\n" : "short 1\nshort 23\nint " + moveItems + "\n");
 		return body;
 	}
-
 
 	// 1002/12 "getBasesInfo" (ArmyTaskManager.cs:722 -> WindowBasesInfo.SetData), zlib body: ushort style,
 	// ManorBases.bytesViewRead (level, x, y, name, sex, nobilityLevel, unionName, fightPower, vip),
@@ -510,6 +509,26 @@ end
 		}
 	}
 
+	[Fact]
+	public void aBookmarkLeadsTheMapToItsPlace()
+	{
+		using (TestGame game = new TestGame(load(0, 5000, 1) + PlaceManor + WorldBases)) {
+			game.toCity();
+			toWorld(game);
+			game.runUntil(() => basesViews().Count == 2);
+			TestGame.window<WindowUI>("WindowUI").change(null, 76);
+			WindowRecordPosition list = TestGame.window<WindowRecordPosition>("WindowRecordPosition");
+			RecordMessageBox row = list.parentsRoots[0].GetChild(0).GetComponent<RecordMessageBox>();
+			Assert.Equal("Mark 0", row.nameLabel.text);
+			int asked = game.server.Requests.Count(r => r.Port == 1002 && r.Sub == 1);
+			list.change(row.viewBase, (int)Tab2FuncType.tabClick);
+			Assert.Null(WindowManager.getWindow("WindowRecordPosition"));
+			game.runUntil(() => game.server.Requests.Count(r => r.Port == 1002 && r.Sub == 1) > asked);
+			// the map is centred on (150,200): left = 150 − 3, top = 200 − 4
+			Assert.Equal(new byte[] { 1, 0, 147, 0, 196, 5, 8 }, game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 1).Body);
+		}
+	}
+
 	[Theory]
 	// no list ticked
 	[InlineData(false, 0, "recorderror01")]
@@ -529,6 +548,339 @@ end
 			game.run(0.5f);
 			Assert.DoesNotContain(game.server.Requests, r => r.Port == 1002 && r.Sub == 20);
 			Assert.Equal(stored, Player.self.getLocationXY().size());
+		}
+	}
+
+	/// <summary>
+	/// 1004/1 "fightStart" (windowReadyFight.cs:530): bool accepted, then the battle (FightScene.bytesRead:
+	/// type 1 normal, seed, two empty fighter lines, attacker, defender, stars left/right, winner, no
+	/// angels), then SceneBattle's drop flag (read when the player won as attacker). 1006/1 "getArmy"
+	/// (:590) after the battle: soldiers (90 Militia left), 16 empty wounded slots, no defending army.
+	/// </summary>
+	static string missionFight(string winner, int stars)
+	{
+		string fight = "reply 1004 1\nbool true\nbyte 1\nint 1\n" + fighters("Militia", 1000) + fighters("Goblin", 100) + "utf Tester\nutf Goblins\nbyte " + stars
+			+ "\nbyte 0\nutf " + winner + "\nbyte 0\nbyte 0\n" + (winner == "Tester" ? "bool false\n" : "");
+		string army = "reply 1006 1\nbyte 16\nbyte 1\nshort 1\nint 90\nbyte 0\n";
+		for (int i = 1; i < 16; i++) army += "byte 0\n";
+		army += "byte 16\n";
+		for (int i = 0; i < 16; i++) army += "byte 0\n";
+		return fight + army + "byte 0\n";
+	}
+
+	/// <summary>
+	/// FighterContainer.bytesRead: byte 6 slots, the first holding one squad (Fighter.bytesRead: name,
+	/// type, style, life, double lifeBase 100, attack, defense, hit, dodge, critical, toughness, quality,
+	/// range, doubles addHurt/reduceHurt, isNpc, double specialAddHurt, no effects, skill 1 level 1).
+	/// </summary>
+	static string fighters(string name, int life)
+	{
+		const long hundred = 4636737291354636288; // BitConverter.DoubleToInt64Bits(100.0)
+		return "byte 6\nbyte 1\nutf " + name + "\nbyte 1\nutf Soldier\nlong " + life + "\nlong " + hundred
+			+ "\nint 10\nint 5\nint 80\nint 5\nint 5\nint 5\nbyte 1\nbyte 1\nlong 0\nlong 0\nbool false\nlong 0\nbyte 0\nshort 1\nbyte 1\nbool false\n"
+			+ "byte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0\n";
+	}
+
+	/// <summary>HUD 71 → WindowMission, its first listed part (101) → WindowSubTask, the first stage (13) → WindowMissionInfo.</summary>
+	static WindowMissionInfo openStage(TestGame game)
+	{
+		TestGame.window<WindowUI>("WindowUI").change(null, 71);
+		WindowMission mission = TestGame.window<WindowMission>("WindowMission");
+		mission.change(mission.content.transform.GetChild(0).GetComponent<NGUI_buttonBase>(), 101);
+		WindowSubTask sub = TestGame.window<WindowSubTask>("WindowSubTask");
+		sub.change(sub.container.transform.GetChild(0).GetComponent<IconSubTask>(), 13);
+		return TestGame.window<WindowMissionInfo>("WindowMissionInfo");
+	}
+
+	[Theory]
+	// won with 3 stars: the win window, and the stage is recorded with its stars
+	[InlineData("Tester", 3, "WindowBattleEnd_Win")]
+	[InlineData("Goblins", 0, "WindowBattleEnd_Lost")]
+	public void aCampaignStageIsFoughtAndTheBattleResultShown(string winner, int stars, string window)
+	{
+		using (TestGame game = new TestGame(load(100) + missionFight(winner, stars))) {
+			game.toCity();
+			WindowMissionInfo info = openStage(game);
+			Assert.Equal("Stage 1", info.nameLabel.text);
+			Assert.Equal("100", info.fightLabel.text);
+			info.change(null, 3026);
+			Assert.Null(WindowManager.getWindow("WindowMissionInfo"));
+			windowReadyFight fight = armyWindow();
+			fight.change(null, 3027);
+			fight.change(null, 23);
+			game.runUntil(() => WindowManager.getWindow(window) != null, 60);
+			var req = game.server.Requests.Last(r => r.Port == 1004 && r.Sub == 1);
+			// sub-command, short mission sid 1, then Army.bytesWrite: id, 6 sids (Militia first)
+			Assert.Equal(new byte[] { 1, 0, 1, 0, 6, 0, 1 }, req.Body.Take(7).ToArray());
+			Assert.Equal(95, Player.self.getGinger());
+			Assert.True(SceneManager.instance.compareScene("SceneBattle"));
+			Assert.NotNull(WindowManager.getWindow("WindowBattle"));
+			// the army as the server gives it after the battle (1006/1)
+			Assert.Equal(90, Player.self.getManorBases().getSoldiers()[0].getNums());
+			MissionInfo done = Player.self.getMissionInfo(1);
+			if (winner == "Tester") Assert.Equal(stars, done.getStarLevel());
+			else Assert.Null(done);
+		}
+	}
+
+	[Theory]
+	// no soldiers arranged
+	[InlineData(false, "", "window army error1")]
+	// the server refuses the fight
+	[InlineData(true, "reply 1004 1\nbool false\n", "parameter error")]
+	public void aCampaignFightThatCannotStartShowsWhy(bool arrange, string reply, string key)
+	{
+		using (TestGame game = new TestGame(load(100) + reply)) {
+			game.toCity();
+			openStage(game).change(null, 3026);
+			if (arrange) armyWindow().change(null, 3027);
+			armyWindow().change(null, 23);
+			game.runUntil(() => alert() != null);
+			Assert.Equal(tr(key), alert());
+			Assert.False(SceneManager.instance.compareScene("SceneBattle"));
+			Assert.Equal(100, Player.self.getGinger());
+		}
+	}
+
+	[Fact]
+	public void aCampaignFightWithoutVigorOffersToBuyIt()
+	{
+		// 1003/1 "getGinger" keeps the vigor at 3, below GingerConsumeKit.GINGER_CONSUME1 (5)
+		string vigor = "# sex (1 male), ginger, level, exp, nobilityLevel, commanderLevel, renownExp, renownLevel\nbyte 1\nint 100\n";
+		Assert.Contains(vigor, load(100));
+		string tired = load(100).Replace(vigor, "byte 1\nint 3\n") + "reply 1003 1\nint 3\n";
+		using (TestGame game = new TestGame(tired)) {
+			game.toCity();
+			Assert.Equal(3, Player.self.getGinger());
+			openStage(game).change(null, 3026);
+			armyWindow().change(null, 3027);
+			armyWindow().change(null, 23);
+			Assert.Equal(tr("buyVigorDesc", "10"), alert());
+			game.run(0.5f);
+			Assert.DoesNotContain(game.server.Requests, r => r.Port == 1004);
+		}
+	}
+
+	[Theory]
+	// 1004/2 "getAward" (WindowMission.cs:312): ubyte result, 0 = granted
+	[InlineData(0)]
+	[InlineData(2)]
+	public void claimingAChaptersStarRewardAsksTheServer(int result)
+	{
+		using (TestGame game = new TestGame("reply 1004 2\nbyte " + result + "\n")) {
+			game.toCity();
+			TestGame.window<WindowUI>("WindowUI").change(null, 71);
+			WindowMission mission = TestGame.window<WindowMission>("WindowMission");
+			mission.change(mission.content.transform.GetChild(0).GetComponent<NGUI_buttonBase>(), 111);
+			game.runUntil(() => game.server.Requests.Any(r => r.Port == 1004 && r.Sub == 2));
+			game.run(0.5f);
+			// sub-command, chapter 0, part 0
+			Assert.Equal(new byte[] { 2, 0, 0 }, game.server.Requests.Last(r => r.Port == 1004).Body);
+			Assert.Equal(result == 0 ? null : tr("WindowMission_getAwardResult" + result), tip());
+		}
+	}
+
+	/// <summary>
+	/// The world map's empty tile at (104,100). The WorldGlass prefab's tile cells are art the stand-in
+	/// does not have (its WorldGlass tiles are blank, with no cells), so one cell is laid into the
+	/// centre tile as the prefab holds them (MapGlass + sprite); the HUD's "find myself" button (77)
+	/// re-lays the tiles and records the cells' coordinates (WorldGlassRandom.RecordXY).
+	/// </summary>
+	static MapGlass emptyTile(TestGame game)
+	{
+		game.runUntil(() => basesViews().Count == 2);
+		WorldGlassRandom tile = TestGame.window<WindowWorldBackGround>("WindowWorldBackGround").GetComponentsInChildren<WorldGlassRandom>(true).First(t => t.name == "22");
+		GameObject cell = new GameObject("cell");
+		cell.transform.parent = tile.transform;
+		cell.AddComponent<UISprite>();
+		MapGlass glass = cell.AddComponent<MapGlass>();
+		Vector3 at = tile.transform.localPosition;
+		cell.transform.localPosition = new Vector3(104 * 128 - at.x, 100 * 120 + 60 - at.y, 0);
+		TestGame.window<WindowUI>("WindowUI").change(null, 77);
+		game.run(0.1f);
+		Assert.Equal(104, glass.worldPosition.x);
+		Assert.Equal(100, glass.worldPosition.y);
+		return glass;
+	}
+
+	// 1002/18 "getmoveneed" (WindowMoveHome.cs:137): int gold cost
+	const string MoveCost = "reply 1002 18\nint 40\n";
+
+	[Fact]
+	public void movingTheManorWithoutAMoveItemBuysTheMoveWithGold()
+	{
+		// 1002/22 "buyPropAndMove" (WindowMoveHome.cs:153): only isOK() is read
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + MoveCost + "reply 1002 22\n")) {
+			game.toCity();
+			toWorld(game);
+			emptyTile(game).gameObject.SendMessage("OnClick");
+			WindowMoveHome move = TestGame.window<WindowMoveHome>("WindowMoveHome");
+			Assert.Equal("(104,100)", move.curPosLabel.text);
+			Assert.True(move.attackButton.activeSelf);
+			game.runUntil(() => move.contentLabel.text == tr("othermovehouse").Replace("%money%", "40"));
+			Assert.Equal(new[] { 104, 100 }, ints(game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 18).Body, 1, 2));
+			move.change(null, (int)Tab2FuncType.MOVEHOME);
+			Assert.Equal(tr("buyPropForMoveHouse", "50"), alert());
+			int asked = game.server.Requests.Count(r => r.Port == 1002 && r.Sub == 1);
+			pressAlertYes();
+			game.runUntil(() => WindowManager.getWindow("WindowMoveHome") == null);
+			Assert.Equal(new[] { 104, 100 }, ints(game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 22).Body, 1, 2));
+			Assert.Equal(104, Player.self.getManorBases().getX());
+			Assert.Equal(100, Player.self.getManorBases().getY());
+			Assert.Equal(450, Player.self.getGold());
+			game.runUntil(() => game.server.Requests.Count(r => r.Port == 1002 && r.Sub == 1) > asked);
+		}
+	}
+
+	[Fact]
+	public void movingTheManorUsesAMoveItemFromTheBag()
+	{
+		// 1002/14 "movehomemessage" (WindowMoveHome.cs:112): only isOK() is read
+		using (TestGame game = new TestGame(load(0, 5000, 0, 500, 1) + PlaceManor + WorldBases + MoveCost + "reply 1002 14\n")) {
+			game.toCity();
+			toWorld(game);
+			emptyTile(game).gameObject.SendMessage("OnClick");
+			TestGame.window<WindowMoveHome>("WindowMoveHome").change(null, (int)Tab2FuncType.MOVEHOME);
+			game.runUntil(() => WindowManager.getWindow("WindowMoveHome") == null);
+			Assert.Equal(new[] { 104, 100 }, ints(game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 14).Body, 1, 2));
+			Assert.Equal(104, Player.self.getManorBases().getX());
+			Assert.False(Player.self.getBundle().checkDecrProp(23, 1));
+			Assert.Equal(500, Player.self.getGold());
+		}
+	}
+
+	[Fact]
+	public void movingTheManorWithoutGoldLeadsToRecharge()
+	{
+		using (TestGame game = new TestGame(load(0, 5000, 0, 10) + PlaceManor + WorldBases + MoveCost)) {
+			game.toCity();
+			toWorld(game);
+			emptyTile(game).gameObject.SendMessage("OnClick");
+			WindowMoveHome move = TestGame.window<WindowMoveHome>("WindowMoveHome");
+			game.runUntil(() => move.contentLabel.text.EndsWith("40"));
+			move.change(null, (int)Tab2FuncType.MOVEHOME);
+			pressAlertYes();
+			// the price (50) less the gold (10)
+			Assert.Equal(tr("needgoldmovehouse", "40"), alert());
+			pressAlertYes();
+			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
+			game.run(0.5f);
+			Assert.DoesNotContain(game.server.Requests, r => r.Port == 1002 && (r.Sub == 22 || r.Sub == 14));
+			Assert.Equal(100, Player.self.getManorBases().getX());
+		}
+	}
+
+	// 1016/2 "GET_UNION" (WindowUI.cs:778): bool true, Union.bytesRead: the player's union "Lions"
+	// (id, name, level, ranking, leader, member count/max, declaration, chairman, no vices, shiQi,
+	// commanderValue, maxArmyNum, levelTime, 5 resources, one member, no applicants, records, effects,
+	// queue, castles, long trials, troops).
+	const string InLions = @"reply 1016 2
+bool true
+long 77
+utf Lions
+byte 3
+int 1
+utf Tester
+short 1
+short 30
+utf Hello
+long 10001
+byte 0
+int 100
+int 500
+int 5
+int 3600
+int 1000
+int 1000
+int 1000
+int 1000
+int 1000
+short 1
+long 10001
+utf Tester
+byte 10
+int 1200
+int 1765000000
+short 0
+byte 0
+byte 0
+byte 1
+byte 0
+byte 0
+byte 0
+short 0
+short 0
+byte 0
+";
+
+	// 1002/7 "attackBases" (ArmyTaskManager.cs:514) for the help march to the ally at (102,100)
+	static readonly string Helped = "reply 1002 7\nbyte 0\n" + army(0, 40, 102, 100, Now, Now + 600);
+
+	[Fact]
+	public void anAllysManorIsReinforcedFromTheMap()
+	{
+		string ally = EnemyInfo.Replace("utf Wolves", "utf Lions");
+		using (TestGame game = new TestGame(load(100) + InLions + PlaceManor + WorldBases + ally + Helped)) {
+			game.toCity();
+			game.runUntil(() => Player.self.getManorBases().getUnionName() == "Lions");
+			toWorld(game);
+			WindowBasesInfo info = inspect(game, "Enemy");
+			Assert.True(info.assistButton.activeSelf);
+			Assert.False(info.attackButton.activeSelf);
+			info.change(null, 3050);
+			Assert.Null(WindowManager.getWindow("WindowBasesInfo"));
+			windowReadyFight fight = armyWindow();
+			fight.change(null, 3027);
+			fight.change(null, 3050);
+			game.runUntil(() => WindowManager.getWindow("WindowArmy") == null);
+			var req = game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 7);
+			Assert.Equal(new[] { 102, 100 }, ints(req.Body, 3 + 12 + 1 + 24 + 1 + 24, 2));
+			Assert.Equal(tr("window army task desc1"), tip());
+			Assert.Equal(1, ArmyTaskManager.instance.getArmyQueue().getArmyLength());
+		}
+	}
+
+	[Fact]
+	public void anAllyIsReinforcedFromItsScoutReport()
+	{
+		string report = ScoutReport.Replace("utf Wolves", "utf Lions");
+		using (TestGame game = new TestGame(load(100) + InLions + PlaceManor + WorldBases + EnemyInfo + report + Helped)) {
+			game.toCity();
+			game.runUntil(() => Player.self.getManorBases().getUnionName() == "Lions");
+			toWorld(game);
+			inspect(game, "Enemy").change(null, 3035);
+			pressAlertYes();
+			game.runUntil(() => WindowManager.getWindow("WindowMail_SeeSurvey") != null);
+			WindowMail_SeeSurvey survey = TestGame.window<WindowMail_SeeSurvey>("WindowMail_SeeSurvey");
+			Assert.True(survey.assistButton.activeSelf);
+			survey.change(null, 3050);
+			windowReadyFight fight = armyWindow();
+			fight.change(null, 3027);
+			fight.change(null, 3050);
+			game.runUntil(() => WindowManager.getWindow("WindowArmy") == null);
+			var req = game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 7);
+			// the march goes to the reported manor
+			Assert.Equal(new[] { 102, 100 }, ints(req.Body, 3 + 12 + 1 + 24 + 1 + 24, 2));
+		}
+	}
+
+	[Fact]
+	public void reinforcingWithAFullMarchQueueIsRefused()
+	{
+		string ally = EnemyInfo.Replace("utf Wolves", "utf Lions");
+		string queue = "reply 1002 8\nbool true\nbyte 4\n";
+		for (int i = 0; i < 4; i++) queue += "bool true\n" + army(i, 10, 90 + 2 * i, 90, Now, Now + 600);
+		using (TestGame game = new TestGame(load(100) + InLions + PlaceManor + WorldBases + ally + queue)) {
+			game.toCity();
+			game.runUntil(() => Player.self.getManorBases().getUnionName() == "Lions");
+			toWorld(game);
+			inspect(game, "Enemy").change(null, 3050);
+			windowReadyFight fight = armyWindow();
+			fight.change(null, 3027);
+			fight.change(null, 3050);
+			Assert.Equal(tr("window army task err1"), alert());
+			game.run(0.5f);
+			Assert.DoesNotContain(game.server.Requests, r => r.Port == 1002 && r.Sub == 7);
 		}
 	}
 }

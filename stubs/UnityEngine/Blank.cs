@@ -13,6 +13,16 @@ namespace UnityEngine
 		public static readonly System.Collections.Generic.Dictionary<string, int> arrayLengths = new System.Collections.Generic.Dictionary<string, int>
 		{
 			{ "WindowSign1.items", 7 },
+			// the twelve squads of a battle, six a side
+			{ "BattleWindow.lifePos", 12 },
+			{ "BattleWindow.lifeLabels", 12 },
+			{ "BattleWindow.typeLabels", 12 },
+		};
+		/// <summary>Fields whose object the prefab places beside the owner, not under it ("Class.field"):
+		/// the owner clears its own children.</summary>
+		public static readonly System.Collections.Generic.HashSet<string> besideOwner = new System.Collections.Generic.HashSet<string>
+		{
+			"DietScrollerV.panel",
 		};
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -41,7 +51,8 @@ namespace UnityEngine
 					string name = prefix + f.Name;
 					if (Fits(ft))
 					{
-						if (!Object.Alive(f.GetValue(c) as Object)) f.SetValue(c, Make(owner, name, ft));
+						GameObject at = besideOwner.Contains(t.Name + "." + f.Name) && owner.tr.parent != null ? owner.tr.parent.go : owner;
+						if (!Object.Alive(f.GetValue(c) as Object)) f.SetValue(c, Make(at, name, ft));
 					}
 					else if (ft.IsArray && Fits(ft.GetElementType()))
 					{
@@ -97,6 +108,10 @@ namespace UnityEngine
 					Component w = up.go.Find(type);
 					if (w != null) return w;
 				}
+			// A GameObject field named like a prefab (itemPrefab) holds a prefab asset, not a part of
+			// the tree: code that clears the owner's children must not destroy it.
+			if (type == typeof(GameObject) && name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase))
+				return new GameObject(name, true) { isBlank = true, blankDepth = owner.blankDepth + 1 };
 			Transform ch = owner.tr.Child(name);
 			GameObject g;
 			if (ch != null) g = ch.go;
