@@ -648,18 +648,8 @@ end
 
 	// ---- J50 invite friends, share, rate ----
 
-	/// <summary>
-	/// The SDK bridge (AndroidSDKManager, a component of the start scene in Unity: its Awake sets
-	/// `current`) is not made by example/StartScene.cs; sharing and rating call it.
-	/// </summary>
-	static void sdk(TestGame game)
-	{
-		game.root.gameObject.AddComponent<AndroidSDKManager>();
-	}
-
 	static WindowInvit openInvit(TestGame game)
 	{
-		sdk(game);
 		WindowManager.openWindow("WindowInvit");
 		game.run(0.1f);
 		return TestGame.window<WindowInvit>("WindowInvit");
