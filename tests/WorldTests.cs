@@ -14,9 +14,7 @@ public class WorldTests
 	// 1002/1 "requestWorldBases" (WindowWorldBackGround.cs:497): ushort count, per base ushort sid +
 	// bytesShowRead. Another player's manor (ManorBases.bytesShowRead: level, x, y, name, unionId,
 	// protectedEndTime, id, vip) and a gold field (ResourceBases.bytesShowRead: level, x, y, playerName, id).
-	const string WorldBases = @"reply 1002 1
-short 2
-short 1
+	const string EnemyAndField = @"short 1
 byte 3
 short 102
 short 100
@@ -32,26 +30,10 @@ short 102
 utf
 int 7
 ";
+	const string WorldBases = "reply 1002 1\nshort 2\n" + EnemyAndField;
 
 	// The same list with the player's own manor at (100,100) added.
-	const string WorldBasesWithHome = @"reply 1002 1
-short 3
-short 1
-byte 3
-short 102
-short 100
-utf Enemy
-long 0
-int 0
-long 20002
-byte 0
-short 2
-byte 2
-short 98
-short 102
-utf
-int 7
-short 1
+	const string WorldBasesWithHome = "reply 1002 1\nshort 3\n" + EnemyAndField + @"short 1
 byte 1
 short 100
 short 100
