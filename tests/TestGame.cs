@@ -16,6 +16,9 @@ public sealed class TestGame : IDisposable
 
 	public readonly GameServer.Server server;
 	public GameRoot root;
+	/// <summary>Parts of the Error lines that the test expects in the game's log (the texts of its book's
+	/// error replies, and what it adds); any other Error fails it.</summary>
+	public readonly System.Collections.Generic.List<string> expectedErrors = new System.Collections.Generic.List<string>();
 
 	/// <summary>The default book, with the keys that `answers` names replaced by its replies.</summary>
 	public TestGame(string answers = "")
@@ -32,7 +35,10 @@ public sealed class TestGame : IDisposable
 	public void answer(string answers)
 	{
 		Book own = Book.Parse(answers);
-		foreach (var pair in own.Replies) server.Book.Replies[pair.Key] = pair.Value;
+		foreach (var pair in own.Replies) {
+			server.Book.Replies[pair.Key] = pair.Value;
+			foreach (Reply reply in pair.Value) if (reply.IsError) expectedErrors.Add(reply.ErrorText);
+		}
 		server.Book.Pushes.AddRange(own.Pushes);
 	}
 
@@ -71,5 +77,7 @@ public sealed class TestGame : IDisposable
 		File.WriteAllLines(Path.Combine(Path.GetTempPath(), "game-test.log"), Engine.log);
 		server.Dispose();
 		TcpManager.instance.Dispose();
+		string error = Engine.log.Find(l => l.StartsWith("Error") && !expectedErrors.Exists(l.Contains));
+		if (error != null) throw new Xunit.Sdk.XunitException("the game's log holds an error:\n" + error);
 	}
 }
