@@ -1,4 +1,4 @@
-// The start scene as Unity would load it: the root object with GameRoot and what its inspector
+// The start scene as Unity would load it: the root object (tag "gameroot") with GameRoot and what its inspector
 // fields name, the SDK bridge (AndroidSDKManager, which answers nothing off Android) and the UI camera
 // (tag "uiCamera") that the windows look for. Its art (the loading
 // screen, the font) is blank. Also the player's part of the start: the presses that the login
@@ -15,6 +15,7 @@ public static class StartScene
 		pressed.Clear();
 		GameObject rootObject = new GameObject("GameRoot");
 		rootObject.SetActive(false);
+		rootObject.tag = "gameroot";
 		GameRoot root = rootObject.AddComponent<GameRoot>();
 		rootObject.AddComponent<AndroidSDKManager>();
 		root.mainFont = new Font();

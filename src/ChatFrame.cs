@@ -32,7 +32,7 @@ public class ChatFrame : MonoBehaviour, ChangeListener
         string messageStr = null;
         Message newmessage = null;
 
-        ArrayListYK worldMessageTypes = MessagePort.getTypeMessage(MessagePort.WORLD);
+        ArrayListYK worldMessageTypes = MessagePort.getTypeMessage(Message.WORLD);
         Message[] worldMessages = new Message[worldMessageTypes.size()];
         worldMessageTypes.toArray(worldMessages);
         if (worldMessages.Length > 0) {
@@ -49,23 +49,23 @@ public class ChatFrame : MonoBehaviour, ChangeListener
             StrA = msg.getText();
             messageStr = "[cccccc]" + StrB  + StrA + "[-]";
         }
-        else if(type == MessagePort.SYSTEM)	
+        else if(type == Message.SYSTEM)	
         {
             StrB = FirstName("System Message", msg.getSrc(), msg.getSrcId());
             StrA = msg.getText();
             messageStr= "[eab604]"  + StrB  + StrA + "[-]";
-        }else if(type == MessagePort.WORLD){
+        }else if(type == Message.WORLD){
             StrB = FirstName("World", msg.getSrc(), msg.getSrcId());
             StrA = msg.getText();
             messageStr= "[ffffff]" + StrB  + StrA + "[-]";
         }
-        else if(type == MessagePort.UNION)
+        else if(type == Message.UNION_TYPE)
         {
             StrB = FirstName("Union", msg.getSrc(), msg.getSrcId());
             StrA = msg.getText();
             messageStr= "[1681d4]" + StrB  + StrA + "[-]";
         }
-        else if(type == MessagePort.PRIVATE)
+        else if(type == Message.PERSONAL)
         {
             StrB = FirstName("Private chat", msg.getSrc(), msg.getSrcId());
             StrA = msg.getText();
@@ -102,23 +102,23 @@ public class ChatFrame : MonoBehaviour, ChangeListener
                 StrA = msg.getText();
                 messageStr = "[cccccc]" + StrB  + StrA + "[-]";
             }
-            else if(MsgType == MessagePort.SYSTEM)	
+            else if(MsgType == Message.SYSTEM)	
             {
                 StrB = FirstName("System Message", msg.getSrc(), msg.getSrcId());
                 StrA = msg.getText();
                 messageStr= "[eab604]"  + StrB  + StrA + "[-]";
-            }else if(MsgType == MessagePort.WORLD){
+            }else if(MsgType == Message.WORLD){
                 StrB = FirstName("World", msg.getSrc(), msg.getSrcId());
                 StrA = msg.getText();
                 messageStr= "[ffffff]" + StrB  + StrA + "[-]";
             }
-            else if(MsgType == MessagePort.UNION)
+            else if(MsgType == Message.UNION_TYPE)
             {
                 StrB = FirstName("Union", msg.getSrc(), msg.getSrcId());
                 StrA = msg.getText();
                 messageStr= "[1681d4]" + StrB  + StrA + "[-]";
             }
-            else if(MsgType == MessagePort.PRIVATE)
+            else if(MsgType == Message.PERSONAL)
             {
                 StrB = FirstName("Private chat", msg.getSrc(), msg.getSrcId());
                 StrA = msg.getText();

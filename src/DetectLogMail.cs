@@ -279,18 +279,16 @@ public class DetectLogMail : Mail
     }
 
     /// <summary>
-    /// Uses the same one-byte count rule as the other lists. A count of 0 keeps the previous value.
+    /// Uses the same one-byte count as the other lists. A count of 0 gives an empty array (a scout
+    /// report of a place without troops), as the report windows loop over the names.
     /// </summary>
     public System.Object bytesReadSoldierNames(ByteBuffer data)
     {
         int num = data.readUnsignedByte();
-        if (num > 0)
+        soldierNames = new string[num];
+        for (int i = 0; i < num; i++)
         {
-            soldierNames = new string[num];
-            for (int i = 0; i < num; i++)
-            {
-                soldierNames[i] = data.readUTF();
-            }
+            soldierNames[i] = data.readUTF();
         }
         return soldierNames;
     }

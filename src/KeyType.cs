@@ -1,9 +1,10 @@
 /// <summary>
-/// Change types of the mail writing window, apart from every ButtonCommand value.
+/// Change types of the mail writing window: send, delete and reply are the ButtonCommand values that
+/// its buttons carry.
 /// </summary>
 public enum KeyType {
-	SEND_MAIL=8101,
-	DELETE_MAIL=8102,
-	REPLY_MAIL=8103,
+	SEND_MAIL=(int)ButtonCommand.CMD_WINDOW_MAIL_SEND,
+	DELETE_MAIL=(int)ButtonCommand.CMD_WINDOW_MAIL_DELETE,
+	REPLY_MAIL=(int)ButtonCommand.CMD_WINDOW_MAIL_REPLY_WRITE,
 	GRAND_MAIL_ADD_ENERGY=8104
 }

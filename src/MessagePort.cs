@@ -59,7 +59,6 @@ public class MessagePort:ActionListener, TimerListener, TransmitHandler
 	public static readonly int PERSONAL = 1;
 	public static readonly int WORLD = 2;
 	public static readonly int UNION = 3;
-	public static readonly int SYSTEM = 2, PRIVATE = 4; // incoming type codes, as in dispMessage
 
 	public static MessagePort getInstance()
 	{

@@ -461,7 +461,7 @@ public class Player : Role
             ginger = Int32.MaxValue;//超出int最大值
             return;
         }
-        maxGinger += n;
+        ginger += n;
     }
 
     public int getMaxGinger()

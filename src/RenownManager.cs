@@ -77,8 +77,9 @@ public class RenownManager
 		else if(type == 5)
 			needGold = GoldConsumeKit.GOLD_CONSUME5;
 		player.decrGold(needGold);
-		// The reward is indexed by type and then by the player's current renown level.
-		player.incrRenownExp(RENOWN_LEVEL_RENOWN[type][player.getRenownLevel()],0);
+		// The reward is indexed by type and then by the player's renown level minus 1, as the
+		// welfare row shows it.
+		player.incrRenownExp(RENOWN_LEVEL_RENOWN[type][player.getRenownLevel()-1],0);
 		player.setGetRenownLevelRenownTime(time);
 	}
 	

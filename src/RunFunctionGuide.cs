@@ -39,6 +39,18 @@ public class RunFunctionGuide : MonoBehaviour{
 		beginGuide = null;
 		powcampGuide = null;
 	}
+	/// <summary>
+	/// Starts a guide when the player reaches its level, and moves the running guide one step each
+	/// time a window sets IsNext.
+	/// </summary>
+	void Update () {
+		isOpenRunFuncionGuide();
+		if (isNext) {
+			isNext = false;
+			nextStep();
+		}
+	}
+
 	public void DestroySelf(){
 		DestroyImmediate (gameObject.GetComponent<RunFunctionGuide>());
 	}
@@ -174,6 +186,84 @@ public class RunFunctionGuide : MonoBehaviour{
 
 		if (isStart || Player.self == null)
 			return;
+		// The guides start from the city's buildings.
+		if (SceneManager.instance.getScene() == null || !SceneManager.instance.compareScene("SceneCity"))
+			return;
+		// A guide whose bit is set (Player.setState: 1 angel, 2 rune, 4 camp) is done.
+		if (Player.self.getLevel() >= TAVERN_LIMIT && Player.self.getState(1)) {
+			openLimit = TAVERN_LIMIT;
+			tavernGuide = new TavernFactory().createFunctionGuide() as TavernGuide;
+			tavernGuide.CreateGuide(openLimit, 0, TavernGuide.descs.Length, openBeginGuide());
+			isStartTavernGuide = true;
+		} else if (Player.self.getLevel() >= MAGIC_RUNE && Player.self.getState(2)) {
+			openLimit = MAGIC_RUNE;
+			runeGuide = new RuneFactory().createFunctionGuide() as RuneGuide;
+			runeGuide.CreateGuide(openLimit, 0, RuneGuide.descs.Length, openBeginGuide());
+			isStartRuneGuide = true;
+		} else if (Player.self.getLevel() >= POWCAMP_LIMIT && Player.self.getState(4)) {
+			openLimit = POWCAMP_LIMIT;
+			powcampGuide = new PowCampFactory().createFunctionGuide() as PowCampGuide;
+			powcampGuide.CreateGuide(openLimit, 0, PowCampGuide.descs.Length, openBeginGuide());
+			isStartPowCampGuide = true;
+		} else {
+			return;
+		}
+		isStart = true;
+		isNext = true;
+	}
+
+	/// <summary>
+	/// The guides show their steps in the beginner guide's window; its frame waits off screen for
+	/// the first step.
+	/// </summary>
+	private GameObject openBeginGuide(){
+		beginGuide = WindowManager.openWindow("WindowBeginnerGuide") as WindowBeginnerGuide;
+		SetBeginMainFrame();
+		return beginGuide.selectAreaGameObject;
+	}
+
+	/// <summary>
+	/// Shows the running guide's next step; past its last step the guide ends (the tavern guide
+	/// ends when the army is opened, WindowUI).
+	/// </summary>
+	private void nextStep(){
+		if (isStartTavernGuide) {
+			showStep(tavernGuide, TavernGuide.descs, TavernGuide.manFramePositions, TavernGuide.arrowPositions, TavernGuide.selectAreaSOPs, TavernGuide.scaleXs, TavernGuide.scaleYs);
+		} else if (isStartAngleGuide) {
+			if (angleGuide == null) {
+				angleGuide = new AngleFactory().createFunctionGuide() as AngleGuide;
+				angleGuide.CreateGuide(openLimit, 0, AngleGuide.descs.Length, beginGuide.selectAreaGameObject);
+			}
+			if (angleGuide.isEnd()) {
+				SetAngleGuideEnd();
+				CloseBeginGuide();
+				return;
+			}
+			showStep(angleGuide, AngleGuide.descs, AngleGuide.manFramePositions, AngleGuide.arrowPositions, AngleGuide.selectAreaSOPs, AngleGuide.scaleXs, AngleGuide.scaleYs);
+		} else if (isStartRuneGuide) {
+			if (runeGuide.isEnd()) {
+				SetRuneGuideEnd();
+				CloseBeginGuide();
+				return;
+			}
+			showStep(runeGuide, RuneGuide.descs, RuneGuide.manFramePositions, RuneGuide.arrowPositions, RuneGuide.selectAreaSOPs, RuneGuide.scaleXs, RuneGuide.scaleYs);
+		} else if (isStartPowCampGuide) {
+			if (powcampGuide.isEnd()) {
+				SetPowCampGuideEnd();
+				CloseBeginGuide();
+				return;
+			}
+			showStep(powcampGuide, PowCampGuide.descs, PowCampGuide.manFramePositions, PowCampGuide.arrowPositions, PowCampGuide.selectAreaSOPs, PowCampGuide.scaleXs, PowCampGuide.scaleYs);
+		}
+	}
+
+	private void showStep(FunctionGuide guide, string[] descs, int[] frames, int[] arrows, int[] areas, float[] xs, float[] ys){
+		int step = guide.guideStep;
+		if (step >= guide.guideTotle) {
+			return;
+		}
+		beginGuide.SetGuideWindow(Translator.trans(descs[step]), frames[step], arrows[step], areas[step], false);
+		guide.SetTransform(beginGuide.mainParents.gameObject, xs[step], ys[step], false);
 	}
 
 	public bool IsNext {

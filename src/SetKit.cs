@@ -1,21 +1,8 @@
-using System.Collections.Generic;
-using System.Linq;
-
 /// <summary>
-/// Sorting by a Comparator (compare below 0 puts the first object ahead). The sorts are stable; with
+/// Sorting by a Comparator (compare below 0 puts the first object ahead) with a shell sort; with
 /// descending the order is reversed. Ranges run from from up to, not including, to.
 /// </summary>
 public static class SetKit {
-
-	private class ComparatorAdapter : IComparer<object> {
-		private Comparator comparator;
-		public ComparatorAdapter(Comparator comparator) {
-			this.comparator=comparator;
-		}
-		public int Compare(object o1,object o2) {
-			return comparator.compare(o1,o2);
-		}
-	}
 
 	public static void sort(object[] array,Comparator comparator) {
 		sort(array,comparator,false);
@@ -30,10 +17,20 @@ public static class SetKit {
 	}
 
 	public static void shellSort(object[] array,int from,int to,Comparator comparator,bool descending) {
-		if(array==null||to-from<2) return;
-		IEnumerable<object> range=array.Skip(from).Take(to-from);
-		ComparatorAdapter adapter=new ComparatorAdapter(comparator);
-		object[] sorted=(descending?range.OrderByDescending(o=>o,adapter):range.OrderBy(o=>o,adapter)).ToArray();
-		System.Array.Copy(sorted,0,array,from,sorted.Length);
+		if(array==null) return;
+		for(int gap=(to-from)/2;gap>0;gap/=2) {
+			for(int i=from+gap;i<to;i++) {
+				object o=array[i];
+				int j=i;
+				for(;j-gap>=from&&compare(array[j-gap],o,comparator,descending)>0;j-=gap)
+					array[j]=array[j-gap];
+				array[j]=o;
+			}
+		}
+	}
+
+	private static int compare(object o1,object o2,Comparator comparator,bool descending) {
+		int c=comparator.compare(o1,o2);
+		return descending?-c:c;
 	}
 }

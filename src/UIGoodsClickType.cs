@@ -1,6 +1,6 @@
 /// <summary>
-/// Change types of goods rows, apart from every ButtonCommand value.
+/// Change types of goods rows: the ButtonCommand that the row's button sends (StoreBox.setObjectshow).
 /// </summary>
 public enum UIGoodsClickType {
-	MERITORIOUS=8501
+	MERITORIOUS=(int)ButtonCommand.CMD_WINDOW_MERITOR_EXCHANGE_BUTTON
 }

@@ -27,11 +27,12 @@ public class VipFunction
 		new int[]{4, 4, 4, 4, 4, 4, 4, 4, 4, 4},//resource_marketBuyGingerCount 迎敌次数
 		new int[]{20, 20, 20, 20, 20, 20, 20, 20, 20, 20},//resource_marketBuyGingerCount 礼包次数
 		new int[]{4, 4, 4, 4, 5, 5, 5, 6, 6, 10},//resource_marketBuyGingerCount 奖励函 次数
-		new int[]{1, 1, 1, 1, 2, 2, 2, 3, 3, 5}//resource_marketBuyGingerCount 黄金抽奖次数
+		new int[]{1, 1, 1, 1, 2, 2, 2, 3, 3, 5},//resource_marketBuyGingerCount 黄金抽奖次数
+		new int[]{10, 10, 10, 10, 10, 10, 10, 10, 10, 10}//maxCountType_chouJiang10 付费抽奖次数
 	
 	};
 	/// <summary>
-	/// Indexes a row of maxCounts; type values outside 0..5 make getMaxCount return 0.
+	/// Indexes a row of maxCounts; type values outside 0..6 make getMaxCount return 0.
 	/// </summary>
 	public static int maxCountType_ginger = 1;
 	public static int maxCountType_army = 2;

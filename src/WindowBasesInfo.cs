@@ -362,7 +362,7 @@ public class WindowBasesInfo : NGUI_windowBase
     {
         ArmyQueue armyQueue = ArmyTaskManager.instance.getArmyQueue();
         Army[] armies = armyQueue.getArmies();
-        for (int i = 0; i < armies.Length;i++ )
+        for (int i = 0; armies != null && i < armies.Length;i++ )
         {
             // Army slots may be empty, so nulls are skipped.
             if(armies[i] == null)

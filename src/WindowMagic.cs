@@ -351,6 +351,7 @@ public class WindowMagic : NGUI_windowBase, ActionListener, ChangeListener
                 rightGroup.SetActive(false);
                 runeGroup.gameObject.SetActive(true);
                 runeGroup.setSpriteBack();
+                runeGroup.update();
             }
 
         }
@@ -442,6 +443,7 @@ public class WindowMagic : NGUI_windowBase, ActionListener, ChangeListener
         rightGroup.SetActive(false);
         runeGroup.gameObject.SetActive(true);
         runeGroup.setSpriteBack();
+        runeGroup.update();
     }
 	
 

@@ -132,6 +132,8 @@ public class WindowServerList : NGUI_windowBase
             _servers = ServerParser.parse(AndroidSDKManager.getVal(jsonstr, "body"));
             
             CacheServerManager.servers = _servers;
+            // A list that did not parse is null; ServerParser has alerted it.
+            if (_servers == null) return;
             // This assumes the list has at least one server. An empty list throws here before
             // update() runs.
             AndroidSDKManager.firstServer = _servers[0];

@@ -222,6 +222,7 @@ public class WindowUnionScience : NGUI_windowBase,ActionListener {
 				UnionUpLevelDesGroup.SetActive(false);
 				//设置公会科技
 				unionScience.setUnion ();
+				unionScienceDes.fawin =this;
 			} else if(((ButtonBase)source).gameObject.name == "buildButton6") {
 				leftGroup.SetActive(false);
 				centerGroup.SetActive(false);

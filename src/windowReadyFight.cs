@@ -458,11 +458,13 @@ public class windowReadyFight : NGUI_windowBase, ActionListener
 				// arrangement.
 				Army army = Player.self.getManorBases().autoArmy( null );			//得到自动分配后的army
 				
-				_armyGroup.setArmy( army );
+				if( army != null )
+					_armyGroup.setArmy( army );
 			} else if( _windowState == 2 ) {
 				Army army = Player.self.getManorBases().autoArmy( _armyGroup.getArmy() );			//得到自动分配后的army
 				
-				_armyGroup.setArmy( army );
+				if( army != null )
+					_armyGroup.setArmy( army );
 			}
 			
 			NGUIPosition.ContinueGuide( new int[]{14} );

@@ -13,7 +13,7 @@ public class AccountTests
 	// ---- helpers ----
 
 	/// <summary>The default book's 212 "load" reply (the player), for tests that change a value in it.</summary>
-	static string player(params string[] fromTo)
+	internal static string player(params string[] fromTo)
 	{
 		string book = TestGame.DefaultBook;
 		int start = book.IndexOf("reply 212 *");
@@ -72,26 +72,6 @@ public class AccountTests
 		return tip;
 	}
 
-	/// <summary>Gives the (blank) prefab of a window an array field of the real prefab's length before it is opened.</summary>
-	static void prefabArray(string window, string field, int length)
-	{
-		GameObject prefab = Resources.Load<GameObject>("scenes/windows/" + window);
-		Component c = prefab.GetComponents<Component>().First(x => x.GetType().Name == window);
-		System.Reflection.FieldInfo f = c.GetType().GetField(field);
-		Array blank = (Array)f.GetValue(c);
-		Array a = Array.CreateInstance(f.FieldType.GetElementType(), length);
-		for (int i = 0; i < length; i++) {
-			UnityEngine.Object o = (UnityEngine.Object)blank.GetValue(i % blank.Length);
-			if (i >= blank.Length) {
-				o = UnityEngine.Object.Instantiate(o);
-				GameObject g = o as GameObject ?? ((Component)o).gameObject;
-				g.transform.parent = prefab.transform;
-			}
-			a.SetValue(o, i);
-		}
-		f.SetValue(c, a);
-	}
-
 	static WindowGameSetting openGameSetting()
 	{
 		WindowUI ui = TestGame.window<WindowUI>("WindowUI");
@@ -147,6 +127,8 @@ public class AccountTests
 		File.WriteAllText(file, "{\"head\": \"get_server_list_sucess\", \"body\": \"[{\\\"name\\\": \"}");
 		try {
 			using (TestGame game = new TestGame()) {
+				// ServerParser logs what did not parse
+				game.expectedErrors.AddRange(new[] { "JsonException", "json string is" });
 				game.runUntil(() => alert() != null);
 				Assert.Equal(Translator.trans("Widnow server list error2"), alert().message.text);
 				Assert.Equal(Translator.trans("error"), alert().title.text);
@@ -179,6 +161,7 @@ public class AccountTests
 			free.Start();
 			SceneLoginPortDef.CERTIFY_PORT = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
+			game.expectedErrors.Add("certify is error");
 			login(game, () => alert() != null);
 			Assert.Equal(Translator.trans("alert"), alert().title.text);
 			Assert.NotEqual("", alert().message.text);
@@ -293,8 +276,9 @@ public class AccountTests
 	[Fact]
 	public void lostConnectionErrorAlertsAndItsOkReturnsToLogin()
 	{
-		// err3 from the city (WindowUI mail count): Alert "@error" whose OK runs NetErrorManager.ErrorFun
-		using (TestGame game = new TestGame("reply 1017 1\nerror 1 @error disconnect")) {
+		// the connection drops while the city waits for the mail count (WindowUI): err3, Alert "@error"
+		// whose OK runs NetErrorManager.ErrorFun
+		using (TestGame game = new TestGame("reply 1017 1\ndrop")) {
 			game.toCity();
 			game.runUntil(() => alert() != null);
 			Assert.Equal(Translator.trans("error disconnect"), alert().message.text);
@@ -375,7 +359,6 @@ public class AccountTests
 	{
 		using (TestGame game = new TestGame()) {
 			game.toCity();
-			prefabArray("WindowSetting", "selects", 7);
 			WindowGameSetting gameSetting = openGameSetting();
 			gameSetting.change(gameSetting, 72);
 			WindowSetting setting = TestGame.window<WindowSetting>("WindowSetting");
@@ -402,7 +385,6 @@ public class AccountTests
 	{
 		using (TestGame game = new TestGame("reply 1018 1\nerror 2 save failed")) {
 			game.toCity();
-			prefabArray("WindowSetting", "selects", 7);
 			WindowGameSetting gameSetting = openGameSetting();
 			gameSetting.change(gameSetting, 72);
 			WindowSetting setting = TestGame.window<WindowSetting>("WindowSetting");
@@ -422,27 +404,21 @@ public class AccountTests
 	{
 		using (TestGame game = new TestGame()) {
 			game.toCity();
-			prefabArray("WindowSetting", "selects", 7);
 			WindowGameSetting gameSetting = openGameSetting();
 			gameSetting.change(gameSetting, 72);
 			WindowSetting setting = TestGame.window<WindowSetting>("WindowSetting");
 			NGUI_buttonBase pressed = setting.selects[0].GetComponent<NGUI_buttonBase>();
-			// the time panel's checkboxes are named by their minutes
-			Dictionary<string, UICheckbox> boxes = new Dictionary<string, UICheckbox>();
-			foreach (string minutes in new[] { "0", "5", "40" }) {
-				GameObject box = new GameObject(minutes);
-				box.transform.parent = setting.timeTransform;
-				boxes[minutes] = box.AddComponent<UICheckbox>();
-			}
 			Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 			setting.change(pressed, 7013);
 			Assert.True(setting.timeGameobject.activeSelf);
-			boxes["40"].isChecked = true;
+			// the time panel's checkboxes are named by their minutes
+			setting.timeTransform.Find("40").SendMessage("OnClick");
 			setting.change(pressed, 4022);
 			Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
 			Assert.False(setting.timeGameobject.activeSelf);
-			boxes["40"].isChecked = false;
-			boxes["5"].isChecked = true;
+			setting.change(pressed, 7013);
+			setting.timeTransform.Find("40").SendMessage("OnClick");
+			setting.timeTransform.Find("5").SendMessage("OnClick");
 			setting.change(pressed, 4022);
 			Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 		}
@@ -455,7 +431,6 @@ public class AccountTests
 	{
 		using (TestGame game = new TestGame("reply 1003 2\nbool true")) {
 			game.toCity();
-			prefabArray("WindowChangeAvatar", "icons", 12);
 			WindowGameSetting gameSetting = openGameSetting();
 			gameSetting.change(gameSetting, 3073);
 			WindowChangeAvatar avatar = TestGame.window<WindowChangeAvatar>("WindowChangeAvatar");
@@ -479,7 +454,6 @@ public class AccountTests
 	{
 		using (TestGame game = new TestGame(reply)) {
 			game.toCity();
-			prefabArray("WindowChangeAvatar", "icons", 12);
 			WindowGameSetting gameSetting = openGameSetting();
 			gameSetting.change(gameSetting, 3073);
 			WindowChangeAvatar avatar = TestGame.window<WindowChangeAvatar>("WindowChangeAvatar");
@@ -492,28 +466,6 @@ public class AccountTests
 		}
 	}
 
-	// ---- J90 Beginner guide ----
-
-	[Fact]
-	public void aCityWithoutBarracksStartsTheBeginnerGuide()
-	{
-		using (TestGame game = new TestGame(player(
-			"# slot 1: Barracks (sid 2, level 1)\nbool true\nshort 2\nbyte 1\nbyte 0\nbyte 0\nbyte 0\nbyte 0", "bool true\nshort 6\nbyte 0",
-			"# slot 11: Barracks (sid 2, level 0)\nbool true\nshort 2\nbyte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0", "bool true\nshort 6\nbyte 0"))) {
-			game.toCity();
-			WindowBeginnerGuide guide = TestGame.window<WindowBeginnerGuide>("WindowBeginnerGuide");
-			Assert.NotNull(guide);
-			Assert.True(WindowBeginnerGuide.isStartGride);
-			GameObject camera = GameObject.FindWithTag("uiCamera");
-			Assert.NotNull(camera.GetComponent<NGUIPosition>());
-			Assert.NotNull(camera.GetComponent<RunFunctionGuide>());
-			// the city moves the guide to its first step (NGUIPosition finds the guide by its tag)
-			game.run(0.5f);
-			Assert.Equal(Translator.trans("Guide_prompts_0", "Tester"), guide.messageLabel.text);
-			Assert.Equal(1, WindowBeginnerGuide.a);
-		}
-	}
-
 	// ---- J91 Background synchronisation ----
 
 	[Fact]
@@ -521,12 +473,13 @@ public class AccountTests
 	{
 		using (TestGame game = new TestGame()) {
 			game.toCity();
-			game.answer("reply 1002 5\nint 4321\nint 5\nint 6\nint 7\nint 8\nreply 1003 1\nint 42");
+			game.answer("reply 1002 5\nint 4321\nint 5\nint 6\nint 7\nint 8\nreply 1003 1\nint 42\nreply 6 *\nlong 1900000000000");
 			int before = game.server.Requests.Count;
 			game.run(20.5f);
 			game.runUntil(() => Player.self.getGinger() == 42 && Player.self.getManorBases().getMoney() == 4321);
-			// the clock is resynchronised every 20 s (TimeFixService)
-			Assert.Contains(since(game, before), r => r.Port == 6);
+			// the clock is resynchronised every 20 s (TimeFixService) and takes the server's time
+			game.runUntil(() => TimeKit.getSecondTime() >= 1900000000);
+			Assert.InRange(TimeKit.getSecondTime(), 1900000000, 1900000000 + 30);
 			ManorBases mb = Player.self.getManorBases();
 			Assert.Equal(new[] { 5, 6, 7, 8 }, new[] { mb.getIron(), mb.getWood(), mb.getLeather(), mb.getFood() });
 			Assert.Contains("4,321", TestGame.window<WindowUI>("WindowUI").moneyLabel.text);

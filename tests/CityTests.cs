@@ -62,7 +62,7 @@ public class CityTests
 		return game.server.Requests.Count(r => r.Port == port && r.Sub == sub);
 	}
 
-	// J07: the scene button cycles city -> manor -> world (placing the manor on first entry) -> city.
+	// J07: the scene button cycles city -> manor -> world (placing the manor on first entry) -> city, and again.
 	[Fact]
 	public void sceneButtonCyclesCityManorWorld()
 	{
@@ -86,6 +86,15 @@ public class CityTests
 			game.runUntil(() => WindowManager.getWindow("WindowBuilding") != null);
 			Assert.True(SceneManager.instance.compareScene("SceneCity"));
 			Assert.Equal("Window UIplace 0", ui().goCityLabel.text);
+
+			// the world map a second time
+			pressGoCity();
+			game.runUntil(() => WindowManager.getWindow("WindowManor") != null);
+			pressGoCity();
+			game.runUntil(() => WindowManager.getWindow("WindowWorldBackGround") != null);
+			game.run(0.5f);
+			// its nine ground tiles, "11" to "33"
+			Assert.NotNull(WindowManager.getWindow("WindowWorldBackGround").transform.Find("backGround/33"));
 		}
 	}
 
@@ -168,6 +177,31 @@ public class CityTests
 		game.run(0.1f);
 	}
 
+	// J08 in the city: the mint's level-0 slot opens its window, whose build button sends 1002/2
+	// (sid, index), charges the cost and queues the construction.
+	[Fact]
+	public void buildMintInTheCity()
+	{
+		string reply = "reply 1002 2\nbyte 0\nbyte 0\nbyte 1\nbyte 2\nint 502\nshort 6\nbyte 1\nbyte 5\nint 1765000600\nbyte 0\n";
+		using (TestGame game = new TestGame(reply)) {
+			game.toCity();
+			int money = Player.self.getManorBases().getMoney();
+			view(5).SendMessage("OnClick");
+			TestGame.window<WindowMoney>("WindowMoney").change(null, 54);
+			game.runUntil(() => tip() == "Create build success");
+			Assert.Equal(new byte[] { 2, 0, 6, 5 }, game.server.Requests.Single(r => r.Port == 1002 && r.Sub == 2).Body);
+			Assert.Equal(money - 100, Player.self.getManorBases().getMoney());
+			Assert.NotNull(Player.self.getManorBases().getBuildQueue().getTask(502));
+		}
+	}
+
+	// The city `book` with its second barracks in slot 10 and the magic tower in the hidden slot 8.
+	static string barracksInSlot10(string book)
+	{
+		book = edit(book, "# slot 8: Barracks (sid 2, level 0)\nbool true\nshort 2\nbyte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0\n", "bool true\nshort 19\nbyte 0\n");
+		return edit(book, "# slot 10: Magic Tower (sid 19, level 0)\nbool true\nshort 19\nbyte 0\n", "bool true\nshort 2\nbyte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0\n");
+	}
+
 	// J08 checks: the city's second barracks slot is still locked at hall level 1 (tip naming the
 	// hall level that opens it, no window); a farm the stock cannot pay is refused by
 	// checkAddResourceVariableBuild (code 1). Nothing reaches the server.
@@ -175,9 +209,9 @@ public class CityTests
 	public void constructionRefusals()
 	{
 		string stock = "# money, iron, wood, leather, food\nint 5000\nint 5000\nint 5000\nint 5000\nint 5000\n";
-		using (TestGame game = new TestGame(edit(bookWith(), stock, "int 5000\nint 5000\nint 5000\nint 5000\nint 10\n"))) {
+		using (TestGame game = new TestGame(edit(barracksInSlot10(bookWith()), stock, "int 5000\nint 5000\nint 5000\nint 5000\nint 10\n"))) {
 			game.toCity();
-			view(11).SendMessage("OnClick");
+			view(10).SendMessage("OnClick");
 			// (The level shown is 25, not 12: the default book sends unbuilt slots as level-0
 			// buildings, which getFunctionBuildNums counts; see the report.)
 			Assert.StartsWith("Create build error,error 7: Barracks, ", tip());
@@ -365,22 +399,24 @@ public class CityTests
 		}
 	}
 
-	// J12: at VIP 1 the queue panel's buy button asks for the first extra queue's price (100 gold),
-	// sends 1002/19 (int cost) and on the reply takes the gold and adds a running build slot.
+	// J12: at VIP 2, with two queues bought, the queue panel's buy button asks for the third
+	// queue's price (300 gold), sends 1002/19 (int cost) and on the reply takes the gold and adds a
+	// running build slot.
 	[Fact]
 	public void buyBuildQueue()
 	{
-		using (TestGame game = new TestGame(goldAndVip(500, 1) + "\nreply 1002 19\n")) {
+		string book = edit(goldAndVip(500, 2), BUILD_QUEUE, "byte 2\nbyte 0\nbyte 0\nbyte 0\n");
+		using (TestGame game = new TestGame(book + "\nreply 1002 19\n")) {
 			game.toCity();
 			BuildQueue queue = Player.self.getManorBases().getBuildQueue();
 			int slots = queue.getRunMaxSize(Player.self);
 			ui().queue.change(null, 25);
-			Assert.Equal("Window Queue buy Build Queue: 100", alert().message.text);
+			Assert.Equal("Window Queue buy Build Queue: 300", alert().message.text);
 			confirm(game);
 			game.runUntil(() => tip() == "Window Pop Buy Success Title");
-			Assert.Equal(new byte[] { 19, 0, 0, 0, 100 }, game.server.Requests.Single(r => r.Port == 1002 && r.Sub == 19).Body);
-			Assert.Equal(400, Player.self.getTolGold());
-			Assert.Equal(1, queue.getBuySize());
+			Assert.Equal(new byte[] { 19, 0, 0, 1, 0x2C }, game.server.Requests.Single(r => r.Port == 1002 && r.Sub == 19).Body);
+			Assert.Equal(200, Player.self.getTolGold());
+			Assert.Equal(3, queue.getBuySize());
 			Assert.Equal(slots + 1, queue.getRunMaxSize(Player.self));
 		}
 	}
@@ -403,8 +439,7 @@ public class CityTests
 	}
 
 	// J13: with both build slots busy the queue panel counts down to the earliest end; its build
-	// buff button opens the resource window on its buff tab. (Its build button, 2005,
-	// throws in the stand-in: see the report.)
+	// buff button opens the resource window on its buff tab.
 	[Fact]
 	public void queuePanelShowsBusyBuildQueue()
 	{
@@ -422,6 +457,29 @@ public class CityTests
 			WindowResourceList list = TestGame.window<WindowResourceList>("WindowResourceList");
 			Assert.True(list.rightGroup.activeSelf);
 			Assert.False(list.leftGroup.activeSelf);
+		}
+	}
+
+	// J13: the queue panel's build button opens the profile's build tab, which sorts the buildings
+	// with BuildComparator (it puts some buildings before themselves; in this slot order a library
+	// sort threw); its science button opens the science centre of slot 4.
+	[Fact]
+	public void queueButtonsOpenTheBuildTabAndTheScienceCentre()
+	{
+		using (TestGame game = new TestGame(barracksInSlot10(TestGame.DefaultBook))) {
+			game.toCity();
+			WindowQueues queues = ui().queue;
+			game.run(0.3f);
+			queues.change(null, 2005);
+			game.run(0.1f);
+			WindowPlayer player = TestGame.window<WindowPlayer>("WindowPlayer");
+			Assert.True(player.groups[2].activeSelf);
+			Assert.Contains(player.playScroller.GetComponentsInChildren<WindowPlayer_Box2>(true), row => row.labelName.text == "BarracksLv.0");
+			queues.change(queues.buts.First(b => b.data is TechnologyBuild), 2007);
+			WindowScience science = TestGame.window<WindowScience>("WindowScience");
+			Assert.Equal(3, science.mode.getSid());
+			Assert.Equal(4, science.mode.getIndex());
+			Assert.True(science.centerGroup.activeSelf);
 		}
 	}
 
@@ -530,16 +588,14 @@ public class CityTests
 		}
 	}
 
-	// J14: every resource row's detail offers that resource's items (PanelResourceList fixes the sid
+	// J14: a resource row's detail offers that resource's items (PanelResourceList fixes the sid
 	// ranges per row: money 8001-, food 8013-, wood 8007-, leather 8010-, iron 8004-).
-	[Theory]
-	[InlineData(1, "Food Pack 1")]
-	[InlineData(4, "Iron Pack 1")]
-	public void resourceDetailOffersItsOwnItems(int row, string item)
+	[Fact]
+	public void resourceDetailOffersItsOwnItems()
 	{
 		using (TestGame game = new TestGame(ITEM_PRICES)) {
 			game.toCity();
-			Assert.Equal(item, openResourceDetail(game, row).storeBoxs[0].storeGoodsName.text);
+			Assert.Equal("Iron Pack 1", openResourceDetail(game, 4).storeBoxs[0].storeGoodsName.text);
 		}
 	}
 

@@ -90,7 +90,8 @@ public class MilitaryTests
 			game.toCity();
 			WindowBarracks1 barracks = openBuilding<WindowBarracks1>(2, 1);
 			WindowBarracks1_box box = recruitBox(game, barracks, 1);
-			for (int i = 0; i < 3; i++) click(box.addButtonLis);
+			Assert.Equal("1", box.allNum.text);
+			for (int i = 0; i < 2; i++) click(box.addButtonLis);
 			Assert.Equal("3", box.allNum.text);
 			barracks.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
 			game.runUntil(() => task(1, 501) != null);
@@ -108,11 +109,11 @@ public class MilitaryTests
 		}
 	}
 
-	/// <summary>Recruits `count` of soldier `soldierSid` as the player does: box, + pressed count times, recruit.</summary>
+	/// <summary>Recruits `count` of soldier `soldierSid` as the player does: box (showing 1), + pressed count - 1 times, recruit.</summary>
 	static void recruit(TestGame game, WindowBarracks1 barracks, int soldierSid, int count)
 	{
 		WindowBarracks1_box box = recruitBox(game, barracks, soldierSid);
-		for (int i = 0; i < count; i++) click(box.addButtonLis);
+		for (int i = 1; i < count; i++) click(box.addButtonLis);
 		barracks.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
 	}
 
@@ -161,12 +162,12 @@ public class MilitaryTests
 		}
 	}
 
-	/// <summary>16 soldier slots, the first ones holding (sid, count) pairs.</summary>
+	/// <summary>16 soldier slots, the first ones holding (sid, count) pairs (sid 0: an empty slot).</summary>
 	static string soldierSlots(params int[] sidCount)
 	{
 		string text = "byte 16\n";
 		for (int i = 0; i < 16; i++)
-			text += 2 * i < sidCount.Length ? "byte 1\nshort " + sidCount[2 * i] + "\nint " + sidCount[2 * i + 1] + "\nbyte 0\n" : "byte 0\n";
+			text += 2 * i < sidCount.Length && sidCount[2 * i] != 0 ? "byte 1\nshort " + sidCount[2 * i] + "\nint " + sidCount[2 * i + 1] + "\nbyte 0\n" : "byte 0\n";
 		return text;
 	}
 
@@ -293,7 +294,7 @@ public class MilitaryTests
 			camp.change(camp.button2.GetComponent<ButtonBase>(), 14);
 			Assert.Equal(4, camp.centerContent.GetComponentsInChildren<WindowBarracks1_box>().Length);   // swordsman, knight, ranger, arbalest
 			WindowBarracks1_box box = trainBox(game, 2);
-			for (int i = 0; i < 5; i++) click(box.addButtonLis);
+			for (int i = 1; i < 5; i++) click(box.addButtonLis);
 			camp.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_BARRACK_TRAIN);
 			game.runUntil(() => task(9, 601) != null);
 			ByteBuffer sent = body(last(game, 1009, 11));
@@ -341,36 +342,48 @@ public class MilitaryTests
 		return new[] { line + "\n# dailyTaskCount", "byte " + level + "\n# dailyTaskCount" };
 	}
 
-	/// <summary>Science centre (slot 3), its research tab, then the detail of effectSid (the row's type 42).</summary>
-	static WindowScience scienceDetail(int effectSid)
+	/// <summary>The HUD queue panel's button with this cmd, as pressed (its window gets the cmd's change).</summary>
+	static void queueButton(TestGame game, string cmd)
 	{
-		WindowScience science = openBuilding<WindowScience>(3, 3);
-		science.change(tab("buildButton1"), 14);
-		science.change(tab("buildButton2"), 14);
-		NGUI_buttonBase row = new GameObject("buttonDes").AddComponent<NGUI_buttonBase>();
-		row.data = ChangeAttributeEffect.factory.newSample(effectSid);
-		science.change(row, (int)ButtonCommand.CMD_BUILD_OPEN_DES);
-		return science;
+		WindowQueues queues = TestGame.window<WindowUI>("WindowUI").queue;
+		game.run(0.3f);
+		NGUI_buttonFather b = queues.buts.First(q => q.cmd == cmd);
+		queues.change(b, ButtonBase.getCmdType(cmd));
+	}
+
+	/// <summary>The queue panel's science button: the science centre (slot 4) on its research list.</summary>
+	static WindowScience scienceList(TestGame game)
+	{
+		queueButton(game, "CMD_WindowQueues_Sicence_CLICKED");
+		return TestGame.window<WindowScience>("WindowScience");
+	}
+
+	/// <summary>The research list's row of effectSid: its detail button pressed (type 42).</summary>
+	static void scienceDetail(WindowScience science, int effectSid)
+	{
+		WindowScience_Box row = science.contentResearch.GetComponentsInChildren<WindowScience_Box>().First(r => r.effect.getSid() == effectSid);
+		science.change(row.buttonDes, (int)ButtonCommand.CMD_BUILD_OPEN_DES);
 	}
 
 	[Fact]
 	public void researchAScience()
 	{
 		// queue: one technology task (type 4) for effect 1, 60 s
-		string queue = "byte 0\nbyte 0\nbyte 1\nbyte 4\nint 701\nshort 3\nbyte 1\nbyte 3\nint " + (NOW + 60) + "\nshort 1\nbyte 0\n";
+		string queue = "byte 0\nbyte 0\nbyte 1\nbyte 4\nint 701\nshort 3\nbyte 1\nbyte 4\nint " + (NOW + 60) + "\nshort 1\nbyte 0\n";
 		using (TestGame game = new TestGame(load(join(SCIENCE_LEVEL1, renown(1))) + "reply 1009 3\nbyte 0\n" + queue)) {
 			game.toCity();
-			WindowScience science = scienceDetail(1);
+			WindowScience science = scienceList(game);
+			scienceDetail(science, 1);
 			Assert.True(science.scienceDes.upgradeButton.gameObject.activeSelf);
 			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
-			game.runUntil(() => task(3, 701) != null);
+			game.runUntil(() => task(4, 701) != null);
 			ByteBuffer sent = body(last(game, 1009, 3));
 			sent.readUnsignedByte();
-			Assert.Equal(new[] { 1, 3, 1 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort() });
+			Assert.Equal(new[] { 1, 4, 1 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort() });
 			Assert.False(science.scienceDes.upgradeButton.gameObject.activeSelf);
 			Assert.True(science.scienceDes.cancelButton.gameObject.activeSelf);
 			science.change(tab("buildButton3"), 14);
-			Assert.Equal(DateKit.toString(60), science.contentResearch.GetComponentInChildren<WindowScience_Box3>().labelTime.text);
+			Assert.Equal(DateKit.toString(60), science.contentResearching.GetComponentInChildren<WindowScience_Box3>().labelTime.text);
 			noErrors();
 		}
 	}
@@ -380,10 +393,12 @@ public class MilitaryTests
 	{
 		using (TestGame game = new TestGame(load(join(SCIENCE_LEVEL1, renown(0))))) {
 			game.toCity();
-			WindowScience science = scienceDetail(1);
+			WindowScience science = scienceList(game);
+			scienceDetail(science, 1);
 			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
 			Assert.Equal(Translator.trans("@Science build add task error,error8"), tip());   // renown level 0 < 1
-			science = scienceDetail(3);
+			science.change(tab("buildButton2"), 14);   // back to the research list
+			scienceDetail(science, 3);
 			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
 			Assert.Equal(Translator.trans("@Science build add task error,error7"), tip());   // Vitality needs centre level 2
 			Assert.Equal(0, requests(game, 1009, 3));
@@ -398,13 +413,13 @@ public class MilitaryTests
 	/// <summary>Load edit: two blank books (prop 21) in the bag.</summary>
 	static readonly string[] BLANK_BOOKS = { EMPTY_BUNDLE, "short 1\nshort 21\nint 2\n" };
 
-	/// <summary>Altar (slot 4), its book tab (the prefab opens on the first tab), then book 101's detail.</summary>
+	/// <summary>The altar's book list (open on the tapped altar), then the book's detail as its row opens it
+	/// (WindowMagic_box.OnButtonClick; blank list rows carry the detail's buttons, so their click would close).</summary>
 	static WindowMagic_box bookBox(WindowMagic altar, int bookSid)
 	{
-		altar.centerGroup.SetActive(false);
-		altar.rightGroup.SetActive(false);
-		altar.change(tab("buildButton2"), (int)SelfEventType.BUTTON_CLICK);
-		altar.OnSubItemPop(Prop.factory.newSample(bookSid) as MagicBook);
+		MagicBook book = Prop.factory.newSample(bookSid) as MagicBook;
+		Assert.Contains(altar.contentResearch.GetComponentsInChildren<WindowMagic_box>(), r => r.labelName.text == book.getName());
+		altar.OnSubItemPop(book);
 		return altar.dialogHook.GetComponentInChildren<WindowMagic_box>();
 	}
 
@@ -412,17 +427,17 @@ public class MilitaryTests
 	public void produceAMagicBookAtTheAltar()
 	{
 		// queue: one book task (type 5) for book 101, 600 s
-		string queue = "byte 0\nbyte 0\nbyte 1\nbyte 5\nint 801\nshort 5\nbyte 1\nbyte 4\nint " + (NOW + 600) + "\nshort 101\nbyte 0\n";
+		string queue = "byte 0\nbyte 0\nbyte 1\nbyte 5\nint 801\nshort 5\nbyte 1\nbyte 3\nint " + (NOW + 600) + "\nshort 101\nbyte 0\n";
 		using (TestGame game = new TestGame(load(join(ALTAR_LEVEL1, BLANK_BOOKS)) + "reply 1009 2\nbyte 0\n" + queue)) {
 			game.toCity();
-			WindowMagic altar = openBuilding<WindowMagic>(5, 4);
+			WindowMagic altar = openBuilding<WindowMagic>(5, 3);
 			WindowMagic_box box = bookBox(altar, 101);
 			Assert.True(box.devButton.gameObject.activeSelf);
 			altar.change(box.devButton, (int)SelfEventType.ADD_TASK);
-			game.runUntil(() => task(4, 801) != null);
+			game.runUntil(() => task(3, 801) != null);
 			ByteBuffer sent = body(last(game, 1009, 2));
 			sent.readUnsignedByte();
-			Assert.Equal(new[] { 1, 4, 101 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort() });
+			Assert.Equal(new[] { 1, 3, 101 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort() });
 			Assert.False(box.devButton.gameObject.activeSelf);
 			Assert.True(box.cancelButton.gameObject.activeSelf);
 			Assert.Equal(DateKit.toString(600), box.labelBarTime.text);
@@ -440,7 +455,7 @@ public class MilitaryTests
 		using (TestGame game = new TestGame(book)) {
 			game.toCity();
 			game.runUntil(() => Player.self.getManorBases().getMoney() == money);
-			WindowMagic altar = openBuilding<WindowMagic>(5, 4);
+			WindowMagic altar = openBuilding<WindowMagic>(5, 3);
 			WindowMagic_box box = bookBox(altar, 101);
 			altar.change(box.devButton, (int)SelfEventType.ADD_TASK);
 			Assert.Equal(Translator.trans("@Magic build add task error,error" + error), tip());
@@ -459,31 +474,31 @@ public class MilitaryTests
 		return new[] { EMPTY_BUNDLE, "short 1\nshort 30\nint " + count + "\n" };
 	}
 
-	/// <summary>Altar's rune tab (opens at level 30; the runes are made there), rune 2 picked.</summary>
+	/// <summary>Altar's rune tab (opens at level 30; the runes are made there), on rune 1 as it opens.</summary>
 	static RuneGroup runeTab()
 	{
-		WindowMagic altar = openBuilding<WindowMagic>(5, 4);
+		WindowMagic altar = openBuilding<WindowMagic>(5, 3);
 		altar.change(tab("buildButton1"), (int)SelfEventType.BUTTON_CLICK);
 		Assert.True(altar.runeGroup.gameObject.activeSelf);
-		altar.runeGroup.change(null, (int)ButtonCommand.CMD_WINDOWMAGIC_RUNE_ELF);
 		return altar.runeGroup;
 	}
 
 	[Fact]
 	public void upgradeARuneWithItsStones()
 	{
-		using (TestGame game = new TestGame(load(join(ALTAR_LEVEL1, LEVEL30, runeStones(3))) + "reply 1034 1\nbool true\n")) {
+		using (TestGame game = new TestGame(load(join(ALTAR_LEVEL1, LEVEL30, runeStones(2))) + "reply 1034 1\nbool true\n")) {
 			game.toCity();
 			RuneGroup runes = runeTab();
-			Rune rune = Player.self.getManorBases().getRune(2);
-			int level = rune.getLevel();
-			Assert.Equal(3, rune.getPropNum());
+			Rune rune = Player.self.getManorBases().getRune(1);
+			Assert.Equal(1, rune.getLevel());   // a new rune is at its first level
+			Assert.Equal(Translator.trans("WindowMagic_rune_NameAndLevel", "Rune 1", ColorKit.setLabelColor(Translator.trans("WindowMagic_order1"), 0), "1"), runes.nameorLevelLabel.text);
+			Assert.Equal(2, rune.getPropNum());
 			Assert.Equal("CMD_WINDOWMAGIC_RUNE_STRONGTH", runes.button1.cmd);
 			runes.change(runes.button1, ButtonBase.getCmdType(runes.button1.cmd));
-			game.runUntil(() => rune.getLevel() == level + 1);
+			game.runUntil(() => rune.getLevel() == 2);
 			ByteBuffer sent = body(last(game, 1034, 1));
 			sent.readUnsignedByte();
-			Assert.Equal(2, sent.readUnsignedShort());
+			Assert.Equal(1, sent.readUnsignedShort());
 			Assert.Equal(Translator.trans("@WindowMagic_rune_updatelevelsuc"), tip());
 			Assert.Equal(0, Player.self.getBundle().getPropCount(30));
 			noErrors();
@@ -493,23 +508,22 @@ public class MilitaryTests
 	[Fact]
 	public void missingRuneStonesAreBoughtWithGoldAndTheRuneUpgraded()
 	{
-		// 1015/3 price 10 a stone; 1034/2: bought (0), upgraded, gold 480 + 0 system gold
-		string book = "reply 1015 3\nint 10\nreply 1034 2\nbyte 0\nbool true\nint 480\nint 0\n";
+		// 1015/3 price 10 a stone; 1034/2: bought (0), upgraded, gold 490 + 0 system gold
+		string book = "reply 1015 3\nint 10\nreply 1034 2\nbyte 0\nbool true\nint 490\nint 0\n";
 		using (TestGame game = new TestGame(load(join(ALTAR_LEVEL1, LEVEL30, runeStones(1))) + book)) {
 			game.toCity();
 			RuneGroup runes = runeTab();
-			Rune rune = Player.self.getManorBases().getRune(2);
-			int level = rune.getLevel();
+			Rune rune = Player.self.getManorBases().getRune(1);
 			Assert.Equal("CMD_WINDOWMAGIC_RUNE_BUYUPLEVEL", runes.button1.cmd);
 			runes.change(runes.button1, ButtonBase.getCmdType(runes.button1.cmd));
 			game.runUntil(() => WindowManager.getWindow("Alert") != null);
-			Assert.Equal(Translator.trans("windowMagic_rune_buyNotice", "20"), (WindowManager.getWindow("Alert") as Alert).message.text);
+			Assert.Equal(Translator.trans("windowMagic_rune_buyNotice", "10"), (WindowManager.getWindow("Alert") as Alert).message.text);
 			alertOk();
-			game.runUntil(() => rune.getLevel() == level + 1);
+			game.runUntil(() => rune.getLevel() == 2);
 			ByteBuffer sent = body(last(game, 1034, 2));
 			sent.readUnsignedByte();
-			Assert.Equal(new[] { 30, 2, 2 }, new[] { sent.readUnsignedShort(), sent.readUnsignedShort(), sent.readUnsignedShort() });
-			Assert.Equal(480, Player.self.getGold());
+			Assert.Equal(new[] { 30, 1, 1 }, new[] { sent.readUnsignedShort(), sent.readUnsignedShort(), sent.readUnsignedShort() });
+			Assert.Equal(490, Player.self.getGold());
 			Assert.Equal(Translator.trans("@WindowMagic_rune_updatelevelsuc"), tip());
 			noErrors();
 		}
@@ -527,11 +541,10 @@ public class MilitaryTests
 			game.toCity();
 			BuildManager.instance.getBuildView(19, 10).OnClick();
 			WindowMagicTowers towers = TestGame.window<WindowMagicTowers>("WindowMagicTowers");
-			NGUI_buttonBase guardButton = new GameObject("guard").AddComponent<NGUI_buttonBase>();
-			guardButton.data = Guard.factory.newSample(1);
-			towers.change(guardButton, 10050);
+			Towersoldier_box row = towers.allDietScroller.GetComponentsInChildren<Towersoldier_box>().First(r => r.getGuard().getSid() == 1);
+			towers.change(row.button, 10050);
 			Assert.True(towers.towerContent.gameObject.activeSelf);
-			towers.change(guardButton, (int)ButtonCommand.CMD_BUILD_UPLEVEL);
+			towers.change(towers.towerContent.upButton, (int)ButtonCommand.CMD_BUILD_UPLEVEL);
 			game.runUntil(() => Player.self.getManorBases().getGuard(1) != null);
 			ByteBuffer sent = body(last(game, 1043, 1));
 			sent.readUnsignedByte();
@@ -592,11 +605,14 @@ public class MilitaryTests
 	}
 
 	[Fact]
-	public void anEmptyArmyIsNotSetAsDefence()
+	public void anArmyAutoArrangeCannotFillIsNotSetAsDefence()
 	{
-		using (TestGame game = new TestGame(load(soldiers(1, 50)))) {
+		// the first soldier slot empty: ManorBases.autoArmy gives no army, the arrangement stays empty
+		using (TestGame game = new TestGame(load(soldiers(0, 0, 1, 50)))) {
 			game.toCity();
 			windowReadyFight army = armyWindow();
+			army.change(button(), (int)ButtonCommand.CMD_WINDOW_READY_FIGHT_MOST);
+			Assert.True(arranged(army).isNull());
 			army.change(button(), (int)ButtonCommand.CMD_WINDOW_ARMY_ARMING);
 			game.run(0.5f);
 			Assert.Equal(0, requests(game, 1006, 5));
@@ -715,16 +731,18 @@ public class MilitaryTests
 	[Fact]
 	public void cancelAResearch()
 	{
-		string research = "byte 4\nint 701\nshort 3\nbyte 1\nbyte 3\nint " + (NOW + 60) + "\nshort 1\n";
+		string research = "byte 4\nint 701\nshort 3\nbyte 1\nbyte 4\nint " + (NOW + 60) + "\nshort 1\n";
 		using (TestGame game = new TestGame(load(runningTask(3, research)) + "reply 1009 4\n")) {
 			game.toCity();
-			WindowScience science = scienceDetail(1);
-			Assert.True(science.scienceDes.cancelButton.gameObject.activeSelf);
-			click(science.scienceDes.cancelButton);
+			WindowScience science = scienceList(game);
+			// the running research heads the list as a queue row (WindowScience_Box3)
+			click(science.contentResearch.GetComponentInChildren<WindowScience_Box3>().xButton);
 			alertOk();
-			game.runUntil(() => task(3, 701) == null);
-			assertQueueRequest(last(game, 1009, 4), 4, 701, 3);
-			Assert.True(science.scienceDes.upgradeButton.gameObject.activeSelf);
+			game.runUntil(() => task(4, 701) == null);
+			assertQueueRequest(last(game, 1009, 4), 4, 701, 4);
+			game.run(0.1f);
+			Assert.Empty(science.contentResearch.GetComponentsInChildren<WindowScience_Box3>());
+			Assert.Contains(science.contentResearch.GetComponentsInChildren<WindowScience_Box>(), r => r.effect.getSid() == 1);
 			noErrors();
 		}
 	}
@@ -732,19 +750,21 @@ public class MilitaryTests
 	[Fact]
 	public void speedUpAMagicBookWithGold()
 	{
-		string book = "byte 5\nint 801\nshort 5\nbyte 1\nbyte 4\nint " + (NOW + 600) + "\nshort 101\n";
+		string book = "byte 5\nint 801\nshort 5\nbyte 1\nbyte 3\nint " + (NOW + 600) + "\nshort 101\n";
 		using (TestGame game = new TestGame(load(runningTask(5, book)) + "reply 1009 5\n")) {
 			game.toCity();
-			WindowMagic altar = openBuilding<WindowMagic>(5, 4);
-			WindowMagic_box box = bookBox(altar, 101);
-			game.run(0.1f);
-			Assert.True(box.addSpeedButton.gameObject.activeSelf);
-			click(box.addSpeedButton);
+			// the queue panel's altar button opens the altar; its queue tab lists the running book
+			queueButton(game, "CMD_WindowQueues_Altar_CLICKED");
+			WindowMagic altar = TestGame.window<WindowMagic>("WindowMagic");
+			altar.change(tab("buildButton3"), (int)SelfEventType.BUTTON_CLICK);
+			WindowMagic_Box3 row = altar.contentResearching.GetComponentInChildren<WindowMagic_Box3>();
+			Assert.Equal(DateKit.toString(600), row.labelTime.text);
+			click(row.vButton);
 			Assert.Equal(Translator.trans("WindowMagicT13", "10"), alertText());
 			alertOk();
 			game.runUntil(() => Player.self.getGold() == 490);
-			assertQueueRequest(last(game, 1009, 5), 5, 801, 4);
-			Assert.Equal(0, task(4, 801).getLeaveTime());
+			assertQueueRequest(last(game, 1009, 5), 5, 801, 3);
+			Assert.Equal(0, task(3, 801).getLeaveTime());
 			noErrors();
 		}
 	}

@@ -425,7 +425,7 @@ end
 		using (TestGame game = new TestGame("reply 1017 4\n")) {
 			game.toCity();
 			WindowWriteMail write = openWrite(game, "Friend", "Body");
-			write.change(write.sendMailButton, (int)KeyType.SEND_MAIL);
+			write.change(write.sendMailButton, (int)ButtonCommand.CMD_WINDOW_MAIL_SEND);
 			waitTip(game, "@Mail_SendOk");
 			Assert.Equal(Book.Encode("byte 4\nbyte 1\nutf Hi\nutf Friend\nutf Body"), sent(game, 1017, 4).Single().Body);
 			Assert.Null(TestGame.window<WindowWriteMail>("WindowWriteMail"));
@@ -444,7 +444,7 @@ end
 			Player.self.setMailTime((int)TimeKit.getSecondTime());
 			Player.self.setSendMailNum(sentToday);
 			WindowWriteMail write = openWrite(game, to, new string('x', bodyLength));
-			write.change(write.sendMailButton, (int)KeyType.SEND_MAIL);
+			write.change(write.sendMailButton, (int)ButtonCommand.CMD_WINDOW_MAIL_SEND);
 			waitTip(game, tipKey);
 			game.run(0.5f);
 			Assert.Empty(sent(game, 1017, 4));
@@ -458,7 +458,7 @@ end
 		using (TestGame game = new TestGame("reply 1017 4\nerror 3 no such player\n")) {
 			game.toCity();
 			WindowWriteMail write = openWrite(game, "Nobody", "Body");
-			write.change(write.sendMailButton, (int)KeyType.SEND_MAIL);
+			write.change(write.sendMailButton, (int)ButtonCommand.CMD_WINDOW_MAIL_SEND);
 			game.runUntil(() => tip() == "no such player", 10);
 			Assert.Equal(0, Player.self.getSendMailNum());
 			Assert.NotNull(TestGame.window<WindowWriteMail>("WindowWriteMail"));
@@ -472,7 +472,7 @@ end
 			game.toCity();
 			WindowWriteMail view = readFirstMail(game);
 			Assert.False(view.sendMailButton.gameObject.activeSelf);
-			view.change(view.replyButton, (int)KeyType.REPLY_MAIL);
+			view.change(view.replyButton, (int)ButtonCommand.CMD_WINDOW_MAIL_REPLY_WRITE);
 			game.run(0.1f);
 			WindowWriteMail reply = TestGame.window<WindowWriteMail>("WindowWriteMail");
 			Assert.NotSame(view, reply);
@@ -488,7 +488,7 @@ end
 		using (TestGame game = new TestGame(OneMail + ReadNormal + "reply 1017 5\n")) {
 			game.toCity();
 			WindowWriteMail view = readFirstMail(game);
-			view.change(view.deleteButton, (int)KeyType.DELETE_MAIL);
+			view.change(view.deleteButton, (int)ButtonCommand.CMD_WINDOW_MAIL_DELETE);
 			waitTip(game, "@Mail_DelOk");
 			Assert.Equal(Book.Encode("byte 5\nlong 77\nshort 0"), sent(game, 1017, 5).Single().Body);
 			Assert.Null(TestGame.window<WindowWriteMail>("WindowWriteMail"));
@@ -498,38 +498,9 @@ end
 
 	// ---- J48 chat ----
 
-	/// <summary>
-	/// What the WindowChat1 prefab holds and the engine stand-in's blank prefab lacks: 30 message
-	/// rows named "0".."29" under parentsMessageObjcet (WindowChat1.init indexes them by name), and
-	/// the tagged objects that WindowChatName.Start finds (input, name label, channel tabs, private
-	/// tab). The test puts them into the prefab before the game instantiates it.
-	/// </summary>
-	static void chatPrefab()
-	{
-		GameObject root = Resources.Load("scenes/windows/WindowChat1") as GameObject;
-		WindowChat1 prefab = root.GetComponent<WindowChat1>();
-		Transform rows = prefab.parentsMessageObjcet.transform;
-		for (int i = rows.GetChildCount(); i < 30; i++) part<MessageContent>(rows, i.ToString(), "Untagged");
-		prefab.chatInput.gameObject.tag = "windowChatInput";
-		prefab.nameLabelShow.tag = "windowchatNameLabel";
-		if (!root.GetComponentsInChildren<NGUI_TapContentBase>(true).Any(t => t.gameObject.tag == "windowchatbuttonGroup")) {
-			part<NGUI_TapContentBase>(root.transform, "buttonGroup", "windowchatbuttonGroup");
-			part<PVZ_TapbuttonBase>(root.transform, "privateButton", "RightprivateButton");
-		}
-	}
-
-	static void part<T>(Transform parent, string name, string tag)
-	{
-		GameObject g = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("scenes/windows/chat/" + typeof(T).Name));
-		g.name = name;
-		g.tag = tag;
-		g.transform.parent = parent;
-	}
-
 	static WindowChat1 openChat(TestGame game)
 	{
 		MessagePort.LAST_SEND_TIME = 0; // a static of the game: the last test's send must not count
-		chatPrefab();
 		return open<WindowChat1>(game, 4004, "WindowChat1");
 	}
 
@@ -579,6 +550,21 @@ end
 		}
 	}
 
+	[Fact]
+	public void worldAndUnionChatShowOnTheHudChatLine()
+	{
+		using (TestGame game = new TestGame()) {
+			game.toCity();
+			UILabel line = ui().GetComponentsInChildren<ChatFrame>().Single().chatMessageShow;
+			game.server.Push(TcpManager.MESSAGE_PORT, Book.Encode("short 3\nutf Friend\nlong 20002\nutf hi all\nint 0"));
+			game.runUntil(() => line.text.Contains("hi all"));
+			Assert.Equal("[ffffff]" + Translator.trans("World") + " [66cccc]Friend[-] :hi all[-]...", line.text);
+			game.server.Push(TcpManager.MESSAGE_PORT, Book.Encode("short 5\nutf Friend\nlong 20002\nutf hi union\nint 0"));
+			game.runUntil(() => line.text.Contains("hi union"));
+			Assert.Equal("[1681d4]" + Translator.trans("Union") + " [66cccc]Friend[-] :hi union[-]...", line.text);
+		}
+	}
+
 	// ---- J49 chat sender: profile, private chat ----
 
 	[Fact]
@@ -602,7 +588,6 @@ end
 			Assert.Equal("12,345", profile.battleValue.text);
 
 			game.run(0.1f);
-			var f = typeof(WindowChat1).GetField("MessageObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 			profile.change(profile, 4012);
 			say(chat, "psst");
 			game.runUntil(() => count(game, 1011, 1) == 1);
@@ -648,9 +633,20 @@ end
 
 	// ---- J50 invite friends, share, rate ----
 
+	/// <summary>The default book with one part of its login data (the 212 reply) replaced, and the test's answers.</summary>
+	static string login(string from, string to, string answers)
+	{
+		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
+		Assert.Contains(from, book);
+		return book.Replace(from, to) + answers;
+	}
+
+	/// <summary>The sign-in window's invite button (Sign_A, 92) opens the invite window.</summary>
 	static WindowInvit openInvit(TestGame game)
 	{
-		WindowManager.openWindow("WindowInvit");
+		WindowSign sign = open<WindowSign>(game, 5004, "WindowSign");
+		sign.change(sign, 92);
+		game.runUntil(() => TestGame.window<WindowInvit>("WindowInvit") != null);
 		game.run(0.1f);
 		return TestGame.window<WindowInvit>("WindowInvit");
 	}
@@ -703,16 +699,21 @@ end
 	[Fact]
 	public void claimingAnInviteTierGrantsItsAward()
 	{
-		using (TestGame game = new TestGame("reply 1030 2\nshort 1\nint 1024\nint 7\n")) {
+		// login data: 5 friends came by the player's share, so tiers 0 (1 friend) and 1 (5 friends) can be claimed
+		const string share = "shareFriendNums, changeTime, activityFight, fightTime, state\nint 0\nint 0\nlong 0\n";
+		using (TestGame game = new TestGame(login(share + "int 0\n", share + "int 5\n", "reply 1030 2\nshort 1\nint 1024\nint 7\n"))) {
 			game.toCity();
 			WindowInvit invit = openInvit(game);
 			int gold = Player.self.getSystemGold();
-			NGUI_buttonBase tier = invit.gameObject.AddComponent<NGUI_buttonBase>();
-			tier.data = 2;
-			invit.change(tier, 94);
+			WindowInvitItem tier = invit.invitParents.Find("0001").GetComponent<WindowInvitItem>();
+			Assert.Equal("Money Pack 1", tier.icongrids[0].prop.getName());
+			Assert.True(tier.getButton.GetComponent<BoxCollider>().enabled);
+			Assert.False(invit.invitParents.Find("0002").GetComponent<WindowInvitItem>().getButton.GetComponent<BoxCollider>().enabled);
+			tier.getButton.gameObject.SendMessage("OnClick");
 			game.runUntil(() => Player.self.getSystemGold() == gold + 7);
-			Assert.Equal(Book.Encode("byte 2\nbyte 2"), sent(game, 1030, 2).Single().Body);
-			Assert.True(ShareManager.instance.checkGetShareAward(2));
+			Assert.Equal(Book.Encode("byte 2\nbyte 1"), sent(game, 1030, 2).Single().Body);
+			Assert.True(ShareManager.instance.checkGetShareAward(1));
+			Assert.Equal(Translator.trans("butState3"), invit.invitParents.Find("0007").GetComponent<WindowInvitItem>().getButton.GetComponentInChildren<UILabel>().text);
 		}
 	}
 
@@ -736,14 +737,11 @@ end
 
 	static WindowGetTreasure openTreasure(TestGame game)
 	{
-		// The settings prefab has one switch button per STATES bit (7); the stand-in's blank
-		// array has 8, which WindowSetting.init cannot index.
-		WindowSetting prefab = (Resources.Load("scenes/windows/WindowSetting") as GameObject).GetComponent<WindowSetting>();
-		prefab.selects = prefab.selects.Take(7).ToArray();
 		WindowGameSetting setting = open<WindowGameSetting>(game, 3072, "WindowGameSetting");
 		setting.change(setting, 72);
 		WindowSetting more = TestGame.window<WindowSetting>("WindowSetting");
-		more.change(more.gameObject.AddComponent<NGUI_buttonBase>(), 94);
+		// the change call of the gift-code button (the window takes it from any of its buttons)
+		more.change(more.selects[0].GetComponent<NGUI_buttonBase>(), 94);
 		return TestGame.window<WindowGetTreasure>("WindowGetTreasure");
 	}
 
@@ -814,7 +812,8 @@ end
 	[InlineData(0, 3, true)]
 	public void rankingErrorsAreShown(int tab, int sub, bool asTip)
 	{
-		using (TestGame game = new TestGame("reply 1024 " + sub + "\nerror 5 rank busy\n")) {
+		// the window opens on the fight tab (1024/3)
+		using (TestGame game = new TestGame((sub == 3 ? "" : rankReply(3, -1)) + "reply 1024 " + sub + "\nerror 5 rank busy\n")) {
 			game.toCity();
 			WindowRankTop rank = open<WindowRankTop>(game, 4017, "WindowRankTop");
 			if (tab != 0) rank.change(rank, tab);
@@ -824,14 +823,6 @@ end
 	}
 
 	// ---- J53 chronicle ----
-
-	/// <summary>The WindowChronicle prefab holds 20 rows named "0".."19" in its list panel (init indexes them by name).</summary>
-	static void chroniclePrefab()
-	{
-		WindowChronicle prefab = (Resources.Load("scenes/windows/WindowChronicle") as GameObject).GetComponent<WindowChronicle>();
-		Transform rows = prefab.draggPanel.transform;
-		for (int i = rows.GetChildCount(); i < 20; i++) part<ChronicleMessage>(rows, i.ToString(), "Untagged");
-	}
 
 	const string ChronicleReply = @"
 reply 1032 3
@@ -867,7 +858,6 @@ short 45
 	{
 		using (TestGame game = new TestGame(ChronicleReply)) {
 			game.toCity();
-			chroniclePrefab();
 			WindowChronicle chronicle = open<WindowChronicle>(game, 3999, "WindowChronicle");
 			game.runUntil(() => chronicle.Pages.text == "1/3");
 			Assert.Equal(Book.Encode("byte 3\nshort 0\nbyte 20"), lastChronicleRequest(game));
@@ -888,11 +878,11 @@ short 45
 
 	// ---- J54 bag items: use / sell ----
 
-	static void giveProp(int sid, int nums)
+	/// <summary>The default book whose login data (the 212 reply's bundle, PropList.bytesRead) holds nums of prop sid.</summary>
+	static string bag(int sid, int nums, string answers = "")
 	{
-		Prop prop = (Prop)Prop.factory.newSample(sid);
-		prop.setNums(nums);
-		Player.self.getBundle().incrProp(prop);
+		const string empty = "int nums)\nshort 0\n";
+		return login(empty, "int nums)\nshort 1\nshort " + sid + "\nint " + nums + "\n", answers);
 	}
 
 	static GoodsBox goodsRow(TestGame game, string name)
@@ -912,9 +902,8 @@ short 45
 	[Fact]
 	public void usingBagItemsSpendsThemAndRefreshesTheBag()
 	{
-		using (TestGame game = new TestGame("reply 1013 1\n")) {
+		using (TestGame game = new TestGame(bag(8001, 3, "reply 1013 1\n"))) {
 			game.toCity();
-			giveProp(8001, 3);
 			GoodsBox row = goodsRow(game, "Money Pack 1");
 			Assert.Equal("3", row.countLabel.text);
 			WindowGoodsDialog dialog = pressUse(game, row);
@@ -929,9 +918,8 @@ short 45
 	[Fact]
 	public void sellingBagItemsRemovesThem()
 	{
-		using (TestGame game = new TestGame("reply 1013 2\n")) {
+		using (TestGame game = new TestGame(bag(8001, 3, "reply 1013 2\n"))) {
 			game.toCity();
-			giveProp(8001, 3);
 			WindowGoodsDialog dialog = pressUse(game, goodsRow(game, "Money Pack 1"));
 			dialog.OnMaxButton(null);
 			dialog.OnSaleButton(null);
@@ -944,9 +932,8 @@ short 45
 	[Fact]
 	public void refusedUseKeepsTheItems()
 	{
-		using (TestGame game = new TestGame("reply 1013 1\nerror 4 not now\n")) {
+		using (TestGame game = new TestGame(bag(8001, 3, "reply 1013 1\nerror 4 not now\n"))) {
 			game.toCity();
-			giveProp(8001, 3);
 			pressUse(game, goodsRow(game, "Money Pack 1")).OnUseButton(null);
 			game.runUntil(() => tip() == "not now", 10);
 			Assert.Equal(3, Player.self.getBundle().getPropCount(8001));
@@ -956,9 +943,8 @@ short 45
 	[Fact]
 	public void unusableItemHasNoUseButton()
 	{
-		using (TestGame game = new TestGame()) {
+		using (TestGame game = new TestGame(bag(30, 1))) {
 			game.toCity();
-			giveProp(30, 1);
 			Assert.False(goodsRow(game, "Rune Order").useListener.gameObject.activeSelf);
 		}
 	}
@@ -1044,87 +1030,19 @@ short 45
 		}
 	}
 
-	// ---- J56 merit exchange ----
-
-	/// <summary>
-	/// The default book's role has no exchange-count slots (bytesReadChangeNum reads 0 values), so
-	/// no daily count can be kept; this login gives it one (sid 0, count 0) pair as the server
-	/// sends one pair per merit good.
-	/// </summary>
-	static string withExchangeSlot(string answers)
-	{
-		const string none = "# bytesReadChangeNum (Player.cs:1800): ushort 0\nshort 0\n";
-		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
-		Assert.Contains(none, book);
-		return book.Replace(none, "short 2\nshort 0\nshort 0\n") + answers;
-	}
-
-	/// <summary>Opens the merit shop once the login-time list (default book: Random Move, limit 5 a day, 100 merit) is in.</summary>
-	static WindowStoreDialog openMeritDialog(TestGame game, int merit)
-	{
-		game.runUntil(() => count(game, 1015, 6) > 0 && GameDataPort.Instance.MeritorallGoods.Length == 1);
-		Player.self.getManorBases().setFightScore(merit);
-		WindowMeritorious shop = (WindowMeritorious)WindowManager.openWindow("WindowMeritorious");
-		StoreBox row = null;
-		game.runUntil(() => (row = shop.GetComponentsInChildren<StoreBox>(true).FirstOrDefault(b => b.storeGoodsName.text == "Random Move")) != null);
-		shop.change(row.baseData, (int)UIGoodsClickType.MERITORIOUS);
-		return TestGame.window<WindowStoreDialog>("WindowStoreDialog");
-	}
-
-	[Fact]
-	public void meritIsExchangedForGoods()
-	{
-		using (TestGame game = new TestGame(withExchangeSlot("reply 1015 5\nbyte 0\nshort 22\nint 1\nint 900\n"))) {
-			game.toCity();
-			WindowStoreDialog dialog = openMeritDialog(game, 1000);
-			Assert.Equal("100", dialog.sNumMoney.text);
-			dialog.change(dialog, 3069);
-			waitTip(game, "@StorechangeMessage");
-			Assert.Equal(Book.Encode("byte 5\nshort 0\nshort 22\nshort 1"), sent(game, 1015, 5).Single().Body);
-			Assert.Equal(1, Player.self.getBundle().getPropCount(22));
-			Assert.Equal(900, Player.self.getManorBases().getFightScore());
-			Assert.Equal(1, Player.self.getChangeNumBySid(22, 0));
-			Assert.Equal(Translator.trans("unioncityplaymsg", "900"), TestGame.window<WindowMeritorious>("WindowMeritorious").currentMeritor.text);
-		}
-	}
-
-	[Theory]
-	[InlineData(100, 0, "@unioncityerror4")]
-	[InlineData(1000, 5, "@unioncityerror1")]
-	public void meritExchangeChecksSendNothing(int merit, int exchangedToday, string tipKey)
-	{
-		using (TestGame game = new TestGame(withExchangeSlot("reply 1015 5\nbyte 0\nshort 22\nint 1\nint 900\n"))) {
-			game.toCity();
-			Player.self.setChangeTime((int)TimeKit.getSecondTime());
-			if (exchangedToday > 0) Player.self.incrChangeNumBySid(22, exchangedToday, 0);
-			WindowStoreDialog dialog = openMeritDialog(game, merit);
-			dialog.change(dialog, 3069);
-			waitTip(game, tipKey);
-			game.run(0.3f);
-			Assert.Empty(sent(game, 1015, 5));
-		}
-	}
-
 	// ---- J57 VIP ----
-
-	/// <summary>Each VIP row of the WindowVip prefab holds 9 labels (level, six benefits, badge, cap); the stand-in's blank rows hold none.</summary>
-	static void vipPrefab()
-	{
-		WindowVip prefab = (Resources.Load("scenes/windows/WindowVip") as GameObject).GetComponent<WindowVip>();
-		foreach (GameObject row in prefab.VipMessageObjects)
-			for (int i = row.GetComponentsInChildren<UILabel>(true).Length; i < 9; i++)
-				part<UILabel>(row.transform, "label" + i, "Untagged");
-	}
 
 	[Theory]
 	[InlineData(0, "Vip Recharge: 300, 1")]
 	[InlineData(9, "Vip Recharge 1")]
 	public void vipWindowShowsGoldToNextLevel(int vip, string need)
 	{
-		using (TestGame game = new TestGame("reply 1021 1\nint 300\n")) {
+		// the VIP level comes with the login data (212)
+		const string VIP = "vipLevel, muteTime, gingerTime, gingerCount\nshort 0\nbyte 0\nint 0\nbyte 0\n";
+		Assert.Contains(VIP, TestGame.DefaultBook);
+		using (TestGame game = new TestGame(TestGame.DefaultBook.Replace(VIP, VIP.Replace("int 0\nbyte 0", "int 0\nbyte " + vip)))) {
+			game.answer("reply 1021 1\nint 300\n");
 			game.toCity();
-			Player.self.setVipLevel(vip);
-			vipPrefab();
 			WindowVip window = open<WindowVip>(game, 4016, "WindowVip");
 			game.runUntil(() => window.needGoldNum.text == need);
 			Assert.Equal(Book.Encode("byte 1"), sent(game, 1021, 1).Single().Body);
@@ -1134,16 +1052,19 @@ short 45
 	}
 
 	[Fact]
-	public void vipRechargeLinkOpensRecharge()
+	public void vipAndRechargeLinkToEachOther()
 	{
 		using (TestGame game = new TestGame("reply 1021 1\nint 300\nreply 1021 2\nint 0\nint 60\nreply 1031 5\nbyte 0\n")) {
 			game.toCity();
-			vipPrefab();
 			WindowVip window = open<WindowVip>(game, 4016, "WindowVip");
 			window.change(window, 3054);
 			game.runUntil(() => TestGame.window<WindowRecharge>("WindowRecharge") != null);
 			game.run(0.1f);
 			Assert.Null(TestGame.window<WindowVip>("WindowVip"));
+			// the recharge window's VIP link spells the prefab "WindowVIP"
+			WindowRecharge recharge = TestGame.window<WindowRecharge>("WindowRecharge");
+			recharge.change(recharge, 109);
+			game.runUntil(() => TestGame.window<WindowVip>("WindowVIP") != null && count(game, 1021, 1) == 2);
 		}
 	}
 

@@ -103,6 +103,15 @@ public class TaskTests
 		return w;
 	}
 
+	/// <summary>The claim button of the first main task's row ("tab_page_row_1", DisItem.SetIndex), shown once the task is done.</summary>
+	static NGUI_buttonBase claimButton(WindowTask w)
+	{
+		DisItem row = w.GetComponentsInChildren<DisItem>().Single(d => d.button.name == "0_0_0_1");
+		Assert.Equal(Vector3.one, row.button.transform.localScale);
+		Assert.Equal(Translator.trans("butState4"), row.buttonText.text);
+		return row.button;
+	}
+
 	static string dailyButton(WindowTask w, int sid)
 	{
 		return Array.FindIndex(w.tab2Content.dts, d => ((DailyTask)d).getSid() == sid).ToString();
@@ -117,7 +126,7 @@ public class TaskTests
 			game.toCity();
 			WindowTask w = openTask(game);
 			int before = money();
-			w.change(button("0_0_0_1"), 10);
+			w.change(claimButton(w), 10);
 			game.runUntil(() => tip() != null);
 			Assert.Equal(new byte[] { 1, 0, 1 }, request(game, 1005, 1).Body);
 			Assert.Contains("1000", tip());
@@ -134,7 +143,7 @@ public class TaskTests
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
 			WindowTask w = openTask(game);
-			w.change(button("0_0_0_1"), 10);
+			w.change(claimButton(w), 10);
 			game.runUntil(() => alert() != null && asked(game, 1005, 2));
 			Assert.Equal("task not finished", alert().message.text);
 			game.runUntil(() => Player.self.getManorBases().getTask(1) == null);
@@ -244,13 +253,6 @@ public class TaskTests
 	const string LOGIN_GIFT = "# bytesReadLoginGift (Player.cs:2271): ushort 0\nshort 0";
 	const string AWARD_1000 = "short 1\nint 1\nint 1000\n";
 
-	static NGUI_buttonBase day(int index)
-	{
-		NGUI_buttonBase b = button("day" + index);
-		b.data = new AwardIndex { index = index, awardDesc = "day " + index };
-		return b;
-	}
-
 	[Fact]
 	public void signInDailyGiftLoginGiftAndFreeDraw()
 	{
@@ -262,20 +264,20 @@ public class TaskTests
 			ui().change(ui(), 5004);
 			WindowSign w = TestGame.window<WindowSign>("WindowSign");
 			int before = money();
-			w.change(button("getDailyGift"), 5000);
+			w.change(w.signA.getDailyGiftButton, 5000);
 			game.runUntil(() => money() == before + 1000);
 			Assert.Equal(new byte[] { 1 }, request(game, 1028, 1).Body);
 			Assert.Contains("1000", tip());
-			w.change(button("getDailyGift"), 5000);
+			w.change(w.signA.getDailyGiftButton, 5000);
 			Assert.Equal(Translator.trans("Sign2"), w.signA.getDailyGiftButton.textLabel.text);
 
-			w.change(day(1), 5005);
+			w.change(w.signB.awardmessags[0].button, 5005);
 			game.runUntil(() => money() == before + 2000);
 			Assert.Equal(new byte[] { 2, 1 }, request(game, 1028, 2).Body);
 			Assert.NotEqual(1, Player.self.canGetLoginGift(1));
-			w.change(day(1), 5005);
+			w.change(w.signB.awardmessags[0].button, 5005);
 
-			w.change(button("chou"), 5001);
+			w.change(w.signC.chouButton, 5001);
 			game.runUntil(() => money() == before + 3000);
 			Assert.Equal(new byte[] { 3, 1 }, request(game, 1028, 3).Body);
 			Assert.Equal(1, Player.self.getChouJiangCount());
@@ -294,26 +296,41 @@ public class TaskTests
 			game.toCity();
 			ui().change(ui(), 5004);
 			WindowSign w = TestGame.window<WindowSign>("WindowSign");
-			w.change(button("chou"), 5001);
+			w.change(w.signC.chouButton, 5001);
 			Assert.Equal(Translator.trans("Sign1"), tip());
-			w.change(button("chou20"), 5003);
+			w.change(w, 5003);
 			Assert.Equal(Translator.trans("Sign6", "20"), alert().message.text);
 			yes();
 			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
 			settle(game);
 			Assert.False(asked(game, 1028, 3));
 		}
-		answers = load(gold(500)) + "reply 1028 3\nbool true\n" + AWARD_1000;
+		// a draw today and 9 of the 10 single paid draws (VipFunction.maxCountType_chouJiang10) used
+		string paid = DRAWS + "\nint 0\nshort 0";
+		answers = load(gold(500).Concat(new[] { paid, paid.Replace("\nint 0\nint 0\nshort 0", "\nint " + NOW + "\nint 0\nshort 9") }).ToArray())
+			+ "reply 1028 3\nbool true\n" + AWARD_1000;
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
 			ui().change(ui(), 5004);
 			WindowSign w = TestGame.window<WindowSign>("WindowSign");
-			w.change(button("chou20"), 5003);
+			w.change(w, 5003);
 			Assert.Equal(Translator.trans("Sign4", "20"), alert().message.text);
 			yes();
 			game.runUntil(() => Player.self.getGold() == 480);
 			Assert.Equal(new byte[] { 3, 3 }, request(game, 1028, 3).Body);
 			Assert.Contains("1000", tip());
+
+			Sign_C c = w.signC;
+			Assert.Equal("9/10", c.labeNums.text);
+			w.change(c.chouButton10, 5002);
+			Assert.Equal(Translator.trans("Sign4", "10"), alert().message.text);
+			yes();
+			game.runUntil(() => Player.self.getGold() == 470);
+			Assert.Equal(new byte[] { 3, 2 }, request(game, 1028, 3).Body);
+			Assert.Equal("10/10", c.labeNums.text);
+			w.change(c.chouButton10, 5002);
+			Assert.Equal(Translator.trans("Sing0"), alert().message.text);
+			Assert.Equal(2, game.server.Requests.Count(r => r.Port == 1028 && r.Sub == 3));
 		}
 	}
 
@@ -323,6 +340,7 @@ public class TaskTests
 	[Fact]
 	public void loginRewardsStreakAndCumulative()
 	{
+		// day 1 of the streak and the 7-day cumulative tier waiting to be claimed
 		string answers = load(LOGIN_GIFT, "short 1\nbyte 1", TOTAL_GIFT, "short 2\nbyte 0\nbyte 1")
 			+ "reply 1028 2\nbool true\n" + AWARD_1000 + "reply 1028 4\nbool true\n" + AWARD_1000;
 		using (TestGame game = new TestGame(answers)) {
@@ -330,22 +348,23 @@ public class TaskTests
 			ui().change(ui(), 4999);
 			WindowSign1 w = TestGame.window<WindowSign1>("WindowSign1");
 			int before = money();
-			w.change(day(2), 5005);
-			Assert.Equal("day 2", w.lianxuAwardDesc.text);
-			w.change(day(1), 5005);
+			w.change(w.items[1].button, 5005);
+			Assert.Equal("Day 2: 2000 money", w.lianxuAwardDesc.text);
+			w.change(w.items[0].button, 5005);
 			game.runUntil(() => money() == before + 1000);
 			Assert.Equal(new byte[] { 2, 1 }, request(game, 1028, 2).Body);
 			Assert.Contains("1000", tip());
-			w.change(day(1), 5005);
+			w.change(w.items[0].button, 5005);
 
-			w.change(day(1), 4998);
-			w.change(day(2), 4998);
+			// the cumulative rows: only the reached, unclaimed tier shows its claim button
+			Windowsign1_box tier = w.content.GetComponentsInChildren<Windowsign1_box>().Single(b => b.button.gameObject.activeSelf);
+			Assert.Equal("7 days: 20 gold", tier.awardDesc.text);
+			w.change(tier.button, 4998);
 			game.runUntil(() => money() == before + 2000);
 			Assert.Equal(new byte[] { 4, 2 }, request(game, 1028, 4).Body);
-			w.change(day(2), 4998);
+			Assert.DoesNotContain(w.content.GetComponentsInChildren<Windowsign1_box>(), b => b.button.gameObject.activeSelf);
 			settle(game);
 			Assert.Equal(1, game.server.Requests.Count(r => r.Port == 1028 && r.Sub == 2));
-			Assert.Equal(1, game.server.Requests.Count(r => r.Port == 1028 && r.Sub == 4));
 		}
 	}
 
@@ -360,11 +379,12 @@ public class TaskTests
 		return new TestGame(answers);
 	}
 
-	static WindowActiving openActivities(TestGame game, string targets)
+	/// <summary>The HUD's activities button (79); targets: 1044/1, sevenDays: the 1040/1 list.</summary>
+	static WindowActiving openActivities(TestGame game, string targets, string sevenDays = "short 0\n")
 	{
-		game.answer("reply 1040 1\nshort 0\nreply 1044 1\n" + targets);
+		game.answer("reply 1040 1\n" + sevenDays + "reply 1044 1\n" + targets);
 		game.runUntil(() => asked(game, 1035, 1) && ActivityDateManager.Instance.getActivityDates() != null);
-		ui().change(new GameObject("lowPersonButton").AddComponent<ButtonBase>(), 79);
+		ui().change(ui().lowpersonButton.GetComponent<NGUI_buttonBase>(), 79);
 		WindowActiving w = TestGame.window<WindowActiving>("WindowActiving");
 		game.runUntil(() => asked(game, 1031, 1) && asked(game, 1040, 1) && asked(game, 1044, 1));
 		settle(game);
@@ -400,6 +420,33 @@ public class TaskTests
 			w.singleActive.change(holding(0), 4082);
 			game.runUntil(() => game.server.Requests.Count(r => r.Port == 1031 && r.Sub == 2) == 2);
 			Assert.Equal(new byte[] { 3, 0, 0, 0, 7, 0 }, request(game, 1031, 3).Body);
+		}
+	}
+
+	[Fact]
+	public void sevenDayEventOpensAndItsAwardIsClaimed()
+	{
+		// 1040/1: one seven-day event (SevenDayActivity sid 2, bytesViewRead); 1040/3: its detail with one
+		// reward row for today (state 1, award index 0: icon, award, four conditions)
+		const string EVENT = "short 2\nint 2\nutf Seven Days\nutf Log in for seven days\nint 0\nint 0\n";
+		string answers = "reply 1031 1\nshort 0\nreply 1040 3\n" + EVENT + "byte 1\nbyte 0\nbyte 1\nutf icon_1\nutf 100 gold\nbyte 4\nutf A\nutf B\nutf C\nutf D\nreply 1040 2\n";
+		using (TestGame game = activityGame(answers)) {
+			game.toCity();
+			WindowActiving w = openActivities(game, "short 0\n", "short 1\n" + EVENT);
+			w.change(w, 4085);
+			Assert.True(w.sevenDayContent.activeSelf);
+			ActiveContent row = w.sevenDayContent.GetComponentsInChildren<ActiveContent>().Single();
+			Assert.Equal("Seven Days", row.actName.text);
+
+			w.change(row.button, 4081);
+			game.runUntil(() => w.singleActive.activeSevenDayParent.GetComponentsInChildren<SevenDayMessage>().Length == 1);
+			Assert.Equal(new byte[] { 3, 0, 2 }, request(game, 1040, 3).Body);
+			SevenDayMessage award = w.singleActive.activeSevenDayParent.GetComponentInChildren<SevenDayMessage>();
+			Assert.Equal("100 gold", award.awardLabel.text);
+			Assert.True(award.awardButton.gameObject.activeSelf);
+			w.singleActive.change(award.awardButton, 4086);
+			game.runUntil(() => asked(game, 1040, 2));
+			Assert.Equal(new byte[] { 2, 0, 2 }, request(game, 1040, 2).Body);
 		}
 	}
 
@@ -534,18 +581,42 @@ public class TaskTests
 	/// <summary>1041/1: the player (rank 5) and one rival (rank 4).</summary>
 	static readonly string RIVALS = "reply 1041 1\nbool true\n" + arenaer(10001, "Tester", 5) + "utf 100 gold a day\nshort 1\nbool true\n" + arenaer(20002, "Rival", 4);
 
-	static WindowAthletics openArena(TestGame game)
+	/// <summary>Taps the city's arena building (sid 14); with a ranking, waits for the challenge tab's rival row.</summary>
+	static WindowAthletics openArena(TestGame game, bool ranked = true)
 	{
-		WindowAthletics w = WindowManager.openWindow("WindowAthletics") as WindowAthletics;
-		game.runUntil(() => asked(game, 1041, 1));
-		game.runUntil(() => w.athleticsChallenge.parents.GetComponentsInChildren<ChallengeContent>().Length == 1);
+		WindowManager.getWindow("WindowBuilding").GetComponentsInChildren<BuildView>().Single(v => v.mode != null && v.mode.getSid() == 14).SendMessage("OnClick");
+		WindowAthletics w = TestGame.window<WindowAthletics>("WindowAthletics");
+		if (ranked) game.runUntil(() => w.athleticsChallenge.parents.GetComponentsInChildren<ChallengeContent>().Length == 1);
 		return w;
 	}
 
-	[Fact]
-	public void arenaChallengeARival()
+	/// <summary>
+	/// 1041/4 "appleychallbattlemsg" (AthleticsChallenge.cs:347): the cooldown end, then the battle as
+	/// SceneBattle reads it (FightScene.bytesRead: type 1, seed, the two lines, attacker, defender, stars,
+	/// winner, no angels; the drop flag when the player won).
+	/// </summary>
+	static string arenaFight(string winner)
 	{
-		string answers = load(gold(500).Concat(arena(5, 1)).ToArray()) + RIVALS + "reply 1041 4\nint " + (NOW + 600) + "\n";
+		return "reply 1041 4\nint " + (NOW + 600) + "\nbyte 1\nint 1\n" + fighters("Militia", 1000) + fighters("Rival", 100)
+			+ "utf Tester\nutf Rival\nbyte 3\nbyte 0\nutf " + winner + "\nbyte 0\nbyte 0\n" + (winner == "Tester" ? "bool false\n" : "");
+	}
+
+	/// <summary>FighterContainer.bytesRead: 6 slots, the first holding one squad (Fighter.bytesRead).</summary>
+	static string fighters(string name, int life)
+	{
+		const long hundred = 4636737291354636288; // BitConverter.DoubleToInt64Bits(100.0)
+		return "byte 6\nbyte 1\nutf " + name + "\nbyte 1\nutf Soldier\nlong " + life + "\nlong " + hundred
+			+ "\nint 10\nint 5\nint 80\nint 5\nint 5\nint 5\nbyte 1\nbyte 1\nlong 0\nlong 0\nbool false\nlong 0\nbyte 0\nshort 1\nbyte 1\nbool false\n"
+			+ "byte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0\n";
+	}
+
+	[Theory]
+	// won: the win window's close; lost: the lost window's back (3000)
+	[InlineData("Tester", "WindowBattleEnd_Win", (int)PlayEnum.CLOSE)]
+	[InlineData("Rival", "WindowBattleEnd_Lost", 3000)]
+	public void arenaChallengeARivalFightsAndReopensTheArena(string winner, string end, int close)
+	{
+		string answers = load(gold(500).Concat(arena(5, 1)).ToArray()) + RIVALS + arenaFight(winner);
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
 			WindowAthletics w = openArena(game);
@@ -556,9 +627,19 @@ public class TaskTests
 			Assert.Equal("    100 gold a day", c.awardShowLabel.text);
 
 			c.change(row.button, 10014);
-			game.runUntil(() => Player.self.getManorBases().getArenaInfo().getChallengeEndTime() == NOW + 600);
+			game.runUntil(() => WindowManager.getWindow(end) != null);
 			Assert.Equal(new byte[] { 4, 0, 0, 0, 4, 0, 0, 0, 0, 0, 0, 0x4E, 0x22 }, request(game, 1041, 4).Body);
+			Assert.Equal(NOW + 600, Player.self.getManorBases().getArenaInfo().getChallengeEndTime());
 			Assert.Equal(3, Player.self.getManorBases().getArenaInfo().getFightCount(0));
+			Assert.NotNull(WindowManager.getWindow("WindowBattle"));
+
+			NGUI_windowBase result = WindowManager.getWindow(end);
+			result.change(result, close);
+			// back in the city, the arena reopens on its challenge tab and asks for the rivals again
+			game.runUntil(() => SceneManager.instance.compareScene("SceneCity") && WindowManager.getWindow("WindowAthletics") != null);
+			w = TestGame.window<WindowAthletics>("WindowAthletics");
+			Assert.True(w.childsObjs[0].activeSelf);
+			game.runUntil(() => w.athleticsChallenge.parents.GetComponentsInChildren<ChallengeContent>().Length == 1);
 		}
 	}
 
@@ -568,7 +649,7 @@ public class TaskTests
 		// no ranking yet: challenge tab closed
 		using (TestGame game = new TestGame()) {
 			game.toCity();
-			WindowAthletics w = WindowManager.openWindow("WindowAthletics") as WindowAthletics;
+			WindowAthletics w = openArena(game, false);
 			w.change(w, 10009);
 			Assert.Equal(Translator.trans("WindowArena_False_changeWindow"), tip());
 		}
@@ -602,7 +683,7 @@ public class TaskTests
 			+ "reply 1041 2\nbool true\nreply 1041 2\nbool false\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
-			WindowAthletics w = WindowManager.openWindow("WindowAthletics") as WindowAthletics;
+			WindowAthletics w = openArena(game, false);
 			AthleticsManoeuvering m = w.athleticsManoe;
 			Assert.True(w.childsObjs[2].activeSelf);
 			Assert.Equal("10", m.armyBoxs[0].num.text);

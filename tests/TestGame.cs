@@ -25,7 +25,12 @@ public sealed class TestGame : IDisposable
 	{
 		Engine.Reset();
 		Engine.echo = false;
+		// A new process starts with no request waiting; the last test may have left one (the game's static).
+		WindowLoadingManager.CloseLoading();
 		server = new GameServer.Server(DefaultBook).Start(0, 0);
+		// the tests' clock: the fixed moment their times are given in (the default book answers the
+		// time sync with the stand-in's current time)
+		answer("reply 6 *\nlong 1765000000000");
 		answer(answers);
 		SceneLoginPortDef.SOCKET_PROT = server.TcpPort;
 		SceneLoginPortDef.CERTIFY_PORT = server.HttpPort;

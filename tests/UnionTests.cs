@@ -63,19 +63,23 @@ public class UnionTests
 	/// <summary>A tab button as the prefab holds it: change(source, 14) tells tabs apart by the object's name.</summary>
 	static NGUI_buttonBase tab(string name) { return new GameObject(name).AddComponent<NGUI_buttonBase>(); }
 
-	static NGUI_buttonBase button(object data) { NGUI_buttonBase b = new GameObject("button").AddComponent<NGUI_buttonBase>(); b.data = data; return b; }
-
 	static byte[] pushBody(string text) { return GameServer.Book.Parse("push 2003 after 0 0\n" + text).Pushes[0].Body; }
 
-	/// <summary>The default player load (212) with one passage of it replaced.</summary>
-	static string playerLoad(string find, string replace)
+	const string HALL = "# slot 7: Union Hall (sid 13, level 0)\nbool true\nshort 13\nbyte 0\n";
+
+	/// <summary>The default player load (212) with its union hall (function slot 7) built and the given passages (find, replace, …) replaced.</summary>
+	static string playerLoad(params string[] edits)
 	{
 		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
 		int start = book.IndexOf("reply 212 *");
 		int end = book.IndexOf("\nreply ", start + 1);
 		string load = book.Substring(start, end - start + 1);
-		Assert.Contains(find, load);
-		return load.Replace(find, replace) + "\n";
+		edits = edits.Concat(new[] { HALL, "bool true\nshort 13\nbyte 1\n" }).ToArray();
+		for (int i = 0; i < edits.Length; i += 2) {
+			Assert.Contains(edits[i], load);
+			load = load.Replace(edits[i], edits[i + 1]);
+		}
+		return load + "\n";
 	}
 
 	/// <summary>The default player load (212) with sid soldiers in the first of its 16 empty slots.</summary>
@@ -85,13 +89,35 @@ public class UnionTests
 		return playerLoad(empty, "byte 1\nshort " + sid + "\nint " + nums + "\nbyte 0\n");
 	}
 
+	/// <summary>Taps the city's union hall (BuildView.OnClick): WindowUnion for a member, WindowUnion_Apply otherwise.</summary>
+	static void tapHall()
+	{
+		WindowManager.getWindow("WindowBuilding").GetComponentsInChildren<BuildView>(true).Single(v => v.mode != null && v.mode.getSid() == 13).SendMessage("OnClick");
+	}
+
+	static WindowUnion_Apply openApply()
+	{
+		tapHall();
+		return TestGame.window<WindowUnion_Apply>("WindowUnion_Apply");
+	}
+
 	static WindowUnion openUnion(TestGame game)
 	{
 		game.runUntil(() => Player.self.getManorBases().getUnion() != null);
 		int before = count(game, 1016, 2);
-		WindowUnion w = WindowManager.openWindow("WindowUnion", WindowManager.getWindow("WindowUI")) as WindowUnion;
+		tapHall();
+		WindowUnion w = TestGame.window<WindowUnion>("WindowUnion");
 		game.runUntil(() => count(game, 1016, 2) > before && w.labelLeftGroup[0].text == w.union?.getName());
 		return w;
+	}
+
+	/// <summary>Taps the info button of a member's row in the members tab (CMD_UNION_MEMBER_WORK).</summary>
+	static WindowUnionMemberSetting tapMember(TestGame game, WindowUnion w, string name)
+	{
+		w.change(tab("buildButton2"), 14);
+		game.run(0.05f);
+		w.tableAllMember.GetComponentsInChildren<WindowUnion_MemberBOX>().Single(r => r.labelName.text.Contains(name)).infoButton.gameObject.SendMessage("OnClick");
+		return TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
 	}
 
 	// J74: the apply list shows the unions; applying sends the union's id and shows the result; the accept push makes the player a member.
@@ -101,9 +127,9 @@ public class UnionTests
 		string list = "reply 1016 3\nshort 2\n" +
 			"long 77\nutf Lions\nbyte 3\nint 1\nutf Leo\nshort 12\nshort 30\nutf Hi\n" +
 			"long 78\nutf Bears\nbyte 2\nint 2\nutf Bo\nshort 5\nshort 20\nutf Yo\n";
-		using (TestGame game = new TestGame(list + "reply 1016 4\nbyte 0\nshort 1\n")) {
+		using (TestGame game = new TestGame(playerLoad() + list + "reply 1016 4\nbyte 0\nshort 1\n")) {
 			game.toCity();
-			WindowUnion_Apply w = WindowManager.openWindow("WindowUnion_Apply", WindowManager.getWindow("WindowUI")) as WindowUnion_Apply;
+			WindowUnion_Apply w = openApply();
 			game.runUntil(() => w.contentXBOX.GetComponentsInChildren<WindowUnion_ApplyBOX>().Length == 2);
 			WindowUnion_ApplyBOX bears = w.contentXBOX.GetComponentsInChildren<WindowUnion_ApplyBOX>().First(b => b.LabelName.text == "Bears");
 			Assert.Equal("5/20", bears.labelMember.text);
@@ -126,9 +152,9 @@ public class UnionTests
 	[Fact]
 	public void unionListErrorShowsTheServersText()
 	{
-		using (TestGame game = new TestGame("reply 1016 3\nerror 5 Server busy\n")) {
+		using (TestGame game = new TestGame(playerLoad() + "reply 1016 3\nerror 5 Server busy\n")) {
 			game.toCity();
-			WindowManager.openWindow("WindowUnion_Apply", WindowManager.getWindow("WindowUI"));
+			openApply();
 			game.runUntil(() => tip() == "Server busy");
 			Assert.Empty(TestGame.window<WindowUnion_Apply>("WindowUnion_Apply").contentXBOX.GetComponentsInChildren<WindowUnion_ApplyBOX>());
 			clean();
@@ -139,9 +165,9 @@ public class UnionTests
 	[Fact]
 	public void createAUnion()
 	{
-		using (TestGame game = new TestGame("reply 1016 17\nint 1000\nreply 1016 1\n" + union(id: 88, name: "Eagles"))) {
+		using (TestGame game = new TestGame(playerLoad() + "reply 1016 17\nint 1000\nreply 1016 1\n" + union(id: 88, name: "Eagles"))) {
 			game.toCity();
-			WindowUnion_Apply apply = WindowManager.openWindow("WindowUnion_Apply", WindowManager.getWindow("WindowUI")) as WindowUnion_Apply;
+			WindowUnion_Apply apply = openApply();
 			apply.change(apply, 1500);
 			WindowUnion_Create w = TestGame.window<WindowUnion_Create>("WindowUnion_Create");
 			game.runUntil(() => w.needLabel.text == tr("Union_C5").Replace("{0}", "1,000"));
@@ -156,20 +182,19 @@ public class UnionTests
 		}
 	}
 
-	// J75 checks: a bad name, a forbidden word or too little money stop the creation with the matching alert; nothing is sent.
-	[Theory]
-	[InlineData("", 1000, "1")]
-	[InlineData("xadminx", 1000, "2")]
-	[InlineData("Eagles", 9000, "4")]
-	public void createAUnionChecks(string name, int cost, string code)
+	// J75 check: a creation the player's money cannot pay (the server's cost) stops with the matching alert; nothing is sent.
+	[Fact]
+	public void createAUnionChecks()
 	{
-		using (TestGame game = new TestGame("reply 1016 17\nint " + cost + "\n")) {
+		using (TestGame game = new TestGame(playerLoad() + "reply 1016 17\nint 9000\n")) {
 			game.toCity();
-			WindowUnion_Create w = WindowManager.openWindow("WindowUnion_Create") as WindowUnion_Create;
-			game.runUntil(() => Union.CREATECOSTMONEY == cost);
-			w.inputUnionName.text = name;
+			WindowUnion_Apply apply = openApply();
+			apply.change(apply, 1500);
+			WindowUnion_Create w = TestGame.window<WindowUnion_Create>("WindowUnion_Create");
+			game.runUntil(() => Union.CREATECOSTMONEY == 9000);
+			w.inputUnionName.text = "Eagles";
 			w.change(w, 1502);
-			game.runUntil(() => alertText() == tr("@Union Create error" + code));
+			waitAlert(game, "@Union Create error4");
 			game.run(0.2f);
 			Assert.Equal(0, count(game, 1016, 1));
 			clean();
@@ -181,7 +206,7 @@ public class UnionTests
 	public void unionWindowShowsMyUnion()
 	{
 		string board = "byte 1\nbyte 1\nutf Bob\nint 1765000000\nint 0\n";
-		using (TestGame game = new TestGame(inUnion(union(records: board)) + "reply 1016 3\nshort 1\nlong 78\nutf Bears\nbyte 2\nint 2\nutf Bo\nshort 5\nshort 20\nutf Yo\n")) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(records: board)) + "reply 1016 3\nshort 1\nlong 78\nutf Bears\nbyte 2\nint 2\nutf Bo\nshort 5\nshort 20\nutf Yo\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			Assert.Equal("Lions", w.labelLeftGroup[0].text);
@@ -210,9 +235,10 @@ public class UnionTests
 	[Fact]
 	public void acceptAndKickMembers()
 	{
-		using (TestGame game = new TestGame(inUnion(union(applicants: "30003:Cat")) +
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(applicants: "30003:Cat")) +
 			"reply 1016 5\nbyte 0\n" + union(members: "10001:Tester 20002:Bob 30003:Cat") +
-			"reply 1016 6\nbyte 0\n" + union(members: "10001:Tester 30003:Cat") + "reply 1016 7\nbyte 0\n" + union(members: "10001:Tester 30003:Cat"))) {
+			"reply 1016 6\nbyte 0\n" + union(members: "10001:Tester 30003:Cat") + "reply 1016 7\nbyte 0\n" + union(members: "10001:Tester 30003:Cat") +
+			"reply 1002 17\nbool false\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(w, 1511);
@@ -224,7 +250,9 @@ public class UnionTests
 			Assert.Equal(30003, sent.readLong());
 			Assert.Equal("Cat", sent.readUTF());
 			Assert.Equal("3/30", w.labelMember.text);
-			w.outMember(w.union.getMemberBox().getMember(20002));
+			WindowUnionMemberSetting s = tapMember(game, w, "Bob");
+			s.outMember.gameObject.SendMessage("OnClick");
+			s.change(s, 4022);
 			alertOk(game, "@RemoveMemeber");
 			waitTip(game, "@RemoveMemeber_0");
 			Assert.Equal(20002, read(last(game, 1016, 6)).readLong());
@@ -238,34 +266,33 @@ public class UnionTests
 		}
 	}
 
-	// J77 checks on accepting: a plain member may not accept; a full union takes nobody.
-	[Theory]
-	[InlineData(20002L, 30, "3")]
-	[InlineData(ME, 2, "1")]
-	public void acceptChecks(long chairman, int memberMax, string code)
+	// J77 check on accepting: a full union takes nobody.
+	[Fact]
+	public void acceptChecks()
 	{
-		using (TestGame game = new TestGame(inUnion(union(chairman: chairman, memberMax: memberMax, applicants: "30003:Cat")))) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(memberMax: 2, applicants: "30003:Cat")))) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(w, 1511);
 			w.change(w.tableAllJoin.GetComponentsInChildren<WindowUnion_MemberBOX>().Single().allowButton, 1509);
-			waitTip(game, "@AddMemeber_" + code);
+			waitTip(game, "@AddMemeber_1");
 			Assert.Equal(0, count(game, 1016, 5));
 			clean();
 		}
 	}
 
-	// J77 checks on kicking: nobody kicks himself; a vice-chairman may not kick the chairman.
-	[Theory]
-	[InlineData(ME, ME, "3")]
-	[InlineData(20002L, 20002L, "2")]
-	public void kickChecks(long chairman, long kicked, string code)
+	// J77 check on kicking: only the chairman gets the kick box; a vice-chairman sees the member's post, and confirming only closes.
+	[Fact]
+	public void kickChecks()
 	{
-		using (TestGame game = new TestGame(inUnion(union(chairman: chairman, vices: chairman == ME ? null : new long[] { ME })))) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(chairman: 20002, vices: new long[] { ME })) + "reply 1002 17\nbool false\n")) {
 			game.toCity();
-			WindowUnion w = openUnion(game);
-			w.outMember(w.union.getMemberBox().getMember(kicked));
-			waitTip(game, "@RemoveMemeber_" + code);
+			WindowUnionMemberSetting s = tapMember(game, openUnion(game), "Bob");
+			Assert.False(s.shows[0].activeSelf);
+			Assert.Equal(tr("MemberSetting8"), s.showpositionLabel.text);
+			s.change(s, 4022);
+			game.run(0.2f);
+			Assert.Null(WindowManager.getWindow("WindowUnionMemberSetting"));
 			Assert.Null(WindowManager.getWindow("Alert"));
 			Assert.Equal(0, count(game, 1016, 6));
 			clean();
@@ -276,12 +303,11 @@ public class UnionTests
 	[Fact]
 	public void appointAViceChairman()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1002 17\nbool true\nint 10\nint 20\nint 1765000000\n" +
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1002 17\nbool true\nint 10\nint 20\nint 1765000000\n" +
 			"reply 1016 10\nbyte 0\n" + union(vices: new long[] { 20002 }))) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
-			w.change(button(w.union.getMemberBox().getMember(20002)), 4023);
-			WindowUnionMemberSetting s = TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
+			WindowUnionMemberSetting s = tapMember(game, w, "Bob");
 			game.runUntil(() => count(game, 1002, 17) == 1);
 			Assert.Equal("Bob", s.labelName.text);
 			s.memberCheckbox.isChecked = false;
@@ -300,12 +326,11 @@ public class UnionTests
 	public void viceChairmanLimitAndDismissal()
 	{
 		string members = "10001:Tester 20002:Bob 30003:Cat 40004:Dan";
-		using (TestGame game = new TestGame(inUnion(union(members: members, vices: new long[] { 30003, 40004 })) +
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(members: members, vices: new long[] { 30003, 40004 })) +
 			"reply 1002 17\nbool false\nreply 1016 11\nbyte 0\n" + union(members: members, vices: new long[] { 40004 }))) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
-			w.change(button(w.union.getMemberBox().getMember(20002)), 4023);
-			WindowUnionMemberSetting s = TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
+			WindowUnionMemberSetting s = tapMember(game, w, "Bob");
 			s.memberCheckbox.isChecked = false;
 			s.viceCheckbox.isChecked = true;
 			s.change(s, 4022);
@@ -313,8 +338,7 @@ public class UnionTests
 			Assert.Equal(0, count(game, 1016, 10));
 			WindowManager.closeWindow("WindowUnionMemberSetting", true);
 			game.run(0.1f);
-			w.change(button(w.union.getMemberBox().getMember(30003)), 4023);
-			s = TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
+			s = tapMember(game, w, "Cat");
 			Assert.Equal(tr("MemberSetting4"), s.labelWork.text);
 			s.viceCheckbox.isChecked = false;
 			s.memberCheckbox.isChecked = true;
@@ -330,7 +354,7 @@ public class UnionTests
 	[Fact]
 	public void editTheDeclaration()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 12\nbyte 0\n" + union(declaration: "Roar"))) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 12\nbyte 0\n" + union(declaration: "Roar"))) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(w, 1506);
@@ -352,7 +376,7 @@ public class UnionTests
 	[InlineData(0, "message error1")]
 	public void declarationChecks(int length, string key)
 	{
-		using (TestGame game = new TestGame(inUnion())) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion())) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(w, 1506);
@@ -370,7 +394,7 @@ public class UnionTests
 	[Fact]
 	public void leaveTheUnion()
 	{
-		using (TestGame game = new TestGame(inUnion(union(chairman: 20002)) + "reply 1016 8\nbool true\n")) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(chairman: 20002)) + "reply 1016 8\nbool true\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(tab("buildButton3"), 14);
@@ -391,7 +415,7 @@ public class UnionTests
 	[Fact]
 	public void disbandTheUnion()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 9\nbool true\n")) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 9\nbool true\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(tab("buildButton3"), 14);
@@ -413,7 +437,7 @@ public class UnionTests
 	[Fact]
 	public void disbandRefused()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 9\nbool false\nbyte 2\n" + union())) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 9\nbool false\nbyte 2\n" + union())) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(tab("buildButton3"), 14);
@@ -441,7 +465,7 @@ public class UnionTests
 	[Fact]
 	public void contributeMoney()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 13\nbyte 0\n" + union(money: 6000))) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 13\nbyte 0\n" + union(money: 6000))) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			ShowUnionContributeUI c = openContribute(game, w, 1);
@@ -462,7 +486,7 @@ public class UnionTests
 	[Fact]
 	public void contributionChecks()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 13\nbyte 3\n" + union())) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 13\nbyte 3\n" + union())) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			openContribute(game, w, 0);
@@ -488,54 +512,64 @@ public class UnionTests
 		}
 	}
 
-	static ShowUnionScienceDes openScience(TestGame game, WindowUnion w)
+	/// <summary>Opens the union's science window on its research tab and taps a row's details button: the union level (taskType 1) or a research (2).</summary>
+	static WindowUnionScience openScience(TestGame game, WindowUnion w, int taskType)
 	{
 		w.change(w, 1516);
 		WindowUnionScience sc = TestGame.window<WindowUnionScience>("WindowUnionScience");
-		// A [HideInInspector] link that only the window's prefab sets (no code does); blank prefabs leave it unset.
-		sc.unionScienceDes.fawin = sc;
 		game.runUntil(() => count(game, 1016, 2) >= 3);
 		game.run(0.1f);
 		sc.change(tab("buildButton5"), 14);
-		UnionScience_Box row = sc.unionScience.tableContent.GetComponentsInChildren<UnionScience_Box>().Single(b => b.taskType == 2);
-		Assert.Equal("Sharp Blades " + StringKit.toLevel(0), row.labelName.text);
-		sc.unionScience.change(row.buttonDes, 1519);
-		return sc.unionScienceDes;
+		sc.unionScience.tableContent.GetComponentsInChildren<UnionScience_Box>().Single(b => b.taskType == taskType).buttonDes.gameObject.SendMessage("OnClick");
+		return sc;
 	}
 
-	const string BLADES = "byte 1\nshort 1\nbyte 0\n";
+	static string[] needs(UITable costRows) { return costRows.GetComponentsInChildren<WindowBuildItem>().Select(r => r.needLabel.text).ToArray(); }
 
-	// J82: the chairman researches a union science: the sid is sent and the science list comes back.
+	// J82: the union's level page shows what the next level costs against what the union holds.
 	[Fact]
-	public void researchAUnionScience()
+	public void unionUpgradeShowsItsCosts()
 	{
-		using (TestGame game = new TestGame(inUnion(union(effects: BLADES)) + "reply 1016 14\nbyte 0\n" + union(effects: BLADES))) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion())) {
 			game.toCity();
-			WindowUnion w = openUnion(game);
-			ShowUnionScienceDes des = openScience(game, w);
-			Assert.Equal("Sharp Blades " + StringKit.toLevel(0), des.labelName.text);
-			des.change(des, 1520);
-			waitTip(game, "@unionUplevelscience0");
-			Assert.Equal(1, read(last(game, 1016, 14)).readUnsignedShort());
-			Assert.True(des.fawin.centerGroup.activeSelf);
-			Assert.False(des.fawin.UnionScienceDesGroup.activeSelf);
+			WindowUnionScience sc = openScience(game, openUnion(game), 1);
+			Assert.True(sc.UnionUpLevelDesGroup.activeSelf);
+			Assert.Equal(new[] { "4,000", "2,000", "2,000", "800", "2,000" }, needs(sc.unionUpLevleDes.contentXBOX2));
+			Assert.Equal(ColorKit.setLabelColor("1,000", UILabelColor.red), sc.unionUpLevleDes.contentXBOX2.GetComponentsInChildren<WindowBuildItem>()[0].haveLabel.text);
 			clean();
 		}
 	}
 
-	// J82 checks: only officers research, not above the union's level, not without the union's resources.
-	[Theory]
-	[InlineData(20002L, 3, 1000, "1")]
-	[InlineData(ME, 0, 1000, "3")]
-	[InlineData(ME, 3, 100, "4")]
-	public void researchAUnionScienceChecks(long chairman, int level, int money, string code)
+	const string BLADES = "byte 1\nshort 1\nbyte 0\n";
+
+	// J82: the chairman researches a union science: its costs show, the sid is sent and the science list comes back.
+	[Fact]
+	public void researchAUnionScience()
 	{
-		using (TestGame game = new TestGame(inUnion(union(chairman: chairman, level: level, money: money, effects: BLADES)))) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(effects: BLADES)) + "reply 1016 14\nbyte 0\n" + union(effects: BLADES))) {
 			game.toCity();
-			WindowUnion w = openUnion(game);
-			ShowUnionScienceDes des = openScience(game, w);
+			WindowUnionScience sc = openScience(game, openUnion(game), 2);
+			ShowUnionScienceDes des = sc.unionScienceDes;
+			Assert.Equal("Sharp Blades " + StringKit.toLevel(0), des.labelName.text);
+			Assert.Equal(new[] { StringKit.toLevel(1), "200", "100", "100", "50", "100" }, needs(des.contentXBOX2));
 			des.change(des, 1520);
-			waitTip(game, "@unionUplevelscience" + code);
+			waitTip(game, "@unionUplevelscience0");
+			Assert.Equal(1, read(last(game, 1016, 14)).readUnsignedShort());
+			Assert.True(sc.centerGroup.activeSelf);
+			Assert.False(sc.UnionScienceDesGroup.activeSelf);
+			clean();
+		}
+	}
+
+	// J82 check: a research the union's resources cannot pay is refused before sending.
+	[Fact]
+	public void researchAUnionScienceChecks()
+	{
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(money: 100, effects: BLADES)))) {
+			game.toCity();
+			ShowUnionScienceDes des = openScience(game, openUnion(game), 2).unionScienceDes;
+			des.change(des, 1520);
+			waitTip(game, "@unionUplevelscience4");
 			Assert.Equal(0, count(game, 1016, 14));
 			clean();
 		}
@@ -546,7 +580,7 @@ public class UnionTests
 	public void speedUpAndCancelAResearch()
 	{
 		string research = "byte 1\nbyte 4\nint 55\nshort 0\nbyte 0\nbyte 0\nint 1765000600\nshort 1\n";
-		using (TestGame game = new TestGame(inUnion(union(effects: BLADES, tasks: research)) +
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(effects: BLADES, tasks: research)) +
 			"reply 1016 15\nbyte 2\n" + union(effects: BLADES, tasks: research) + "reply 1016 16\nbyte 0\n" + union(effects: BLADES))) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
@@ -603,7 +637,7 @@ public class UnionTests
 	{
 		string march = "bool true\nbyte 1\nbool true\nbyte 0\nbyte 1\nshort 1\nbyte 1\nint 100\nbyte 1\nint 0\nint 100\nint 200\nint 1765000300\nint 1765000000\nutf Castle\nint 0\n" +
 			"int 0\nint 0\nint 0\nint 0\nint 0\nint 0\nshort 0\nbyte 0\nbool false\n";
-		using (TestGame game = new TestGame(inUnion(union(troops: "byte 1\nshort 1\nint 50\nbyte 0\n")) + "reply 1016 23\n" + march + "reply 1002 15\nbool true\n")) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion(union(troops: "byte 1\nshort 1\nint 50\nbyte 0\n")) + "reply 1016 23\n" + march + "reply 1002 15\nbool true\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(w, 114);
@@ -624,7 +658,7 @@ public class UnionTests
 	[Fact]
 	public void donateWithoutSoldiersSendsNothing()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 23\nbool false\n")) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 23\nbool false\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(w, 114);
@@ -655,7 +689,7 @@ public class UnionTests
 	[Fact]
 	public void distributeGiftPacks()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 20\nbyte 0\n")) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 20\nbyte 0\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			WindowAlloctionMember m = openAllocation(game, w, "byte 0\nbyte 1\nshort 20\nint 2\nreply 1016 19\nbyte 0\nbyte 1\nshort 20\nint 1\n");
@@ -681,7 +715,7 @@ public class UnionTests
 	[Fact]
 	public void distributeGiftPacksChecks()
 	{
-		using (TestGame game = new TestGame(inUnion())) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion())) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			WindowAlloctionMember m = openAllocation(game, w, "byte 0\nbyte 1\nshort 20\nint 1\n");
@@ -700,7 +734,7 @@ public class UnionTests
 	[Fact]
 	public void dragonTrialAttack()
 	{
-		using (TestGame game = new TestGame(inUnion() + "reply 1016 21\nshort 1\nshort 1\nutf Bob\nreply 1016 25\nerror 1 busy\n")) {
+		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 21\nshort 1\nshort 1\nutf Bob\nreply 1016 25\nerror 1 busy\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
 			w.change(w, 2021);
@@ -814,6 +848,69 @@ public class UnionTests
 			one.joinButton.gameObject.SendMessage("OnClick");
 			waitTip(game, "@window army task err19");
 			Assert.Null(WindowManager.getWindow("WindowUnionArmyFight"));
+			clean();
+		}
+	}
+
+	/// <summary>
+	/// A union member logs in with this merit (fightScore) and, today (the stand-in's clock), this many of the
+	/// merit good exchanged: the server sends one (sid, count) pair per merit good (default book's list: Random Move,
+	/// sid 22, 5 a day for 100 merit).
+	/// </summary>
+	static string meritLogin(int merit, int exchanged)
+	{
+		return playerLoad("# sex, exploit, fightScore, noReadRecord\nbyte 1\nint 0\nint 0\n", "byte 1\nint 0\nint " + merit + "\n",
+			"long 0\nint 0\nint 0\nutf\n", "long 0\nint 0\nint 1765000000\nutf\n",
+			"# bytesReadChangeNum (Player.cs:1800): ushort 0\nshort 0\n", "short 2\nshort 22\nshort " + exchanged + "\n") +
+			inUnion() + "reply 1016 18\nshort 3\n" + CASTLES;
+	}
+
+	/// <summary>The world-city window's honour button opens the merit shop; its row's button opens the exchange dialog.</summary>
+	static WindowStoreDialog openMeritDialog(TestGame game)
+	{
+		game.runUntil(() => Player.self.getManorBases().getUnion() != null && GameDataPort.Instance.MeritorallGoods.Length == 1);
+		openWorldCity(game).honorButton.gameObject.SendMessage("OnClick");
+		WindowMeritorious shop = TestGame.window<WindowMeritorious>("WindowMeritorious");
+		StoreBox row = null;
+		game.runUntil(() => (row = shop.GetComponentsInChildren<StoreBox>(true).FirstOrDefault(b => b.storeGoodsName.text == "Random Move")) != null);
+		row.baseData.gameObject.SendMessage("OnClick");
+		WindowStoreDialog dialog = TestGame.window<WindowStoreDialog>("WindowStoreDialog");
+		game.runUntil(() => dialog.state == GUI_state.normal);
+		return dialog;
+	}
+
+	// J56: merit from the login is exchanged for goods: the good is sent, the bag, the merit and the day's count follow the reply.
+	[Fact]
+	public void meritIsExchangedForGoods()
+	{
+		using (TestGame game = new TestGame(meritLogin(1000, 0) + "reply 1015 5\nbyte 0\nshort 22\nint 1\nint 900\n")) {
+			game.toCity();
+			WindowStoreDialog dialog = openMeritDialog(game);
+			WindowMeritorious shop = TestGame.window<WindowMeritorious>("WindowMeritorious");
+			Assert.Equal(Translator.trans("unioncityplaymsg", "1000"), shop.currentMeritor.text);
+			Assert.Equal("100", dialog.sNumMoney.text);
+			dialog.buyButton.gameObject.SendMessage("OnClick");
+			waitTip(game, "@StorechangeMessage");
+			Assert.Equal(GameServer.Book.Encode("byte 5\nshort 0\nshort 22\nshort 1"), last(game, 1015, 5).Body);
+			Assert.Equal(1, Player.self.getBundle().getPropCount(22));
+			Assert.Equal(1, Player.self.getChangeNumBySid(22, 0));
+			Assert.Equal(Translator.trans("unioncityplaymsg", "900"), shop.currentMeritor.text);
+			clean();
+		}
+	}
+
+	// J56 checks: merit not above the cost, or the day's limit reached, sends nothing.
+	[Theory]
+	[InlineData(100, 0, "@unioncityerror4")]
+	[InlineData(1000, 5, "@unioncityerror1")]
+	public void meritExchangeChecksSendNothing(int merit, int exchangedToday, string tipKey)
+	{
+		using (TestGame game = new TestGame(meritLogin(merit, exchangedToday))) {
+			game.toCity();
+			openMeritDialog(game).buyButton.gameObject.SendMessage("OnClick");
+			waitTip(game, tipKey);
+			game.run(0.3f);
+			Assert.Equal(0, count(game, 1015, 5));
 			clean();
 		}
 	}

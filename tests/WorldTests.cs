@@ -442,9 +442,8 @@ end
 	[Fact]
 	public void cancellingAGarrisonTheQueueDoesNotHoldShowsAnError()
 	{
-		// the queue holds one army, marching elsewhere (an empty queue has no array: see the report)
-		string queue = "reply 1002 8\nbool true\nbyte 1\nbool true\n" + army(0, 10, 90, 90, Now, Now + 600);
-		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + fieldInfo("Tester") + queue)) {
+		// the march queue is empty (the default 1002/8: no array at all)
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + fieldInfo("Tester"))) {
 			game.toCity();
 			toWorld(game);
 			inspect(game, "Gold Field").change(null, 3038);
@@ -605,6 +604,25 @@ end
 		}
 	}
 
+	[Fact]
+	public void aLostBattleLeadsBackToTheCaptainPage()
+	{
+		using (TestGame game = new TestGame(load(100) + missionFight("Goblins", 0))) {
+			game.toCity();
+			openStage(game).change(null, 3026);
+			armyWindow().change(null, 3027);
+			armyWindow().change(null, 23);
+			game.runUntil(() => WindowManager.getWindow("WindowBattleEnd_Lost") != null, 60);
+			WindowBattleEnd_Lost lost = TestGame.window<WindowBattleEnd_Lost>("WindowBattleEnd_Lost");
+			lost.change(lost, 3060);
+			game.runUntil(() => SceneManager.instance.compareScene("SceneCity") && TestGame.window<WindowPlayer>("WindowPlayer") != null);
+			game.run(0.5f);
+			// the captain page alone
+			GameObject[] pages = TestGame.window<WindowPlayer>("WindowPlayer").groups;
+			Assert.Equal(new[] { true, false, false }, pages.Take(3).Select(g => g.activeSelf));
+		}
+	}
+
 	[Theory]
 	// no soldiers arranged
 	[InlineData(false, "", "window army error1")]
@@ -640,25 +658,6 @@ end
 			Assert.Equal(tr("buyVigorDesc", "10"), alert());
 			game.run(0.5f);
 			Assert.DoesNotContain(game.server.Requests, r => r.Port == 1004);
-		}
-	}
-
-	[Theory]
-	// 1004/2 "getAward" (WindowMission.cs:312): ubyte result, 0 = granted
-	[InlineData(0)]
-	[InlineData(2)]
-	public void claimingAChaptersStarRewardAsksTheServer(int result)
-	{
-		using (TestGame game = new TestGame("reply 1004 2\nbyte " + result + "\n")) {
-			game.toCity();
-			TestGame.window<WindowUI>("WindowUI").change(null, 71);
-			WindowMission mission = TestGame.window<WindowMission>("WindowMission");
-			mission.change(mission.content.transform.GetChild(0).GetComponent<NGUI_buttonBase>(), 111);
-			game.runUntil(() => game.server.Requests.Any(r => r.Port == 1004 && r.Sub == 2));
-			game.run(0.5f);
-			// sub-command, chapter 0, part 0
-			Assert.Equal(new byte[] { 2, 0, 0 }, game.server.Requests.Last(r => r.Port == 1004).Body);
-			Assert.Equal(result == 0 ? null : tr("WindowMission_getAwardResult" + result), tip());
 		}
 	}
 

@@ -62,6 +62,10 @@ namespace GameServer
 							body = new Body();
 							book.Pushes.Add(push);
 							break;
+						case "drop":
+							if (reply == null || body.Length > 0) throw new FormatException("drop must be the only line of a reply");
+							reply.Drop = true;
+							break;
 						case "error":
 							if (reply == null || body.Length > 0) throw new FormatException("error must be the only line of a reply");
 							reply.IsError = true;
@@ -71,7 +75,7 @@ namespace GameServer
 							break;
 						default:
 							if (body == null) throw new FormatException("value outside a reply or push");
-							if (reply != null && reply.IsError) throw new FormatException("error must be the only line of a reply");
+							if (reply != null && (reply.IsError || reply.Drop)) throw new FormatException("error or drop must be the only line of a reply");
 							body.Add(word, rest, args);
 							break;
 					}
@@ -98,7 +102,8 @@ namespace GameServer
 		{
 			if (body == null) return;
 			if (body.Zipping) throw new BookException("book line " + line + ": zip without end");
-			if (reply != null && !reply.IsError) reply.Body = body.ToArray();
+			if (reply != null && !reply.IsError) { reply.Body = body.ToArray(); reply.Now = body.Now; }
+			if (push != null && body.Now.Count > 0) throw new BookException("book line " + line + ": long now in a push");
 			if (push != null) push.Body = body.ToArray();
 		}
 
@@ -117,6 +122,8 @@ namespace GameServer
 		{
 			private MemoryStream outer = new MemoryStream();
 			private MemoryStream zip;
+			/// <summary>Where the `long now` values stand, filled when the reply is sent.</summary>
+			public readonly List<int> Now = new List<int>();
 			public bool Zipping { get { return zip != null; } }
 			public long Length { get { return outer.Length + (zip == null ? 0 : zip.Length); } }
 
@@ -133,7 +140,15 @@ namespace GameServer
 					case "byte": write(o, parse(args, -128, 255), 1); break;
 					case "short": write(o, parse(args, -32768, 65535), 2); break;
 					case "int": write(o, parse(args, int.MinValue, uint.MaxValue), 4); break;
-					case "long": write(o, long.Parse(one(args), NumberStyles.Integer, CultureInfo.InvariantCulture), 8); break;
+					case "long":
+						if (one(args) == "now")
+						{
+							if (zip != null) throw new FormatException("long now inside zip");
+							Now.Add((int)o.Length);
+							write(o, 0, 8);
+						}
+						else write(o, long.Parse(one(args), NumberStyles.Integer, CultureInfo.InvariantCulture), 8);
+						break;
 					case "bool":
 						if (one(args) != "true" && one(args) != "false") throw new FormatException("bool true|false");
 						write(o, one(args) == "true" ? 1 : 0, 1);

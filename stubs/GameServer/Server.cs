@@ -14,7 +14,7 @@ namespace GameServer
 	/// int byte length, an unsigned short port, then the rest. Request (port 0): int id, int port,
 	/// body. Reply (port 0): int id, int status (0 ok, else the error code), body or UTF message.
 	/// Any other port is a push (server to client) or a raw frame (client to server). All numbers
-	/// are big-endian.
+	/// are big-endian. A `drop` reply closes the client's connection instead of answering.
 	/// </summary>
 	public class Server : IDisposable
 	{
@@ -196,13 +196,18 @@ namespace GameServer
 				{
 					client.SendReply(request.Id, NO_REPLY, utf("no reply for " + request.Port + "/" + (request.Sub < 0 ? "*" : request.Sub.ToString())));
 				}
+				else if (reply.Drop)
+				{
+					client.Close();
+					return;
+				}
 				else if (reply.IsError)
 				{
 					client.SendReply(request.Id, reply.ErrorCode, utf(reply.ErrorText));
 				}
 				else
 				{
-					client.SendReply(request.Id, 0, reply.Body);
+					client.SendReply(request.Id, 0, reply.BodyAt(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
 				}
 			}
 			foreach (BookPush p in Book.Pushes)

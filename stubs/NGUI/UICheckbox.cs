@@ -4,7 +4,7 @@ using UnityEngine;
 public class UICheckbox : MonoBehaviour
 {
 	[HideInInspector] public Transform radioButtonRoot;
-	bool mChecked;
+	[SerializeField] bool mChecked;
 
 	public bool isChecked
 	{

@@ -7,7 +7,7 @@ public class UIInput : MonoBehaviour
 
 	public UILabel label;
 	public OnSubmit onSubmit;
-	string mText = "";
+	[SerializeField] string mText = "";
 
 	public string text
 	{

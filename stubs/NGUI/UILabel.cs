@@ -4,7 +4,7 @@ using UnityEngine;
 public class UILabel : UIWidget
 {
 	public int lineWidth;
-	string mText = "";
+	[SerializeField] string mText = "";
 
 	public string text
 	{

@@ -5,7 +5,7 @@ public class UIScrollBar : MonoBehaviour
 {
 	/// <summary>The game's own addition: told the new value on every change.</summary>
 	public CallBackF callBackf;
-	float mScroll;
+	[SerializeField] float mScroll;
 
 	public float scrollValue
 	{

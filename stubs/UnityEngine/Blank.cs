@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: blank placeholders for art and scene objects that no file or code made.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
@@ -9,20 +10,43 @@ namespace UnityEngine
 		const int ArrayLength = 8;
 		/// <summary>Blank objects this deep (window, field, field, field) get their own fields filled.</summary>
 		internal const int Depth = 4;
-		/// <summary>Array fields whose prefab holds another number of elements ("Class.field").</summary>
-		public static readonly System.Collections.Generic.Dictionary<string, int> arrayLengths = new System.Collections.Generic.Dictionary<string, int>
+		/// <summary>
+		/// What a window's prefab holds beyond blanks, one entry a part. The key is "Class.path": a component
+		/// class and the path of names from its object to the part (a field's name first, or a part that no
+		/// field names). The value lists, comma-separated: "length N" (an array field's length), "class C"
+		/// (its elements' class), "at A/B" (its elements are the objects A/B0, A/B1, ..), "beside" (the
+		/// field's object lies beside the owner, which clears its own children), "rows N C" (children named
+		/// "0".."N-1", or "rows A/B/.. C" named so, each with a C; in each element of an array field),
+		/// "add C" (a component on the part), or "member value" (a field or property of the part's
+		/// components, e.g. tag, name, text, cmd; ".." is the object above the part).
+		/// </summary>
+		public static readonly Dictionary<string, string> parts = new Dictionary<string, string>
 		{
-			{ "WindowSign1.items", 7 },
+			{ "WindowSign1.items", "length 7" },
 			// the twelve squads of a battle, six a side
-			{ "BattleWindow.lifePos", 12 },
-			{ "BattleWindow.lifeLabels", 12 },
-			{ "BattleWindow.typeLabels", 12 },
-		};
-		/// <summary>Fields whose object the prefab places beside the owner, not under it ("Class.field"):
-		/// the owner clears its own children.</summary>
-		public static readonly System.Collections.Generic.HashSet<string> besideOwner = new System.Collections.Generic.HashSet<string>
-		{
-			"DietScrollerV.panel",
+			{ "BattleWindow.lifePos", "length 12" },
+			{ "BattleWindow.lifeLabels", "length 12" },
+			{ "BattleWindow.typeLabels", "length 12" },
+			{ "DietScrollerV.panel", "beside" },
+			// one switch button a WindowSetting.STATES bit; twelve heads (male)
+			{ "WindowSetting.selects", "length 7" },
+			{ "WindowSetting.timeTransform", "rows 0/5/10/15/20/25/30/40 UICheckbox" },
+			{ "WindowChangeAvatar.icons", "length 12" },
+			{ "WindowChat1.parentsMessageObjcet", "rows 30 MessageContent" },
+			{ "WindowChat1.nameLabelShow", "tag windowchatNameLabel" },
+			{ "WindowChat1.buttonGroup", "add NGUI_TapContentBase, tag windowchatbuttonGroup" },
+			{ "WindowChat1.buttonGroup/privateButton", "add PVZ_TapbuttonBase, tag RightprivateButton" },
+			{ "WindowChronicle.draggPanel", "rows 20 ChronicleMessage" },
+			// level, six benefits, badge, level cap
+			{ "WindowVip.VipMessageObjects", "rows 9 UILabel" },
+			{ "WindowUI.chatFrame", "add ChatFrame" },
+			{ "windowReadyFight.tapContent/tapButtonList1", "name taskButton, cmd CMD_TAB_BUTTON" },
+			// the page buttons are the tabs of the tab group
+			{ "WindowPlayer.buttons", "class PVZ_TapbuttonBase, at taps/tapButtonList" },
+			{ "WindowPlayer.taps/tapButtonList0", "cmd CMD_TAB_BUTTON" },
+			{ "WindowBarracks1_box.slider", "eventReceiver .., functionName OnSliderValueChange" },
+			{ "WindowMail.labelAllMailNum", "text 0" },
+			{ "WindowMail.labelAllLogMailNum", "text 0" },
 		};
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -37,6 +61,79 @@ namespace UnityEngine
 			c.fillPending = false;
 			if (c is Transform) return;
 			FillFields(c, c.GetType(), c.go, "", 0);
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (KeyValuePair<string, string> part in parts)
+					if (part.Key.StartsWith(t.Name + "."))
+						foreach (GameObject g in Find(c, part.Key.Substring(t.Name.Length + 1)))
+							foreach (string[] item in Items(part.Value)) Apply(g, item);
+		}
+
+		static IEnumerable<string[]> Items(string value)
+		{
+			foreach (string item in value.Split(',')) yield return item.Trim().Split(' ');
+		}
+
+		static bool Has(Type t, FieldInfo f, string word, out string arg)
+		{
+			arg = null;
+			string value;
+			if (!parts.TryGetValue(t.Name + "." + f.Name, out value)) return false;
+			foreach (string[] item in Items(value))
+				if (item[0] == word) { arg = item.Length > 1 ? item[1] : null; return true; }
+			return false;
+		}
+
+		/// <summary>The part's objects: a field's object (an array field's elements), else a child found or made by name.</summary>
+		static List<GameObject> Find(Component c, string path)
+		{
+			string[] names = path.Split('/');
+			List<GameObject> found = new List<GameObject>();
+			FieldInfo f = c.GetType().GetField(names[0], Flags & ~BindingFlags.DeclaredOnly);
+			object v = f == null ? null : f.GetValue(c);
+			if (v is Array a) foreach (object e in a) found.Add(e is Component ec ? ec.go : e as GameObject);
+			else if (v is Object) found.Add(v is Component vc ? vc.go : (GameObject)v);
+			else found.Add(Child(c.go, names[0]));
+			for (int i = 1; i < names.Length; i++) found[0] = Child(found[0], names[i]);
+			return found;
+		}
+
+		static GameObject Child(GameObject owner, string name)
+		{
+			Transform ch = owner.tr.Child(name);
+			if (ch != null) return ch.go;
+			GameObject g = new GameObject(name) { isBlank = true, blankDepth = owner.blankDepth + 1 };
+			g.tr.SetParent(owner.tr, false);
+			return g;
+		}
+
+		static void Apply(GameObject g, string[] item)
+		{
+			if (item[0] == "length" || item[0] == "beside" || item[0] == "class" || item[0] == "at") return;
+			if (item[0] == "rows")
+			{
+				string[] names = item[1].Contains("/") ? item[1].Split('/') : null;
+				int n = names == null ? int.Parse(item[1]) : names.Length;
+				for (int i = 0; i < n; i++) Add(Child(g, names == null ? i.ToString() : names[i]), item[2]);
+			}
+			else if (item[0] == "add") Add(g, item[1]);
+			else
+				foreach (Component c in g.components.ToArray())
+					for (Type t = c.GetType(); t != null; t = t.BaseType)
+					{
+						FieldInfo f = t.GetField(item[0], Flags);
+						PropertyInfo p = f == null ? t.GetProperty(item[0], Flags) : null;
+						Type type = f != null ? f.FieldType : p != null && p.CanWrite ? p.PropertyType : null;
+						if (type == null) continue;
+						object v = item[1] == ".." ? g.tr.parent.go : Convert.ChangeType(item[1], type);
+						if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+						break;
+					}
+		}
+
+		static void Add(GameObject g, string cls)
+		{
+			Type type = Engine.FindType(cls, typeof(Component));
+			if (g.Find(type) == null) g.AddComp(type, g.blankDepth < Depth);
 		}
 
 		/// <summary>Also fills fields of a [Serializable] plain class (never null in Unity) and its arrays.</summary>
@@ -51,17 +148,27 @@ namespace UnityEngine
 					string name = prefix + f.Name;
 					if (Fits(ft))
 					{
-						GameObject at = besideOwner.Contains(t.Name + "." + f.Name) && owner.tr.parent != null ? owner.tr.parent.go : owner;
+						string arg;
+						GameObject at = Has(t, f, "beside", out arg) && owner.tr.parent != null ? owner.tr.parent.go : owner;
 						if (!Object.Alive(f.GetValue(c) as Object)) f.SetValue(c, Make(at, name, ft));
 					}
 					else if (ft.IsArray && Fits(ft.GetElementType()))
 					{
 						Array a = f.GetValue(c) as Array;
-						int n;
-						if (!arrayLengths.TryGetValue(t.Name + "." + f.Name, out n)) n = ArrayLength;
+						string arg;
+						int n = Has(t, f, "length", out arg) ? int.Parse(arg) : ArrayLength;
 						if (a == null || a.Length == 0) { a = Array.CreateInstance(ft.GetElementType(), n); f.SetValue(c, a); }
+						Type et = Has(t, f, "class", out arg) ? Engine.FindType(arg, ft.GetElementType()) : ft.GetElementType();
+						GameObject at = owner;
+						string place;
+						if (Has(t, f, "at", out place))
+						{
+							string[] path = place.Split('/');
+							for (int i = 0; i < path.Length - 1; i++) at = Child(at, path[i]);
+							name = path[path.Length - 1];
+						}
 						for (int i = 0; i < a.Length; i++)
-							if (!Object.Alive(a.GetValue(i) as Object)) a.SetValue(Make(owner, name + i, ft.GetElementType()), i);
+							if (!Object.Alive(a.GetValue(i) as Object)) a.SetValue(Make(at, name + i, et), i);
 					}
 					else if (depth < 2 && Plain(ft))
 					{

@@ -41,6 +41,7 @@ namespace UnityEngine
 			{
 				if (c.destroyed) continue;
 				Component cc = (Component)c.ShallowCopy();
+				Fresh(cc);
 				cc.go = g;
 				if (cc is MonoBehaviour mb) { mb.awoken = false; mb.started = false; }
 				if (cc is Transform t) { g.tr = t; t.parentTr = parent; t.children = new List<Transform>(); }
@@ -51,6 +52,30 @@ namespace UnityEngine
 			foreach (Transform ch in src.tr.children)
 				if (!ch.go.destroyed) g.tr.children.Add(Copy(ch.go, g.tr, map, copies).tr);
 			return g;
+		}
+
+		/// <summary>As Unity builds a copy, a new instance given the serialised fields: the others get the values a new instance has.</summary>
+		static void Fresh(Component copy)
+		{
+			object fresh = null;
+			for (Type t = copy.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Flags))
+					if (!f.IsLiteral && !Serialised(f))
+						f.SetValue(copy, f.GetValue(fresh ?? (fresh = Activator.CreateInstance(copy.GetType(), true))));
+		}
+
+		static bool Serialised(FieldInfo f)
+		{
+			return !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), true)
+				&& Kept(f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 ? f.FieldType.GetElementType()
+					: f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : f.FieldType);
+		}
+
+		/// <summary>A type Unity serialises: a primitive, enum, string, engine type, or a [Serializable] class or struct of the game's.</summary>
+		static bool Kept(Type t)
+		{
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == typeof(Object).Assembly || typeof(Object).IsAssignableFrom(t)
+				|| (t.IsSerializable && t.Assembly != typeof(object).Assembly && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t));
 		}
 
 		static void Remap(Component c, Dictionary<object, object> map)

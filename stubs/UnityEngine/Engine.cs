@@ -273,9 +273,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Type FindType(string name, Type baseType)
+		internal static Type FindType(string name, Type baseType, bool anyCase = false)
 		{
-			string key = baseType.Name + ":" + name;
+			string key = baseType.Name + ":" + name + (anyCase ? ":any" : "");
+			StringComparison cmp = anyCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
 			if (types.TryGetValue(key, out Type found)) return found;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
@@ -283,7 +284,7 @@ namespace UnityEngine
 				try { all = a.GetTypes(); }
 				catch (ReflectionTypeLoadException e) { all = e.Types; }
 				foreach (Type t in all)
-					if (t != null && (t.Name == name || t.FullName == name) && baseType.IsAssignableFrom(t) && !t.IsAbstract)
+					if (t != null && (string.Equals(t.Name, name, cmp) || string.Equals(t.FullName, name, cmp)) && baseType.IsAssignableFrom(t) && !t.IsAbstract)
 					{
 						found = t;
 						break;
@@ -328,9 +329,7 @@ namespace UnityEngine
 		/// <summary>A window or scene is a prefab of its own that the game opens itself, not art inside another: no find makes it up.</summary>
 		static bool IsOwnPrefab(string name)
 		{
-			string cls;
-			if (!Resources.prefabClasses.TryGetValue(name, out cls)) cls = name;
-			for (Type t = FindType(cls, typeof(MonoBehaviour)); t != null; t = t.BaseType)
+			for (Type t = Resources.PrefabClass(name); t != null; t = t.BaseType)
 				if (t.Name == "NGUI_windowBase" || t.Name == "SceneBase") return true;
 			return false;
 		}

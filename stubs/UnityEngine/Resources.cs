@@ -7,18 +7,18 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		/// <summary>Loaded assets by path; as in Unity, a path names its asset in any case.</summary>
+		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		static readonly string[] textExts = { ".txt", ".xml", ".json", ".bytes", ".csv", "" };
 		static readonly string[] imageExts = { ".png", ".jpg" };
 		/// <summary>Prefab names whose component class is named otherwise.</summary>
-		public static readonly Dictionary<string, string> prefabClasses = new Dictionary<string, string>
+		public static readonly Dictionary<string, string> prefabClasses = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
 		{
 			{ "WindowArmy", "windowReadyFight" }, { "WindowBattle", "BattleWindow" }, { "WindowMail_SEEFIGHT", "WindowMail_seefight" },
 			{ "WindowAthletic_SeeFight", "WindowAthletics_SeeFight" }, { "WindowTips", "Tips" }, { "WindowGiftPackTips", "GiftTips" },
-			{ "WindowVIP", "WindowRecharge" },
 		};
 		/// <summary>Prefab names whose tag is not the name (the tag the game's code looks for).</summary>
-		public static readonly Dictionary<string, string> prefabTags = new Dictionary<string, string>
+		public static readonly Dictionary<string, string> prefabTags = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
 		{
 			{ "WindowBeginnerGuide", "windowbeginguide" },
 		};
@@ -60,11 +60,17 @@ namespace UnityEngine
 			if (!prefabTags.TryGetValue(name, out tag)) tag = name;
 			GameObject g = new GameObject(name, true) { isBlank = true, tag = tag };
 			cache[key] = g;
-			string cls;
-			if (!prefabClasses.TryGetValue(name, out cls)) cls = name;
-			Type t = Engine.FindType(cls, typeof(MonoBehaviour));
+			Type t = PrefabClass(name);
 			if (t != null) g.AddComponent(t);
 			return g;
+		}
+
+		/// <summary>The component class of a blank prefab: named like the prefab, in any case, unless the map names another.</summary>
+		internal static Type PrefabClass(string name)
+		{
+			string cls;
+			if (!prefabClasses.TryGetValue(name, out cls)) cls = name;
+			return Engine.FindType(cls, typeof(MonoBehaviour)) ?? Engine.FindType(cls, typeof(MonoBehaviour), true);
 		}
 
 		public static void UnloadAsset(Object assetToUnload) { }

@@ -1,0 +1,79 @@
+// The beginner guide and the function guides (J90), driven from the start as a new role and as a
+// role that reaches a guide's level.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GuideTests
+{
+	const string TAVERN = "# slot 6: Tavern (sid 7, level 0)\nbool true\nshort 7\nbyte ";
+	const string BARRACKS = "# slot 1: Barracks (sid 2, level 1)\nbool true\nshort 2\nbyte ";
+	const string MINT = "bool true\nshort 6\nbyte 0";
+	const string STATE = "changeTime, activityFight, fightTime, state\nint 0\nint 0\nlong 0\nint 0\nint 0\nutf\nint 0\nint ";
+	const string LEVEL = "# sex (1 male), ginger, level, exp, nobilityLevel, commanderLevel, renownExp, renownLevel\nbyte 1\nint 100\nbyte ";
+
+	static RunFunctionGuide functionGuide()
+	{
+		return GameObject.FindWithTag("uiCamera").GetComponent<RunFunctionGuide>();
+	}
+
+	static WindowBeginnerGuide guideWindow()
+	{
+		return TestGame.window<WindowBeginnerGuide>("WindowBeginnerGuide");
+	}
+
+	static void tapBuilding(int sid)
+	{
+		BuildView view = WindowManager.getWindow("WindowBuilding").GetComponentsInChildren<BuildView>(true).First(v => v.mode != null && v.mode.getSid() == sid);
+		BuildView.effectiveClick = true;
+		view.SendMessage("OnClick");
+	}
+
+	/// <summary>The guide runs for a role without barracks (LoginManager.afterSyncTimeHandler); every city slot holds a building.</summary>
+	[Fact]
+	public void aNewRoleWithoutBarracksStartsTheBeginnerGuide()
+	{
+		using (TestGame game = new TestGame(AccountTests.player(BARRACKS + "1\nbyte 0\nbyte 0\nbyte 0\nbyte 0", MINT,
+			"# slot 8: Barracks (sid 2, level 0)\nbool true\nshort 2\nbyte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0", MINT))) {
+			game.toCity();
+			WindowBeginnerGuide guide = guideWindow();
+			Assert.True(WindowBeginnerGuide.isStartGride);
+			Assert.NotNull(GameObject.FindWithTag("uiCamera").GetComponent<NGUIPosition>());
+			// the city moves the guide to its first step (NGUIPosition finds the guide by its tag)
+			game.run(0.5f);
+			Assert.Equal(Translator.trans("Guide_prompts_0", "Tester"), guide.messageLabel.text);
+			Assert.Equal(1, WindowBeginnerGuide.a);
+		}
+	}
+
+	[Fact]
+	public void theTavernGuideStartsAtItsLevelAndMovesOnWithTheDice()
+	{
+		using (TestGame game = new TestGame(AccountTests.player(LEVEL + "1\n", LEVEL + "15\n", TAVERN + "0", TAVERN + "1") + "reply 1019 1\nbyte 3\nbyte 1\nbyte 3\nbyte 5\nbyte 1\nshort 2\n")) {
+			game.toCity();
+			game.runUntil(() => guideWindow() != null && guideWindow().messageLabel.text == Translator.trans("Tavern_guide_0"));
+			Assert.True(functionGuide().IsTavernGuide);
+			tapBuilding(7);
+			WindowTavern tavern = TestGame.window<WindowTavern>("WindowTavern");
+			game.run(0.5f);
+			Assert.Equal(Translator.trans("Tavern_guide_1"), guideWindow().messageLabel.text);
+			tavern.change(tavern, 2003);
+			Alert alert = TestGame.window<Alert>("Alert");
+			alert.change(alert, (int)ButtonCommand.CMD_ALERT_OK);
+			game.runUntil(() => guideWindow().messageLabel.text == Translator.trans("Tavern_guide_2"));
+			Assert.Equal(3, functionGuide().tavernGuide.guideStep);
+			Assert.True(functionGuide().IsTavernGuide);
+		}
+	}
+
+	[Fact]
+	public void aRoleWithTheAngelBitSetSeesNoTavernGuide()
+	{
+		using (TestGame game = new TestGame(AccountTests.player(LEVEL + "1\n", LEVEL + "15\n", STATE + "0", STATE + "1"))) {
+			game.toCity();
+			game.run(1);
+			Assert.False(functionGuide().IsTavernGuide);
+			Assert.Null(guideWindow());
+		}
+	}
+}
