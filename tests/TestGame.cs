@@ -12,7 +12,10 @@ using Xunit;
 
 public sealed class TestGame : IDisposable
 {
-	public static readonly string DefaultBook = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "default.book"));
+	/// <summary>The default book, its time sync answering the tests' clock: the fixed moment their times are
+	/// given in (the stand-in answers with its current time).</summary>
+	public static readonly string DefaultBook = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "default.book"))
+		.Replace("reply 6 *\nlong now", "reply 6 *\nlong 1765000000000");
 
 	public readonly GameServer.Server server;
 	public GameRoot root;
@@ -28,9 +31,6 @@ public sealed class TestGame : IDisposable
 		// A new process starts with no request waiting; the last test may have left one (the game's static).
 		WindowLoadingManager.CloseLoading();
 		server = new GameServer.Server(DefaultBook).Start(0, 0);
-		// the tests' clock: the fixed moment their times are given in (the default book answers the
-		// time sync with the stand-in's current time)
-		answer("reply 6 *\nlong 1765000000000");
 		answer(answers);
 		SceneLoginPortDef.SOCKET_PROT = server.TcpPort;
 		SceneLoginPortDef.CERTIFY_PORT = server.HttpPort;
