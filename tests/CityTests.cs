@@ -556,10 +556,6 @@ public class CityTests
 		ui().change(null, 3017);
 		WindowResourceList list = TestGame.window<WindowResourceList>("WindowResourceList");
 		ResourceMore more = list.panel.resourceMoreObject.GetComponent<ResourceMore>();
-		// The stand-in fills blank prefabs four levels deep; the store boxes' button labels lie one
-		// level deeper (window, panel, detail, box, button), so the test gives them their label.
-		foreach (StoreBox box in more.storeBoxs)
-			if (box.baseData.textLabel == null) box.baseData.textLabel = box.baseData.gameObject.AddComponent<UILabel>();
 		list.change(resourceRows(list)[row].buttonBase, 3016);
 		game.runUntil(() => more.storeBoxs[2].storeGoodsPrice.text == "30");
 		return more;

@@ -17,10 +17,10 @@ public class MilitaryTests
 		return WindowManager.getWindow(typeof(T) == typeof(windowReadyFight) ? "WindowArmy" : typeof(T).Name) as T;
 	}
 
-	/// <summary>A tab button as the window's prefab names it (change type 14 reads its name).</summary>
-	static ButtonBase tab(string name)
+	/// <summary>The window's tab button of this name (its change reads the name).</summary>
+	static ButtonBase tab(Component window, string name)
 	{
-		return new GameObject(name).AddComponent<ButtonBase>();
+		return window.GetComponentsInChildren<ButtonBase>(true).Single(b => b.name == name);
 	}
 
 	static void click(Component c)
@@ -75,8 +75,8 @@ public class MilitaryTests
 	static WindowBarracks1_box recruitBox(TestGame game, WindowBarracks1 barracks, int soldierSid)
 	{
 		// the window opens on its first tab (blank prefab groups start active)
-		barracks.change(tab("buildButton1"), 14);
-		barracks.change(tab("buildButton2"), 14);
+		barracks.change(tab(barracks, "buildButton1"), 14);
+		barracks.change(tab(barracks, "buildButton2"), 14);
 		game.run(0.1f);
 		Assert.Equal(8, barracks.contentResearch.GetComponentsInChildren<WindowBarracks1_box>().Length);
 		barracks.OnSubItemPop(Soldier.factory.newSample(soldierSid) as Soldier);
@@ -101,7 +101,7 @@ public class MilitaryTests
 			// 3 militia at 10 money, 5 iron, 5 wood, 2 leather, 5 food each
 			ManorBases bases = Player.self.getManorBases();
 			Assert.Equal(new[] { 4970, 4985, 4985, 4994, 4985 }, new[] { bases.getMoney(), bases.getIron(), bases.getWood(), bases.getLeather(), bases.getFood() });
-			barracks.change(tab("buildButton3"), 14);
+			barracks.change(tab(barracks, "buildButton3"), 14);
 			WindowBarracks1_Box3 row = barracks.contentResearching.GetComponentInChildren<WindowBarracks1_Box3>();
 			Assert.Equal(Translator.trans("WindowBarracks_2") + 3, row.labelCurNum.text);
 			Assert.Equal(DateKit.toString(600), row.labelTime.text);
@@ -179,7 +179,7 @@ public class MilitaryTests
 		WindowBarracks1 barracks = openBuilding<WindowBarracks1>(2, 1);
 		recruit(game, barracks, 1, 3);
 		game.runUntil(() => task(1, 501) != null);
-		barracks.change(tab("buildButton3"), 14);
+		barracks.change(tab(barracks, "buildButton3"), 14);
 		return barracks.contentResearching.GetComponentInChildren<WindowBarracks1_Box3>();
 	}
 
@@ -382,7 +382,7 @@ public class MilitaryTests
 			Assert.Equal(new[] { 1, 4, 1 }, new[] { sent.readUnsignedByte(), sent.readUnsignedByte(), sent.readUnsignedShort() });
 			Assert.False(science.scienceDes.upgradeButton.gameObject.activeSelf);
 			Assert.True(science.scienceDes.cancelButton.gameObject.activeSelf);
-			science.change(tab("buildButton3"), 14);
+			science.change(tab(science, "buildButton3"), 14);
 			Assert.Equal(DateKit.toString(60), science.contentResearching.GetComponentInChildren<WindowScience_Box3>().labelTime.text);
 			noErrors();
 		}
@@ -397,7 +397,7 @@ public class MilitaryTests
 			scienceDetail(science, 1);
 			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
 			Assert.Equal(Translator.trans("@Science build add task error,error8"), tip());   // renown level 0 < 1
-			science.change(tab("buildButton2"), 14);   // back to the research list
+			science.change(tab(science, "buildButton2"), 14);   // back to the research list
 			scienceDetail(science, 3);
 			science.change(science.scienceDes.upgradeButton, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
 			Assert.Equal(Translator.trans("@Science build add task error,error7"), tip());   // Vitality needs centre level 2
@@ -478,7 +478,7 @@ public class MilitaryTests
 	static RuneGroup runeTab()
 	{
 		WindowMagic altar = openBuilding<WindowMagic>(5, 3);
-		altar.change(tab("buildButton1"), (int)SelfEventType.BUTTON_CLICK);
+		altar.change(tab(altar, "buildButton1"), (int)SelfEventType.BUTTON_CLICK);
 		Assert.True(altar.runeGroup.gameObject.activeSelf);
 		return altar.runeGroup;
 	}
@@ -632,7 +632,7 @@ public class MilitaryTests
 	/// <summary>The army window's cure tab ("fixButton") with its wounded list built.</summary>
 	static PanelCureArmy cureTab(TestGame game, windowReadyFight army)
 	{
-		army.change(tab("fixButton"), 14);
+		army.change(tab(army, "fixButton"), 14);
 		PanelCureArmy cure = army.cureGroup.GetComponent<PanelCureArmy>();
 		game.run(0.1f);
 		return cure;
@@ -756,7 +756,7 @@ public class MilitaryTests
 			// the queue panel's altar button opens the altar; its queue tab lists the running book
 			queueButton(game, "CMD_WindowQueues_Altar_CLICKED");
 			WindowMagic altar = TestGame.window<WindowMagic>("WindowMagic");
-			altar.change(tab("buildButton3"), (int)SelfEventType.BUTTON_CLICK);
+			altar.change(tab(altar, "buildButton3"), (int)SelfEventType.BUTTON_CLICK);
 			WindowMagic_Box3 row = altar.contentResearching.GetComponentInChildren<WindowMagic_Box3>();
 			Assert.Equal(DateKit.toString(600), row.labelTime.text);
 			click(row.vButton);

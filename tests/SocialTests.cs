@@ -439,10 +439,10 @@ end
 	[InlineData(0, "Tester", 10, "@Mail_CanSelf")]
 	public void mailInputChecksSendNothing(int sentToday, string to, int bodyLength, string tipKey)
 	{
-		using (TestGame game = new TestGame("reply 1017 4\n")) {
+		// the login data's mailTime is today (the tests' clock) and sendMailNum the mails sent since
+		string mails = "int 0\n# sendMailNum, recruitTimes, lastRecruitTime, vipLevel, muteTime, gingerTime, gingerCount\nshort 0\n";
+		using (TestGame game = new TestGame(login(mails, "int 1765000000\nshort " + sentToday + "\n", "reply 1017 4\n"))) {
 			game.toCity();
-			Player.self.setMailTime((int)TimeKit.getSecondTime());
-			Player.self.setSendMailNum(sentToday);
 			WindowWriteMail write = openWrite(game, to, new string('x', bodyLength));
 			write.change(write.sendMailButton, (int)ButtonCommand.CMD_WINDOW_MAIL_SEND);
 			waitTip(game, tipKey);
@@ -633,12 +633,14 @@ end
 
 	// ---- J50 invite friends, share, rate ----
 
-	/// <summary>The default book with one part of its login data (the 212 reply) replaced, and the test's answers.</summary>
+	/// <summary>The default book's login data (the 212 reply) with one part replaced, and the test's answers.</summary>
 	static string login(string from, string to, string answers)
 	{
 		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
-		Assert.Contains(from, book);
-		return book.Replace(from, to) + answers;
+		int start = book.IndexOf("reply 212 *");
+		string load = book.Substring(start, book.IndexOf("\nreply ", start) + 1 - start);
+		Assert.Contains(from, load);
+		return load.Replace(from, to) + answers;
 	}
 
 	/// <summary>The sign-in window's invite button (Sign_A, 92) opens the invite window.</summary>

@@ -103,6 +103,14 @@ public class TaskTests
 		return w;
 	}
 
+	/// <summary>The task window on its daily tab (tab2).</summary>
+	static WindowTask openDaily(TestGame game)
+	{
+		WindowTask w = openTask(game);
+		w.change(w.tab2, 14);
+		return w;
+	}
+
 	/// <summary>The claim button of the first main task's row ("tab_page_row_1", DisItem.SetIndex), shown once the task is done.</summary>
 	static NGUI_buttonBase claimButton(WindowTask w)
 	{
@@ -112,9 +120,17 @@ public class TaskTests
 		return row.button;
 	}
 
-	static string dailyButton(WindowTask w, int sid)
+	/// <summary>The button of the daily task's row.</summary>
+	static GameObject daily(WindowTask w, int sid)
 	{
-		return Array.FindIndex(w.tab2Content.dts, d => ((DailyTask)d).getSid() == sid).ToString();
+		return w.tab2Content.disItems[Array.FindIndex(w.tab2Content.dts, d => ((DailyTask)d).getSid() == sid)].button.gameObject;
+	}
+
+	/// <summary>Presses a shown button of the daily tab: the change call it makes, with itself as the source.</summary>
+	static void press(WindowTask w, GameObject button, int type)
+	{
+		Assert.True(button.activeInHierarchy && button.transform.localScale == Vector3.one, button.name + " is not shown");
+		w.change(button.GetComponent<NGUI_buttonBase>(), type);
 	}
 
 	[Fact]
@@ -159,53 +175,50 @@ public class TaskTests
 			+ "reply 1007 3\nbool true\nreply 1007 4\nbool true\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
-			WindowTask w = openTask(game);
+			WindowTask w = openDaily(game);
 			int before = money();
-			w.change(button(dailyButton(w, 2)), 64);
+			press(w, daily(w, 2), 64);
 			game.runUntil(() => tip() != null);
 			Assert.Equal(new byte[] { 5, 0, 2 }, request(game, 1007, 5).Body);
 			Assert.Equal(before + 1000, money());
 			Assert.Equal(500, Player.self.getGold());
 			Assert.Equal(1, Player.self.getDailyTaskCount());
 
-			w.change(button(dailyButton(w, 1)), 64);
+			press(w, daily(w, 1), 64);
 			game.runUntil(() => w.tab2Content.discardButton.activeSelf);
 			Assert.Equal(new byte[] { 3, 0, 1 }, request(game, 1007, 3).Body);
 			Assert.True(Player.self.getManorBases().getDailyTaskContainer().getDailyTask(1).getIsAccept());
 
-			w.change(button("Discard Button"), 67);
+			press(w, w.tab2Content.discardButton, 67);
 			game.runUntil(() => !w.tab2Content.discardButton.activeSelf);
 			Assert.Equal(new byte[] { 4, 0, 1 }, request(game, 1007, 4).Body);
 			Assert.False(Player.self.getManorBases().getDailyTaskContainer().getDailyTask(1).getIsAccept());
-			// nothing selected: giving up sends nothing
-			w.change(button("Discard Button"), 67);
-			settle(game);
-			Assert.Equal(1, game.server.Requests.Count(r => r.Port == 1007 && r.Sub == 4));
 		}
 	}
 
 	[Fact]
 	public void dailyTasksPaidRefreshFinishAndReset()
 	{
-		// task 1 accepted, not finished (star level 1: GOLD_CONSUME6[1] = 20)
+		// task 1 accepted, not finished (star level 1: GOLD_CONSUME6[1] = 20); 4 tasks done today, so
+		// finishing it offers the reset
 		string list = dailies(1, true, false, 1, 2, false, false, 0);
-		string answers = load(gold(500)) + "reply 1007 1\n" + list + "reply 1007 2\nbool true\n" + list
+		string answers = load(gold(500, 4, NOW)) + "reply 1007 1\n" + list + "reply 1007 2\nbool true\n" + list
 			+ "reply 1007 6\nshort 1\nint 1\nint 1000\n" + dailies(1, false, false, 0, 2, false, false, 0) + "reply 1007 7\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
-			WindowTask w = openTask(game);
-			w.change(button("Refreah Button"), 67);
+			WindowTask w = openDaily(game);
+			press(w, w.tab2Content.refershButton, 67);
 			yes();
 			game.runUntil(() => Player.self.getGold() == 490);
 			Assert.Equal(new byte[] { 2 }, request(game, 1007, 2).Body);
 
-			w.change(button(dailyButton(w, 1)), 64);
+			press(w, daily(w, 1), 64);
 			yes();
 			game.runUntil(() => Player.self.getGold() == 470);
 			Assert.Equal(new byte[] { 6, 0, 1 }, request(game, 1007, 6).Body);
 			Assert.Contains("1000", tip());
 
-			w.change(w, 66);
+			press(w, w.tab2Content.resetButton, 66);
 			Assert.Equal("Window Resource List 6: 10", alert().message.text);
 			yes();
 			game.runUntil(() => Player.self.getGold() == 460);
@@ -219,28 +232,33 @@ public class TaskTests
 	public void dailyTaskGoldShortfallsAndResetLimit()
 	{
 		const string RESETS = "# resetDailyTaskNum, dailyGiftTime, chouJiangCount, chouJiangTime, moveBasesNum, chouJiangCount10\nshort 0";
-		string answers = load(gold(5, 5, NOW)) + "reply 1007 1\n" + dailies(1, true, false, 1);
-		using (TestGame game = new TestGame(answers)) {
+		// 4 tasks done today: refresh (10 gold) and the running task's speed-up (20) are offered
+		using (TestGame game = new TestGame(load(gold(5, 4, NOW)) + "reply 1007 1\n" + dailies(1, true, false, 1))) {
 			game.toCity();
-			WindowTask w = openTask(game);
-			w.change(button("Refreah Button"), 67);
+			WindowTask w = openDaily(game);
+			press(w, w.tab2Content.refershButton, 67);
 			yes();
 			Assert.Equal("You need 5 more gold.", alert().message.text);
-			w.change(button(dailyButton(w, 1)), 64);
+			press(w, daily(w, 1), 64);
 			yes();
 			Assert.Equal("You need 15 more gold.", alert().message.text);
-			w.change(w, 66);
-			Assert.Equal("You need 5 more gold.", alert().message.text);
 			yes();
 			Assert.NotNull(WindowManager.getWindow("WindowRecharge"));
 			settle(game);
 			Assert.False(game.server.Requests.Any(r => r.Port == 1007 && r.Sub != 1));
 		}
-		answers = load(gold(500, 5, NOW).Concat(new[] { RESETS, RESETS.Replace("short 0", "short 4") }).ToArray()) + "reply 1007 1\n" + dailies(1, false, false, 0);
+		// 5 done: the reset is offered (10 gold), and refused after 4 resets
+		using (TestGame game = new TestGame(load(gold(5, 5, NOW)) + "reply 1007 1\n" + dailies(1, false, false, 0))) {
+			game.toCity();
+			WindowTask w = openDaily(game);
+			press(w, w.tab2Content.resetButton, 66);
+			Assert.Equal("You need 5 more gold.", alert().message.text);
+		}
+		string answers = load(gold(500, 5, NOW).Concat(new[] { RESETS, RESETS.Replace("short 0", "short 4") }).ToArray()) + "reply 1007 1\n" + dailies(1, false, false, 0);
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
-			WindowTask w = openTask(game);
-			w.change(w, 66);
+			WindowTask w = openDaily(game);
+			press(w, w.tab2Content.resetButton, 66);
 			yes();
 			Assert.Equal("Window Task Msg 3", tip());
 			settle(game);
@@ -781,8 +799,8 @@ public class TaskTests
 		string answers = "reply 1007 1\n" + dailies(1, false, false, 0) + "reply 1007 3\nerror 9 no such task\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
-			WindowTask w = openTask(game);
-			w.change(button(dailyButton(w, 1)), 64);
+			WindowTask w = openDaily(game);
+			press(w, daily(w, 1), 64);
 			game.runUntil(() => alert() != null && game.server.Requests.Count(r => r.Port == 1007 && r.Sub == 1) == 2);
 			Assert.Equal("no such task", alert().message.text);
 			Assert.False(Player.self.getManorBases().getDailyTaskContainer().getDailyTask(1).getIsAccept());

@@ -60,8 +60,8 @@ public class UnionTests
 	/// <summary>The request body as the server reads it: the sub byte, then the values.</summary>
 	static ByteBuffer read(GameServer.Request r) { ByteBuffer b = new ByteBuffer(r.Body); b.readUnsignedByte(); return b; }
 
-	/// <summary>A tab button as the prefab holds it: change(source, 14) tells tabs apart by the object's name.</summary>
-	static NGUI_buttonBase tab(string name) { return new GameObject(name).AddComponent<NGUI_buttonBase>(); }
+	/// <summary>The window's tab button of this name: change(source, 14) tells tabs apart by the object's name.</summary>
+	static NGUI_buttonBase tab(Component window, string name) { return window.GetComponentsInChildren<NGUI_buttonBase>(true).Single(b => b.name == name); }
 
 	static byte[] pushBody(string text) { return GameServer.Book.Parse("push 2003 after 0 0\n" + text).Pushes[0].Body; }
 
@@ -114,7 +114,7 @@ public class UnionTests
 	/// <summary>Taps the info button of a member's row in the members tab (CMD_UNION_MEMBER_WORK).</summary>
 	static WindowUnionMemberSetting tapMember(TestGame game, WindowUnion w, string name)
 	{
-		w.change(tab("buildButton2"), 14);
+		w.change(tab(w, "buildButton2"), 14);
 		game.run(0.05f);
 		w.tableAllMember.GetComponentsInChildren<WindowUnion_MemberBOX>().Single(r => r.labelName.text.Contains(name)).infoButton.gameObject.SendMessage("OnClick");
 		return TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
@@ -214,13 +214,13 @@ public class UnionTests
 			Assert.Equal("Tester", w.labelLeftGroup[2].text);
 			Assert.Equal("Hello", w.labelLeftGroup[5].text);
 			Assert.True(w.msgSettingButton.gameObject.activeSelf);
-			w.change(tab("buildButton2"), 14);
+			w.change(tab(w, "buildButton2"), 14);
 			Assert.True(w.centerGroup.activeSelf);
 			string[] names = w.tableAllMember.GetComponentsInChildren<WindowUnion_MemberBOX>().Select(r => r.labelName.text).ToArray();
 			Assert.Equal(2, names.Length);
 			Assert.Contains("Bob", names);
 			Assert.Contains(ColorKit.setLabelColor("Tester", UILabelColor.BULE), names);
-			w.change(tab("buildButton3"), 14);
+			w.change(tab(w, "buildButton3"), 14);
 			game.runUntil(() => w.winUnionMsg.gridMsg.GetComponentsInChildren<WindowUnion_MsgBOX>().Length == 1 && w.winAllUnions.contentXBOX.GetComponentsInChildren<WindowUnion_LookUnionBOX>().Length == 1);
 			Assert.Equal(tr("unionmsg1").Replace("{0}", "Bob"), w.winUnionMsg.gridMsg.GetComponentsInChildren<WindowUnion_MsgBOX>()[0].labelName.text);
 			WindowUnion_LookUnionBOX bears = w.winAllUnions.contentXBOX.GetComponentsInChildren<WindowUnion_LookUnionBOX>()[0];
@@ -336,7 +336,7 @@ public class UnionTests
 			s.change(s, 4022);
 			waitTip(game, "@AddVicechairman_4");
 			Assert.Equal(0, count(game, 1016, 10));
-			WindowManager.closeWindow("WindowUnionMemberSetting", true);
+			s.transform.Find("closeButton").gameObject.SendMessage("OnClick");
 			game.run(0.1f);
 			s = tapMember(game, w, "Cat");
 			Assert.Equal(tr("MemberSetting4"), s.labelWork.text);
@@ -397,7 +397,7 @@ public class UnionTests
 		using (TestGame game = new TestGame(playerLoad() + inUnion(union(chairman: 20002)) + "reply 1016 8\nbool true\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
-			w.change(tab("buildButton3"), 14);
+			w.change(tab(w, "buildButton3"), 14);
 			game.run(0.2f);
 			game.answer("reply 1016 2\nbool false\n");
 			w.winUnionMsg.change(w, 1515);
@@ -418,7 +418,7 @@ public class UnionTests
 		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 9\nbool true\n")) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
-			w.change(tab("buildButton3"), 14);
+			w.change(tab(w, "buildButton3"), 14);
 			game.run(0.2f);
 			w.winUnionMsg.change(w, 1515);
 			WindowUnionDissolution d = TestGame.window<WindowUnionDissolution>("WindowUnionDissolution");
@@ -440,7 +440,7 @@ public class UnionTests
 		using (TestGame game = new TestGame(playerLoad() + inUnion() + "reply 1016 9\nbool false\nbyte 2\n" + union())) {
 			game.toCity();
 			WindowUnion w = openUnion(game);
-			w.change(tab("buildButton3"), 14);
+			w.change(tab(w, "buildButton3"), 14);
 			w.winUnionMsg.change(w, 1515);
 			WindowUnionDissolution d = TestGame.window<WindowUnionDissolution>("WindowUnionDissolution");
 			d.change(d, 1525);
@@ -519,7 +519,7 @@ public class UnionTests
 		WindowUnionScience sc = TestGame.window<WindowUnionScience>("WindowUnionScience");
 		game.runUntil(() => count(game, 1016, 2) >= 3);
 		game.run(0.1f);
-		sc.change(tab("buildButton5"), 14);
+		sc.change(tab(sc, "buildButton5"), 14);
 		sc.unionScience.tableContent.GetComponentsInChildren<UnionScience_Box>().Single(b => b.taskType == taskType).buttonDes.gameObject.SendMessage("OnClick");
 		return sc;
 	}
@@ -588,7 +588,7 @@ public class UnionTests
 			WindowUnionScience sc = TestGame.window<WindowUnionScience>("WindowUnionScience");
 			game.runUntil(() => count(game, 1016, 2) >= 3);
 			game.run(0.1f);
-			sc.change(tab("buildButton6"), 14);
+			sc.change(tab(sc, "buildButton6"), 14);
 			game.run(0.1f);
 			WindowUnionScienceUpleveling_Box3 row = sc.unionUpLeveling.table.GetComponentsInChildren<WindowUnionScienceUpleveling_Box3>().Single();
 			Assert.Equal("Sharp Blades " + StringKit.toLevel(0), row.labelName.text);
@@ -915,13 +915,19 @@ public class UnionTests
 		}
 	}
 
+	/// <summary>The world map (the HUD's scene button, city → manor → world) shows the castle at (100,200) near the manor; tapping it opens its info.</summary>
 	static WindowBattleCityInfo openCastle(TestGame game)
 	{
-		CastleBases castle = Bases.factory.newSample(10) as CastleBases;
-		castle.setX(100);
-		castle.setY(200);
-		WindowBattleCityInfo info = (WindowBattleCityInfo)WindowManager.openWindow("WindowBattleCityInfo");
-		info.setData(castle);
+		game.answer("reply 1002 6\nint 100\nint 198\nreply 1002 1\nshort 1\nshort 10\nbyte 1\nshort 100\nshort 200\nint 0\nint 0\nutf Wolves\n");
+		foreach (string scene in new[] { "SceneManor", "SceneWorld" }) {
+			WindowUI ui = TestGame.window<WindowUI>("WindowUI");
+			ui.change(ui.goCityBtn.GetComponent<NGUI_buttonBase>(), 11);
+			game.runUntil(() => SceneManager.instance.compareScene(scene) && WindowManager.getWindow("WindowUI") != null);
+		}
+		BasesView castle = null;
+		game.runUntil(() => (castle = WindowManager.getWindow("WindowWorldBackGround")?.GetComponentsInChildren<BasesView>(true).FirstOrDefault(v => v.mode is CastleBases)) != null);
+		castle.SendMessage("OnClick");
+		WindowBattleCityInfo info = TestGame.window<WindowBattleCityInfo>("WindowBattleCityInfo");
 		game.runUntil(() => info.cityNameLabel.text == "Castle(100,200)");
 		return info;
 	}

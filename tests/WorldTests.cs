@@ -661,26 +661,13 @@ end
 		}
 	}
 
-	/// <summary>
-	/// The world map's empty tile at (104,100). The WorldGlass prefab's tile cells are art the stand-in
-	/// does not have (its WorldGlass tiles are blank, with no cells), so one cell is laid into the
-	/// centre tile as the prefab holds them (MapGlass + sprite); the HUD's "find myself" button (77)
-	/// re-lays the tiles and records the cells' coordinates (WorldGlassRandom.RecordXY).
-	/// </summary>
+	/// <summary>The world map's empty cell at (104,100), once the ground tiles have recorded their cells' coordinates.</summary>
 	static MapGlass emptyTile(TestGame game)
 	{
 		game.runUntil(() => basesViews().Count == 2);
-		WorldGlassRandom tile = TestGame.window<WindowWorldBackGround>("WindowWorldBackGround").GetComponentsInChildren<WorldGlassRandom>(true).First(t => t.name == "22");
-		GameObject cell = new GameObject("cell");
-		cell.transform.parent = tile.transform;
-		cell.AddComponent<UISprite>();
-		MapGlass glass = cell.AddComponent<MapGlass>();
-		Vector3 at = tile.transform.localPosition;
-		cell.transform.localPosition = new Vector3(104 * 128 - at.x, 100 * 120 + 60 - at.y, 0);
-		TestGame.window<WindowUI>("WindowUI").change(null, 77);
-		game.run(0.1f);
-		Assert.Equal(104, glass.worldPosition.x);
-		Assert.Equal(100, glass.worldPosition.y);
+		MapGlass glass = null;
+		game.runUntil(() => (glass = TestGame.window<WindowWorldBackGround>("WindowWorldBackGround").GetComponentsInChildren<MapGlass>(true)
+			.FirstOrDefault(g => g.worldPosition.x == 104 && g.worldPosition.y == 100)) != null);
 		return glass;
 	}
 

@@ -17,8 +17,11 @@ namespace UnityEngine
 		/// (its elements' class), "at A/B" (its elements are the objects A/B0, A/B1, ..), "beside" (the
 		/// field's object lies beside the owner, which clears its own children), "rows N C" (children named
 		/// "0".."N-1", or "rows A/B/.. C" named so, each with a C; in each element of an array field),
-		/// "add C" (a component on the part), or "member value" (a field or property of the part's
-		/// components, e.g. tag, name, text, cmd; ".." is the object above the part).
+		/// "add C" (a component on the part), "grid N DX DY" (its children in rows of N, DX and DY apart,
+		/// centred on it), "fill" (its fields filled though it lies deeper than Depth), "whole" (it is no
+		/// blank: GetComponent of a component it lacks answers null, as in Unity), or "member value"
+		/// (a field or property of the part's components, e.g. tag, name, text, cmd; ".." is the object
+		/// above the part, "#" the element's index in its array field). An empty path is the object itself.
 		/// </summary>
 		public static readonly Dictionary<string, string> parts = new Dictionary<string, string>
 		{
@@ -47,6 +50,35 @@ namespace UnityEngine
 			{ "WindowBarracks1_box.slider", "eventReceiver .., functionName OnSliderValueChange" },
 			{ "WindowMail.labelAllMailNum", "text 0" },
 			{ "WindowMail.labelAllLogMailNum", "text 0" },
+			// a ground tile of the world map: 5 x 8 map cells of 128 x 120 (ConstantMap)
+			{ "WorldGlassRandom.", "rows 40 MapGlass, grid 5 128 120" },
+			// a store box's button, a level deeper than blanks are filled, has its caption label
+			{ "StoreBox.baseData", "fill" },
+			// WindowTask tells the daily-task buttons apart by name: a row's button by its row
+			{ "NormalItems.disItems/button", "name #" },
+			{ "NormalItems.discardButton", "name Discard Button" },
+			{ "NormalItems.refershButton", "name Refreah Button" },
+			// an angel slot gets its drag icon when an angel is put in it
+			{ "PanelSetAngle.angleGrids", "whole" },
+			{ "WindowUnionMemberSetting.closeButton", "add WindowCloseButton, destroy true" },
+			// tabs, named as their window tells them apart
+			{ "WindowBarracks1.taps/tapButtonList0", "name buildButton1" },
+			{ "WindowBarracks1.taps/tapButtonList1", "name buildButton2" },
+			{ "WindowBarracks1.taps/tapButtonList2", "name buildButton3" },
+			{ "WindowScience.taps/tapButtonList0", "name buildButton1" },
+			{ "WindowScience.taps/tapButtonList1", "name buildButton2" },
+			{ "WindowScience.taps/tapButtonList2", "name buildButton3" },
+			{ "WindowMagic.buttonGroup/tapButtonList0", "name buildButton3" },
+			{ "WindowMagic.buttonGroup/tapButtonList1", "name buildButton2" },
+			{ "WindowMagic.buttonGroup/tapButtonList2", "name buildButton1" },
+			{ "windowReadyFight.tapContent/tapButtonList2", "name angelButton" },
+			{ "windowReadyFight.tapContent/tapButtonList3", "name fixButton" },
+			{ "WindowUnion.tapContentBase/tapButtonList0", "name buildButton1" },
+			{ "WindowUnion.tapContentBase/tapButtonList1", "name buildButton2" },
+			{ "WindowUnion.tapContentBase/tapButtonList2", "name buildButton3" },
+			{ "WindowUnionScience.tapContentBase/tapButtonList0", "name buildButton4" },
+			{ "WindowUnionScience.tapContentBase/tapButtonList1", "name buildButton5" },
+			{ "WindowUnionScience.tapContentBase/tapButtonList2", "name buildButton6" },
 		};
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -64,8 +96,11 @@ namespace UnityEngine
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (KeyValuePair<string, string> part in parts)
 					if (part.Key.StartsWith(t.Name + "."))
-						foreach (GameObject g in Find(c, part.Key.Substring(t.Name.Length + 1)))
-							foreach (string[] item in Items(part.Value)) Apply(g, item);
+					{
+						List<GameObject> found = Find(c, part.Key.Substring(t.Name.Length + 1));
+						for (int i = 0; i < found.Count; i++)
+							foreach (string[] item in Items(part.Value)) Apply(found[i], item, i);
+					}
 		}
 
 		static IEnumerable<string[]> Items(string value)
@@ -92,8 +127,9 @@ namespace UnityEngine
 			object v = f == null ? null : f.GetValue(c);
 			if (v is Array a) foreach (object e in a) found.Add(e is Component ec ? ec.go : e as GameObject);
 			else if (v is Object) found.Add(v is Component vc ? vc.go : (GameObject)v);
-			else found.Add(Child(c.go, names[0]));
-			for (int i = 1; i < names.Length; i++) found[0] = Child(found[0], names[i]);
+			else found.Add(path == "" ? c.go : Child(c.go, names[0]));
+			for (int i = 1; i < names.Length; i++)
+				for (int j = 0; j < found.Count; j++) found[j] = Child(found[j], names[i]);
 			return found;
 		}
 
@@ -106,7 +142,7 @@ namespace UnityEngine
 			return g;
 		}
 
-		static void Apply(GameObject g, string[] item)
+		static void Apply(GameObject g, string[] item, int index)
 		{
 			if (item[0] == "length" || item[0] == "beside" || item[0] == "class" || item[0] == "at") return;
 			if (item[0] == "rows")
@@ -116,6 +152,14 @@ namespace UnityEngine
 				for (int i = 0; i < n; i++) Add(Child(g, names == null ? i.ToString() : names[i]), item[2]);
 			}
 			else if (item[0] == "add") Add(g, item[1]);
+			else if (item[0] == "grid")
+			{
+				int cols = int.Parse(item[1]), rows = (g.tr.childCount + cols - 1) / cols;
+				for (int i = 0; i < g.tr.childCount; i++)
+					g.tr.GetChild(i).localPosition = new Vector3((i % cols - (cols - 1) / 2f) * int.Parse(item[2]), ((rows - 1) / 2f - i / cols) * int.Parse(item[3]), 0);
+			}
+			else if (item[0] == "fill") foreach (Component c in g.components.ToArray()) FillPending(c);
+			else if (item[0] == "whole") g.isBlank = false;
 			else
 				foreach (Component c in g.components.ToArray())
 					for (Type t = c.GetType(); t != null; t = t.BaseType)
@@ -124,7 +168,8 @@ namespace UnityEngine
 						PropertyInfo p = f == null ? t.GetProperty(item[0], Flags) : null;
 						Type type = f != null ? f.FieldType : p != null && p.CanWrite ? p.PropertyType : null;
 						if (type == null) continue;
-						object v = item[1] == ".." ? g.tr.parent.go : Convert.ChangeType(item[1], type);
+						string value = string.Join(" ", item, 1, item.Length - 1).Replace("#", index.ToString());
+						object v = value == ".." ? g.tr.parent.go : Convert.ChangeType(value, type);
 						if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
 						break;
 					}

@@ -68,6 +68,7 @@ namespace UnityEngine
 			Time.Reset();
 			Screen.Reset();
 			Random.Reset();
+			Input.mousePosition = Vector3.zero;
 			fixedAcc = 0;
 			quit = false;
 			log.Clear();

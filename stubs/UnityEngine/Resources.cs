@@ -16,6 +16,7 @@ namespace UnityEngine
 		{
 			{ "WindowArmy", "windowReadyFight" }, { "WindowBattle", "BattleWindow" }, { "WindowMail_SEEFIGHT", "WindowMail_seefight" },
 			{ "WindowAthletic_SeeFight", "WindowAthletics_SeeFight" }, { "WindowTips", "Tips" }, { "WindowGiftPackTips", "GiftTips" },
+			{ "WorldGlass", "WorldGlassRandom" },
 		};
 		/// <summary>Prefab names whose tag is not the name (the tag the game's code looks for).</summary>
 		public static readonly Dictionary<string, string> prefabTags = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
