@@ -6,12 +6,12 @@ public class AngleGuide : FunctionGuide{
 	#endregion
 
 
-	public static string [] descs = { "Angle_guide_0", "Angle_guide_1", "Angle_guide_2" };
-	public static int [] manFramePositions = { 2, 2, 2 };
-	public static int [] arrowPositions = { 0, 0, 0 };
-	public static int [] selectAreaSOPs = { 0, 0, 0 };
-	public static float [] scaleXs = { 0f, 0f, 0f };
-	public static float [] scaleYs = { 0f, 0f, 0f };
+	public static string [] descs;
+	public static int [] manFramePositions;
+	public static int [] arrowPositions;
+	public static int [] selectAreaSOPs;
+	public static float [] scaleXs;
+	public static float [] scaleYs;
 
 
 	public override void CreateGuide(int openL,int guideS,int guideT,GameObject guideO){

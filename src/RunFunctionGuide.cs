@@ -228,36 +228,29 @@ public class RunFunctionGuide : MonoBehaviour{
 	/// </summary>
 	private void nextStep(){
 		if (isStartTavernGuide) {
-			showStep(tavernGuide, TavernGuide.descs, TavernGuide.manFramePositions, TavernGuide.arrowPositions, TavernGuide.selectAreaSOPs, TavernGuide.scaleXs, TavernGuide.scaleYs);
+			showStep(tavernGuide, null, TavernGuide.descs, TavernGuide.manFramePositions, TavernGuide.arrowPositions, TavernGuide.selectAreaSOPs, TavernGuide.scaleXs, TavernGuide.scaleYs);
 		} else if (isStartAngleGuide) {
 			if (angleGuide == null) {
 				angleGuide = new AngleFactory().createFunctionGuide() as AngleGuide;
 				angleGuide.CreateGuide(openLimit, 0, AngleGuide.descs.Length, beginGuide.selectAreaGameObject);
 			}
-			if (angleGuide.isEnd()) {
-				SetAngleGuideEnd();
-				CloseBeginGuide();
-				return;
-			}
-			showStep(angleGuide, AngleGuide.descs, AngleGuide.manFramePositions, AngleGuide.arrowPositions, AngleGuide.selectAreaSOPs, AngleGuide.scaleXs, AngleGuide.scaleYs);
+			showStep(angleGuide, SetAngleGuideEnd, AngleGuide.descs, AngleGuide.manFramePositions, AngleGuide.arrowPositions, AngleGuide.selectAreaSOPs, AngleGuide.scaleXs, AngleGuide.scaleYs);
 		} else if (isStartRuneGuide) {
-			if (runeGuide.isEnd()) {
-				SetRuneGuideEnd();
-				CloseBeginGuide();
-				return;
-			}
-			showStep(runeGuide, RuneGuide.descs, RuneGuide.manFramePositions, RuneGuide.arrowPositions, RuneGuide.selectAreaSOPs, RuneGuide.scaleXs, RuneGuide.scaleYs);
+			showStep(runeGuide, SetRuneGuideEnd, RuneGuide.descs, RuneGuide.manFramePositions, RuneGuide.arrowPositions, RuneGuide.selectAreaSOPs, RuneGuide.scaleXs, RuneGuide.scaleYs);
 		} else if (isStartPowCampGuide) {
-			if (powcampGuide.isEnd()) {
-				SetPowCampGuideEnd();
-				CloseBeginGuide();
-				return;
-			}
-			showStep(powcampGuide, PowCampGuide.descs, PowCampGuide.manFramePositions, PowCampGuide.arrowPositions, PowCampGuide.selectAreaSOPs, PowCampGuide.scaleXs, PowCampGuide.scaleYs);
+			showStep(powcampGuide, SetPowCampGuideEnd, PowCampGuide.descs, PowCampGuide.manFramePositions, PowCampGuide.arrowPositions, PowCampGuide.selectAreaSOPs, PowCampGuide.scaleXs, PowCampGuide.scaleYs);
 		}
 	}
 
-	private void showStep(FunctionGuide guide, string[] descs, int[] frames, int[] arrows, int[] areas, float[] xs, float[] ys){
+	/// <summary>
+	/// Shows the guide's step; a guide with an end (all but the tavern's) past its last step ends.
+	/// </summary>
+	private void showStep(FunctionGuide guide, System.Action end, string[] descs, int[] frames, int[] arrows, int[] areas, float[] xs, float[] ys){
+		if (end != null && guide.isEnd()) {
+			end();
+			CloseBeginGuide();
+			return;
+		}
 		int step = guide.guideStep;
 		if (step >= guide.guideTotle) {
 			return;
