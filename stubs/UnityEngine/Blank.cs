@@ -36,6 +36,7 @@ namespace UnityEngine
 			{ "WindowSetting.timeTransform", "rows 0/5/10/15/20/25/30/40 UICheckbox" },
 			{ "WindowChangeAvatar.icons", "length 12" },
 			{ "WindowChat1.parentsMessageObjcet", "rows 30 MessageContent" },
+			{ "WindowChat1.chatInput", "tag windowChatInput" },
 			{ "WindowChat1.nameLabelShow", "tag windowchatNameLabel" },
 			{ "WindowChat1.buttonGroup", "add NGUI_TapContentBase, tag windowchatbuttonGroup" },
 			{ "WindowChat1.buttonGroup/privateButton", "add PVZ_TapbuttonBase, tag RightprivateButton" },
