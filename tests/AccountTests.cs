@@ -12,21 +12,6 @@ public class AccountTests
 {
 	// ---- helpers ----
 
-	/// <summary>The default book's 212 "load" reply (the player), for tests that change a value in it.</summary>
-	internal static string player(params string[] fromTo)
-	{
-		string book = TestGame.DefaultBook;
-		int start = book.IndexOf("reply 212 *");
-		int end = book.IndexOf("# 6 \"timeFix\"");
-		string block = book.Substring(start, end - start);
-		for (int i = 0; i < fromTo.Length; i += 2) {
-			int at = block.IndexOf(fromTo[i]);
-			Assert.True(at >= 0, "not in the 212 reply: " + fromTo[i]);
-			block = block.Substring(0, at) + fromTo[i + 1] + block.Substring(at + fromTo[i].Length);
-		}
-		return block;
-	}
-
 	/// <summary>The alert window while it is shown (a closed alert stays in the window list, hidden).</summary>
 	static Alert alert()
 	{
@@ -262,7 +247,7 @@ public class AccountTests
 			game.toCity();
 			game.run(0.5f);
 			int before = game.server.Requests.Count;
-			game.answer(player("int 500\n", "int 777\n"));
+			game.answer(TestGame.load("int 500\n", "int 777\n"));
 			Engine.Pause(true);
 			Engine.Pause(false);
 			game.runUntil(() => Player.self.getGold() == 777 && since(game, before).Any(r => r.Port == 1016));

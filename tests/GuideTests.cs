@@ -33,7 +33,7 @@ public class GuideTests
 	[Fact]
 	public void aNewRoleWithoutBarracksStartsTheBeginnerGuide()
 	{
-		using (TestGame game = new TestGame(AccountTests.player(BARRACKS + "1\nbyte 0\nbyte 0\nbyte 0\nbyte 0", MINT,
+		using (TestGame game = new TestGame(TestGame.load(BARRACKS + "1\nbyte 0\nbyte 0\nbyte 0\nbyte 0", MINT,
 			"# slot 8: Barracks (sid 2, level 0)\nbool true\nshort 2\nbyte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0", MINT))) {
 			game.toCity();
 			WindowBeginnerGuide guide = guideWindow();
@@ -49,7 +49,7 @@ public class GuideTests
 	[Fact]
 	public void theTavernGuideStartsAtItsLevelAndMovesOnWithTheDice()
 	{
-		using (TestGame game = new TestGame(AccountTests.player(LEVEL + "1\n", LEVEL + "15\n", TAVERN + "0", TAVERN + "1") + "reply 1019 1\nbyte 3\nbyte 1\nbyte 3\nbyte 5\nbyte 1\nshort 2\n")) {
+		using (TestGame game = new TestGame(TestGame.load(LEVEL + "1\n", LEVEL + "15\n", TAVERN + "0", TAVERN + "1") + "reply 1019 1\nbyte 3\nbyte 1\nbyte 3\nbyte 5\nbyte 1\nshort 2\n")) {
 			game.toCity();
 			game.runUntil(() => guideWindow() != null && guideWindow().messageLabel.text == Translator.trans("Tavern_guide_0"));
 			Assert.True(functionGuide().IsTavernGuide);
@@ -69,7 +69,7 @@ public class GuideTests
 	[Fact]
 	public void aRoleWithTheAngelBitSetSeesNoTavernGuide()
 	{
-		using (TestGame game = new TestGame(AccountTests.player(LEVEL + "1\n", LEVEL + "15\n", STATE + "0", STATE + "1"))) {
+		using (TestGame game = new TestGame(TestGame.load(LEVEL + "1\n", LEVEL + "15\n", STATE + "0", STATE + "1"))) {
 			game.toCity();
 			game.run(1);
 			Assert.False(functionGuide().IsTavernGuide);

@@ -441,7 +441,7 @@ end
 	{
 		// the login data's mailTime is today (the tests' clock) and sendMailNum the mails sent since
 		string mails = "int 0\n# sendMailNum, recruitTimes, lastRecruitTime, vipLevel, muteTime, gingerTime, gingerCount\nshort 0\n";
-		using (TestGame game = new TestGame(login(mails, "int 1765000000\nshort " + sentToday + "\n", "reply 1017 4\n"))) {
+		using (TestGame game = new TestGame(TestGame.load(mails, "int 1765000000\nshort " + sentToday + "\n") + "reply 1017 4\n")) {
 			game.toCity();
 			WindowWriteMail write = openWrite(game, to, new string('x', bodyLength));
 			write.change(write.sendMailButton, (int)ButtonCommand.CMD_WINDOW_MAIL_SEND);
@@ -633,16 +633,6 @@ end
 
 	// ---- J50 invite friends, share, rate ----
 
-	/// <summary>The default book's login data (the 212 reply) with one part replaced, and the test's answers.</summary>
-	static string login(string from, string to, string answers)
-	{
-		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
-		int start = book.IndexOf("reply 212 *");
-		string load = book.Substring(start, book.IndexOf("\nreply ", start) + 1 - start);
-		Assert.Contains(from, load);
-		return load.Replace(from, to) + answers;
-	}
-
 	/// <summary>The sign-in window's invite button (Sign_A, 92) opens the invite window.</summary>
 	static WindowInvit openInvit(TestGame game)
 	{
@@ -703,7 +693,7 @@ end
 	{
 		// login data: 5 friends came by the player's share, so tiers 0 (1 friend) and 1 (5 friends) can be claimed
 		const string share = "shareFriendNums, changeTime, activityFight, fightTime, state\nint 0\nint 0\nlong 0\n";
-		using (TestGame game = new TestGame(login(share + "int 0\n", share + "int 5\n", "reply 1030 2\nshort 1\nint 1024\nint 7\n"))) {
+		using (TestGame game = new TestGame(TestGame.load(share + "int 0\n", share + "int 5\n") + "reply 1030 2\nshort 1\nint 1024\nint 7\n")) {
 			game.toCity();
 			WindowInvit invit = openInvit(game);
 			int gold = Player.self.getSystemGold();
@@ -884,7 +874,7 @@ short 45
 	static string bag(int sid, int nums, string answers = "")
 	{
 		const string empty = "int nums)\nshort 0\n";
-		return login(empty, "int nums)\nshort 1\nshort " + sid + "\nint " + nums + "\n", answers);
+		return TestGame.load(empty, "int nums)\nshort 1\nshort " + sid + "\nint " + nums + "\n") + answers;
 	}
 
 	static GoodsBox goodsRow(TestGame game, string name)

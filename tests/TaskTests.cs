@@ -10,20 +10,6 @@ public class TaskTests
 {
 	// ---- shared steps ----
 
-	/// <summary>The default book's 212 "load" reply with some of its lines swapped (pairs old, new).</summary>
-	static string load(params string[] swaps)
-	{
-		string book = TestGame.DefaultBook.Replace("\r\n", "\n");
-		int start = book.IndexOf("reply 212 *");
-		string block = book.Substring(start, book.IndexOf("\n# 6 \"timeFix\"") - start);
-		for (int i = 0; i < swaps.Length; i += 2) {
-			Assert.Contains(swaps[i], block);
-			int at = block.IndexOf(swaps[i]);
-			block = block.Substring(0, at) + swaps[i + 1] + block.Substring(at + swaps[i].Length);
-		}
-		return block + "\n";
-	}
-
 	const string GOLD = "# dailyTaskCount, dailyTaskTime, gold, systemGold, getNobilityLevelRenownTime, getRenownLevelRenownTime, mailTime\nbyte 0\nint 0\nint 500";
 	const string TASKS = "# bytesReadTask (ManorBases.cs:2991): ushort 0\nshort 0";
 	const string DAILY = "# bytesReadDailyTaskContainer -> DailyTaskContainer.bytesReadDailyTask (DailyTaskContainer.cs:71): ushort 0\nshort 0";
@@ -136,7 +122,7 @@ public class TaskTests
 	[Fact]
 	public void mainTaskClaimGivesTheAward()
 	{
-		string answers = load(TASKS, "short 1\nshort 1\nbool true") + "reply 1007 1\nshort 0\n"
+		string answers = TestGame.load(TASKS, "short 1\nshort 1\nbool true") + "reply 1007 1\nshort 0\n"
 			+ "reply 1005 1\nshort 1\nint 1\nint 1000\nshort 0\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
@@ -154,7 +140,7 @@ public class TaskTests
 	[Fact]
 	public void mainTaskClaimRefusedShowsTheErrorAndReloadsTasks()
 	{
-		string answers = load(TASKS, "short 1\nshort 1\nbool true") + "reply 1007 1\nshort 0\n"
+		string answers = TestGame.load(TASKS, "short 1\nshort 1\nbool true") + "reply 1007 1\nshort 0\n"
 			+ "reply 1005 1\nerror 7 task not finished\nreply 1005 2\nshort 0\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
@@ -170,7 +156,7 @@ public class TaskTests
 	public void dailyTasksClaimAcceptAndGiveUp()
 	{
 		// task 2 accepted and finished, task 1 open
-		string answers = load(gold(500)) + "reply 1007 1\n" + dailies(1, false, false, 0, 2, true, true, 1)
+		string answers = TestGame.load(gold(500)) + "reply 1007 1\n" + dailies(1, false, false, 0, 2, true, true, 1)
 			+ "reply 1007 5\nshort 1\nint 1\nint 1000\n" + dailies(1, false, false, 0, 2, false, false, 0)
 			+ "reply 1007 3\nbool true\nreply 1007 4\nbool true\n";
 		using (TestGame game = new TestGame(answers)) {
@@ -202,7 +188,7 @@ public class TaskTests
 		// task 1 accepted, not finished (star level 1: GOLD_CONSUME6[1] = 20); 4 tasks done today, so
 		// finishing it offers the reset
 		string list = dailies(1, true, false, 1, 2, false, false, 0);
-		string answers = load(gold(500, 4, NOW)) + "reply 1007 1\n" + list + "reply 1007 2\nbool true\n" + list
+		string answers = TestGame.load(gold(500, 4, NOW)) + "reply 1007 1\n" + list + "reply 1007 2\nbool true\n" + list
 			+ "reply 1007 6\nshort 1\nint 1\nint 1000\n" + dailies(1, false, false, 0, 2, false, false, 0) + "reply 1007 7\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
@@ -233,7 +219,7 @@ public class TaskTests
 	{
 		const string RESETS = "# resetDailyTaskNum, dailyGiftTime, chouJiangCount, chouJiangTime, moveBasesNum, chouJiangCount10\nshort 0";
 		// 4 tasks done today: refresh (10 gold) and the running task's speed-up (20) are offered
-		using (TestGame game = new TestGame(load(gold(5, 4, NOW)) + "reply 1007 1\n" + dailies(1, true, false, 1))) {
+		using (TestGame game = new TestGame(TestGame.load(gold(5, 4, NOW)) + "reply 1007 1\n" + dailies(1, true, false, 1))) {
 			game.toCity();
 			WindowTask w = openDaily(game);
 			press(w, w.tab2Content.refershButton, 67);
@@ -248,13 +234,13 @@ public class TaskTests
 			Assert.False(game.server.Requests.Any(r => r.Port == 1007 && r.Sub != 1));
 		}
 		// 5 done: the reset is offered (10 gold), and refused after 4 resets
-		using (TestGame game = new TestGame(load(gold(5, 5, NOW)) + "reply 1007 1\n" + dailies(1, false, false, 0))) {
+		using (TestGame game = new TestGame(TestGame.load(gold(5, 5, NOW)) + "reply 1007 1\n" + dailies(1, false, false, 0))) {
 			game.toCity();
 			WindowTask w = openDaily(game);
 			press(w, w.tab2Content.resetButton, 66);
 			Assert.Equal("You need 5 more gold.", alert().message.text);
 		}
-		string answers = load(gold(500, 5, NOW).Concat(new[] { RESETS, RESETS.Replace("short 0", "short 4") }).ToArray()) + "reply 1007 1\n" + dailies(1, false, false, 0);
+		string answers = TestGame.load(gold(500, 5, NOW).Concat(new[] { RESETS, RESETS.Replace("short 0", "short 4") }).ToArray()) + "reply 1007 1\n" + dailies(1, false, false, 0);
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
 			WindowTask w = openDaily(game);
@@ -275,7 +261,7 @@ public class TaskTests
 	public void signInDailyGiftLoginGiftAndFreeDraw()
 	{
 		// login gift of day 1 waiting to be claimed
-		string answers = load(LOGIN_GIFT, "short 1\nbyte 1") + "reply 1028 1\nbool true\n" + AWARD_1000
+		string answers = TestGame.load(LOGIN_GIFT, "short 1\nbyte 1") + "reply 1028 1\nbool true\n" + AWARD_1000
 			+ "reply 1028 2\nbool true\n" + AWARD_1000 + "reply 1028 3\nbool true\n" + AWARD_1000;
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
@@ -309,7 +295,7 @@ public class TaskTests
 	public void signInDrawLimitAndGold()
 	{
 		// today's free draw used; 15 gold (big draw GOLD_CONSUME12[1] = 20)
-		string answers = load(gold(15).Concat(new[] { DRAWS, DRAWS.Replace("short 0\nint 0\nshort 0\nint 0", "short 0\nint 0\nshort 1\nint " + NOW) }).ToArray());
+		string answers = TestGame.load(gold(15).Concat(new[] { DRAWS, DRAWS.Replace("short 0\nint 0\nshort 0\nint 0", "short 0\nint 0\nshort 1\nint " + NOW) }).ToArray());
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
 			ui().change(ui(), 5004);
@@ -325,7 +311,7 @@ public class TaskTests
 		}
 		// a draw today and 9 of the 10 single paid draws (VipFunction.maxCountType_chouJiang10) used
 		string paid = DRAWS + "\nint 0\nshort 0";
-		answers = load(gold(500).Concat(new[] { paid, paid.Replace("\nint 0\nint 0\nshort 0", "\nint " + NOW + "\nint 0\nshort 9") }).ToArray())
+		answers = TestGame.load(gold(500).Concat(new[] { paid, paid.Replace("\nint 0\nint 0\nshort 0", "\nint " + NOW + "\nint 0\nshort 9") }).ToArray())
 			+ "reply 1028 3\nbool true\n" + AWARD_1000;
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
@@ -359,7 +345,7 @@ public class TaskTests
 	public void loginRewardsStreakAndCumulative()
 	{
 		// day 1 of the streak and the 7-day cumulative tier waiting to be claimed
-		string answers = load(LOGIN_GIFT, "short 1\nbyte 1", TOTAL_GIFT, "short 2\nbyte 0\nbyte 1")
+		string answers = TestGame.load(LOGIN_GIFT, "short 1\nbyte 1", TOTAL_GIFT, "short 2\nbyte 0\nbyte 1")
 			+ "reply 1028 2\nbool true\n" + AWARD_1000 + "reply 1028 4\nbool true\n" + AWARD_1000;
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
@@ -521,7 +507,7 @@ public class TaskTests
 	public void dragonBossEncourageAndPaidAttack()
 	{
 		// level 5 (WindowActiving.LIMITLEVEL), 0 of 3 encouragements today, attack cooling down
-		string answers = load(gold(500).Concat(boss(5, NOW + ":1:0:3", NOW + 600)).ToArray()) + BOSS_EVENT
+		string answers = TestGame.load(gold(500).Concat(boss(5, NOW + ":1:0:3", NOW + 600)).ToArray()) + BOSS_EVENT
 			+ "reply 1031 1\nshort 0\nreply 1036 1\nbool true\nlong 1000\nlong 800\nint 0\nint 0\n"
 			+ "reply 1036 2\nbool true\nutf " + NOW + ":1:1:3\nreply 1036 4\nbool true\n";
 		using (TestGame game = activityGame(answers)) {
@@ -562,7 +548,7 @@ public class TaskTests
 			Assert.Equal(Translator.trans("WindowMagicDragon_error", "5"), tip());
 		}
 		// encouragements used up; then the server says the event is over
-		string answers = load(gold(5).Concat(boss(5, NOW + ":1:3:3", 0)).ToArray()) + BOSS_EVENT
+		string answers = TestGame.load(gold(5).Concat(boss(5, NOW + ":1:3:3", 0)).ToArray()) + BOSS_EVENT
 			+ "reply 1031 1\nshort 0\nreply 1036 1\nbool true\nlong 1000\nlong 800\nint 0\nint 0\nreply 1036 1\nbool false\n";
 		using (TestGame game = activityGame(answers)) {
 			game.toCity();
@@ -634,7 +620,7 @@ public class TaskTests
 	[InlineData("Rival", "WindowBattleEnd_Lost", 3000)]
 	public void arenaChallengeARivalFightsAndReopensTheArena(string winner, string end, int close)
 	{
-		string answers = load(gold(500).Concat(arena(5, 1)).ToArray()) + RIVALS + arenaFight(winner);
+		string answers = TestGame.load(gold(500).Concat(arena(5, 1)).ToArray()) + RIVALS + arenaFight(winner);
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
 			WindowAthletics w = openArena(game);
@@ -672,14 +658,14 @@ public class TaskTests
 			Assert.Equal(Translator.trans("WindowArena_False_changeWindow"), tip());
 		}
 		// all 5 challenges used
-		using (TestGame game = new TestGame(load(arena(5, 5)) + RIVALS)) {
+		using (TestGame game = new TestGame(TestGame.load(arena(5, 5)) + RIVALS)) {
 			game.toCity();
 			AthleticsChallenge c = openArena(game).athleticsChallenge;
 			c.change(c.parents.GetComponentInChildren<ChallengeContent>().button, 10014);
 			Assert.Equal(Translator.trans("chllenge_error0"), tip());
 		}
 		// cooling down for 125 s (3 gold to skip) with 2 gold
-		using (TestGame game = new TestGame(load(gold(2).Concat(arena(5, 0, NOW + 125)).ToArray()) + RIVALS)) {
+		using (TestGame game = new TestGame(TestGame.load(gold(2).Concat(arena(5, 0, NOW + 125)).ToArray()) + RIVALS)) {
 			game.toCity();
 			AthleticsChallenge c = openArena(game).athleticsChallenge;
 			c.change(c.parents.GetComponentInChildren<ChallengeContent>().button, 10014);
@@ -697,7 +683,7 @@ public class TaskTests
 	public void arenaDefenceLineUpSave()
 	{
 		// no ranking: the window opens on the defence tab; saved line-up 10 Militia (sid 1)
-		string answers = load(ARENA + "\nshort 0\nshort 0\nshort 0", "int 0\nint 0\nint 0\nshort 5\nshort 0\nbool false\nint 0\nint 0\nshort 1\nshort 1\nshort 1\nshort 10\nshort 0")
+		string answers = TestGame.load(ARENA + "\nshort 0\nshort 0\nshort 0", "int 0\nint 0\nint 0\nshort 5\nshort 0\nbool false\nint 0\nint 0\nshort 1\nshort 1\nshort 1\nshort 10\nshort 0")
 			+ "reply 1041 2\nbool true\nreply 1041 2\nbool false\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
@@ -717,7 +703,7 @@ public class TaskTests
 	[Fact]
 	public void arenaRankingAndRankReward()
 	{
-		string answers = load(arena(5, 0, 0, 3)) + RIVALS
+		string answers = TestGame.load(arena(5, 0, 0, 3)) + RIVALS
 			+ "reply 1041 9\nutf Tester\nshort 3\nshort 5\nint 1200\nshort 1\nutf Rival\nshort 4\nshort 4\nint 1500\n"
 			+ "reply 1041 6\nbool true\n" + AWARD_1000;
 		using (TestGame game = new TestGame(answers)) {
@@ -742,7 +728,7 @@ public class TaskTests
 		// one unread fight record (log id 77)
 		string record = "short 1\nutf Rival\nutf\nbyte 1\nlong 77\nint " + NOW + "\nbyte 0\nutf Arena\nutf Rival attacked you\nshort 0\nint 0\nint 0\nint 0\nint 0\nbyte 0\nbyte 0";
 		string[] arenaSwap = arena(5);
-		string answers = load(arenaSwap[0] + "\nshort 0\nshort 0\nshort 0", arenaSwap[1] + "\nshort 0\nshort 0\n" + record)
+		string answers = TestGame.load(arenaSwap[0] + "\nshort 0\nshort 0\nshort 0", arenaSwap[1] + "\nshort 0\nshort 0\n" + record)
 			+ RIVALS + "reply 1041 5\nreply 1023 1\nbool false\nreply 1041 7\nreply 1041 8\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
@@ -780,7 +766,7 @@ public class TaskTests
 	public void arenaPaysToSkipTheCooldownAndFights()
 	{
 		// cooling down for 125 s: 3 gold to skip
-		string answers = load(gold(500).Concat(arena(5, 0, NOW + 125)).ToArray()) + RIVALS + "reply 1041 11\nint " + (NOW + 600) + "\n";
+		string answers = TestGame.load(gold(500).Concat(arena(5, 0, NOW + 125)).ToArray()) + RIVALS + "reply 1041 11\nint " + (NOW + 600) + "\n";
 		using (TestGame game = new TestGame(answers)) {
 			game.toCity();
 			AthleticsChallenge c = openArena(game).athleticsChallenge;

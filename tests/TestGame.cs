@@ -47,6 +47,21 @@ public sealed class TestGame : IDisposable
 		server.Book.Pushes.AddRange(own.Pushes);
 	}
 
+	/// <summary>The default book's 212 "load" reply (the player), with the given (old, new) text pairs swapped.</summary>
+	public static string load(params string[] fromTo)
+	{
+		string book = DefaultBook;
+		int start = book.IndexOf("reply 212 *");
+		int end = book.IndexOf("# 6 \"timeFix\"");
+		string block = book.Substring(start, end - start);
+		for (int i = 0; i < fromTo.Length; i += 2) {
+			int at = block.IndexOf(fromTo[i]);
+			Assert.True(at >= 0, "not in the 212 reply: " + fromTo[i]);
+			block = block.Substring(0, at) + fromTo[i + 1] + block.Substring(at + fromTo[i].Length);
+		}
+		return block;
+	}
+
 	/// <summary>Runs frames of 20 ms until the condition holds; network replies come in real time.</summary>
 	public void runUntil(Func<bool> done, float seconds = 30)
 	{
