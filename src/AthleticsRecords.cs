@@ -223,6 +223,7 @@ public class AthleticsRecords : MonoBehaviour, ActionListener, ChangeListener {
             windowsMailBox.name = (arenaers.Length - i).ToString("D5");
             windowsMailBox.transform.localPosition = new Vector3(0, 0, -10);
             windowsMailBox.transform.localScale = new Vector3(1, 1, 1);
+            windowsMailBox.cmd = "CMD_WINDOW_MAIL_SEEMAIL";
 
             windowsMailBox.setBox(arenaers[i], i);
         }

@@ -149,7 +149,7 @@ public class BasesView : MonoBehaviour, TimerListener
             {
                 windowReadyFight window = (windowReadyFight)WindowManager.openWindow("WindowArmy");
                 window.setState(2);
-                window.tapContent.tapButtonList[2].OnClick();
+                window.tapContent.tapButtonList[1].OnClick();
             }
             else
             {

@@ -159,9 +159,7 @@ public class WindowMagicDragon : NGUI_windowBase, ActionListener, ChangeListener
 		else if (type == 7003) {
 			//灌输
 			if(currentEncourage < totleEncourage){
-				// The price shown to the player is a fixed "20" while YesFun checks
-				// GOLD_DRAGON_ENCOURAGE.
-				Alert.show("@alert",Translator.trans("BuildUpError1_3","20"),YesFun,"@ok","@cancle");
+				Alert.show("@alert",Translator.trans("BuildUpError1_3",GoldConsumeKit.GOLD_DRAGON_ENCOURAGE+""),YesFun,"@ok","@cancle");
 			} 
 			else{
 				Tips.show("@WindowMagicDragon_ensourage_num");

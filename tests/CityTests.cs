@@ -484,13 +484,13 @@ public class CityTests
 	}
 
 	// Once the store's price list is in (GameDataPort, 1015/1), the resource window from the HUD's resource button (WindowUI 3017), switched to its buff tab
-	// by the tab button (type 14 from "rightTabButton").
+	// by its own tab button.
 	static WindowResourceList openBuffTab(TestGame game)
 	{
 		game.runUntil(() => GameDataPort.Instance.StoreAllGoods.Any(g => g.goodssId == 5001));
 		ui().change(null, 3017);
 		WindowResourceList list = TestGame.window<WindowResourceList>("WindowResourceList");
-		list.change(new GameObject("rightTabButton").AddComponent<NGUI_buttonBase>(), 14);
+		list.tapGroup.tapButtonList[1].SendMessage("OnClick");
 		return list;
 	}
 
@@ -512,7 +512,7 @@ public class CityTests
 			WindowResourceList list = openBuffTab(game);
 			WindowMagicEffect_box row = buffRow(list, 0).GetComponent<WindowMagicEffect_box>();
 			Assert.Equal("30", row.priceLabel.text);
-			list.change(row.buyButton, 2009);
+			row.buyButton.SendMessage("OnClick");
 			Assert.Equal("Window Resource List 6: 30", alert().message.text);
 			confirm(game);
 			game.runUntil(() => tip() == "Window Resource List 6 1");
@@ -531,7 +531,7 @@ public class CityTests
 		using (TestGame game = new TestGame(goldAndVip(10, 0) + BUFF_PRICES)) {
 			game.toCity();
 			WindowResourceList list = openBuffTab(game);
-			list.change(buffRow(list, 0).GetComponent<WindowMagicEffect_box>().buyButton, 2009);
+			buffRow(list, 0).GetComponent<WindowMagicEffect_box>().buyButton.SendMessage("OnClick");
 			confirm(game);
 			Assert.Equal("You need 20 more gold.", alert().message.text);
 			confirm(game);

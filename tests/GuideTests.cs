@@ -46,23 +46,46 @@ public class GuideTests
 		}
 	}
 
-	[Fact]
-	public void theTavernGuideStartsAtItsLevelAndMovesOnWithTheDice()
+	static string message()
 	{
-		using (TestGame game = new TestGame(TestGame.load(LEVEL + "1\n", LEVEL + "15\n", TAVERN + "0", TAVERN + "1") + "reply 1019 1\nbyte 3\nbyte 1\nbyte 3\nbyte 5\nbyte 1\nshort 2\n")) {
+		return guideWindow().messageLabel.text;
+	}
+
+	/// <summary>The tavern guide at level 15: the tavern, its dice page by its tab, the roll, the take, the close;
+	/// the army from the HUD then ends it and the angel guide follows.</summary>
+	[Fact]
+	public void theTavernGuideLeadsThroughTheDiceToTheAngelGuide()
+	{
+		using (TestGame game = new TestGame(TestGame.load(LEVEL + "1\n", LEVEL + "15\n", TAVERN + "0", TAVERN + "1") + "reply 1019 1\nbyte 3\nbyte 1\nbyte 3\nbyte 5\nbyte 1\nshort 2\nreply 1019 2\n")) {
 			game.toCity();
-			game.runUntil(() => guideWindow() != null && guideWindow().messageLabel.text == Translator.trans("Tavern_guide_0"));
+			game.runUntil(() => guideWindow() != null && message() == Translator.trans("Tavern_guide_0"));
 			Assert.True(functionGuide().IsTavernGuide);
 			tapBuilding(7);
 			WindowTavern tavern = TestGame.window<WindowTavern>("WindowTavern");
 			game.run(0.5f);
-			Assert.Equal(Translator.trans("Tavern_guide_1"), guideWindow().messageLabel.text);
+			Assert.Equal(Translator.trans("Tavern_guide_1"), message());
+			tavern.centerTap.SendMessage("OnClick");
+			game.run(0.1f);
+			Assert.True(tavern.centerGroup.gameObject.activeSelf);
+			Assert.Equal(Translator.trans("Tavern_guide_2"), message());
 			tavern.change(tavern, 2003);
 			Alert alert = TestGame.window<Alert>("Alert");
 			alert.change(alert, (int)ButtonCommand.CMD_ALERT_OK);
-			game.runUntil(() => guideWindow().messageLabel.text == Translator.trans("Tavern_guide_2"));
-			Assert.Equal(3, functionGuide().tavernGuide.guideStep);
-			Assert.True(functionGuide().IsTavernGuide);
+			game.runUntil(() => TestGame.window<Windowtavern_win>("Windowtavern_win") != null);
+			Assert.Equal(Translator.trans("Tavern_guide_3"), message());
+			Windowtavern_win win = TestGame.window<Windowtavern_win>("Windowtavern_win");
+			win.change(win, 2000);
+			game.runUntil(() => TestGame.window<Windowtavern_win>("Windowtavern_win") == null);
+			Assert.Equal(Translator.trans("Tavern_guide_4"), message());
+			tavern.change(tavern, 12);
+			game.run(0.1f);
+			Assert.Equal(Translator.trans("Tavern_guide_5"), message());
+			WindowUI ui = TestGame.window<WindowUI>("WindowUI");
+			ui.change(ui, 3021);
+			game.run(0.1f);
+			Assert.False(functionGuide().IsTavernGuide);
+			Assert.True(functionGuide().IsAngleGuide);
+			Assert.Equal(Translator.trans("Angle_guide_0"), message());
 		}
 	}
 

@@ -1088,7 +1088,8 @@ short 45
 		using (TestGame game = new TestGame(RechargeAnswers)) {
 			game.toCity();
 			WindowRecharge recharge = open<WindowRecharge>(game, 115, "WindowRecharge");
-			game.runUntil(() => recharge.grid.transform.GetChildCount() == 3);
+			// the window's own VIP request (1021/2) is answered before the requests are counted
+			game.runUntil(() => recharge.chargeDes.text != "" && recharge.grid.transform.GetChildCount() == 3);
 			int requests = game.server.Requests.Count;
 			WindowRechargeBox second = recharge.grid.transform.Find("1").GetComponent<WindowRechargeBox>();
 			recharge.change(second.GetComponent<NGUI_buttonBase>(), 110);

@@ -522,7 +522,7 @@ public class TaskTests
 			Assert.Equal(Translator.trans("windowMagicDragon_timeError0"), tip());
 
 			w.change(w, 7003);
-			Assert.StartsWith(Translator.trans("BuildUpError1_3", ""), alert().message.text);
+			Assert.Equal(Translator.trans("BuildUpError1_3", "10"), alert().message.text);
 			yes();
 			game.runUntil(() => Player.self.getGold() == 490);
 			Assert.Equal(new byte[] { 2, 0, 1 }, request(game, 1036, 2).Body);
@@ -739,7 +739,7 @@ public class TaskTests
 			Assert.Equal("Rival attacked you", box.mailTitle.text);
 			Assert.Equal("1", r.labelNewLogMailNum.text);
 
-			r.change(holding(box), 31);
+			box.SendMessage("OnClick");
 			WindowAthletics_SeeFight see = WindowManager.getWindow("WindowAthletic_SeeFight") as WindowAthletics_SeeFight;
 			Assert.NotNull(see);
 			Assert.Equal("0", r.labelNewLogMailNum.text);

@@ -439,6 +439,29 @@ end
 		}
 	}
 
+	// J40: the player's own garrison on the gold field: tapping the field opens the army window on its
+	// task tab, where the garrison is called back (1002/13).
+	[Fact]
+	public void tappingAGarrisonedFieldOpensTheArmyTasks()
+	{
+		string queue = "reply 1002 8\nbool true\nbyte 1\nbool true\n" + army(1, 10, 98, 102, Now - 60, Now - 60)
+			+ "reply 1002 13\nbool true\nbyte 1\nbool false\n";
+		using (TestGame game = new TestGame(load(0) + PlaceManor + WorldBases + queue)) {
+			game.toCity();
+			toWorld(game);
+			game.runUntil(() => basesViews().Any(v => v.label.text.Contains("Gold Field")));
+			basesViews().First(v => v.label.text.Contains("Gold Field")).gameObject.SendMessage("OnClick");
+			Assert.Null(WindowManager.getWindow("WindowBasesInfo"));
+			Assert.True(armyWindow().taskGroup.activeSelf);
+			game.run(0.5f);
+			WindowArmyTaskItem row = armyWindow().taskGroup.GetComponent<PanelArmyTask>().grid.GetComponentsInChildren<WindowArmyTaskItem>(true).Single();
+			SceneManager.instance.getScene().change(row.cancleButton, 3034);
+			pressAlertYes();
+			game.runUntil(() => game.server.Requests.Any(r => r.Port == 1002 && r.Sub == 13));
+			Assert.Equal(new byte[] { 13, 1 }, game.server.Requests.Single(r => r.Port == 1002 && r.Sub == 13).Body);
+		}
+	}
+
 	[Fact]
 	public void cancellingAGarrisonTheQueueDoesNotHoldShowsAnError()
 	{

@@ -21,7 +21,8 @@ namespace UnityEngine
 		/// centred on it), "fill" (its fields filled though it lies deeper than Depth), "whole" (it is no
 		/// blank: GetComponent of a component it lacks answers null, as in Unity), or "member value"
 		/// (a field or property of the part's components, e.g. tag, name, text, cmd; ".." is the object
-		/// above the part, "#" the element's index in its array field). An empty path is the object itself.
+		/// above the part, "#" the element's index in its array field), or "same F" (the field holds
+		/// the part of field F: one object under two names). An empty path is the object itself.
 		/// </summary>
 		public static readonly Dictionary<string, string> parts = new Dictionary<string, string>
 		{
@@ -59,8 +60,11 @@ namespace UnityEngine
 			{ "NormalItems.disItems/button", "name #" },
 			{ "NormalItems.discardButton", "name Discard Button" },
 			{ "NormalItems.refershButton", "name Refreah Button" },
-			// an angel slot gets its drag icon when an angel is put in it
-			{ "PanelSetAngle.angleGrids", "whole" },
+			// five angel slots in a row; a slot gets its drag icon when an angel is put in it
+			{ "PanelSetAngle.angleGrids", "length 5, whole, at slots/angleGrids" },
+			{ "PanelSetAngle.slots", "grid 5 110 0" },
+			// a buff row's one button carries both the buy command and the book's sid
+			{ "WindowMagicEffect_box.buyButton", "same baseData" },
 			{ "WindowUnionMemberSetting.closeButton", "add WindowCloseButton, destroy true" },
 			// tabs, named as their window tells them apart
 			{ "WindowBarracks1.taps/tapButtonList0", "name buildButton1" },
@@ -80,6 +84,11 @@ namespace UnityEngine
 			{ "WindowUnionScience.tapContentBase/tapButtonList0", "name buildButton4" },
 			{ "WindowUnionScience.tapContentBase/tapButtonList1", "name buildButton5" },
 			{ "WindowUnionScience.tapContentBase/tapButtonList2", "name buildButton6" },
+			{ "WindowResourceList.tapGroup/tapButtonList0", "name leftTabButton, cmd CMD_TAB_BUTTON" },
+			{ "WindowResourceList.tapGroup/tapButtonList1", "name rightTabButton, cmd CMD_TAB_BUTTON" },
+			{ "WindowTavern.leftTap", "add PVZ_TapbuttonBase, name buildButton1, cmd CMD_TAB_BUTTON" },
+			{ "WindowTavern.centerTap", "add PVZ_TapbuttonBase, name buildButton2, cmd CMD_TAB_BUTTON" },
+			{ "WindowTavern.rightTap", "add PVZ_TapbuttonBase, name buildButton3, cmd CMD_TAB_BUTTON" },
 		};
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -145,7 +154,7 @@ namespace UnityEngine
 
 		static void Apply(GameObject g, string[] item, int index)
 		{
-			if (item[0] == "length" || item[0] == "beside" || item[0] == "class" || item[0] == "at") return;
+			if (item[0] == "length" || item[0] == "beside" || item[0] == "class" || item[0] == "at" || item[0] == "same") return;
 			if (item[0] == "rows")
 			{
 				string[] names = item[1].Contains("/") ? item[1].Split('/') : null;
@@ -196,6 +205,7 @@ namespace UnityEngine
 					{
 						string arg;
 						GameObject at = Has(t, f, "beside", out arg) && owner.tr.parent != null ? owner.tr.parent.go : owner;
+						if (Has(t, f, "same", out arg)) name = prefix + arg;
 						if (!Object.Alive(f.GetValue(c) as Object)) f.SetValue(c, Make(at, name, ft));
 					}
 					else if (ft.IsArray && Fits(ft.GetElementType()))
