@@ -23,9 +23,9 @@ public class BuildManager : ActionListener {
 	};
 
 	private static int[] FUNCTION_BUILDS_SIDS = {
-		2001, 2002, 2003, 2004, 
-		2005, 2006, 2007, 2008,
-		2009, 2010, 2011, 2012,
+		1, 2, 4, 5, 
+		3, 6, 7, 13,
+		2, 18, 19, 14,
 	};
 
 	private BuildManager() {
