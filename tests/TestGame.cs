@@ -30,6 +30,9 @@ public sealed class TestGame : IDisposable
 		Engine.echo = false;
 		// A new process starts with no request waiting; the last test may have left one (the game's static).
 		WindowLoadingManager.CloseLoading();
+		// Nor an idle span (TimeKit.IDLE_TIME, the next-scene button's): the last test's ends on its own
+		// clock, which each test's fixed clock starts before.
+		typeof(TimeKit).GetField("idleEnd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0L);
 		server = new GameServer.Server(DefaultBook).Start(0, 0);
 		answer(answers);
 		SceneLoginPortDef.SOCKET_PROT = server.TcpPort;

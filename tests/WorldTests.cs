@@ -538,7 +538,7 @@ end
 	/// angels), then SceneBattle's drop flag (read when the player won as attacker). 1006/1 "getArmy"
 	/// (:590) after the battle: soldiers (90 Militia left), 16 empty wounded slots, no defending army.
 	/// </summary>
-	static string missionFight(string winner, int stars)
+	internal static string missionFight(string winner, int stars)
 	{
 		string fight = "reply 1004 1\nbool true\nbyte 1\nint 1\n" + fighters("Militia", 1000) + fighters("Goblin", 100) + "utf Tester\nutf Goblins\nbyte " + stars
 			+ "\nbyte 0\nutf " + winner + "\nbyte 0\nbyte 0\n" + (winner == "Tester" ? "bool false\n" : "");

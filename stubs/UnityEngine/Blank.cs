@@ -62,6 +62,14 @@ namespace UnityEngine
 			// an angel slot gets its drag icon when an angel is put in it
 			{ "PanelSetAngle.angleGrids", "whole" },
 			{ "WindowUnionMemberSetting.closeButton", "add WindowCloseButton, destroy true" },
+			// the close buttons that the beginner guide points at; the stage list's close (cmd 100) also
+			// reopens the chapter list
+			{ "WindowBarracks1.guideCloseButton", "add WindowCloseButton, destroy true" },
+			{ "WindowSubTask.guideCloseTarget", "add NGUI_buttonBase, cmd CMD_SCENEMISSION_CLOSE_SUBMISSION, window .., add WindowCloseButton, destroy true" },
+			{ "WindowMission.guideCloseTarget", "add WindowCloseButton, destroy true" },
+			{ "WindowPlayer.guideCloseTarget", "add WindowCloseButton, destroy true" },
+			{ "WindowOffice.guideCloseTarge", "add WindowCloseButton, destroy true" },
+			{ "WindowTask.guideCloseObject", "add WindowCloseButton, destroy true" },
 			// tabs, named as their window tells them apart
 			{ "WindowBarracks1.taps/tapButtonList0", "name buildButton1" },
 			{ "WindowBarracks1.taps/tapButtonList1", "name buildButton2" },
