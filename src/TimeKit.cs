@@ -12,13 +12,14 @@ public static class TimeKit {
 	private static bool run=true;
 
 	/// <summary>
-	/// Setting it starts an idle span of that many seconds, unless one is still running; IsRun says
-	/// whether the last setting started one, so a second action within the span is refused.
+	/// Setting it starts an idle span of that many seconds on the machine's clock (a new server time
+	/// does not move it), unless one is still running; IsRun says whether the last setting started
+	/// one, so a second action within the span is refused.
 	/// </summary>
 	public static float IDLE_TIME {
 		get { return idleTime; }
 		set {
-			long now=getMillisTime();
+			long now=DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 			run=now>=idleEnd;
 			if(run) idleEnd=now+(long)(value*1000);
 			idleTime=value;

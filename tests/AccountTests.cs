@@ -264,6 +264,8 @@ public class AccountTests
 		// the connection drops while the city waits for the mail count (WindowUI): err3, Alert "@error"
 		// whose OK runs NetErrorManager.ErrorFun
 		using (TestGame game = new TestGame("reply 1017 1\ndrop")) {
+			// a request that the city sends just after the drop fails on the closed socket
+			game.expectedErrors.Add("send to port");
 			game.toCity();
 			game.runUntil(() => alert() != null);
 			Assert.Equal(Translator.trans("error disconnect"), alert().message.text);
