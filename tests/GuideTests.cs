@@ -21,6 +21,11 @@ public class GuideTests
 		return TestGame.window<WindowBeginnerGuide>("WindowBeginnerGuide");
 	}
 
+	static string message()
+	{
+		return guideWindow().messageLabel.text;
+	}
+
 	/// <summary>A building (sid, type, slot) built at once: 1002/2 gives the build queue with its construction
 	/// ending now (the book's clock), 1009/6 the flushed queue: no building raised, this one built, no task.</summary>
 	static string built(int sid, int type, int index)
@@ -46,7 +51,7 @@ public class GuideTests
 	static void shows(TestGame game, int step, float seconds = 0.5f)
 	{
 		game.run(seconds);
-		Assert.Equal(Translator.trans("Guide_prompts_" + step, "Tester"), guideWindow().messageLabel.text);
+		Assert.Equal(Translator.trans("Guide_prompts_" + step, "Tester"), message());
 	}
 
 	static void alertOk()
@@ -99,7 +104,7 @@ public class GuideTests
 			for (int i = 0; i < 4; i++) box.addButtonLis.SendMessage("OnClick");
 			shows(game, 6);
 			barracks.change(box.devButtonBase, (int)ButtonCommand.CMD_BUILD_Science_YANJIU);
-			game.runUntil(() => guideWindow().messageLabel.text == Translator.trans("Guide_prompts_7", "Tester"));
+			game.runUntil(() => message() == Translator.trans("Guide_prompts_7", "Tester"));
 			barracks.change(tab(barracks, "buildButton3"), 14);
 			shows(game, 8, 5);
 			barracks.guideCloseButton.SendMessage("OnClick");
@@ -125,7 +130,7 @@ public class GuideTests
 			shows(game, 15);
 			NGUI_windowBase win = WindowManager.getWindow("WindowBattleEnd_Win");
 			win.change(win, (int)PlayEnum.CLOSE);
-			game.runUntil(() => guideWindow() != null && guideWindow().messageLabel.text == Translator.trans("Guide_prompts_16", "Tester"));
+			game.runUntil(() => guideWindow() != null && message() == Translator.trans("Guide_prompts_16", "Tester"));
 			TestGame.window<WindowSubTask>("WindowSubTask").guideCloseTarget.SendMessage("OnClick");
 			shows(game, 17);
 			TestGame.window<WindowMission>("WindowMission").guideCloseTarget.SendMessage("OnClick");
@@ -203,11 +208,6 @@ public class GuideTests
 		}
 	}
 
-	static string message()
-	{
-		return guideWindow().messageLabel.text;
-	}
-
 	/// <summary>The tavern guide at level 15: the tavern, its dice page by its tab, the roll, the take, the close;
 	/// the army from the HUD then ends it and the angel guide follows.</summary>
 	[Fact]
@@ -226,8 +226,7 @@ public class GuideTests
 			Assert.True(tavern.centerGroup.gameObject.activeSelf);
 			Assert.Equal(Translator.trans("Tavern_guide_2"), message());
 			tavern.change(tavern, 2003);
-			Alert alert = TestGame.window<Alert>("Alert");
-			alert.change(alert, (int)ButtonCommand.CMD_ALERT_OK);
+			alertOk();
 			game.runUntil(() => TestGame.window<Windowtavern_win>("Windowtavern_win") != null);
 			Assert.Equal(Translator.trans("Tavern_guide_3"), message());
 			Windowtavern_win win = TestGame.window<Windowtavern_win>("Windowtavern_win");
