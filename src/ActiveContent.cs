@@ -164,6 +164,14 @@ public class ActiveContent :  MonoBehaviour,TimerListener
         TimerCenter.timerCenter.addEvent(timerEvent);
     }
 
+    void OnDisable()
+    {
+        if (timerEvent != null)
+        {
+            TimerCenter.timerCenter.removeEvent(timerEvent);
+        }
+    }
+
     #region TimerListener 回调函数
 
     /// <summary>
