@@ -370,6 +370,7 @@ public class Army
     {
         // Gives the remaining seconds until capacity is full, counted from arrival. Example:
         // capacity 1000, output 10 per 60 s, 600 s passed leaves 900 units, so 5400 s.
+        ResourceBases resourceBases = getResourceBases();
         float output = ((float)resourceBases.getOutput())
                 / ((float)resourceBases.getAddResourceTime());
         float restTime = getGoodsWeight() / Army.WEIGHT_RESOURCE[resourceBases.getType()] - output * (time - arriveTime);
