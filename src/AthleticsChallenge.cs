@@ -77,7 +77,7 @@ public class AthleticsChallenge : MonoBehaviour ,ActionListener,ChangeListener,T
 			// Once the cooldown has run out the event removes itself, and the label keeps its last
 			// value.
 			if(lastTime<=0){
-				TimerCenter.timerCenter.removeEvent(timeEvent);
+				TimerCenter.timerCenter.removeEvent(timerEvent);
 			}
 			
 		}
