@@ -270,9 +270,10 @@ public class AthleticsManoeuvering : MonoBehaviour, ActionListener, ChangeListen
         }
         else if (type == 4087)  //自动选择
         {
-            // This replaces the army object itself, so any row or window still holding the old
-            // reference keeps editing that old copy.
+            // This replaces the army object itself, so the rows are pointed at the new object
+            // right after; any other window still holding the old reference keeps that old copy.
             readyArmy = Player.self.getManorBases().autoArmy(null);
+            resetSoldierArmyState();
             getArmss();
         }
         else if (type == 4088)  //出兵
