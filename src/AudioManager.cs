@@ -67,6 +67,7 @@ public class AudioManager
             return;
         AudioSource audio = getSource();
         audio.clip = ResourceManager.instance.creatAudio(mp3);
+        audio.loop = false;
         audio.Play();
     }
 
@@ -110,10 +111,11 @@ public class AudioManager
         // Stopping first means that music switched off, or an empty name, ends up silent rather
         // than keeping the old track.
         _backGroundAudio.Stop();
+        if (!string.IsNullOrEmpty(mp3))
+            _backGroundAudio.clip = ResourceManager.instance.creatAudio(mp3);
         if (!_audioSwitch || string.IsNullOrEmpty(mp3))
             return;
 
-        _backGroundAudio.clip = ResourceManager.instance.creatAudio(mp3);
         _backGroundAudio.Play();
     }
 
