@@ -470,7 +470,7 @@ public class Award : Sample
 		
 				if (!string.IsNullOrEmpty (this.randomPropSids)) {
 						int[] ramdomIndex = RandomKit.getRandomNumbers (this.randomPropSids);
-						props = new Prop[ramdomIndex.Length];
+						Prop[] props = new Prop[ramdomIndex.Length];
 						for (int i = 0; i < ramdomIndex.Length; i++) {
 								props [i] = (Prop)Prop.factory.newSample (ramdomIndex [i]);
 								if (props [i] != null) {
@@ -481,8 +481,8 @@ public class Award : Sample
 						this.setProps (props);
 				}
 
-				// Sets effects directly, without touching addType, unlike the random branch below,
-				// which goes through setEffects.
+				// Sets effects directly, unlike the random branch below, which goes through
+				// setEffects.
 				if (!string.IsNullOrEmpty (this.effectSids)) {
 						string[] effectInfors = effectSids.Split (RandomKit.SPLIT_ARGS2, StringSplitOptions.None);
 						effects = new ChangeAttributeEffect[effectInfors.Length];
@@ -491,6 +491,7 @@ public class Award : Sample
 								sid = int.Parse (effectInfors [i]);
 								effects [i] = (ChangeAttributeEffect)ChangeAttributeEffect.factory.newSample (sid);
 						}
+						this.addType |= ADD_EFFECT;
 				}
 		
 				if (!string.IsNullOrEmpty (this.randomEffectSids)) {
