@@ -9,13 +9,12 @@ public class BuildComparator : Comparator {
     public int compare(object o1, object o2) {
         Build build1 = (Build)o1;
         Build build2 = (Build)o2;
-        // Returns -1 even when both buildings are in this group, so the order within the group is
-        // not consistent.
-        if (build1.getType() == Build.ALTAR || build1.getType() == Build.UNION || build1.getType() == Build.TAVERN || build1.getType() == Build.POWCAMP || build1.getType() == Build.MAGICTOWER) {
+        // Buildings in this group come first; two buildings of the group are ordered by the keys below.
+        if (isTopType(build1) && !isTopType(build2)) {
             return -1;
         }
-        if (build2.getType() == Build.ALTAR || build2.getType() == Build.UNION || build2.getType() == Build.TAVERN || build2.getType() == Build.POWCAMP || build2.getType() == Build.MAGICTOWER) {
-            return -1;
+        if (isTopType(build2) && !isTopType(build1)) {
+            return 1;
         }
         int compNum = compareByIsUping(build1, build2);
         if (compNum != CompareNames.SAME) {
@@ -34,6 +33,10 @@ public class BuildComparator : Comparator {
 
         compNum = compareBySid(build1, build2);
         return compNum;
+    }
+
+    private bool isTopType(Build build) {
+        return build.getType() == Build.ALTAR || build.getType() == Build.UNION || build.getType() == Build.TAVERN || build.getType() == Build.POWCAMP || build.getType() == Build.MAGICTOWER;
     }
 
     private int compareBySid(Build build1, Build build2) {
