@@ -13,7 +13,8 @@ public class BuildTask: Task{
 	/// </summary>
 	public override bool isFinish(Player player) {
 		if(!getIsFinish()){
-			setIsFinish(player.getManorBases().getBuildLevelBySid(buidleType,needBuildLevel));
+			Build build = Build.factory.getSample(buildSid) as Build;
+			setIsFinish(player.getManorBases().getBuildLevelBySid(build.getType(),needBuildLevel));
 		} 
 		return getIsFinish();
 	}

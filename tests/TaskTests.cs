@@ -153,6 +153,19 @@ public class TaskTests
 	}
 
 	[Fact]
+	public void aBuildTaskIsDoneOnlyByItsOwnBuilding()
+	{
+		// task 2 "Build a Farm" (buildSid 8, buidleType 2) open; the city has a barracks (type 2), the manor's farm is at level 0
+		string answers = TestGame.load(TASKS, "short 1\nshort 2\nbool false", "short 8\nbyte 1", "short 8\nbyte 0") + "reply 1007 1\nshort 0\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			WindowTask w = openTask(game);
+			DisItem row = w.GetComponentsInChildren<DisItem>().Single(d => d.button.name == "0_0_0_1");
+			Assert.Equal(Translator.trans("curStep2"), row.CurTaskStateText.text);
+		}
+	}
+
+	[Fact]
 	public void dailyTasksClaimAcceptAndGiveUp()
 	{
 		// task 2 accepted and finished, task 1 open
