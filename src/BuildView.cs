@@ -278,7 +278,7 @@ public class BuildView : MonoBehaviour, TimerListener
 
             }
 
-            int nums = Player.self.getManorBases().checkAddFunctionBuild(mode, mode.getSid(), mode.getIndex(), Build.getBuildType(mode.getSid()), Player.self);
+            int nums = mode != null ? Player.self.getManorBases().checkAddFunctionBuild(mode, mode.getSid(), mode.getIndex(), Build.getBuildType(mode.getSid()), Player.self) : 0;
             // The slot is hidden when checkAddFunctionBuild returns 2.
             gameObject.SetActive(!(nums == 2));
 
