@@ -55,8 +55,8 @@ public class Bullet : MonoBehaviour {
 
 	void Update () {
 
-		// Only flag 3 uses the gravity-driven arc; every other flag is steered toward its target.
-		if(attackFlags ==3){
+		// Flags 2 and 3 use the gravity-driven arc; every other flag is steered toward its target.
+		if(attackFlags ==3 || attackFlags ==2){
 			MoveBullet();
 		}else{
 				MoveBullet1(1);
