@@ -30,9 +30,9 @@ public class ButtonBase : MonoBehaviour
             //设置点击间隔为1秒
             if (TimeKit.getSecondTime() - currentTime > IDLE_TIME)
             {
-                // A click after the interval resets the timer to 0 and goes through, so the next
-                // click is taken as a fresh first click.
-                currentTime = 0;
+                // A click after the interval records its time and goes through, so the next
+                // click is measured from it.
+                currentTime = TimeKit.getSecondTime();
             }else{
                 return;
             }
