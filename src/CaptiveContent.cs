@@ -54,9 +54,10 @@ public class CaptiveContent : MonoBehaviour , TimerListener
         }
 
         checkbox.radioButtonRoot = base.transform.parent;
-        // A closed slot has no role, so calls that read enemyRole, such as SetIdleStatus or
-        // TimeRefreash, would fail on it.
+        // A closed slot has no role, so calls that read enemyRole, such as SetIdleStatus,
+        // would fail on it. Marking it idle keeps TimeRefreash from reading the role.
         enemyRole = null;
+        isidle = true;
 
         if ( index % 2 == 0 )
         {
