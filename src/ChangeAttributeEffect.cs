@@ -169,8 +169,8 @@ public class ChangeAttributeEffect : Sample {
 	}
 
 	/// <summary>
-	/// Same rule as getValue but for level + 1; the table path reads index level + 1, so it needs
-	/// at least one entry past the current level.
+	/// Same rule as getValue but for level + 1; the table path reads index level + 1, capped at
+	/// the last entry of the table.
 	/// </summary>
 	public double getNextValue() {
 		double v2 = 0;
@@ -180,7 +180,7 @@ public class ChangeAttributeEffect : Sample {
 			if (this.level >= effectValues.Length) {
 				this.level = effectValues.Length - 1;
 			}
-			v2 = effectValues[this.level + 1];
+			v2 = effectValues[Mathf.Min(this.level + 1, effectValues.Length - 1)];
 		}
 		return effectValue + v2;
 	}
