@@ -29,9 +29,12 @@ public class ChargeOperatorActivity : OperatorActivity {
             conditions[i] = data.readUTF();
         }
 
-        // Host-name count; the value is overwritten at once. With a nonzero count, no names are
-        // read before the next field.
+        // Host-name count; the names are read and discarded before the next field.
         len = data.readUnsignedByte(); 
+        for (int i = 0; i < len; i++)
+        {
+            data.readUTF();
+        }
 
         len = data.readUnsignedByte();
         changeConditions = new string[len];
