@@ -14,6 +14,7 @@ public class ConfigManager : ChangeListenerList
 
     private XmlContext context = new XmlContext(null);
     private string configFileName;
+    private bool parseFailed;
     private ConfigManager()
     { 
         
@@ -58,9 +59,13 @@ public class ConfigManager : ChangeListenerList
         if (action == Loader.DONE)
         {
             // The document is parsed before DONE is raised, so listeners see a filled context. A
-            // parse failure from a WWW source raises ERROR first and then DONE as well.
+            // parse failure from a WWW source raises ERROR only.
+            parseFailed = false;
             loadXmlOK(actionEvent);
-            change(this, DONE, actionEvent);
+            if (!parseFailed)
+            {
+                change(this, DONE, actionEvent);
+            }
         } else if (action == Loader.ERROR)
         {
             Log.error("loadXml error,file=" + loader.getUrl() + ",message="+actionEvent.parameter, null);
@@ -93,6 +98,7 @@ public class ConfigManager : ChangeListenerList
                     context.parse(doc);
                 } catch (System.Exception e)
                 {
+                    parseFailed = true;
                     Log.error("loadXml error,file=" + loader.getUrl() + ",message=" + e.Message, e);
                     change(this, ERROR, ("loadXml error,file=" + loader.getUrl() + ",message=" + e.Message));
                 }
