@@ -1,5 +1,5 @@
 public class DailyTaskContainer{
-	private IntKeyHashMap dailyTasks;
+	private IntKeyHashMap dailyTasks=new IntKeyHashMap();
 	
 	public void addDailyTask(int sid){
 		DailyTask task =(DailyTask)DailyTask.factory.newSample(sid);
