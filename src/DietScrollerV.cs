@@ -105,7 +105,7 @@ public class DietScrollerV:MonoBehaviour{
 		}
 		for (int i = 0; i < itemList.Length; i++) {
 			if(itemList[i] == null) continue;
-			callBack(itemList[i],i-1);
+			callBack(itemList[i],i);
 		}
 	}
 	
