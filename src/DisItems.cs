@@ -49,8 +49,10 @@ public class DisItems : MonoBehaviour
             {
                 disItems[i].transform.localScale = Vector3.zero;
             }
-
-            disItems[i].transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);
+            else
+            {
+                disItems[i].transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);
+            }
         }
     }
     void Awake()
