@@ -267,7 +267,7 @@ public class FightScene {
 				}
 				// The volley fires when the chosen slot of the firing camp attacks, aimed at the
 				// last target in its result still alive.
-				if (isFire && fireCamp == ATTACK && j == fireIndex) {
+				if (isFire && fireCamp == ATTACK && j == fireIndex && result != null) {
 					Fighter fighter = null;
 					for (int k = 0; k < result.Length; k++) {
 						if (result[k][0] != null && !((Fighter) result[k][0]).isDead()) {
@@ -295,7 +295,7 @@ public class FightScene {
 						}
 					}
 				}
-				if (isFire && fireCamp == DEFEND && j == fireIndex) {
+				if (isFire && fireCamp == DEFEND && j == fireIndex && result != null) {
 					Fighter fighter = null;
 					for (int k = 0; k < result.Length; k++) {
 						if (result[k][0] != null && !((Fighter) result[k][0]).isDead()) {
