@@ -88,6 +88,7 @@ public class Fighter :ICloneable {
 			nums = soldier.getNums();
 		}
 		this.name = soldier.getName();
+		this.type = soldier.getType();
 		this.style = soldier.getStyle();
 		// Example: 120 life per member times 5 members gives a pool of 600.
 		this.life = soldier.getLife() * nums;
@@ -631,8 +632,8 @@ public class Fighter :ICloneable {
 		this.effectAddHurt = data.readDouble();
 		this.effectReduceHurt = data.readDouble();
 		this.isNpc = data.readBoolean();
-		// specialAddHurt is read here but bytesWrite does not write it, so a round trip through
-		// bytesWrite will not line up. The same holds for the effect list and the skill sid.
+		// specialAddHurt, the effect list and the skill sid follow, in the order bytesWrite
+		// writes them.
 		this.specialAddHurt = data.readDouble();
 		bytesReadEffects(data);
 		int skillEffectSid = data.readUnsignedShort();
@@ -659,6 +660,8 @@ public class Fighter :ICloneable {
 		data.writeDouble(this.effectAddHurt);
 		data.writeDouble(this.effectReduceHurt);
 		data.writeBoolean(this.isNpc);
+		data.writeDouble(this.specialAddHurt);
+		bytesWriteEffects(data);
 		if(skillEffect != null){
 			skillEffect.bytesWrite(data);
 		}else
