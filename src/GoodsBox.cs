@@ -207,9 +207,12 @@ public class GoodsBox : ItemBase ,ActionListener
 	
 	public void action (ActionEvent actionEvent) {
 		string action = (String)actionEvent.action;
-		// Loading is closed only when the reply succeeds.
-		if (action == "moveSuiJi" && actionEvent.isOK()) {
+		// Loading is closed whenever the reply arrives.
+		if (action == "moveSuiJi") {
 			WindowLoadingManager.CloseLoading();
+			if (!actionEvent.isOK()) {
+				return;
+			}
 			ByteBuffer bb = actionEvent.parameter as ByteBuffer;
 			// The reply carries the new base X and then Y as ints, read in that order.
 			Player.self.getManorBases().setX(bb.readInt());
