@@ -478,6 +478,7 @@ public class LoginManager : ChangeListenerList, ActionListener
             }
             else
             {
+                WindowLoadingManager.CloseLoading();
                 DataAccessException err = actionEvent.parameter as DataAccessException;
                 Tips.show(err.Message);
             }
