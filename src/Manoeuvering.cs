@@ -70,11 +70,14 @@ public class Manoeuvering : MonoBehaviour
 	}
 
     /// <summary>
-    /// The state argument is ignored, and each call adds a further set of boxes without clearing
-    /// the old ones.
+    /// Stores the state argument and rebuilds the boxes, destroying any set made by an earlier call.
     /// </summary>
     public void setState(int state)
     {
+        this.state = state;
+        if (_soldierListBoxs != null)
+            foreach (windowReadyFight_zd_box box in _soldierListBoxs)
+                if (box != null) Destroy(box.gameObject);
         init();
     }
 }
