@@ -1428,11 +1428,21 @@ public class ManorBases : Bases
     //--------------------- 属性改变效果操作 ---------------------
     public void addEffect(ChangeAttributeEffect effect)
     {
-        // The first effect is stored without being passed to the troops. Troops added later still
+        // The first effect is stored and passed to the existing troops. Troops added later still
         // pick it up through addSoldierEffect.
         if (effectArray.size() == 0)
         {
             effectArray.add(effect);
+            if (effect.isAppendSoldier())
+            {
+                for (int i = 0; i < soldiers.Length; i++)
+                {
+                    if (soldiers[i] != null)
+                    {
+                        soldiers[i].addEffect(effect);
+                    }
+                }
+            }
         }
         else
         {
@@ -1571,7 +1581,7 @@ public class ManorBases : Bases
     // 获取额外领导力 (指国战期间额外增加的领导力- 等级和军衔带来的领导力加成)
     public int getExtraCommanderValue()
     {
-        return Player.LEVEL_COMMANDER_VALUE[nobilityLevel] + Player.COMMANDER_COMMANDER_VALUE[commanderLevel];
+        return Player.LEVEL_COMMANDER_VALUE[level] + Player.COMMANDER_COMMANDER_VALUE[commanderLevel];
     }
 
     public int getBaseCommanderValue()
@@ -2307,6 +2317,7 @@ public class ManorBases : Bases
         {
             if (services[i].isOver())
             {
+                services[i].reset(this);
                 this.services.remove(services[i]);
             }
             else if ((services[i].getType() & (1 << addType)) != 0)
