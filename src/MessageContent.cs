@@ -25,7 +25,7 @@ public class MessageContent : MonoBehaviour {
 		showMessage = thisMessage;
 		// Text before the first comma is the name for lineLabel; the message is indented by
 		// padding wide enough to clear it. With no comma the whole text is shown.
-		msg = firstname.Split (',');
+		msg = firstname.Split (new char[] { ',' }, 2);
 		if (msg == null || msg.Length == 1) {
 			firstNameMessage.text = firstname;
 		}else {
