@@ -336,9 +336,9 @@ public class NGUI_windowBase : WindowBase
     public void changeAlpha(float alpha)
     {
         if (widgets == null)
-            return;
+            widgets = new List<UIWidget>(GetComponentsInChildren<UIWidget>(true));
 
-        // Alpha is applied only for the fade animation. Nothing happens while widgets is null.
+        // Alpha is applied only for the fade animation.
         if (windowAnim == GUI_anim_class.AlphaInOut)
         {
             foreach (UIWidget each in widgets)
@@ -556,9 +556,10 @@ public class NGUI_windowBase : WindowBase
 
     public override void show()
     {
-        // Removes one running tween. With _state at 1, a close tween already in progress ends by
-        // reopening the window.
-        Destroy(GetComponent<iTween>());
+        // Removes one running tween unless closing. With _state at 1, a close tween already in
+        // progress ends by reopening the window.
+        if (windowState != GUI_state.OnOver)
+            Destroy(GetComponent<iTween>());
         _state = 1;
         gameObject.SetActive(true);
     }
