@@ -207,6 +207,7 @@ public class PanelResourceList : MonoBehaviour, IView, ActionListener, ChangeLis
             }
             else
             {
+                WindowLoadingManager.CloseLoading();
                 Tips.show(Translator.trans("upFailure"));
             }
         }
