@@ -108,6 +108,13 @@ public class PanelSetAngle : MonoBehaviour, IView,ActionListener ,ChangeListener
 				}
 				issuc=true;
 				
+			} else {
+				angleGrids [i].spriteName = "icon_kuang_ui";
+				angleNames [i].text = string.Empty;
+				DragIcon oldDrag = angleGrids [i].GetComponent<DragIcon> ();
+				if (oldDrag != null) {
+					Destroy (oldDrag);
+				}
 			}
 			
 			
