@@ -273,6 +273,7 @@ public class PanelSkill:MonoBehaviour,IView,ActionListener,ChangeListener
 			}
 			else
 			{
+				button.enabled = true;
 				DataAccessException de = actionEvent.parameter as DataAccessException;
 				if(de.Message.Equals(DataAccessHandler.err2) || de.Message.Equals(DataAccessHandler.err3))
 				{
