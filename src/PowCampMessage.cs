@@ -95,7 +95,7 @@ public class PowCampMessage : MonoBehaviour ,IView,ActionListener,ChangeListener
 			captiveGameObject.SetActive(true);
 			// The hired list comes from the static mercearySids table, which must be set before a
 			// captive update or the Length read fails.
-			showMerceary(helpContentA);
+			showMerceary(helpContentB);
 		}
 	}
 	private void showMerceary(Transform helpContent)
