@@ -342,11 +342,10 @@ public class PowRescueOrConquest : MonoBehaviour , IView , ActionListener, Chang
 			if(actionEvent.isOK()){
 				WindowLoadingManager.CloseLoading();
 				ByteBuffer msg = (ByteBuffer)actionEvent.parameter;
-				// A count of zero returns early and leaves the old rows in place, since the clear
-				// only happens after this check.
+				// A count of zero clears the old rows of the shown tab and returns early.
 				int rescueEnemyCount = msg.readShort();
 				if(rescueEnemyCount == 0){
-
+					TransformKit.destroyImmediateChilds(NGUITools.GetActive(parentA) == true?parentA.transform:parentB.transform);
 					return;
 				}
 				EnemyRole[] rescuePassEnemyer = new EnemyRole[rescueEnemyCount];
@@ -377,7 +376,7 @@ public class PowRescueOrConquest : MonoBehaviour , IView , ActionListener, Chang
 				int rescueEnemyCount = msg.readShort();
 				Log.info("------->length=" + rescueEnemyCount);
 				if(rescueEnemyCount == 0){
-
+					TransformKit.destroyImmediateChilds(NGUITools.GetActive(parentA) == true?parentA.transform:parentB.transform);
 					return;
 				}
 				EnemyRole[] rescuePassEnemyer = new EnemyRole[rescueEnemyCount];
@@ -402,7 +401,7 @@ public class PowRescueOrConquest : MonoBehaviour , IView , ActionListener, Chang
 				ByteBuffer msg = (ByteBuffer)actionEvent.parameter;
 				int conquestEnemyCount = msg.readShort();
 				if(conquestEnemyCount == 0){
-
+					TransformKit.destroyImmediateChilds(NGUITools.GetActive(parentA) == true?parentA.transform:parentB.transform);
 					return;
 				}
 				EnemyRole[] conquestPassEnemyer = new EnemyRole[conquestEnemyCount];
