@@ -207,7 +207,7 @@ public abstract class QueueTask
     public virtual bool isConsumed()
     {
         // A non-positive endTime marks the task finished whatever the current time.
-        if (endTime <= 0)
+        if (endTime <= 0 || endTime <= TimeKit.getSecondTime())
         {
             return true;
         }
