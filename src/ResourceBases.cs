@@ -52,8 +52,7 @@ public class ResourceBases : Bases {
         // them.
         base.bytesShowRead(data);
 	    playerName = data.readUTF();
-	    // The id is read here but never written by bytesShowWrite, so a write then read of this
-	    // format does not line up.
+	    // The id follows the player name, matching the order written by bytesShowWrite.
 	    id = data.readInt();
 	    return this;
 	}
@@ -62,6 +61,7 @@ public class ResourceBases : Bases {
     {
 		base.bytesShowWrite(data);
 		data.writeUTF(playerName);
+		data.writeInt(id);
 	}
 	
 	public string getPlayerName(){
