@@ -221,26 +221,26 @@ public class ResourceManager : MonoBehaviour
         {
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
-                if (File.Exists(FILE_PREFIX + CACHE_PATH + fileName))
+                if (File.Exists(CACHE_PATH + fileName))
                     return FILE_PREFIX + CACHE_PATH + fileName;
                 else
                     return FILE_PREFIX + CACHE_LOCALPATH + fileName;
             } else if (Application.platform == RuntimePlatform.Android)
             {
-                if (File.Exists(FILE_PREFIX + CACHE_PATH + fileName))
+                if (File.Exists(CACHE_PATH + fileName))
                     return FILE_PREFIX + CACHE_PATH + fileName;
                 else
                     return FILE_PREFIX + CACHE_LOCALPATH + fileName;
             } else if (Application.platform == RuntimePlatform.OSXEditor)
             {
-                if (File.Exists(FILE_PREFIX + CACHE_PATH + fileName))
+                if (File.Exists(CACHE_PATH + fileName))
                     return FILE_PREFIX + CACHE_PATH + fileName;
                 else
                     return FILE_PREFIX + CACHE_LOCALPATH + fileName;
             }
             else if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                if (File.Exists(FILE_PREFIX + CACHE_PATH + fileName))
+                if (File.Exists(CACHE_PATH + fileName))
                     return FILE_PREFIX + CACHE_PATH + fileName;
                 else
                     return FILE_PREFIX + CACHE_LOCALPATH + fileName;
