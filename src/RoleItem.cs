@@ -69,8 +69,12 @@ public class RoleItem:MonoBehaviour,IView,ActionListener,ChangeListener
 				Player.self.setGingerTime(TimeKit.getSecondTime ());
 			}
 			int index = Player.self.getGingerCount();
-			// There is no length check here, so GOLD_CONSUME10 must have an entry for the current
-			// count.
+			// A count past the end of GOLD_CONSUME10 means today's limit is reached.
+			if(index >= GoldConsumeKit.GOLD_CONSUME10.Length)
+			{
+				Tips.show("@WindowGingerExceededNumber");
+				return;
+			}
 			Alert.show("@WindowGingerTitle",Translator.trans("buyVigorDesc",GoldConsumeKit.GOLD_CONSUME10[index].ToString()),SureBuyGinger,"@ok","@cancle");
 		}
 		
