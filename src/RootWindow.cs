@@ -61,6 +61,8 @@ public class RootWindow : MonoBehaviour
 
     private List<UIWidget> widgets;
 
+    private bool adjusting;
+
     public void SetFatherAssetBundle(AssetBundle ab)
     {
         this.fatherAssetBundle = ab;
@@ -115,7 +117,7 @@ public class RootWindow : MonoBehaviour
                     return;
                 }
                 //宽屏的情况
-                if ((SceneManager.instance._fScreenHW) > 0.667f && SceneManager.instance.getScaleX() != 1 || SceneManager.instance.getScaleY() != 1)
+                if ((SceneManager.instance._fScreenHW) > 0.667f && (SceneManager.instance.getScaleX() != 1 || SceneManager.instance.getScaleY() != 1))
                 {
                     //这里缩放到脚本中，而不是度量衡中，if scale < 0, that want to set whole window scale
                     setFillHeight(each);
@@ -279,11 +281,10 @@ public class RootWindow : MonoBehaviour
     /// <param name="alpha"></param>
     public void changeAlpha(float alpha)
     {
-        // widgets is never filled in this class, so alpha changes do nothing unless a subclass
-        // sets it.
+        // widgets is filled from the child widgets on first use.
         if (widgets == null)
         {
-            return;
+            widgets = new List<UIWidget>(GetComponentsInChildren<UIWidget>(true));
         }
         if (windowAnim != GUI_anim_class.AlphaInOut) return;
 
@@ -473,6 +474,11 @@ public class RootWindow : MonoBehaviour
 
     private IEnumerator adjustWindow()
     {
+        if (adjusting)
+        {
+            yield break;
+        }
+        adjusting = true;
         // Waits one frame so layout and scale are ready before placing the window.
         yield return new WaitForEndOfFrame();
         gameObject.SetActive(true);
@@ -480,10 +486,12 @@ public class RootWindow : MonoBehaviour
         StartAnim();
         loaded = true;
         NewWindow = false;
+        adjusting = false;
     }
 
     protected virtual void OnDisable()
     {
+        adjusting = false;
         // A window hidden while open is marked as not started, so the next enable animates it
         // again.
         if (windowState == GUI_state.normal)
