@@ -138,7 +138,7 @@ public class Rune :Sample{
 	}
 
 	public Prop getOrderProp() {
-		Prop prop = (Prop) Prop.factory.newSample(propSid);
+		Prop prop = (Prop) Prop.factory.newSample(orderSid);
 		return prop;
 	}
 	/// <summary>
@@ -158,7 +158,7 @@ public class Rune :Sample{
 	}
 	
 	public int getOrderSid() {
-		return propSid;
+		return orderSid;
 	}
 	
 
