@@ -69,7 +69,7 @@ public class ScenesScale2 : MonoBehaviour
 
 				}
 				
-				if (touchDelta + varianceInDistances > 1 &&
+				if (touchDelta - varianceInDistances >= -1 &&
 				    speedTouch0 > minPinchSpeed && speedTouch1 > minPinchSpeed)
 				{
 					
