@@ -92,6 +92,7 @@ public class ShowScienceDes : MonoBehaviour, IView, ActionListener, ChangeListen
 		effectSid = effect.getSid ();
 		
 		// The action name must match the check in onTimer. The panel ticks once a second.
+		if (timeEvent != null) TimerCenter.timerCenter.removeEvent (timeEvent);
 		timeEvent = new TimerEvent (this, "ShowScienceDestimers", 1000L);
 		TimerCenter.timerCenter.addEvent (timeEvent);
 		ShowUI ();
@@ -141,6 +142,16 @@ public class ShowScienceDes : MonoBehaviour, IView, ActionListener, ChangeListen
             }
 
         }
+        else
+        {
+            TimerCenter.timerCenter.removeEvent(timeEvent);
+            timeSprite.gameObject.SetActive(true);
+            labelTime.gameObject.SetActive(true);
+            NGUITools.SetActive(timeBar.gameObject, false);
+            cancelButton.gameObject.SetActive(false);
+            addSpeedButton.gameObject.SetActive(false);
+            upgradeButton.gameObject.SetActive(true);
+        }
     }
 
 	public void onTimer(TimerEvent timerEvent) {
@@ -179,7 +190,7 @@ public class ShowScienceDes : MonoBehaviour, IView, ActionListener, ChangeListen
 		// The build-level shortfall message takes priority over the renown-limit message.
 		if (mode.getLevel() < TechnologyBuild.getEffectBuildLevel(effect.getSid()) )
 			labelDescribeNeed.text = Translator.trans ("WindowScience6", StringKit.toLevel (TechnologyBuild.getEffectBuildLevel (effect.getSid ())));
-		else if (effect.getLevel () > TechnologyBuild.BUILD_LEVEL_LIMITS[effect.getLevel()])
+		else if (effect.getLevel () < TechnologyBuild.BUILD_LEVEL_LIMITS.Length && effect.getLevel () > TechnologyBuild.BUILD_LEVEL_LIMITS[effect.getLevel()])
 			labelDescribeNeed.text = Translator.trans ("WindowScience6", StringKit.toLevel (mode.getLevel () + 1));
 		else if (effect.getLevel () >= TechnologyBuild.BUILD_LEVEL_LIMITS.Length)
 			labelDescribeNeed.text = Translator.trans ("Science build add task error,error5");
@@ -202,7 +213,7 @@ public class ShowScienceDes : MonoBehaviour, IView, ActionListener, ChangeListen
 		// costs[0] is never shown.
 		boxNeed [0] = TechnologyBuild.getEffectBuildLevel(effectSid);
 		boxHave [0] = mode.getLevel();
-		boxNeed [1] = TechnologyBuild.BUILD_LEVEL_LIMITS [effect.getLevel()];
+		boxNeed [1] = effect.getLevel() < TechnologyBuild.BUILD_LEVEL_LIMITS.Length ? TechnologyBuild.BUILD_LEVEL_LIMITS [effect.getLevel()] : 0;
 		boxHave [1] = player.getRenownLevel();
 		boxNeed [2] = costs [1];
 		boxHave [2] = manorBases.getMoney();
