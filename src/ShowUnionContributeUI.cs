@@ -141,7 +141,8 @@ public class ShowUnionContributeUI : NGUI_windowBase,IView,ActionListener,Change
 		okButton.onClick=OkButton;
 		
 		// minConNum is not reset here, so the amount from an earlier opening of this window is
-		// shown again.
+		// shown again, but held to the new cap.
+		minConNum=Mathf.Min(minConNum,maxConNum);
 		labelContributeNum.text=StringKit.intToThousand(minConNum);
 		// Owning 0 would divide by zero, so the slider is set to 0 instead.
 		if(maxConNum==0)
