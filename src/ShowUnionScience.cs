@@ -104,6 +104,7 @@ public class ShowUnionScience : MonoBehaviour,IView,ActionListener,ChangeListene
 		
 		for (int i = 0; i < array.Length; i++)
 		{
+			if(array[i]==null) continue;
 			UnionScience_Box ib = ResourceManager.instance.creatGameObject("scenes/windows/union/UnionScience_Box").GetComponent<UnionScience_Box>();
 			list.Add(ib);
 			ib.transform.parent = tableContent.transform;
@@ -225,9 +226,9 @@ public class ShowUnionScience : MonoBehaviour,IView,ActionListener,ChangeListene
 				NetErrorManager.Instance.NetErrorPrograss(de);
 			}
 
-			// This runs even after an error or disband, so the list is redrawn from the union held
-			// before the request.
-			if(fawin.centerGroup.activeSelf)
+			// This runs only when fresh union data arrived, so the list is never redrawn from the
+			// union held before the request.
+			if(actionEvent.isOK() && Player.self.getManorBases().getUnion()!=null && fawin.centerGroup.activeSelf)
 			{
 				TimerCenter.timerCenter.addEvent(timeEvent);
 				ShowUI();
