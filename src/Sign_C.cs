@@ -147,9 +147,12 @@ public class Sign_C : MonoBehaviour, IView, ActionListener, ChangeListener
                     update();
                 }
 
-                // Gold is deducted whenever the server replies OK, even when isAble is false.
-                int Consume = (int)actionEvent.getTemp();
-                player.decrGold(Consume);
+                // Gold is deducted only when the server grants the draw.
+                if (isAble)
+                {
+                    int Consume = (int)actionEvent.getTemp();
+                    player.decrGold(Consume);
+                }
             }
             else
             {
@@ -177,17 +180,21 @@ public class Sign_C : MonoBehaviour, IView, ActionListener, ChangeListener
                     update();
                 }
 
-                int Consume = (int)actionEvent.getTemp();
-                // The deduction is capped at the player's total gold. For example, with 30 gold
-                // and a price of 50, only 30 is taken.
-                if (player.getTolGold() >= Consume)
+                // Gold is deducted only when the server grants the draw.
+                if (isAble)
                 {
-                    player.decrGold(Consume);
-                }
-                else
-                {
-                    int Consume2 = Mathf.RoundToInt((float)player.getTolGold());
-                    player.decrGold(Consume2);
+                    int Consume = (int)actionEvent.getTemp();
+                    // The deduction is capped at the player's total gold. For example, with 30 gold
+                    // and a price of 50, only 30 is taken.
+                    if (player.getTolGold() >= Consume)
+                    {
+                        player.decrGold(Consume);
+                    }
+                    else
+                    {
+                        int Consume2 = Mathf.RoundToInt((float)player.getTolGold());
+                        player.decrGold(Consume2);
+                    }
                 }
             }
             else

@@ -351,6 +351,31 @@ public class TaskTests
 		}
 	}
 
+	[Fact]
+	public void aRefusedPaidDrawTakesNoGold()
+	{
+		// a draw today, no paid draw yet; the server refuses both paid draws
+		string paid = DRAWS + "\nint 0\nshort 0";
+		string answers = TestGame.load(gold(500).Concat(new[] { paid, paid.Replace("\nint 0\nint 0\nshort 0", "\nint " + NOW + "\nint 0\nshort 0") }).ToArray())
+			+ "reply 1028 3\nbool false\n";
+		using (TestGame game = new TestGame(answers)) {
+			game.toCity();
+			ui().change(ui(), 5004);
+			WindowSign w = TestGame.window<WindowSign>("WindowSign");
+			w.change(w, 5003);
+			yes();
+			game.runUntil(() => asked(game, 1028, 3));
+			settle(game);
+			Assert.Equal(500, Player.self.getGold());
+			w.change(w.signC.chouButton10, 5002);
+			yes();
+			game.runUntil(() => game.server.Requests.Count(r => r.Port == 1028 && r.Sub == 3) == 2);
+			settle(game);
+			Assert.Equal(500, Player.self.getGold());
+			Assert.Equal("0/10", w.signC.labeNums.text);
+		}
+	}
+
 	const string DRAWS = "# resetDailyTaskNum, dailyGiftTime, chouJiangCount, chouJiangTime, moveBasesNum, chouJiangCount10\nshort 0\nint 0\nshort 0\nint 0";
 	const string TOTAL_GIFT = "# bytesReadTotalLoginGift (Player.cs:2287): ushort 0\nshort 0";
 
