@@ -92,8 +92,8 @@ public class Soldier : Sample
 	
 	public long getLife() {
 		// Returned life is the base plus the bonus. Base 1000 with a 0.1 percent effect and a 50
-		// absolute effect gives 1000 + 50 = 1050, because getSkillChange returns only the absolute
-		// sum.
+		// absolute effect gives 1000 + 100 + 50 = 1150, because getSkillChange returns the percent
+		// part plus the absolute sum.
 		return life+(long)getSkillChange(ChangeAttributeEffect.LIFE, type, life, quality);
 	}
 	
@@ -217,12 +217,12 @@ public class Soldier : Sample
 	}
 	
 	/// <summary>
-	/// The second assignment overwrites the percent result, so the returned value is only the
-	/// absolute sum. The percent pass feeds nothing into it.
+	/// The absolute sum is added to the percent result, so the returned value is the percent
+	/// part plus the absolute sum.
 	/// </summary>
 	public double getSkillChange(int attributeType,int soldierType,double value,int quality){
 		value = computeValueForAbility(attributeType,soldierType,ChangeAttributeEffect.PERCENT,value,quality);
-		value = computeValueForAbility(attributeType,soldierType,ChangeAttributeEffect.ABSOLUTE,value,quality);
+		value += computeValueForAbility(attributeType,soldierType,ChangeAttributeEffect.ABSOLUTE,value,quality);
 		return value;
 	}
 	
