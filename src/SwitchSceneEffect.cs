@@ -71,8 +71,7 @@ public class SwitchSceneEffect : MonoBehaviour {
 					}
 				}
 				isout = false;
-			}
-			if(isLine && !isout){
+			}else if(isLine && !isout){
 				for(int i=0; i<objeffects.GetLength(1); i++){
 					for(int j=0; j<objeffects.GetLength(0); j++){
 						objeffects[j,i].GetComponent<TweenPosition>().to = initObjPos[j,i];
