@@ -366,8 +366,8 @@ public class WindowActiving : NGUI_windowBase, ActionListener, ChangeListener
 		}
 		else if (type == "applyActiveSevenDayMsg")
 		{
-			// Unlike the other replies, a failed seven-day detail request is not sent to
-			// NetErrorManager, and its loading overlay is not closed here.
+			// Like the other replies, a failed seven-day detail request is sent to
+			// NetErrorManager, and the main list is shown again.
 			if (actionEvent.isOK())
 			{
 				WindowLoadingManager.CloseLoading();
@@ -378,6 +378,14 @@ public class WindowActiving : NGUI_windowBase, ActionListener, ChangeListener
 				oa.bytesRead(buffer);
 				singleActive.setSevenDayData(oa);
 			}
+			else
+			{
+                DataAccessException de = actionEvent.parameter as DataAccessException;
+                Log.error("Get user info error ,error=" + de.Message, de);
+                NetErrorManager.Instance.NetErrorPrograss(de);
+                isShowMain = true;
+                setMainShow(isShowMain);
+            }
 		}
         else if (type=="targetInfo")
         {
@@ -425,10 +433,7 @@ public class WindowActiving : NGUI_windowBase, ActionListener, ChangeListener
 	public void ShowActivingBox(OperatorActivity[] operatoractiveitys)
 	{
 		//			移除所有活动
-		foreach (Transform items in activeParent)
-		{
-			GameObject.DestroyImmediate(items.gameObject);
-		}
+		TransformKit.destroyImmediateChilds(activeParent);
 		if (operatoractiveitys.Length > 0)
 		{
 			for (int i = 0; i < operatoractiveitys.Length; i++)
@@ -449,10 +454,7 @@ public class WindowActiving : NGUI_windowBase, ActionListener, ChangeListener
 	public void ShowActivingGeneralBox(ActivityDate[] operatoractiveitys)
 	{
 		//			移除所有活动
-		foreach (Transform items in generalContent.transform)
-		{
-			GameObject.DestroyImmediate(items.gameObject);
-		}
+		TransformKit.destroyImmediateChilds(generalContent.transform);
 		if (operatoractiveitys.Length > 0)
 		{
 			for (int i = 0; i < operatoractiveitys.Length; i++)
@@ -474,10 +476,7 @@ public class WindowActiving : NGUI_windowBase, ActionListener, ChangeListener
 	public void ShowSevenDayActivGeneralBox(OperatorActivity[] operatoractiveitys)
 	{
 		//			移除所有活动
-		foreach (Transform items in sevenDayContent.transform)
-		{
-			GameObject.DestroyImmediate(items.gameObject);
-		}
+		TransformKit.destroyImmediateChilds(sevenDayContent.transform);
 		if (operatoractiveitys.Length > 0)
 		{
 			for (int i = 0; i < operatoractiveitys.Length; i++)
@@ -675,10 +674,7 @@ public class WindowAllocation : NGUI_windowBase, ActionListener, ChangeListener 
     public void ShowAllocationMsg(Prop[] operatoractiveitys, int[] num)
     {
         //			移除所有活动
-        foreach (Transform items in activeParent)
-        {
-            GameObject.DestroyImmediate(items.gameObject);
-        }
+        TransformKit.destroyImmediateChilds(activeParent);
         bool ischairman = false;
         Union union = Player.self.getManorBases().getUnion();
         // Only the chairman or a vice chairman gets the allocate controls on each row.
