@@ -228,8 +228,8 @@ public class WindowAlloctionMember :NGUI_windowBase,ActionListener,ChangeListene
     {
         // Rows are removed with DestroyImmediate so the UITable does not count them when it
         // repositions below.
-        foreach (Transform child in allSelectRoot)
-            GameObject.DestroyImmediate(child.gameObject);
+        for (int c = allSelectRoot.childCount - 1; c >= 0; c--)
+            GameObject.DestroyImmediate(allSelectRoot.GetChild(c).gameObject);
         allSelectRoot.gameObject.SetActive(true);
         if (members.Length > 0)
         {
