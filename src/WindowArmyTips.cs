@@ -166,6 +166,8 @@ public class WindowArmyTips : NGUI_windowBase, TimerListener
 				slider.sliderValue = pg;
 				labels[3].text = DateKit.toString(restTime);
 				
+				labels[2].gameObject.SetActive(true);
+				labels[3].gameObject.SetActive(true);
 				for (int i = 4; i < labels.Length; i++)
 					labels[i].gameObject.SetActive(false);
 				
@@ -181,7 +183,7 @@ public class WindowArmyTips : NGUI_windowBase, TimerListener
 			{
 			    // The rows stop at the first missing label slot, which caps the shown troop types
 			    // at the size of nameLabels.
-			    if (nameLabels[i] == null)
+			    if (i >= nameLabels.Length || nameLabels[i] == null)
 			    {
 			        return;
 			    }
