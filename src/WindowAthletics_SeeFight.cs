@@ -265,8 +265,8 @@ public class WindowAthletics_SeeFight : NGUI_windowBase ,ActionListener
 				ico_ZhanLiPin[i].gameObject.SetActive(false);
 			}
 		}
-		// props keeps its old value when there is no award, so a record without an award can show
-		// the loot of the one shown before it.
+		// props is cleared when there is no award, so a record without an award shows no loot.
+		props = null;
 		if (pillageLogMail.getAward()!= null)
 		{
 			props = pillageLogMail.getAward().getProps();
