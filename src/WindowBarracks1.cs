@@ -506,8 +506,10 @@ public class WindowBarracks1 : NGUI_windowBase, ActionListener, ChangeListener, 
 		else if (source == QueueTaskManager.queueTaskManager && type == QueueTaskManager.BUILD_CHANGE)
 		{
 			// A build queue change restarts the upgrade view. update refetches the task, and the
-			// tick is only re-added when an upgrade is started.
+			// tick is re-added here and stops again when no upgrade is running.
 			TimerCenter.timerCenter.removeEvent(timeEvent);
+			timeEvent = new TimerEvent(this, "timer", 1000L);
+			TimerCenter.timerCenter.addEvent(timeEvent);
 			update();
 		}
 	}
@@ -661,9 +663,12 @@ public class WindowBarracks1 : NGUI_windowBase, ActionListener, ChangeListener, 
 			NGUIPosition.ContinueGuide(tuts);
 			int buildType = Build.getBuildType(mode);
 			int fixedIndex = this.fixedIndex;
-			// The recruit cost is deducted locally using numNeed and openSoSid as they are now.
-			// These must still match the sent request.
-			mode.decrRecruitCost(buildType, fixedIndex, Player.self.getManorBases(), openSoSid, numNeed, Player.self);
+			// The recruit cost is deducted locally on success using numNeed and openSoSid as they
+			// are now. These must still match the sent request.
+			if (num == 0)
+			{
+				mode.decrRecruitCost(buildType, fixedIndex, Player.self.getManorBases(), openSoSid, numNeed, Player.self);
+			}
 			Build build = Player.self.getManorBases().getBuild(buildType, fixedIndex);
 			if (build != null && build is Barracks)
 			{
@@ -1169,6 +1174,10 @@ public class WindowBarracks1 : NGUI_windowBase, ActionListener, ChangeListener, 
 	private void escUpBuild_Yes()
 	{
 		getNewBuildMSG();
+		if (levelUpTask == null)
+		{
+			return;
+		}
 		ByteBuffer byteBuffer = new ByteBuffer();
 		byteBuffer.writeByte(QueueAccessPortDef.REMOVE_TASK);
 		byteBuffer.writeBoolean(false);
