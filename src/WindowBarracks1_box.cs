@@ -436,6 +436,7 @@ public class WindowBarracks1_box : MonoBehaviour,TimerListener{
 			}
 			
 			WindowTrainingCamp wind = (WindowTrainingCamp)window;
+			needNum = 1;
 			/**
 			 * 默认显示1个
 			 */
@@ -540,6 +541,7 @@ public class WindowBarracks1_box : MonoBehaviour,TimerListener{
 			maxReNum = barracks.getMaxNumsByLevel(Player.self.getManorBases(), soldier.getSid());
 			
 			WindowBarracks1 wind = (WindowBarracks1)window;
+			needNum = 1;
 			wind.numNeed = 1;
 			allNum.text = wind.numNeed.ToString();
 			
