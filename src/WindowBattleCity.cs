@@ -35,18 +35,17 @@ public class WindowBattleCity : NGUI_windowBase, ActionListener
 	{
 		string s = (string)actionEvent.action;
 		if (s == "getBattleCityInfo") {
+			// The loading indicator is closed whether the request succeeds or fails.
+			WindowLoadingManager.CloseLoading ();
 			if (actionEvent.isOK ()) {
-				// The loading indicator is closed only on success; on failure it stays open and
-				// only a log is written.
-				WindowLoadingManager.CloseLoading ();
 				ByteBuffer buf = (ByteBuffer)actionEvent.parameter;
 				// The reply holds a count byte, then for each entry a presence flag and, if
 				// present, a short type, the sample data and an unsigned-byte state.
 				int num = buf.readByte ();
 				_castleBases = new CastleBases[num];
 				for (int i=0; i<num; i++) {
-					// Entries whose flag is false stay null in the array, and setData then fails
-					// on them.
+					// Entries whose flag is false stay null in the array, and setData hides
+					// their slots.
 					if (buf.readBoolean ()) {
 						int type = buf.readShort ();
 						CastleBases cases = Bases.factory.newSample (type) as CastleBases;
@@ -77,7 +76,10 @@ public class WindowBattleCity : NGUI_windowBase, ActionListener
 	{
 		setLength (data.Length);
 		for (int i=0; i<data.Length; i++) {
-			
+			if (data [i] == null) {
+				grids [i].SetActive (false);
+				continue;
+			}
 			string s = data [i].getStyle ();
 			// Level 2 and level 3 castle build styles map onto their icon sprite names; other
 			// styles are used as sprite names unchanged.
