@@ -119,8 +119,7 @@ public class WindowBattleCityFight: NGUI_windowBase, ActionListener, TimerListen
 	private void getStart()
 	{
 		getBattleInfo();
-		// Polls every 1000 ms; each poll opens the loading overlay, which only a successful reply
-		// closes.
+		// Polls every 1000 ms; each poll opens the loading overlay, which its reply closes.
 		_timeEvent = new global::TimerEvent (this, "getBattleInfo", 1000);
 		TimerCenter.timerCenter.addEvent (_timeEvent);
 	}
@@ -160,6 +159,7 @@ public class WindowBattleCityFight: NGUI_windowBase, ActionListener, TimerListen
 			}
 			else
 			{
+				WindowLoadingManager.CloseLoading ();
 				DataAccessException e = actionEvent.parameter as DataAccessException;
 				Log.error("getBattleInfo is error,message=" + e.Message, e);
 				Tips.show(e.Message);
@@ -357,22 +357,30 @@ public class WindowBattleCityFight: NGUI_windowBase, ActionListener, TimerListen
 		descLabels[0].text = descsString[0] + gotoDefendNums;
 		descLabels[1].text = descsString[1] + gotoAttackNums;
 		int maxNum = Mathf.Max(attackNum + attackingNum, defendNum + defendingNum);
-		// The first rows pair the fighters one to one and need the defending arrays to be at least
-		// as long as the attacking ones.
+		// The first rows pair the fighters one to one; a defending side that runs out continues
+		// with its queue.
 		for(int i = 0; i < attackingNum; i++)
 		{
 			string attackName = string.Empty, defendName = string.Empty;
 			int attackPower = 0 , defendPower = 0;
 			attackName = attackingNames[i];
 			attackPower = attackingPowers[i];
-			defendName = defendingNames[i];
-			defendPower = defendingPowers[i];
+			if(i < defendingNum)
+			{
+				defendName = defendingNames[i];
+				defendPower = defendingPowers[i];
+			}
+			else if(i < defendingNum + defendNum)
+			{
+				defendName = defendNames[i-defendingNum];
+				defendPower = defendPowers[i-defendingNum];
+			}
 			WindowBattleCityItem item = getBattleCityItem().GetComponent<WindowBattleCityItem>();
 			item.setPlayers(attackName, attackPower, defendName, defendPower, UILabelColor.RED, i);
 			item.gameObject.SetActive(true);
 		}
 		// The later rows fill each side from its queue, and a side left blank once its list runs
-		// out; both queues are indexed from attackingNum.
+		// out; each queue is indexed from its own side's fighting count.
 		for(int i = attackingNum; i < maxNum; i++)
 		{
 			string attackName = string.Empty, defendName = string.Empty;
@@ -382,10 +390,15 @@ public class WindowBattleCityFight: NGUI_windowBase, ActionListener, TimerListen
 				attackName = attackNames[i-attackingNum];
 				attackPower = attackPowers[i-attackingNum];
 			}
-			if(i < defendingNum + defendNum)
+			if(i < defendingNum)
 			{
-				defendName = defendNames[i-attackingNum];
-				defendPower = defendPowers[i-attackingNum];
+				defendName = defendingNames[i];
+				defendPower = defendingPowers[i];
+			}
+			else if(i < defendingNum + defendNum)
+			{
+				defendName = defendNames[i-defendingNum];
+				defendPower = defendPowers[i-defendingNum];
 			}
 			WindowBattleCityItem item = getBattleCityItem().GetComponent<WindowBattleCityItem>();
 			item.setPlayers(attackName, attackPower, defendName, defendPower, UILabelColor.BODYLABEL, i);

@@ -954,6 +954,24 @@ public class UnionTests
 		}
 	}
 
+	// Two fighting attackers against one fighting defender: the second row takes the first queued defender.
+	[Fact]
+	public void castleBattleRowsPairMoreAttackersThanDefenders()
+	{
+		using (TestGame game = new TestGame(inUnion() + castleView(0) +
+			"reply 1022 3\nzip\nbool true\nshort 2\nutf Ann\nint 100\nutf Bob\nint 150\nshort 0\nbool false\nshort 1\nutf Dan\nint 200\nshort 1\nutf Eve\nint 250\nshort 0\nshort 2\nint 1765000000\nshort 0\nend\n")) {
+			game.toCity();
+			WindowBattleCityInfo info = openCastle(game);
+			info.change(info, (int)PlayEnum.WINDOW_BATTLE_CITY_FIGHT);
+			WindowBattleCityFight fight = TestGame.window<WindowBattleCityFight>("WindowBattleCityFight");
+			game.runUntil(() => fight.grid.GetComponentsInChildren<WindowBattleCityItem>().Length == 2);
+			WindowBattleCityItem[] rows = fight.grid.GetComponentsInChildren<WindowBattleCityItem>();
+			Assert.Contains("Bob", rows[1].leftLabel.text);
+			Assert.Contains("Eve", rows[1].rightLabel.text);
+			clean();
+		}
+	}
+
 	// J87: the battle's parties list the unions on each side; a union already in the battle may send help (march in state 4).
 	[Fact]
 	public void castleBattlePartiesAndAssist()
