@@ -112,6 +112,7 @@ public class WindowBattleCityInfo : NGUI_windowBase, ActionListener, TimerListen
 			}
 			else
 			{
+				WindowLoadingManager.CloseLoading();
 				DataAccessException e = actionEvent.parameter as DataAccessException;
 				Log.error("getBattleCityInfoMore is error,message=" + e.Message, e);
 			}
