@@ -64,9 +64,9 @@ public class WindowBattleEnd_Win :NGUI_windowBase , ActionListener
 		if(_award == null) return;
 		// Old reward cells are cleared before rebuilding, since update runs again each time award
 		// is set.
-		foreach(Transform child in awardContainer.transform)
+		for(int i = awardContainer.transform.childCount - 1; i >= 0; i--)
 		{
-			DestroyImmediate(child.gameObject);
+			DestroyImmediate(awardContainer.transform.GetChild(i).gameObject);
 		}
 		
 		int count = 0;
@@ -292,6 +292,7 @@ public class WindowBattleEnd_Win :NGUI_windowBase , ActionListener
 			}
 			else {
 
+				WindowLoadingManager.CloseLoading();
 				DataAccessException e = actionEvent.parameter as DataAccessException;
 				Log.error ("saveSystemSetting error" + e.Message, e);
 				Alert.show("@alert",e.Message);
