@@ -31,6 +31,7 @@ public class WindowBattleRank : NGUI_windowBase, ActionListener, ChangeListener
 	
     List<CastleKillRanking> FightRanks = new List<CastleKillRanking>();
     List<BossRanking> bossRanks = new List<BossRanking>();
+    private bool bossSelfPresent = false;
     List<ArenaRanking> arenaRanks = new List<ArenaRanking>();
     public override void init()
     {
@@ -217,6 +218,7 @@ public class WindowBattleRank : NGUI_windowBase, ActionListener, ChangeListener
                 // Each boss entry is preceded by a boolean; when it is false no entry bytes
                 // follow, so the next read is the count or the next flag.
                 bool haveData = bytBuf.readBoolean();
+                bossSelfPresent = haveData;
                 if (haveData)
                 {
                     bossRanking.bytesRead(bytBuf);
@@ -242,8 +244,8 @@ public class WindowBattleRank : NGUI_windowBase, ActionListener, ChangeListener
                     }
                 }
 
-                // When the player's entry is skipped, the first ranked entry becomes index 0 and
-                // is drawn as the "000000" top row.
+                // When the player's entry is skipped, the first ranked entry is drawn as a ranked
+                // row rather than the "000000" top row.
                 ShowBossRankTops(bossRanks);
 
             }
@@ -385,7 +387,7 @@ public class WindowBattleRank : NGUI_windowBase, ActionListener, ChangeListener
 
                 //将预制图体的顺序了为0000  x1...n 
 
-                if (i == 0)
+                if (i == 0 && bossSelfPresent)
                 {
                     gameObject.transform.name = "000000";
                     string ranking = string.Empty;
