@@ -362,6 +362,13 @@ public class WindowBattleSoldier : NGUI_windowBase {
             if (cheackOver())
             {
                 Log.debug("fightover!");
+                if (battleWindow != null)
+                {
+                    for (int i = 0; i < 12; i++)
+                    {
+                        battleWindow.lifePos[i].transform.parent = battleWindow.gameObject.transform;
+                    }
+                }
                 SceneManager.instance.getScene().change(this, 7, null, null, null);
             }
             else
