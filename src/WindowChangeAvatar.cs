@@ -106,6 +106,7 @@ public class WindowChangeAvatar : NGUI_windowBase, ActionListener
             else
             {
               
+                WindowLoadingManager.CloseLoading();
                 DataAccessException exception1 = actionEvent.parameter as DataAccessException;
                 Log.error("saveSystemSetting error" + exception1.Message, exception1);
                 Alert.show("@alert", exception1.Message);
