@@ -654,6 +654,7 @@ public class WindowChat1 : NGUI_windowBase, ActionListener
 				num3 = StoragePrivateMessage.Count - 1;
 				while (num3 >= 0)
 				{
+					type = 0;
 					if (isAscending)
 					{
 						num = StoragePrivateMessage.Count - 1 - num3;
