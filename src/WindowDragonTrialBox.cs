@@ -32,6 +32,7 @@ public class WindowDragonTrialBox : MonoBehaviour
 			icon.spriteName = longMonster.getStyle();
 			button.data=longMonster;
 			button.GetComponent<UIButton>().isEnabled=true;
+			button.enabled=true;
 		}
 
 		name.text = ColorKit.setLabelColor (longMonster.getName (), longMonster.getQuality ());
