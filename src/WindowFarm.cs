@@ -192,6 +192,8 @@ public class WindowFarm : NGUI_windowBase, ActionListener, ChangeListener, Timer
         else if (source == QueueTaskManager.queueTaskManager && type == QueueTaskManager.BUILD_CHANGE)
         {
             TimerCenter.timerCenter.removeEvent(timeEvent);
+            timeEvent = new TimerEvent(this, "timer", 1000);
+            TimerCenter.timerCenter.addEvent(timeEvent);
             update();
         }
     }
@@ -447,7 +449,11 @@ public class WindowFarm : NGUI_windowBase, ActionListener, ChangeListener, Timer
     private void escUpBuild_Yes()
     {
         getNewBuildMSG();
-        // levelUpTask is dereferenced without the null check that speed up has.
+        // levelUpTask is checked for null as in speed up.
+        if (levelUpTask == null)
+        {
+            return;
+        }
         ByteBuffer bytes = new ByteBuffer();
         bytes.writeByte(QueueAccessPortDef.REMOVE_TASK);
         bytes.writeBoolean(false);

@@ -270,6 +270,22 @@ public class CityTests
 		}
 	}
 
+	// The farm's countdown runs on after another building's task ends and the build queue is flushed.
+	[Fact]
+	public void upgradeCountdownOutlivesAQueueFlush()
+	{
+		string farmTask = "byte 1\nint 601\nshort 8\nbyte 2\nbyte 0\nint 1765000600\n";
+		string hallTask = "byte 1\nint 701\nshort 1\nbyte 1\nbyte 0\nint 1765000000\n";
+		using (TestGame game = new TestGame(bookWith("reply 1009 6\nbyte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 1\n" + farmTask + "byte 0\n", 2))) {
+			game.answer("reply 1002 4\nbyte 0\nbyte 0\nbyte 2\n" + farmTask + hallTask + "byte 0\n");
+			WindowFarm farm = openFarm(game);
+			farm.change(null, 55);
+			game.runUntil(() => game.server.Requests.Any(r => r.Port == 1009 && r.Sub == 6) && Player.self.getManorBases().getBuildQueue().getTask(701) == null);
+			string left = farm.labelUpTime.text;
+			game.runUntil(() => farm.labelUpTime.text != left, 3);
+		}
+	}
+
 	// J09 in the city: the hall's window (city slot 0) upgrades the hall through the same 1002/4.
 	[Fact]
 	public void upgradeHallInTheCity()
