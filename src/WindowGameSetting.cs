@@ -113,7 +113,7 @@ public class WindowGameSetting : NGUI_windowBase, ActionListener
             }
             else
             {
-
+                WindowLoadingManager.CloseLoading();
                 DataAccessException exception1 = actionEvent.parameter as DataAccessException;
                 Log.error("saveSystemSetting error" + exception1.Message, exception1);
                 Alert.show("@alert", exception1.Message);
