@@ -229,6 +229,8 @@ public class WindowIron : NGUI_windowBase ,ActionListener, ChangeListener, Timer
 	
 		else if (source == QueueTaskManager.queueTaskManager && type == QueueTaskManager.BUILD_CHANGE) {
 			TimerCenter.timerCenter.removeEvent (timeEvent);
+			timeEvent = new TimerEvent (this, "timer", 1000);
+			TimerCenter.timerCenter.addEvent (timeEvent);
 			this.update();
 		}
 	}
@@ -486,6 +488,9 @@ public class WindowIron : NGUI_windowBase ,ActionListener, ChangeListener, Timer
 	private void escUpBuild_Yes ()
 	{
 		getNewBuildMSG ();
+		if (this.levelUpTask == null) {
+			return;
+		}
 		ByteBuffer buff = new ByteBuffer ();
 		buff.writeByte (QueueAccessPortDef.REMOVE_TASK);
 		buff.writeBoolean (false);
