@@ -116,9 +116,9 @@ public class WindowLoadingManager : ChangeListener, TimerListener
 					Alert.show("@error", DataAccessHandler.err3, YesFun, "@ok");
 				}
 
-				// CUR_RECEIVE_TIME is read again on the next tick, so this line alone does not
-				// stop the timeout from repeating; it holds the window for the alert.
-				CUR_RECEIVE_TIME = LAST_SEND_TIME;
+				// Restarting the clock here makes the timeout wait another OUT_TIME seconds
+				// before it can fire again; the window stays open for the alert.
+				LAST_SEND_TIME = CUR_RECEIVE_TIME;
 			}	
 		}
 		else
@@ -143,7 +143,7 @@ public class WindowLoadingManager : ChangeListener, TimerListener
 		isOpen = false;
 		LoginManager.instance.dispose();
 		TcpManager.instance.Dispose();
-		TcpManager.connect.Dispose();
+		if (TcpManager.connect != null) TcpManager.connect.Dispose();
 		LoginManager.instance.reLogin();
 		WindowManager.closeWindow("WindowLoading",true);
 	}
