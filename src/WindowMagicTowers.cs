@@ -35,7 +35,7 @@ public class WindowMagicTowers : NGUI_windowBase, ActionListener {
 			ByteBuffer bb = new ByteBuffer();  
 			bb.writeByte(12);
 			bb.writeShort(level);
-			ActionEvent handle = new ActionEvent(this, "");
+			ActionEvent handle = new ActionEvent(this, "showhelpMessage");
 			DataAccessHandler.instance.access(TcpManager.connect, 1033, bb, handle);
 			 
 	} 
