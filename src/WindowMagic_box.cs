@@ -34,6 +34,10 @@ public class WindowMagic_box : MonoBehaviour,TimerListener
 		manaTask = isUping();
 		if(manaTask != null)
 		{
+			if(timeEvent != null)
+			{
+				TimerCenter.timerCenter.removeEvent(timeEvent);
+			}
 			timeEvent = new TimerEvent(this, "timer",1000);
 			TimerCenter.timerCenter.addEvent(timeEvent);
 			labelBarTime.gameObject.SetActive(true);
