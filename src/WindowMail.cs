@@ -505,9 +505,13 @@ public class WindowMail  : NGUI_windowBase
 		labelNewMailNum.text = newState.ToString();
 		labelAllMailNum.text = allMail.ToString();
 		// An empty page or an empty mailbox changes only the two count labels and leaves the list
-		// and rows as they are.
+		// as it is. Its rows are destroyed, because initGetMail rebuilds one row per list entry.
 		if(num == 0 ||allMail == 0)
 		{
+			foreach (Transform cell in contentGetMail.transform)
+			{
+				Destroy(cell.gameObject);
+			}
 			return ;
 		}
 		Mail mail = null;
@@ -560,6 +564,10 @@ public class WindowMail  : NGUI_windowBase
 		labelAllLogMailNum.text = allMail.ToString();
 		if(num == 0 ||allMail == 0)
 		{
+			foreach (Transform cell in contentGetLogMail.transform)
+			{
+				Destroy(cell.gameObject);
+			}
 			return ;
 		}
 		Mail mail = null;
