@@ -175,7 +175,7 @@ public class WindowManager
     {
         if (obj == null)
         {
-            yield return 0;
+            isPopPosition = isPopScale = false;
         }
         Vector3 From = Vector3.zero;
         if (isPopPosition)
@@ -495,7 +495,7 @@ public class WindowManager
 
         // The index is clamped to the last slot of the shortened list, so a large depth puts the
         // child just before the last window.
-        depth = depth >= windowList.Count ? windowList.Count - 1 : depth;
+        depth = depth >= windowList.Count ? Mathf.Max(windowList.Count - 1, 0) : depth;
         windowList.Insert(depth, child);
 
 
