@@ -74,8 +74,8 @@ public class WindowMeritorious: NGUI_windowBase, ActionListener,ChangeListener
 	/// </summary>
 	public void ShowMeritoriousBox (int[] buyMaxs)
 	{
-		foreach (Transform var in packgeContentRoot) {
-			GameObject.DestroyImmediate (var.gameObject);
+		for (int c = packgeContentRoot.childCount - 1; c >= 0; c--) {
+			GameObject.DestroyImmediate (packgeContentRoot.GetChild (c).gameObject);
 		}
 		packgeContentRoot.gameObject.SetActive (true);
 		if (StoreAllGoods.Length > 0) {
