@@ -212,10 +212,10 @@ public class WindowMissionInfo : NGUI_windowBase {
 		if( missionInfo != null ) {
 			_starLevel = missionInfo.getStarLevel();
 			
-			// Star i gets sprite "38" only when i is above the star level, so level 0 still gives
-			// star 0 sprite "37".
+			// Star i gets sprite "38" when i is at or above the star level, so level 0 gives
+			// no star sprite "37".
 			for( int i = 0; i < 3; i++ ) {
-				if( _starLevel < i ) {
+				if( _starLevel <= i ) {
 					stars[i].spriteName = "38";
 				} else {
 					stars[i].spriteName = "37";
