@@ -204,9 +204,11 @@ public class WindowMoney : NGUI_windowBase, ActionListener, ChangeListener, Time
         }
         else if (source == QueueTaskManager.queueTaskManager && type == QueueTaskManager.BUILD_CHANGE)
         {
-            // The tick is removed before update because a fresh update may find no task and would
-            // otherwise leave it running.
+            // The tick is replaced before update; a fresh update removes it again if no task is
+            // running.
             TimerCenter.timerCenter.removeEvent(timeEvent);
+            timeEvent = new TimerEvent(this, "timer", 1000L);
+            TimerCenter.timerCenter.addEvent(timeEvent);
             update();
         }
     }
