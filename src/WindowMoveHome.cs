@@ -30,7 +30,7 @@ public class WindowMoveHome : NGUI_windowBase, ActionListener {
     /// </summary>
     public static int movePropSid;
     /// <summary>
-    /// Gold price shown and charged for a gold move; the affordability check in buyPropAndMove uses
+    /// Gold price shown for a gold move; the affordability check and the charge for a gold move use
     /// moveHouseNeed instead.
     /// </summary>
     public static int moveNeed;
@@ -158,8 +158,8 @@ public class WindowMoveHome : NGUI_windowBase, ActionListener {
                 WindowWorldBackGround windswBackground = (WindowWorldBackGround)WindowManager.getWindow("WindowWorldBackGround");
                 Player.self.getManorBases().setX(clickXYPosition.x);
                 Player.self.getManorBases().setY(clickXYPosition.y);
-                // Takes off moveNeed, not the moveHouseNeed amount checked before sending.
-                Player.self.decrGold(moveNeed);
+                // Takes off the moveHouseNeed amount checked before sending.
+                Player.self.decrGold(moveHouseNeed);
                 Player.self.incrMoveBasesNum();
                 WindowManager.closeWindow("WindowMoveHome", true);
                 windswBackground.requestData();

@@ -718,7 +718,7 @@ end
 			Assert.Equal(new[] { 104, 100 }, ints(game.server.Requests.Last(r => r.Port == 1002 && r.Sub == 22).Body, 1, 2));
 			Assert.Equal(104, Player.self.getManorBases().getX());
 			Assert.Equal(100, Player.self.getManorBases().getY());
-			Assert.Equal(450, Player.self.getGold());
+			Assert.Equal(460, Player.self.getGold());
 			game.runUntil(() => game.server.Requests.Count(r => r.Port == 1002 && r.Sub == 1) > asked);
 		}
 	}
