@@ -208,8 +208,10 @@ public class WindowOffice : NGUI_windowBase, ActionListener, ChangeListener, Tim
         }
         else if (source == QueueTaskManager.queueTaskManager && type == QueueTaskManager.BUILD_CHANGE)
         {
-            // Tick removed before refreshing so it is not left running if the task is gone.
+            // Tick restarted before refreshing; the refresh removes it again if the task is gone.
             TimerCenter.timerCenter.removeEvent(timeEvent);
+            timeEvent = new TimerEvent(this, "timer", 1000L);
+            TimerCenter.timerCenter.addEvent(timeEvent);
             update();
         }
     }
