@@ -243,7 +243,7 @@ public class WindowPlayer : NGUI_windowBase
     }
 
     /// <summary>
-    /// Rebuilds the list and finds the building by index only, not sid; returns null when nothing
+    /// Rebuilds the list and finds the building by sid and index; returns null when nothing
     /// matches.
     /// </summary>
     public Build getNewBuild(Build b)
@@ -251,7 +251,7 @@ public class WindowPlayer : NGUI_windowBase
         GetBuildTask();
         foreach (BuildTaskLevel bt in buildTaskNums)
         {
-            if (bt.Buildc.getIndex() == b.getIndex())
+            if (bt.Buildc.getSid() == b.getSid() && bt.Buildc.getIndex() == b.getIndex())
                 return bt.Buildc;
         }
         return null;
