@@ -392,6 +392,13 @@ public class WindowRankTop : NGUI_windowBase, ActionListener, ChangeListener
         UnityEngine.Transform parent = Parents(GroupChannel).transform;
         int TopNumbers = 0;
 
+        // A tab whose grid is already filled keeps its cells; later replies for it are not drawn again.
+        if (ParentsIsChild(GroupChannel))
+        {
+            DestoryRanks();
+            return;
+        }
+
         switch (GroupChannel)
         {
             case FightGroup:
