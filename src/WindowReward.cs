@@ -44,9 +44,9 @@ public class WindowReward : NGUI_windowBase
         }
         // DestroyImmediate is used so the old cells are gone before the new ones are added in the
         // same call.
-        foreach (Transform child in awardContainer.transform)
+        for (int i = awardContainer.transform.childCount - 1; i >= 0; i--)
         {
-            GameObject.DestroyImmediate(child.gameObject);
+            GameObject.DestroyImmediate(awardContainer.transform.GetChild(i).gameObject);
         }
 
         int num = 0;
