@@ -61,9 +61,9 @@ public class WindowRewardOver : NGUI_windowBase
         {
             return;
         }
-        foreach (Transform child in awardContainer.transform)
+        for (int i = awardContainer.transform.childCount - 1; i >= 0; i--)
         {
-            GameObject.DestroyImmediate(child.gameObject);
+            GameObject.DestroyImmediate(awardContainer.transform.GetChild(i).gameObject);
         }
 
         int num = 0;
