@@ -309,10 +309,13 @@ public class WindowScience : NGUI_windowBase, ActionListener, ChangeListener, Ti
         else if (source == QueueTaskManager.queueTaskManager && type == QueueTaskManager.BUILD_CHANGE)
         {
             // The timer is removed before update runs, because update reaches isUpgradeing through
-            // showUI. That call does not add the timer back, so after a building change it keeps
-            // running only if the level-up path adds it again.
+            // showUI. It is added back afterwards while a level-up task exists.
             TimerCenter.timerCenter.removeEvent(this.timeEvent);
             this.update();
+            if (this.levelUpTask != null)
+            {
+                TimerCenter.timerCenter.addEvent(this.timeEvent);
+            }
         }
     }
 
