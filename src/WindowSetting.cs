@@ -292,6 +292,7 @@ public class WindowSetting : NGUI_windowBase , ActionListener
             }
             else
             {
+                WindowLoadingManager.CloseLoading();
                 DataAccessException e = actionEvent.parameter as DataAccessException;
                 Log.error("saveSystemSetting error" + e.Message, e);
                 Alert.show("@alert", e.Message);
@@ -313,6 +314,7 @@ public class WindowSetting : NGUI_windowBase , ActionListener
 			}
 			else
 			{
+				WindowLoadingManager.CloseLoading();
 				DataAccessException e = actionEvent.parameter as DataAccessException;
 				Log.error("saveSystemSetting error" + e.Message, e);
 				Alert.show("@alert", e.Message);
