@@ -104,8 +104,7 @@ _window = WindowManager.getWindow("WindowGoods");
 		showGameObject[1].SetActive (true);
 		StoreAllGoods = GameDataPort.Instance.StoreAllGoods;
 		allDietScroller.initScroll (new CallBackGI (refereshData), StoreAllGoods.Length);
-		// Sorting runs after the scroll is set up and appends to the category lists, so each call
-		// adds duplicates unless the lists are cleared first.
+		// Sorting runs after the scroll is set up and refills the category lists.
 		ShowStoreGoods ();
 	}
 
@@ -189,6 +188,9 @@ _window = WindowManager.getWindow("WindowGoods");
 		// An empty goods array leaves initGoodNum and the three category lists untouched.
 		if (StoreAllGoods.Length > 0) {
 			initGoodNum = StoreAllGoods.Length;
+			addGoods.Clear ();
+			treasureGoods.Clear ();
+			otherGoods.Clear ();
 			for (int i = 0; i < StoreAllGoods.Length; i++) {
 
 				propDef = (Prop)Prop.factory.newSample (StoreAllGoods [i].goodssId);
