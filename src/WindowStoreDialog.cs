@@ -469,9 +469,9 @@ public class WindowStoreDialog : NGUI_windowBase,ActionListener
                     curNum = val;
                 }
                 input.text = curNum.ToString();
-                // Unlike the buttons, this divides by prop.getNums() before multiplying, using
-                // integer division. Example: price 10, nums 3, qty 2 gives 6, not 20.
-                sNumMoney.text = (singelprice / prop.getNums() * curNum).ToString();
+                // Same total as the buttons: unit price times quantity.
+                // Example: price 10, qty 2 gives 20.
+                sNumMoney.text = (singelprice * curNum).ToString();
                 setSliderValue();
             }
             catch
