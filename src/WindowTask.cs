@@ -445,9 +445,18 @@ public class WindowTask : NGUI_windowBase,ActionListener
 		{
 			WindowLoadingManager.CloseLoading();
 			
-			ByteBuffer data = actionEvent.parameter as ByteBuffer;
-			Player.self.getManorBases().bytesReadTask(data);
-			InitData(true);
+			if(actionEvent.isOK())
+			{
+				ByteBuffer data = actionEvent.parameter as ByteBuffer;
+				Player.self.getManorBases().bytesReadTask(data);
+				InitData(true);
+			}
+			else
+			{
+				DataAccessException e = actionEvent.parameter as DataAccessException;
+				Log.error("getMainTask is error,message="+e.Message,e);
+				Alert.show("@error",e.Message);
+			}
 		}
 		
 		if(action == "mainTask")
@@ -515,10 +524,7 @@ public class WindowTask : NGUI_windowBase,ActionListener
 			}
 			else
 			{
-				// After a failure the daily tasks are requested again so the list matches the
-				// server.
-				GetDailyDate();
-
+				// A failed fetch is reported and not sent again from here.
 				DataAccessException ex = actionEvent.parameter as DataAccessException;
 				Log.error("type_getTask is error,message="+ex.Message,ex);
 				Alert.show("@error",ex.Message);
