@@ -181,6 +181,7 @@ public class WindowTavern : NGUI_windowBase,ActionListener
         changDice(r1, r2, r3);
         isLoading = true;
         time = 0;
+        datas = null;
         ActionEvent e = new ActionEvent(this, "getDice");
         AngleManager.getDice(e);
     }
