@@ -133,6 +133,10 @@ public class WindowTrainingCamp : NGUI_windowBase, ActionListener, TimerListener
         BuildQueue bq = Player.self.getManorBases().getBuildQueue();
         bluTask = bq.getTypeTask(camp.getSid(), Build.getBuildType(camp.getSid()), camp.getIndex(),
             QueueTask.TaskTypeEnum.BUILD_LEVELUP_TYPE) as BuildLevelUpTask;
+        if (bluTask == null)
+        {
+            return;
+        }
 
         ByteBuffer odds = new ByteBuffer();
         // Queue request layout: op byte, a flag (false here, meaning the build queue), then the
