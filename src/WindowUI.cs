@@ -40,6 +40,7 @@ public class WindowUI : NGUI_windowBase,ActionListener ,TimerListener{
 
 	private int _index;
 	private TimerEvent _timeEvent;
+	private TimerEvent _vipTimeEvent;
 
 	public NewStateItem newMailNum;
 	public NewStateItem newTaskNum;
@@ -133,8 +134,8 @@ public class WindowUI : NGUI_windowBase,ActionListener ,TimerListener{
 		updateVipTime();
 		// The VIP timer ticks every second. It is registered even when no countdown is active and
 		// removes itself on the first tick.
-		_timeEvent = new TimerEvent(this, "updateVipTime", 1000);
-		TimerCenter.timerCenter.addEvent(_timeEvent);
+		_vipTimeEvent = new TimerEvent(this, "updateVipTime", 1000);
+		TimerCenter.timerCenter.addEvent(_vipTimeEvent);
 	}
 
 	public void setvipEndTime (int vipEndTime){
@@ -320,8 +321,8 @@ public class WindowUI : NGUI_windowBase,ActionListener ,TimerListener{
 						vipEndTime = timeServer.getEndTime();
 					}
 					updateVipTime();
-					_timeEvent = new TimerEvent(this, "updateVipTime", 1000);
-					TimerCenter.timerCenter.addEvent(_timeEvent);
+					_vipTimeEvent = new TimerEvent(this, "updateVipTime", 1000);
+					TimerCenter.timerCenter.addEvent(_vipTimeEvent);
 				}
 				vipSprite.spriteName = "icon_ui_VIP" + "" + Player.self.getVipLevel ().ToString ();
 			}else if(Player.self.getVipLevel() == oldvip &&  Player.self.getReallyVipLevel() > 0 && vipEndTime > 0){
@@ -618,6 +619,9 @@ public class WindowUI : NGUI_windowBase,ActionListener ,TimerListener{
 		if (PlayerPort.instance != null) {
 			PlayerPort.instance.removeListener(this);
 		}
+		if (_vipTimeEvent != null) {
+			TimerCenter.timerCenter.removeEvent(_vipTimeEvent);
+		}
 	}
 	/// <summary>
 	/// This counts display width: a character that encodes to more than one byte in the system
@@ -724,6 +728,7 @@ public class WindowUI : NGUI_windowBase,ActionListener ,TimerListener{
 		}
 		else if(action == "addRecordMessage"){
 			if(actionEvent.isOK()){
+				LocationXY locatxy = this.locatxy;
 				this.locatxy = new LocationXY();
 				ByteBuffer bb = actionEvent.parameter as ByteBuffer;
 				int type = bb.readUnsignedByte();
