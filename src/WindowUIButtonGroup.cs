@@ -74,9 +74,6 @@ public class WindowUIButtonGroup : MonoBehaviour, ActionListener ,TimerListener{
 		}else{
 			if(showLists.Contains(showObject)){
 				showLists.RemoveAt(showLists.IndexOf(showObject));
-				// List<GameObject>.Sort uses the default comparer. GameObject does not implement
-				// IComparable, so this throws once two or more items remain.
-				showLists.Sort();
 			}else{
 				return;
 			}			
