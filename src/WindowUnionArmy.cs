@@ -213,6 +213,7 @@ public class WindowUnionArmy : NGUI_windowBase, ActionListener,TimerListener
         // The count label is reset to 0 before the early returns, so an empty or missing queue
         // shows 0 and not a stale count.
         TransformKit.destroyChilds(rightContent);
+        taskItems = null;
         curArmy.text = Translator.trans("WIndowUnionArmy_armyTask", "0", Player.self.getManorBases().getUnion().getMaxArmyNum().ToString());
         if (armyQueue == null)
         {
@@ -223,8 +224,8 @@ public class WindowUnionArmy : NGUI_windowBase, ActionListener,TimerListener
         {
             return;
         }
-        // taskItems is replaced only when at least one army exists; with an empty queue the old
-        // list, whose rows were just destroyed, stays in use.
+        // taskItems is cleared above with the destroyed rows and rebuilt here only when at least
+        // one army exists; with an empty queue it stays null.
         taskItems = new List<WindowArmyTaskItem>();
         int num = 0;
         for (int i = 0; i < armys.Length; i++)
