@@ -327,6 +327,7 @@ public class WindowUnionArmyFight : NGUI_windowBase, ActionListener,TimerListene
 	private void showRightGroup()
 	{
 		TransformKit.destroyChilds(rightContent);
+		taskItems = new List<WindowArmyTaskItem>();
 		curArmy.text = Translator.trans("WIndowUnionArmy_armyTask", "0", Player.self.getManorBases().getUnion().getMaxArmyNum().ToString());
 		if (armyQueue == null)
 		{
