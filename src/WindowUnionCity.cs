@@ -144,10 +144,13 @@ public class WindowUnionCity : NGUI_windowBase,ActionListener,TimerListener {
       }
 
       listCityBox = new List<WindowUnionCityBox> ();
-      // A server reply can leave null slots in the data, and setData does not check for them.
+      // A server reply can leave null slots in the data; they get no page.
       _pageList = new GameObject[data.Length];
       //生成分页子对象
       for ( int i = 0 ; i < data.Length ; i++ ) {
+         if (data[i] == null) {
+            continue;
+         }
          GameObject Item = ResourceManager.instance.creatGameObject ("scenes/windows/union/WindowUnionCityBox");
          WindowUnionCityBox unionCityBoxView = Item.GetComponent <WindowUnionCityBox>();
          listCityBox.Add(unionCityBoxView);
@@ -203,14 +206,14 @@ public class WindowUnionCity : NGUI_windowBase,ActionListener,TimerListener {
          }
       }
       if (type == 5600) {//左滑
-         for ( int i = 0 ; i < _pageList.Length ; i++ ) {
+         for ( int i = 1 ; i < _pageList.Length ; i++ ) {
             if (_pageList[i - 1] != null) {
                pageContent.SetCenteredObject (_pageList[i - 1]);
             }
          }
       }
       if (type == 5601) {//右滑
-         for ( int i = 0 ; i < _pageList.Length ; i++ ) {
+         for ( int i = 0 ; i < _pageList.Length - 1 ; i++ ) {
             if (_pageList[i + 1] != null) {
                pageContent.SetCenteredObject (_pageList[i + 1]);
             }
@@ -250,7 +253,7 @@ public class WindowUnionCity : NGUI_windowBase,ActionListener,TimerListener {
    /// 获取城池信息
    /// </summary>
    private void getBattleCityInfo () {
-      // The loading overlay is closed only on a successful reply.
+      // The loading overlay is closed when the reply arrives, whether it succeeds or fails.
       WindowLoadingManager.OpenLoading();
       ByteBuffer data = new ByteBuffer ();
       // Subcommand 1 of message 1022 asks for the city list. WindowUnionCityBox uses subcommand 2
@@ -286,6 +289,7 @@ public class WindowUnionCity : NGUI_windowBase,ActionListener,TimerListener {
             setType(0);
             this.update();
          } else {
+            WindowLoadingManager.CloseLoading();
             DataAccessException e = actionEvent.parameter as DataAccessException;
             Log.error("getBattleCityInfo is error,message=" + e.Message , e);
          }
