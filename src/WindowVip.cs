@@ -79,7 +79,7 @@ public class WindowVip : NGUI_windowBase , ActionListener
 	
 	//VIP升级所需要的金币.
 	private void  ShowVipMsg () {
-		// The loading overlay is closed only in the success branch of the reply.
+		// The loading overlay is closed when the reply arrives.
 		WindowLoadingManager.OpenLoading();
 		curvipValue.text = Translator.trans("VipCurVipLabel" , Player.self.getVipLevel().ToString());
 		updateVipNum = (Player.self.getVipLevel()+1).ToString () ;
@@ -113,6 +113,7 @@ public class WindowVip : NGUI_windowBase , ActionListener
 				}
 			}else{
 				DataAccessException e=actionEvent.parameter as DataAccessException;		
+				WindowLoadingManager.CloseLoading();
 				Log.error("Get user info error ,error="+e.Message, e);
 				Alert.show("@error", e.Message);
 			}
