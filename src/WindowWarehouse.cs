@@ -198,6 +198,8 @@ public class WindowWarehouse : NGUI_windowBase,ActionListener,ChangeListener,Tim
 		else if(source==QueueTaskManager.queueTaskManager && type==QueueTaskManager.BUILD_CHANGE){
 			
 			TimerCenter.timerCenter.removeEvent(timeEvent);
+			timeEvent= new TimerEvent(this,"timer",1000);
+			TimerCenter.timerCenter.addEvent(timeEvent);
 			this.update();
 		}
 	}
