@@ -143,6 +143,7 @@ public class WindowWelfare : NGUI_windowBase,ActionListener
             }
             else
             {
+                WindowLoadingManager.CloseLoading();
                 DataAccessException dae=actionEvent.parameter as DataAccessException;
                 Log.error("getRenown is error,message="+dae.Message,dae);
                 Alert.show("@error",dae.Message);
