@@ -205,9 +205,11 @@ public class WindowWood : NGUI_windowBase, ActionListener, ChangeListener, Timer
 		}
 		else if (source == QueueTaskManager.queueTaskManager && type == QueueTaskManager.BUILD_CHANGE)
 		{
-			// The tick is removed before update so the refresh can add or keep it based on the new
-			// state, without a duplicate event.
+			// The tick is replaced before update so the refresh can keep or remove it based on the
+			// new state, without a duplicate event.
 			TimerCenter.timerCenter.removeEvent (this.timeEvent);
+			timeEvent = new TimerEvent(this, "timer", 1000);
+			TimerCenter.timerCenter.addEvent(timeEvent);
 			update ();
 		}
 	}
