@@ -43,6 +43,7 @@ public class WindowWorldBackGround : NGUI_windowBase, ActionListener
 	public GameObject orderGameObject;
 	private int oldTime;
 	private int curTime;
+	private int renderGeneration = 0;
 
 	/*返回中心位置的X坐标*/
 	
@@ -163,6 +164,7 @@ public class WindowWorldBackGround : NGUI_windowBase, ActionListener
 	public override void update ()
 	{
 		base.update();
+		renderGeneration++;
 		clearBuilding();
 		StartCoroutine(renderBuilding());
 	}
@@ -450,6 +452,7 @@ public class WindowWorldBackGround : NGUI_windowBase, ActionListener
 	{
 		// By this point buildVOList holds only bases with no existing view, because clearBuilding
 		// removed the matched ones.
+		int generation = renderGeneration;
 		for (int i=0;i<buildVOList.Count;i++) {
 			GameObject obj = ResourceManager.instance.creatGameObject("scenes/SceneWorld/BasesView");
 			obj.transform.parent = backGround.transform;
@@ -462,6 +465,9 @@ public class WindowWorldBackGround : NGUI_windowBase, ActionListener
 			}
 			// Yielding between creations spreads the instantiation over several frames.
 			yield return new WaitForSeconds(0.0001f);
+			if (generation != renderGeneration) {
+				yield break;
+			}
 		}
 		WindowLoadingManager.CloseLoading();
 	}
