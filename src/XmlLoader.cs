@@ -58,8 +58,18 @@ public class XmlLoader : FileLoader
         {
             doc = new XmlDocument();
             doc.XmlResolver = null;
-            // A LoadXml failure here throws from inside the callback and no ERROR is raised.
-            doc.LoadXml(loader.getWWW().text);
+            // A LoadXml failure here disposes the loader and raises ERROR.
+            try
+            {
+                doc.LoadXml(loader.getWWW().text);
+            }
+            catch (Exception error)
+            {
+                loader.Dispose();
+                ActionEvent errorEvent = new ActionEvent(this, 0, Loader.ERROR, error.Message);
+                call(errorEvent);
+                return;
+            }
             loader.Dispose();
             readFileOK();
         }  
