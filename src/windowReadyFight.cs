@@ -294,6 +294,10 @@ public class windowReadyFight : NGUI_windowBase, ActionListener
 					
 					//这里可以购买1次一体力
 					
+					if( count >= GoldConsumeKit.GOLD_CONSUME10.Length ) {
+						Tips.show( "@WindowGingerExceededNumber" );
+						return;
+					}
 					Alert.show( "@WindowGingerTitle", Translator.trans("buyVigorDesc",GoldConsumeKit.GOLD_CONSUME10[count].ToString()), new Alert.YesFun( this.SureBuyGinger ), "@ok", "@cancle" );
 					return;
 				}
@@ -318,6 +322,10 @@ public class windowReadyFight : NGUI_windowBase, ActionListener
 					}
 					int count = Player.self.getGingerCount();
 
+					if( count >= GoldConsumeKit.GOLD_CONSUME10.Length ) {
+						Tips.show( "@WindowGingerExceededNumber" );
+						return;
+					}
 					Alert.show( "@WindowGingerTitle", Translator.trans("buyVigorDesc",GoldConsumeKit.GOLD_CONSUME10[count].ToString()), new Alert.YesFun( this.SureBuyGinger ), "@ok", "@cancle" );
 					
 					return;
@@ -351,6 +359,10 @@ public class windowReadyFight : NGUI_windowBase, ActionListener
 					}
 					int count = Player.self.getGingerCount();
 					
+					if( count >= GoldConsumeKit.GOLD_CONSUME10.Length ) {
+						Tips.show( "@WindowGingerExceededNumber" );
+						return;
+					}
 					Alert.show( "@WindowGingerTitle", Translator.trans("buyVigorDesc",GoldConsumeKit.GOLD_CONSUME10[count].ToString()), new Alert.YesFun( this.SureBuyGinger ), "@ok", "@cancle" );
 					return;
 				}
@@ -380,6 +392,10 @@ public class windowReadyFight : NGUI_windowBase, ActionListener
 					}
 					int count = Player.self.getGingerCount();
 					
+					if( count >= GoldConsumeKit.GOLD_CONSUME10.Length ) {
+						Tips.show( "@WindowGingerExceededNumber" );
+						return;
+					}
 					Alert.show( "@WindowGingerTitle", Translator.trans("buyVigorDesc",GoldConsumeKit.GOLD_CONSUME10[count].ToString()), new Alert.YesFun( this.SureBuyGinger ), "@ok", "@cancle" );
 					return;
 				}
@@ -432,7 +448,7 @@ public class windowReadyFight : NGUI_windowBase, ActionListener
 			}
 			
 		} else if( type == 3029 ) {				//设置士兵数量弹出界面
-			if( _windowState == 1 || _windowState == 3 || _windowState == 4 || _windowState == 5 || _windowState == 6 || _windowState == 7 ) {
+			if( _windowState == 1 || _windowState == 3 || _windowState == 4 || _windowState == 5 || _windowState == 6 || _windowState == 7 || _windowState == 8 ) {
 				Army army = _armyGroup.getArmy();
 				// The slider fraction scales the smaller of the commander value and the soldiers
 				// not already in the army, so 0.5 of min(300, 120) gives 60, truncated toward
@@ -458,13 +474,17 @@ public class windowReadyFight : NGUI_windowBase, ActionListener
 				// arrangement.
 				Army army = Player.self.getManorBases().autoArmy( null );			//得到自动分配后的army
 				
-				if( army != null )
+				if( army != null ) {
 					_armyGroup.setArmy( army );
+					_armyGroup.resetSoldierArmyState();
+				}
 			} else if( _windowState == 2 ) {
 				Army army = Player.self.getManorBases().autoArmy( _armyGroup.getArmy() );			//得到自动分配后的army
 				
-				if( army != null )
+				if( army != null ) {
 					_armyGroup.setArmy( army );
+					_armyGroup.resetSoldierArmyState();
+				}
 			}
 			
 			NGUIPosition.ContinueGuide( new int[]{14} );
