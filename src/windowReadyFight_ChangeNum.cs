@@ -78,11 +78,11 @@ public class windowReadyFight_ChangeNum : NGUI_windowBase {
 					}
 				}
 			}
-			// Releasing re-arms the timer, so the next press measures its hold from a new start.
-			if(Input.GetMouseButtonUp(0)){
-				isClick = true;
-				isAssigned = true;
-			}
+		}
+		// Releasing re-arms the timer, so the next press measures its hold from a new start.
+		if(Input.GetMouseButtonUp(0)){
+			isClick = true;
+			isAssigned = true;
 		}
 	}
 	public void setArmy( Army army , Soldier soldier)
@@ -109,7 +109,7 @@ public class windowReadyFight_ChangeNum : NGUI_windowBase {
 		if(text != string.Empty){
 			int val = int.Parse(text);
 			val = Mathf.Min(val,_maxNum);
-            sNumSlider.sliderValue = (float)val / _maxNum;
+            sNumSlider.sliderValue = _maxNum == 0 ? 0 : (float)val / _maxNum;
             sNumSlider.ForceUpdate();
 		}
 	}
