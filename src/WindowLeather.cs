@@ -179,6 +179,8 @@ public class WindowLeather : NGUI_windowBase, ActionListener, ChangeListener, Ti
 			//清除建筑定时器
 			//清除定时器
 			TimerCenter.timerCenter.removeEvent(this.timeEvent);
+			this.timeEvent=new TimerEvent(this,"timer",1000);
+			TimerCenter.timerCenter.addEvent(this.timeEvent);
 			//更新数据
 			update();
 		}
