@@ -345,8 +345,8 @@ public class WindowMail_seefight : NGUI_windowBase, ActionListener
             }
         }
         
-        // props is a field and is only assigned when the award exists, so a mail without an award
-        // keeps the previous mail's props.
+        // props is cleared when there is no award, so a mail without an award shows no loot.
+        props = null;
         if(pillageLogMail.getAward() != null)
         {
             props = pillageLogMail.getAward().getProps();
