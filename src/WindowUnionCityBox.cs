@@ -201,6 +201,7 @@ public class WindowUnionCityBox : NGUI_buttonBase,IView ,ActionListener{
             _castleBases.bytesViewRead(buffer);
             update();
          } else {
+            WindowLoadingManager.CloseLoading();
             DataAccessException e = actionEvent.parameter as DataAccessException;
             Log.error("getBattleCityInfoMore is error,message=" + e.Message , e);
             Alert.show("@error" , e.Message);
