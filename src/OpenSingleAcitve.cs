@@ -259,10 +259,7 @@ public class OpenSingleAcitve :  MonoBehaviour,ActionListener,ChangeListener {
     /// </summary>
     public void ShowPacksBox(OperatorActivity operact)
     {
-       foreach(Transform trans in activeParent)
-       {
-           GameObject.DestroyImmediate(trans.gameObject);
-       }
+       TransformKit.destroyImmediateChilds(activeParent);
 
 
            // The conditions, and for ranking or castle fights the host names, are read by pack
@@ -353,10 +350,7 @@ public class OpenSingleAcitve :  MonoBehaviour,ActionListener,ChangeListener {
 	/// <param name="operact">Operact.</param>
 	public void ShowSevenDayPacksBox(OperatorActivity operact)
 	{
-		foreach(Transform trans in activeSevenDayParent)
-		{
-			GameObject.DestroyImmediate(trans.gameObject);
-		}
+		TransformKit.destroyImmediateChilds(activeSevenDayParent);
 		
 		
 		int length = ((SevenDayActivity)operact).tiaojian.Length;
