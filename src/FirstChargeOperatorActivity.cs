@@ -31,8 +31,12 @@ public class FirstChargeOperatorActivity : OperatorActivity {
             conditions[i] = data.readUTF();
         }
 
-        // Host-name count placeholder; it is read only to advance the stream.
+        // Host-name count; the names are read and discarded before the next field.
         len = data.readUnsignedByte();
+        for (int i = 0; i < len; i++)
+        {
+            data.readUTF();
+        }
 
         len = data.readUnsignedByte();
         changeConditions = new string[len];
