@@ -112,6 +112,10 @@ public class PacksMessage : MonoBehaviour ,TimerListener{
 		TimerCenter.timerCenter.addEvent (timerEvent);
 	}
 
+	void OnDisable () {
+		TimerCenter.timerCenter.removeEvent (timerEvent);
+	}
+
 	public void onTimer (TimerEvent timerEvent){
 		TimeRefreash ();
 	}
