@@ -589,11 +589,11 @@ public class CastleBases : Bases {
      * @param data
      */
     public override void bytesShowWrite(ByteBuffer data) {
-        // Writes less than bytesShowRead reads: the read also takes unionName after the two ints.
-        // The two sides are not symmetric.
+        // Writes what bytesShowRead reads: the two ints, then unionName.
         base.bytesShowWrite(data);
         data.writeInt(fightStartTime);
         data.writeInt(protectedEndTime);
+        data.writeUTF(unionName);
     }
     /**
      * 读取城堡显示信息
@@ -613,11 +613,13 @@ public class CastleBases : Bases {
      * @param data
      */
     public override void bytesViewWrite(ByteBuffer data) {
-        // The read side also takes unionName, defenceFightCount and shiQi, which this method does
-        // not write.
+        // Writes what bytesViewRead reads, in its order.
         base.bytesViewWrite(data);
         data.writeUTF(unionLeaderName);
         data.writeInt(protectedEndTime);
+        data.writeUTF(unionName);
+        data.writeInt(defenceFightCount);
+        data.writeShort(shiQi);
     }
     /**
      * 读取城堡详细信息
