@@ -544,7 +544,7 @@ public class CityTests
 	[Fact]
 	public void buyBuffBookWithoutGold()
 	{
-		using (TestGame game = new TestGame(goldAndVip(10, 0) + BUFF_PRICES)) {
+		using (TestGame game = new TestGame(BUFF_PRICES + goldAndVip(10, 0))) {
 			game.toCity();
 			WindowResourceList list = openBuffTab(game);
 			buffRow(list, 0).GetComponent<WindowMagicEffect_box>().buyButton.SendMessage("OnClick");
