@@ -1,4 +1,4 @@
-// Account and session jobs (J01-J06) and settings/system jobs (J88-J91), driven through the game's
+// Account and session jobs and settings/system jobs, driven through the game's
 // own code against the game-server stand-in (see DESIGN.md "Tests").
 using System;
 using System.Collections.Generic;
@@ -70,7 +70,7 @@ public class AccountTests
 		File.Delete(CacheServerManager.oldServerFilePath);
 	}
 
-	// ---- J01 Choose a game server ----
+	// ---- Choose a game server ----
 
 	[Fact]
 	public void serverListShowsTheServersAndTheChosenOneLeadsToLogin()
@@ -123,7 +123,7 @@ public class AccountTests
 		}
 	}
 
-	// ---- J02 Sign in: input checks ----
+	// ---- Sign in: input checks ----
 
 	[Fact]
 	public void failedCertifyAlertsAndAsksNoRole()
@@ -188,7 +188,7 @@ public class AccountTests
 		}
 	}
 
-	// ---- J03 Create a role: input checks ----
+	// ---- Create a role: input checks ----
 
 	[Theory]
 	[InlineData("   ", "inputplayerName", null)]
@@ -238,7 +238,7 @@ public class AccountTests
 		}
 	}
 
-	// ---- J04 Reconnect after a network drop ----
+	// ---- Reconnect after a network drop ----
 
 	[Fact]
 	public void resumingFromBackgroundRelinksAndReloadsThePlayer()
@@ -274,7 +274,7 @@ public class AccountTests
 		}
 	}
 
-	// ---- J05 Log out / switch server ----
+	// ---- Log out / switch server ----
 
 	[Fact]
 	public void logOutReturnsToTheServerListAndLogsInAgain()
@@ -317,7 +317,7 @@ public class AccountTests
 		}
 	}
 
-	// ---- J06 Quit ----
+	// ---- Quit ----
 
 	[Fact]
 	public void backKeyAsksToQuitAndCancelKeepsPlaying()
@@ -339,7 +339,7 @@ public class AccountTests
 		}
 	}
 
-	// ---- J88 Settings ----
+	// ---- Settings ----
 
 	[Fact]
 	public void musicSwitchIsSavedOnClose()
@@ -411,7 +411,7 @@ public class AccountTests
 		}
 	}
 
-	// ---- J89 Change avatar ----
+	// ---- Change avatar ----
 
 	[Fact]
 	public void choosingAnAvatarChangesTheHeadStyle()
@@ -453,7 +453,7 @@ public class AccountTests
 		}
 	}
 
-	// ---- J91 Background synchronisation ----
+	// ---- Background synchronisation ----
 
 	[Fact]
 	public void resourcesVigorAndClockAreResynchronised()

@@ -1,4 +1,4 @@
-// Jobs J07-J15 (jobs.md "B. City, manor and buildings"): moving between city, manor and world,
+// City, manor and buildings: moving between city, manor and world,
 // constructing, upgrading, speeding up / cancelling, demolishing, build queues, resources and buffs.
 using System.Linq;
 using UnityEngine;
@@ -62,7 +62,7 @@ public class CityTests
 		return game.server.Requests.Count(r => r.Port == port && r.Sub == sub);
 	}
 
-	// J07: the scene button cycles city -> manor -> world (placing the manor on first entry) -> city, and again.
+	// The scene button cycles city -> manor -> world (placing the manor on first entry) -> city, and again.
 	[Fact]
 	public void sceneButtonCyclesCityManorWorld()
 	{
@@ -98,7 +98,7 @@ public class CityTests
 		}
 	}
 
-	// J07 input check: the next-scene arrow refuses the world map below level 5 and its OK leads to the city.
+	// Input check: the next-scene arrow refuses the world map below level 5 and its OK leads to the city.
 	[Fact]
 	public void nextSceneStopsBelowWorldLevel()
 	{
@@ -116,7 +116,7 @@ public class CityTests
 		}
 	}
 
-	// J08: an empty manor slot opens WindowBuildCreate; choosing the farm and building sends
+	// An empty manor slot opens WindowBuildCreate; choosing the farm and building sends
 	// 1002/2 (sid, index), charges the cost and puts the construction into the build queue.
 	[Fact]
 	public void buildFarmOnEmptyManorSlot()
@@ -177,7 +177,7 @@ public class CityTests
 		game.run(0.1f);
 	}
 
-	// J08 in the city: the mint's level-0 slot opens its window, whose build button sends 1002/2
+	// In the city: the mint's level-0 slot opens its window, whose build button sends 1002/2
 	// (sid, index), charges the cost and queues the construction.
 	[Fact]
 	public void buildMintInTheCity()
@@ -202,7 +202,7 @@ public class CityTests
 		return edit(book, "# slot 10: Magic Tower (sid 19, level 0)\nbool true\nshort 19\nbyte 0\n", "bool true\nshort 2\nbyte 0\nbyte 0\nbyte 0\nbyte 0\nbyte 0\n");
 	}
 
-	// J08 checks: the city's second barracks slot is still locked at hall level 1 (tip naming the
+	// Checks: the city's second barracks slot is still locked at hall level 1 (tip naming the
 	// hall level that opens it, no window); a farm the stock cannot pay is refused by
 	// checkAddResourceVariableBuild (code 1). Nothing reaches the server.
 	[Fact]
@@ -213,7 +213,7 @@ public class CityTests
 			game.toCity();
 			view(10).SendMessage("OnClick");
 			// (The level shown is 25, not 12: the default book sends unbuilt slots as level-0
-			// buildings, which getFunctionBuildNums counts; see the report.)
+			// buildings, which getFunctionBuildNums counts.)
 			Assert.StartsWith("Create build error,error 7: Barracks, ", tip());
 			Assert.Null(WindowManager.getWindow("WindowBarracks1"));
 
@@ -228,7 +228,7 @@ public class CityTests
 		}
 	}
 
-	// J08 error reply: the server's refusal of 1002/2 reaches NetErrorManager, which shows its text;
+	// Error reply: the server's refusal of 1002/2 reaches NetErrorManager, which shows its text;
 	// nothing is charged and no construction is queued.
 	[Fact]
 	public void buildRefusedByServer()
@@ -248,7 +248,7 @@ public class CityTests
 		}
 	}
 
-	// J09: the farm's upgrade button sends 1002/4 (sid, index), charges the level's cost and shows the
+	// The farm's upgrade button sends 1002/4 (sid, index), charges the level's cost and shows the
 	// running upgrade (time bar, speed-up and cancel buttons).
 	[Fact]
 	public void upgradeFarmFromItsWindow()
@@ -286,7 +286,7 @@ public class CityTests
 		}
 	}
 
-	// J09 in the city: the hall's window (city slot 0) upgrades the hall through the same 1002/4.
+	// In the city: the hall's window (city slot 0) upgrades the hall through the same 1002/4.
 	[Fact]
 	public void upgradeHallInTheCity()
 	{
@@ -305,7 +305,7 @@ public class CityTests
 		}
 	}
 
-	// J09 input checks: the window's requirement rows (hall below the next level) and the level cap
+	// Input checks: the window's requirement rows (hall below the next level) and the level cap
 	// stop the upgrade with a tip; a second upgrade of the same building is refused by
 	// ManorBases.checkUpLevelBuild (code 6) with an alert. None of them reaches the server.
 	[Fact]
@@ -329,7 +329,7 @@ public class CityTests
 		}
 	}
 
-	// J10: speed-up asks for the gold of the remaining minutes, sends 1009/5 (false, task sid) and
+	// Speed-up asks for the gold of the remaining minutes, sends 1009/5 (false, task sid) and
 	// takes the gold; the task ends at once.
 	[Fact]
 	public void speedUpUpgradeWithGold()
@@ -349,7 +349,7 @@ public class CityTests
 		}
 	}
 
-	// J10 check: with less gold than the speed-up costs, the gold alert offers the recharge window.
+	// Check: with less gold than the speed-up costs, the gold alert offers the recharge window.
 	[Fact]
 	public void speedUpWithoutGoldLeadsToRecharge()
 	{
@@ -364,7 +364,7 @@ public class CityTests
 		}
 	}
 
-	// J10: cancelling asks for confirmation, sends 1009/4 (false, task sid) and drops the task: the
+	// Cancelling asks for confirmation, sends 1009/4 (false, task sid) and drops the task: the
 	// window shows the upgrade button again.
 	[Fact]
 	public void cancelUpgrade()
@@ -381,7 +381,7 @@ public class CityTests
 		}
 	}
 
-	// J11: demolishing the farm asks for confirmation, sends 1002/3 (sid, index), empties the slot
+	// Demolishing the farm asks for confirmation, sends 1002/3 (sid, index), empties the slot
 	// and gives back the level's resources.
 	[Fact]
 	public void demolishFarm()
@@ -401,7 +401,7 @@ public class CityTests
 		}
 	}
 
-	// J11 check: a farm that is being upgraded cannot be demolished (checkDeleteBuild code 2).
+	// Check: a farm that is being upgraded cannot be demolished (checkDeleteBuild code 2).
 	[Fact]
 	public void demolishRefusedWhileUpgrading()
 	{
@@ -415,7 +415,7 @@ public class CityTests
 		}
 	}
 
-	// J12: at VIP 2, with two queues bought, the queue panel's buy button asks for the third
+	// At VIP 2, with two queues bought, the queue panel's buy button asks for the third
 	// queue's price (300 gold), sends 1002/19 (int cost) and on the reply takes the gold and adds a
 	// running build slot.
 	[Fact]
@@ -437,7 +437,7 @@ public class CityTests
 		}
 	}
 
-	// J12 check: short of gold, the purchase is not sent and the gold alert leads to recharge.
+	// Check: short of gold, the purchase is not sent and the gold alert leads to recharge.
 	[Fact]
 	public void buyBuildQueueWithoutGold()
 	{
@@ -454,7 +454,7 @@ public class CityTests
 		}
 	}
 
-	// J13: with both build slots busy the queue panel counts down to the earliest end; its build
+	// With both build slots busy the queue panel counts down to the earliest end; its build
 	// buff button opens the resource window on its buff tab.
 	[Fact]
 	public void queuePanelShowsBusyBuildQueue()
@@ -476,7 +476,7 @@ public class CityTests
 		}
 	}
 
-	// J13: the queue panel's build button opens the profile's build tab, which sorts the buildings
+	// The queue panel's build button opens the profile's build tab, which sorts the buildings
 	// with BuildComparator (it puts some buildings before themselves; in this slot order a library
 	// sort threw); its science button opens the science centre of slot 4.
 	[Fact]
@@ -517,7 +517,7 @@ public class CityTests
 
 	const string BUFF_PRICES = "reply 1015 1\nshort 2\nshort 5001\nint 30\n";
 
-	// J15: the buff tab lists the gold book at its store price; buying it asks for the price, sends
+	// The buff tab lists the gold book at its store price; buying it asks for the price, sends
 	// 1015/4 (sid, 1), takes the gold the reply gives and starts the gold buff (the row turns into
 	// an active-effect row, the queue panel counts it).
 	[Fact]
@@ -540,7 +540,7 @@ public class CityTests
 		}
 	}
 
-	// J15 check: with less gold than the price nothing is sent and the gold alert leads to recharge.
+	// Check: with less gold than the price nothing is sent and the gold alert leads to recharge.
 	[Fact]
 	public void buyBuffBookWithoutGold()
 	{
@@ -577,7 +577,7 @@ public class CityTests
 		return more;
 	}
 
-	// J14: the resource list shows stock against storage; a row's detail asks the price of its three
+	// The resource list shows stock against storage; a row's detail asks the price of its three
 	// items (1015/3 sid each); buying one confirms the price, sends 1015/4 (sid, 1) and sets the
 	// gold from the reply.
 	[Fact]
@@ -600,7 +600,7 @@ public class CityTests
 		}
 	}
 
-	// J14: a resource row's detail offers that resource's items (PanelResourceList fixes the sid
+	// A resource row's detail offers that resource's items (PanelResourceList fixes the sid
 	// ranges per row: money 8001-, food 8013-, wood 8007-, leather 8010-, iron 8004-).
 	[Fact]
 	public void resourceDetailOffersItsOwnItems()
@@ -611,7 +611,7 @@ public class CityTests
 		}
 	}
 
-	// J14 checks: the buy reply's codes 1-3 keep the gold and show their reason.
+	// Checks: the buy reply's codes 1-3 keep the gold and show their reason.
 	[Theory]
 	[InlineData(1, "Not enough gold")]
 	[InlineData(2, "Goods Not Found")]

@@ -1,4 +1,4 @@
-// The beginner guide and the function guides (J90), driven from the start as a new role and as a
+// The beginner guide and the function guides, driven from the start as a new role and as a
 // role that reaches a guide's level.
 using System.Linq;
 using UnityEngine;

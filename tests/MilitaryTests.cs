@@ -1,4 +1,4 @@
-// Military, research and army jobs (J16-J24 of shared/jobs/jobs.md): barracks recruitment and its
+// Military, research and army jobs: barracks recruitment and its
 // queue, training camp, science, altar, runes, magic-tower guards, army arrangement and healing.
 using System;
 using System.Linq;
@@ -56,7 +56,7 @@ public class MilitaryTests
 		return b;
 	}
 
-	// ---- J16 / J17 barracks ----
+	// ---- barracks ----
 
 	/// <summary>One running recruit task of the barracks in function slot 1 (SoldierTask bytes).</summary>
 	static string soldierQueue(int taskSid, int soldierSid, int nums, int endTime)
@@ -270,7 +270,7 @@ public class MilitaryTests
 		return edits.SelectMany(e => e).ToArray();
 	}
 
-	// ---- J18 training camp ----
+	// ---- training camp ----
 
 	static readonly string[] CAMP_LEVEL1 = { "short 18\nbyte 0\n", "short 18\nbyte 1\n" };
 
@@ -330,7 +330,7 @@ public class MilitaryTests
 		}
 	}
 
-	// ---- J19 science ----
+	// ---- science ----
 
 	static readonly string[] SCIENCE_LEVEL1 = { "short 3\nbyte 0\n", "short 3\nbyte 1\n" };
 	/// <summary>Load edit: the player's renown level (the value just before the dailyTaskCount comment).</summary>
@@ -406,7 +406,7 @@ public class MilitaryTests
 		}
 	}
 
-	// ---- J20 altar ----
+	// ---- altar ----
 
 	static readonly string[] ALTAR_LEVEL1 = { "short 5\nbyte 0\n", "short 5\nbyte 1\n" };
 	const string EMPTY_BUNDLE = "# (PropList.cs:79): ushort prop count 0 (each prop would be ushort sid + Prop.bytesRead: int nums)\nshort 0\n";
@@ -464,7 +464,7 @@ public class MilitaryTests
 		}
 	}
 
-	// ---- J21 runes ----
+	// ---- runes ----
 
 	static readonly string[] LEVEL30 = { "int 100\nbyte 1\nint 0\n", "int 100\nbyte 30\nint 0\n" };
 
@@ -529,7 +529,7 @@ public class MilitaryTests
 		}
 	}
 
-	// ---- J22 magic-tower guards ----
+	// ---- magic-tower guards ----
 
 	[Fact]
 	public void upgradeAMagicTowerGuardWithCrystals()
@@ -556,7 +556,7 @@ public class MilitaryTests
 		}
 	}
 
-	// ---- J23 / J24 army window ----
+	// ---- army window ----
 
 	/// <summary>The HUD's arming button (3021): the army window in state 2 (own army / defence).</summary>
 	static windowReadyFight armyWindow()
@@ -691,7 +691,7 @@ public class MilitaryTests
 		}
 	}
 
-	// ---- speed-up and cancel in the other queue windows (J18, J19, J20) ----
+	// ---- speed-up and cancel in the other queue windows ----
 
 	/// <summary>Load edit: building `sid` at level 1 whose queue runs one task (type byte and fields as book lines).</summary>
 	static string[] runningTask(int sid, string task)

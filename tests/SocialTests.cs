@@ -1,4 +1,4 @@
-// Mail, chat, social, items, shop and money jobs (J44–J58 of shared/jobs/jobs.md), run through the
+// Mail, chat, social, items, shop and money jobs, run through the
 // game's own windows against the game-server stand-in.
 using System;
 using System.Linq;
@@ -78,7 +78,7 @@ end
 		list.GetChild(0).gameObject.SendMessage("OnClick");
 	}
 
-	// ---- J44 read mail ----
+	// ---- read mail ----
 
 	[Fact]
 	public void readMailShowsListAndOpensTheMail()
@@ -152,7 +152,7 @@ end
 		}
 	}
 
-	// ---- J45 act on a report ----
+	// ---- act on a report ----
 
 	const string OneReport = @"
 reply 1017 3
@@ -346,7 +346,7 @@ reply 1011 2
 		}
 	}
 
-	// ---- J46 clear mailbox / reports / events ----
+	// ---- clear mailbox / reports / events ----
 
 	[Theory]
 	[InlineData(15, 1017, 7, "@windowMail_Clear_1")]
@@ -383,7 +383,7 @@ reply 1037 2
 		}
 	}
 
-	// ---- J47 write, reply to and delete mail ----
+	// ---- write, reply to and delete mail ----
 
 	const string ReadNormal = @"
 reply 1017 12
@@ -496,7 +496,7 @@ end
 		}
 	}
 
-	// ---- J48 chat ----
+	// ---- chat ----
 
 	static WindowChat1 openChat(TestGame game)
 	{
@@ -565,7 +565,7 @@ end
 		}
 	}
 
-	// ---- J49 chat sender: profile, private chat ----
+	// ---- chat sender: profile, private chat ----
 
 	[Fact]
 	public void pressingASenderShowsProfileAndStartsPrivateChat()
@@ -631,7 +631,7 @@ end
 		}
 	}
 
-	// ---- J50 invite friends, share, rate ----
+	// ---- invite friends, share, rate ----
 
 	/// <summary>The sign-in window's invite button (Sign_A, 92) opens the invite window.</summary>
 	static WindowInvit openInvit(TestGame game)
@@ -725,7 +725,7 @@ end
 		}
 	}
 
-	// ---- J51 gift code ----
+	// ---- gift code ----
 
 	static WindowGetTreasure openTreasure(TestGame game)
 	{
@@ -766,7 +766,7 @@ end
 		}
 	}
 
-	// ---- J52 rankings ----
+	// ---- rankings ----
 
 	static string rankReply(int sub, int ownRank)
 	{
@@ -814,7 +814,7 @@ end
 		}
 	}
 
-	// ---- J53 chronicle ----
+	// ---- chronicle ----
 
 	const string ChronicleReply = @"
 reply 1032 3
@@ -868,7 +868,7 @@ short 45
 		}
 	}
 
-	// ---- J54 bag items: use / sell ----
+	// ---- bag items: use / sell ----
 
 	/// <summary>The default book whose login data (the 212 reply's bundle, PropList.bytesRead) holds nums of prop sid.</summary>
 	static string bag(int sid, int nums, string answers = "")
@@ -941,7 +941,7 @@ short 45
 		}
 	}
 
-	// ---- J55 store ----
+	// ---- store ----
 
 	static string catalogue(int price)
 	{
@@ -1022,7 +1022,7 @@ short 45
 		}
 	}
 
-	// ---- J57 VIP ----
+	// ---- VIP ----
 
 	[Theory]
 	[InlineData(0, "Vip Recharge: 300, 1")]
@@ -1060,7 +1060,7 @@ short 45
 		}
 	}
 
-	// ---- J58 recharge (in-app purchase) ----
+	// ---- recharge (in-app purchase) ----
 
 	const string RechargeAnswers = "reply 1021 2\nint 40\nint 60\nreply 1031 5\nbyte 1\nshort 202\nint 2\n";
 

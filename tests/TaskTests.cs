@@ -1,4 +1,4 @@
-// Jobs J59-J73: tasks, daily tasks, sign-in, login rewards, activities, growth targets, dragon boss,
+// Tasks, daily tasks, sign-in, login rewards, activities, growth targets, dragon boss,
 // arena and prisoner camp, driven through the game's own windows against the stand-in server.
 using System;
 using System.Linq;
@@ -70,7 +70,7 @@ public class TaskTests
 		return Player.self.getManorBases().getMoney();
 	}
 
-	// ---- J59-J61 tasks ----
+	// ---- tasks ----
 
 	/// <summary>Daily task rows: sid, accepted, finished, progress.</summary>
 	static string dailies(params object[] rows)
@@ -265,7 +265,7 @@ public class TaskTests
 		}
 	}
 
-	// ---- J62-J63 sign-in ----
+	// ---- sign-in ----
 
 	const string LOGIN_GIFT = "# bytesReadLoginGift (Player.cs:2271): ushort 0\nshort 0";
 	const string AWARD_1000 = "short 1\nint 1\nint 1000\n";
@@ -410,7 +410,7 @@ public class TaskTests
 		}
 	}
 
-	// ---- J64-J65 activities and growth targets ----
+	// ---- activities and growth targets ----
 
 	const string CHARGE_HEAD = "short 1\nint 7\nutf Recharge Feast\nutf Recharge and win\nint 0\nint 0\n";
 
@@ -518,7 +518,7 @@ public class TaskTests
 		}
 	}
 
-	// ---- J66 dragon boss ----
+	// ---- dragon boss ----
 
 	const string LEVEL = "# sex (1 male), ginger, level, exp, nobilityLevel, commanderLevel, renownExp, renownLevel\nbyte 1\nint 100\nbyte 1";
 	const string FIGHT = "# shareGiftState, friendGiftState, shareCode, shareFriendNums, changeTime, activityFight, fightTime, state\nint 0\nint 0\nlong 0\nint 0\nint 0\nutf\nint 0";
@@ -603,7 +603,7 @@ public class TaskTests
 		}
 	}
 
-	// ---- J67-J70 arena ----
+	// ---- arena ----
 
 	const string ARENA = "# ushort 0 sids, ushort 0 soldier nums, ushort 0 fight infos\nint 0\nint 0\nint 0\nshort 5\nshort 0\nbool false\nint 0\nint 0";
 

@@ -1,4 +1,4 @@
-// Union jobs J74–J87 (shared/jobs/jobs.md): joined through the game's own windows against the stand-in server.
+// Union jobs: joined through the game's own windows against the stand-in server.
 using System;
 using System.Linq;
 using System.Text;
@@ -120,7 +120,7 @@ public class UnionTests
 		return TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
 	}
 
-	// J74: the apply list shows the unions; applying sends the union's id and shows the result; the accept push makes the player a member.
+	// The apply list shows the unions; applying sends the union's id and shows the result; the accept push makes the player a member.
 	[Fact]
 	public void applyToJoinAUnion()
 	{
@@ -148,7 +148,7 @@ public class UnionTests
 		}
 	}
 
-	// J74 check: an error reply to the list goes to NetErrorManager, which shows its text.
+	// Check: an error reply to the list goes to NetErrorManager, which shows its text.
 	[Fact]
 	public void unionListErrorShowsTheServersText()
 	{
@@ -161,7 +161,7 @@ public class UnionTests
 		}
 	}
 
-	// J75: create a union from the apply window: the cost shows, the name is sent, the player's union is set.
+	// Create a union from the apply window: the cost shows, the name is sent, the player's union is set.
 	[Fact]
 	public void createAUnion()
 	{
@@ -182,7 +182,7 @@ public class UnionTests
 		}
 	}
 
-	// J75 check: a creation the player's money cannot pay (the server's cost) stops with the matching alert; nothing is sent.
+	// Check: a creation the player's money cannot pay (the server's cost) stops with the matching alert; nothing is sent.
 	[Fact]
 	public void createAUnionChecks()
 	{
@@ -201,7 +201,7 @@ public class UnionTests
 		}
 	}
 
-	// J76: the union hall shows the union's info and its members; the right tab shows the message board and all unions.
+	// The union hall shows the union's info and its members; the right tab shows the message board and all unions.
 	[Fact]
 	public void unionWindowShowsMyUnion()
 	{
@@ -231,7 +231,7 @@ public class UnionTests
 		}
 	}
 
-	// J77: the chairman accepts an applicant, kicks a member and clears the applicants; the table and counts follow the server's union.
+	// The chairman accepts an applicant, kicks a member and clears the applicants; the table and counts follow the server's union.
 	[Fact]
 	public void acceptAndKickMembers()
 	{
@@ -266,7 +266,7 @@ public class UnionTests
 		}
 	}
 
-	// J77 check on accepting: a full union takes nobody.
+	// Check on accepting: a full union takes nobody.
 	[Fact]
 	public void acceptChecks()
 	{
@@ -281,7 +281,7 @@ public class UnionTests
 		}
 	}
 
-	// J77 check on kicking: only the chairman gets the kick box; a vice-chairman sees the member's post, and confirming only closes.
+	// Check on kicking: only the chairman gets the kick box; a vice-chairman sees the member's post, and confirming only closes.
 	[Fact]
 	public void kickChecks()
 	{
@@ -299,7 +299,7 @@ public class UnionTests
 		}
 	}
 
-	// J78: the chairman makes a member vice-chairman through the member settings window.
+	// The chairman makes a member vice-chairman through the member settings window.
 	[Fact]
 	public void appointAViceChairman()
 	{
@@ -321,7 +321,7 @@ public class UnionTests
 		}
 	}
 
-	// J78 checks: no third vice-chairman; dismissing a vice-chairman sends REMOVE_VICECHAIRMAN.
+	// Checks: no third vice-chairman; dismissing a vice-chairman sends REMOVE_VICECHAIRMAN.
 	[Fact]
 	public void viceChairmanLimitAndDismissal()
 	{
@@ -350,7 +350,7 @@ public class UnionTests
 		}
 	}
 
-	// J79: the chairman edits the declaration; the hall shows the new one.
+	// The chairman edits the declaration; the hall shows the new one.
 	[Fact]
 	public void editTheDeclaration()
 	{
@@ -370,7 +370,7 @@ public class UnionTests
 		}
 	}
 
-	// J79 checks: a declaration over Union.MAX_DECLARATION or with a forbidden word is refused before sending.
+	// Checks: a declaration over Union.MAX_DECLARATION or with a forbidden word is refused before sending.
 	[Theory]
 	[InlineData(101, "message error2")]
 	[InlineData(0, "message error1")]
@@ -390,7 +390,7 @@ public class UnionTests
 		}
 	}
 
-	// J80: a member leaves: confirm, the server says gone, the hall closes and the apply window opens.
+	// A member leaves: confirm, the server says gone, the hall closes and the apply window opens.
 	[Fact]
 	public void leaveTheUnion()
 	{
@@ -411,7 +411,7 @@ public class UnionTests
 		}
 	}
 
-	// J80: the chairman disbands the union from the dissolution window.
+	// The chairman disbands the union from the dissolution window.
 	[Fact]
 	public void disbandTheUnion()
 	{
@@ -433,7 +433,7 @@ public class UnionTests
 		}
 	}
 
-	// J80 check: a refused disband keeps the union and shows the server's code.
+	// Check: a refused disband keeps the union and shows the server's code.
 	[Fact]
 	public void disbandRefused()
 	{
@@ -461,7 +461,7 @@ public class UnionTests
 		return TestGame.window<ShowUnionContributeUI>("ShowUnionContributeUI");
 	}
 
-	// J81: contribute all the player's money; the union's money label follows the server's union.
+	// Contribute all the player's money; the union's money label follows the server's union.
 	[Fact]
 	public void contributeMoney()
 	{
@@ -482,7 +482,7 @@ public class UnionTests
 		}
 	}
 
-	// J81 checks: gold cannot be given; giving 0 just closes; a refusal keeps the window with the server's code.
+	// Checks: gold cannot be given; giving 0 just closes; a refusal keeps the window with the server's code.
 	[Fact]
 	public void contributionChecks()
 	{
@@ -526,7 +526,7 @@ public class UnionTests
 
 	static string[] needs(UITable costRows) { return costRows.GetComponentsInChildren<WindowBuildItem>().Select(r => r.needLabel.text).ToArray(); }
 
-	// J82: the union's level page shows what the next level costs against what the union holds.
+	// The union's level page shows what the next level costs against what the union holds.
 	[Fact]
 	public void unionUpgradeShowsItsCosts()
 	{
@@ -542,7 +542,7 @@ public class UnionTests
 
 	const string BLADES = "byte 1\nshort 1\nbyte 0\n";
 
-	// J82: the chairman researches a union science: its costs show, the sid is sent and the science list comes back.
+	// The chairman researches a union science: its costs show, the sid is sent and the science list comes back.
 	[Fact]
 	public void researchAUnionScience()
 	{
@@ -561,7 +561,7 @@ public class UnionTests
 		}
 	}
 
-	// J82 check: a research the union's resources cannot pay is refused before sending.
+	// Check: a research the union's resources cannot pay is refused before sending.
 	[Fact]
 	public void researchAUnionScienceChecks()
 	{
@@ -575,7 +575,7 @@ public class UnionTests
 		}
 	}
 
-	// J82: a running research can be sped up (here refused by the server) and cancelled, each after a confirmation.
+	// A running research can be sped up (here refused by the server) and cancelled, each after a confirmation.
 	[Fact]
 	public void speedUpAndCancelAResearch()
 	{
@@ -607,7 +607,7 @@ public class UnionTests
 		}
 	}
 
-	// J83: donate soldiers to the union army: the count is sent, the player's troops go down and the union's go up.
+	// Donate soldiers to the union army: the count is sent, the player's troops go down and the union's go up.
 	[Fact]
 	public void donateSoldiersToTheUnion()
 	{
@@ -631,7 +631,7 @@ public class UnionTests
 		}
 	}
 
-	// J83: recalling a union march: confirm, the army leaves the list and its troops return to the union.
+	// Recalling a union march: confirm, the army leaves the list and its troops return to the union.
 	[Fact]
 	public void recallAUnionMarch()
 	{
@@ -654,7 +654,7 @@ public class UnionTests
 		}
 	}
 
-	// J83 check: a player without troops of the picked kind sends nothing.
+	// Check: a player without troops of the picked kind sends nothing.
 	[Fact]
 	public void donateWithoutSoldiersSendsNothing()
 	{
@@ -685,7 +685,7 @@ public class UnionTests
 		return m;
 	}
 
-	// J84: the chairman gives one of two gift packs to a member; the remaining count follows.
+	// The chairman gives one of two gift packs to a member; the remaining count follows.
 	[Fact]
 	public void distributeGiftPacks()
 	{
@@ -711,7 +711,7 @@ public class UnionTests
 		}
 	}
 
-	// J84 checks: nobody picked, or all members for fewer packs, stop before sending.
+	// Checks: nobody picked, or all members for fewer packs, stop before sending.
 	[Fact]
 	public void distributeGiftPacksChecks()
 	{
@@ -730,7 +730,7 @@ public class UnionTests
 		}
 	}
 
-	// J85: the dragon trial shows the union's monsters with first blood; attacking opens the march in state 8 and sends the monster.
+	// The dragon trial shows the union's monsters with first blood; attacking opens the march in state 8 and sends the monster.
 	[Fact]
 	public void dragonTrialAttack()
 	{
@@ -752,7 +752,7 @@ public class UnionTests
 		}
 	}
 
-	// J85 check: after MAX attacks today the trial refuses to open the march.
+	// Check: after MAX attacks today the trial refuses to open the march.
 	[Fact]
 	public void dragonTrialDailyLimit()
 	{
@@ -784,7 +784,7 @@ public class UnionTests
 		return TestGame.window<WindowWorldCity>("WindowWorldCity");
 	}
 
-	// J86: the castle list shows the owner; the castle's page shows its details; the chairman launches a union attack with the union's troops.
+	// The castle list shows the owner; the castle's page shows its details; the chairman launches a union attack with the union's troops.
 	[Fact]
 	public void castleWarUnionAttack()
 	{
@@ -816,7 +816,7 @@ public class UnionTests
 		}
 	}
 
-	// J86 checks: no union, or a union below WindowWorldCity.LIMITLEVEL, gets the level tip and no castle list.
+	// Checks: no union, or a union below WindowWorldCity.LIMITLEVEL, gets the level tip and no castle list.
 	[Theory]
 	[InlineData(false, 3)]
 	[InlineData(true, 2)]
@@ -833,7 +833,7 @@ public class UnionTests
 		}
 	}
 
-	// J86 check: only the chairman or a vice-chairman may lead the union to a castle.
+	// Check: only the chairman or a vice-chairman may lead the union to a castle.
 	[Fact]
 	public void castleWarOnlyForOfficers()
 	{
@@ -879,7 +879,7 @@ public class UnionTests
 		return dialog;
 	}
 
-	// J56: merit from the login is exchanged for goods: the good is sent, the bag, the merit and the day's count follow the reply.
+	// Merit from the login is exchanged for goods: the good is sent, the bag, the merit and the day's count follow the reply.
 	[Fact]
 	public void meritIsExchangedForGoods()
 	{
@@ -899,7 +899,7 @@ public class UnionTests
 		}
 	}
 
-	// J56 checks: merit not above the cost, or the day's limit reached, sends nothing.
+	// Checks: merit not above the cost, or the day's limit reached, sends nothing.
 	[Theory]
 	[InlineData(100, 0, "@unioncityerror4")]
 	[InlineData(1000, 5, "@unioncityerror1")]
@@ -932,7 +932,7 @@ public class UnionTests
 		return info;
 	}
 
-	// J87: the castle's info shows its leader; joining the battle opens the live fight with its participant rows.
+	// The castle's info shows its leader; joining the battle opens the live fight with its participant rows.
 	[Fact]
 	public void watchACastleBattle()
 	{
@@ -972,7 +972,7 @@ public class UnionTests
 		}
 	}
 
-	// J87: the battle's parties list the unions on each side; a union already in the battle may send help (march in state 4).
+	// The battle's parties list the unions on each side; a union already in the battle may send help (march in state 4).
 	[Fact]
 	public void castleBattlePartiesAndAssist()
 	{
@@ -998,7 +998,7 @@ public class UnionTests
 		}
 	}
 
-	// J87 check: a protected castle of another union cannot be joined.
+	// Check: a protected castle of another union cannot be joined.
 	[Fact]
 	public void protectedCastleOfAnotherUnion()
 	{

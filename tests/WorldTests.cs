@@ -1,4 +1,4 @@
-// World map and campaign jobs (J33–J43 of shared/jobs/jobs.md): each test runs the job through the
+// World map and campaign jobs: each test runs the job through the
 // game's own code from the city, with the server replies the job needs.
 using System;
 using System.Collections.Generic;
@@ -439,7 +439,7 @@ end
 		}
 	}
 
-	// J40: the player's own garrison on the gold field: tapping the field opens the army window on its
+	// The player's own garrison on the gold field: tapping the field opens the army window on its
 	// task tab, where the garrison is called back (1002/13).
 	[Fact]
 	public void tappingAGarrisonedFieldOpensTheArmyTasks()
