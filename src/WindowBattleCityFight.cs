@@ -357,35 +357,19 @@ public class WindowBattleCityFight: NGUI_windowBase, ActionListener, TimerListen
 		descLabels[0].text = descsString[0] + gotoDefendNums;
 		descLabels[1].text = descsString[1] + gotoAttackNums;
 		int maxNum = Mathf.Max(attackNum + attackingNum, defendNum + defendingNum);
-		// The first rows pair the fighters one to one; a defending side that runs out continues
-		// with its queue.
-		for(int i = 0; i < attackingNum; i++)
+		// The first rows pair the fighting attackers with the defenders (red); the later rows fill
+		// each side from its queue, and a side is left blank once its list runs out. Each side's
+		// queue is indexed from its own fighting count.
+		for(int i = 0; i < maxNum; i++)
 		{
 			string attackName = string.Empty, defendName = string.Empty;
 			int attackPower = 0 , defendPower = 0;
-			attackName = attackingNames[i];
-			attackPower = attackingPowers[i];
-			if(i < defendingNum)
+			if(i < attackingNum)
 			{
-				defendName = defendingNames[i];
-				defendPower = defendingPowers[i];
+				attackName = attackingNames[i];
+				attackPower = attackingPowers[i];
 			}
-			else if(i < defendingNum + defendNum)
-			{
-				defendName = defendNames[i-defendingNum];
-				defendPower = defendPowers[i-defendingNum];
-			}
-			WindowBattleCityItem item = getBattleCityItem().GetComponent<WindowBattleCityItem>();
-			item.setPlayers(attackName, attackPower, defendName, defendPower, UILabelColor.RED, i);
-			item.gameObject.SetActive(true);
-		}
-		// The later rows fill each side from its queue, and a side left blank once its list runs
-		// out; each queue is indexed from its own side's fighting count.
-		for(int i = attackingNum; i < maxNum; i++)
-		{
-			string attackName = string.Empty, defendName = string.Empty;
-			int attackPower = 0 , defendPower = 0;
-			if(i < attackingNum + attackNum)
+			else if(i < attackingNum + attackNum)
 			{
 				attackName = attackNames[i-attackingNum];
 				attackPower = attackPowers[i-attackingNum];
@@ -401,7 +385,7 @@ public class WindowBattleCityFight: NGUI_windowBase, ActionListener, TimerListen
 				defendPower = defendPowers[i-defendingNum];
 			}
 			WindowBattleCityItem item = getBattleCityItem().GetComponent<WindowBattleCityItem>();
-			item.setPlayers(attackName, attackPower, defendName, defendPower, UILabelColor.BODYLABEL, i);
+			item.setPlayers(attackName, attackPower, defendName, defendPower, i < attackingNum ? UILabelColor.RED : UILabelColor.BODYLABEL, i);
 			item.gameObject.SetActive(true);
 		}
 		grid.repositionNow = true;
