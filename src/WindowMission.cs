@@ -87,12 +87,14 @@ public class WindowMission : NGUI_windowBase , ActionListener
         }
      }
     /// <summary>
-    /// Maps the scrollbar value to five fixed fifths, for example 0.5 to chapter 2. Values at or
-    /// below 0.01 leave the page unchanged, and pages past the fifth are never reached.
+    /// Maps the scrollbar value to five fixed fifths, for example 0.5 to chapter 2 of five. Fewer
+    /// chapters scale the value down to their own fifths, and pages past the fifth are never
+    /// reached.
     /// </summary>
     public void setCurrentSprite(float values)
     {
-        if (values > 0.01f && values <= 0.2f)
+        values = values * missions.Length / 5f;
+        if (values >= 0f && values <= 0.2f)
         {
             if (curIndex != 0)
             {
@@ -227,11 +229,13 @@ public class WindowMission : NGUI_windowBase , ActionListener
 
 	private void nextMissionHandle(GameObject obj)
 	{
-		// These handlers only check the limits and never change curIndex, so changeChapterShow
-		// centres on the current chapter.
+		// The handlers step curIndex within the limits, list its parts, and centre on it.
 		if (curIndex+1 >= MissionManager.getMaxScene()) 
 			return;
 
+        curIndex++;
+        setSprite(curIndex);
+        initMissionData();
         changeChapterShow();
     }
 
@@ -240,6 +244,9 @@ public class WindowMission : NGUI_windowBase , ActionListener
 		if (curIndex == 0) 
 			return ;
 
+        curIndex--;
+        setSprite(curIndex);
+        initMissionData();
         changeChapterShow();
 	}
     /// <summary>

@@ -627,6 +627,29 @@ end
 		}
 	}
 
+	// The chapter buttons and the chapter scroll switch the parts listed: of the two chapters only the
+	// first has an open part, and the scroll's start shows the first chapter again.
+	[Fact]
+	public void theChapterButtonsAndScrollSwitchTheChapterShown()
+	{
+		using (TestGame game = new TestGame(load(0))) {
+			game.toCity();
+			TestGame.window<WindowUI>("WindowUI").change(null, 71);
+			WindowMission w = TestGame.window<WindowMission>("WindowMission");
+			Func<int> parts = () => { game.run(0.05f); return w.content.transform.childCount; };
+			Assert.Equal(1, parts());
+			w.nextMission.SendMessage("OnClick");
+			Assert.Equal(0, parts());
+			Assert.Equal("icon_radio_fg", w.sps[1].spriteName);
+			w.preMission.SendMessage("OnClick");
+			Assert.Equal(1, parts());
+			w.scrollBar.scrollValue = 1f;
+			Assert.Equal(0, parts());
+			w.scrollBar.scrollValue = 0f;
+			Assert.Equal(1, parts());
+		}
+	}
+
 	[Fact]
 	public void aLostBattleLeadsBackToTheCaptainPage()
 	{
