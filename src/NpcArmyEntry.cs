@@ -64,8 +64,8 @@ public class NpcArmyEntry  {
 		this.armyName = data.readUTF();
 		
 		int fighterNum = data.readUnsignedShort();
+		this.fighters = new Fighter[fighterNum];
 		if(fighterNum > 0){
-			this.fighters = new Fighter[fighterNum];
 			for(int i = 0; i < this.fighters.Length; ++i){
 				if(data.readBoolean()){
 					this.fighters[i] = new Fighter();

@@ -216,9 +216,10 @@ public class WindowUnion_Apply : NGUI_windowBase , ActionListener
 			data[0] = array[i];
 			data[1] = applyBOX.applyButton.gameObject;
 			data[2] = applyBOX.revokeButton.gameObject;
-			// Only the apply button gets data; the revoke button is just carried along in the
-			// array.
+			// The apply and view buttons get the data; the revoke button is just carried along in
+			// the array.
 			applyBOX.applyButton.data = data;
+			applyBOX.unionMessage.data = data;
 		}
 		this.contentXBOX.repositionNow = true;
 	}

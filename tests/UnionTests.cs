@@ -120,7 +120,7 @@ public class UnionTests
 		return TestGame.window<WindowUnionMemberSetting>("WindowUnionMemberSetting");
 	}
 
-	// The apply list shows the unions; applying sends the union's id and shows the result; the accept push makes the player a member.
+	// The apply list shows the unions and a row's view opens its details; applying sends the union's id and shows the result; the accept push makes the player a member.
 	[Fact]
 	public void applyToJoinAUnion()
 	{
@@ -133,6 +133,8 @@ public class UnionTests
 			game.runUntil(() => w.contentXBOX.GetComponentsInChildren<WindowUnion_ApplyBOX>().Length == 2);
 			WindowUnion_ApplyBOX bears = w.contentXBOX.GetComponentsInChildren<WindowUnion_ApplyBOX>().First(b => b.LabelName.text == "Bears");
 			Assert.Equal("5/20", bears.labelMember.text);
+			w.change(bears.unionMessage, 4030);
+			Assert.Equal("Bears", TestGame.window<WindowOtherUnion>("WindowOtherUnion").labelLeftGroup[0].text);
 			w.change(bears.applyButton, 1503);
 			waitTip(game, "@UnionApply_0");
 			Assert.Equal(78, read(last(game, 1016, 4)).readLong());
@@ -954,12 +956,13 @@ public class UnionTests
 		}
 	}
 
-	// Two fighting attackers against one fighting defender: the second row takes the first queued defender.
+	// Two fighting attackers against one fighting defender: the second row takes the first queued defender,
+	// here the castle's NPC army that has no fighters left.
 	[Fact]
 	public void castleBattleRowsPairMoreAttackersThanDefenders()
 	{
 		using (TestGame game = new TestGame(inUnion() + castleView(0) +
-			"reply 1022 3\nzip\nbool true\nshort 2\nutf Ann\nint 100\nutf Bob\nint 150\nshort 0\nbool false\nshort 1\nutf Dan\nint 200\nshort 1\nutf Eve\nint 250\nshort 0\nshort 2\nint 1765000000\nshort 0\nend\n")) {
+			"reply 1022 3\nzip\nbool true\nshort 2\nutf Ann\nint 100\nutf Bob\nint 150\nshort 0\nbool false\nshort 1\nutf Dan\nint 200\nshort 1\nutf Eve\nint 250\nshort 1\nutf Guards\nshort 0\nshort 2\nint 1765000000\nshort 0\nend\n")) {
 			game.toCity();
 			WindowBattleCityInfo info = openCastle(game);
 			info.change(info, (int)PlayEnum.WINDOW_BATTLE_CITY_FIGHT);
@@ -967,7 +970,7 @@ public class UnionTests
 			game.runUntil(() => fight.grid.GetComponentsInChildren<WindowBattleCityItem>().Length == 2);
 			WindowBattleCityItem[] rows = fight.grid.GetComponentsInChildren<WindowBattleCityItem>();
 			Assert.Contains("Bob", rows[1].leftLabel.text);
-			Assert.Contains("Eve", rows[1].rightLabel.text);
+			Assert.Contains("Guards", rows[1].rightLabel.text);
 			clean();
 		}
 	}
