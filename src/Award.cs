@@ -419,8 +419,6 @@ public class Award : Sample
 		public void init (Player player)
 		{
 		
-				// Only money, iron, wood, leather and food are rolled here. The randomGinger,
-				// randomExp and randomRenownExp strings are not read.
 				if (!string.IsNullOrEmpty (this.randomMoney)) {
 						this.setMoney (RandomKit.getRandomNumber (this.randomMoney));
 				}
@@ -435,6 +433,15 @@ public class Award : Sample
 				}
 				if (!string.IsNullOrEmpty (this.randomFood)) {
 						this.setFood (RandomKit.getRandomNumber (this.randomFood));
+				}
+				if (!string.IsNullOrEmpty (this.randomGinger)) {
+						this.setGinger (RandomKit.getRandomNumber (this.randomGinger));
+				}
+				if (!string.IsNullOrEmpty (this.randomExp)) {
+						this.setExp (RandomKit.getRandomNumber (this.randomExp));
+				}
+				if (!string.IsNullOrEmpty (this.randomRenownExp)) {
+						this.setRenownExp (RandomKit.getRandomNumber (this.randomRenownExp));
 				}
 		
 				// Replaces props outright, so this block must run before the random props below;

@@ -65,8 +65,8 @@ public class DailyTaskContainer{
 	}
 	
 	/// <summary>
-	/// Replaces the map; each entry is a sid followed by task data, and unknown sids are skipped
-	/// without reading their data.
+	/// Replaces the map; each entry is a sid followed by task data, and the data of an unknown sid
+	/// is read and dropped.
 	/// </summary>
 	public object bytesReadDailyTask(ByteBuffer data){
 		dailyTasks=new IntKeyHashMap();
@@ -79,6 +79,8 @@ public class DailyTaskContainer{
 			if(task!=null){
 				task.bytesRead(data);
 				dailyTasks.put(sid,task);
+			}else{
+				new DailyTask().bytesRead(data);
 			}
 		}
 		return this;

@@ -168,8 +168,8 @@ public class TaskTests
 	[Fact]
 	public void dailyTasksClaimAcceptAndGiveUp()
 	{
-		// task 2 accepted and finished, task 1 open
-		string answers = TestGame.load(gold(500)) + "reply 1007 1\n" + dailies(1, false, false, 0, 2, true, true, 1)
+		// task 2 accepted and finished, task 1 open, after a task whose sid this client does not know
+		string answers = TestGame.load(gold(500)) + "reply 1007 1\n" + dailies(99, true, false, 3, 1, false, false, 0, 2, true, true, 1)
 			+ "reply 1007 5\nshort 1\nint 1\nint 1000\n" + dailies(1, false, false, 0, 2, false, false, 0)
 			+ "reply 1007 3\nbool true\nreply 1007 4\nbool true\n";
 		using (TestGame game = new TestGame(answers)) {
@@ -374,6 +374,18 @@ public class TaskTests
 			Assert.Equal(500, Player.self.getGold());
 			Assert.Equal("0/10", w.signC.labeNums.text);
 		}
+	}
+
+	// An award's random exp, vigor and renown are rolled when it is resolved, as its resources are.
+	[Fact]
+	public void anAwardRollsItsRandomExpVigorAndRenown()
+	{
+		Award award = new Award();
+		award.setRandomExp("30");
+		award.setRandomGinger("5");
+		award.setRandomRenownExp("7");
+		award.init(null);
+		Assert.Equal(new[] { 30, 5, 7 }, new[] { award.getExp(), award.getGinger(), award.getRenownExp() });
 	}
 
 	const string DRAWS = "# resetDailyTaskNum, dailyGiftTime, chouJiangCount, chouJiangTime, moveBasesNum, chouJiangCount10\nshort 0\nint 0\nshort 0\nint 0";
