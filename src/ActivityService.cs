@@ -31,7 +31,7 @@ public class ActivityService : Sample {
 		this.value = value;
 	}
 	
-	public bool startService() {
+	public virtual bool startService() {
 		return false;
 	}
 
@@ -39,10 +39,10 @@ public class ActivityService : Sample {
 	 * 是否结束
 	 * @return
 	 */
-	public bool checkOver() {
+	public virtual bool checkOver() {
 		return false;
 	}
-	public void update(ActivityService server) {
+	public virtual void update(ActivityService server) {
 
 	}
 	

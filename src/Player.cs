@@ -290,11 +290,11 @@ public class Player : Role
     {
         // Without a chosen style, sex 1 gets the male default icon and any other value gets the
         // female one.
-        if (_self != null && _self.Style == null)
+        if (Style == null)
         {
-            return self.getSex() == 1 ? "icon_head_male1" : "icon_head_female1";
+            return getSex() == 1 ? "icon_head_male1" : "icon_head_female1";
         }
-        return self.Style;
+        return Style;
     }
 
     /**
@@ -1843,7 +1843,7 @@ public class Player : Role
             {
                 if (serverList.get(i) is ActivityService)
                 {
-                    activityService = (TimeActivityService)serverList.get(i);
+                    activityService = (ActivityService)serverList.get(i);
                     if (activityService.getType() == type)
                     {
                         return activityService;
@@ -1870,7 +1870,7 @@ public class Player : Role
             {
                 if (serverList.get(i) is ActivityService)
                 {
-                    activityService = (TimeActivityService)serverList.get(i);
+                    activityService = (ActivityService)serverList.get(i);
                     if (activityService.getSid() == sid)
                     {
                         return activityService;

@@ -35,7 +35,7 @@ public class TimeActivityService:ActivityService{
 	 * @return 
 	 * 
 	 */
-	public bool startService(){
+	public override bool startService(){
 		// Turns the duration into an end time. For example, now 1000 and time 60 give endTime
 		// 1060. Returns false when time is zero or negative.
 		int endTime = TimeKit.getSecondTime() + time;
@@ -47,7 +47,7 @@ public class TimeActivityService:ActivityService{
 	 * 检查服务器是否结束
 	 * @return 
 	 */
-	public bool checkOver(){
+	public override bool checkOver(){
 		int nowTime=TimeKit.getSecondTime();
 		// Once over, endTime is reset to 0, so every later call also reports over.
 		if(nowTime >= endTime){
@@ -62,7 +62,7 @@ public class TimeActivityService:ActivityService{
 	 * 更新当前对象
 	 * @param server
 	 */
-	public void  update(ActivityService server){
+	public override void  update(ActivityService server){
 		if(server is TimeActivityService){
 			endTime = ((TimeActivityService)server).getEndTime();
 		}

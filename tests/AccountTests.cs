@@ -434,6 +434,16 @@ public class AccountTests
 		}
 	}
 
+	// A player's head is its own style, or its sex's default without one, whoever the current player is.
+	[Fact]
+	public void aPlayersHeadIsItsOwn()
+	{
+		Player other = new Player();
+		other.Style = "icon_head_male5";
+		Assert.Equal("icon_head_male5", other.getHeadName());
+		Assert.Equal("icon_head_female1", new Player().getHeadName());
+	}
+
 	[Theory]
 	[InlineData("reply 1003 2\nbool false", null)]
 	[InlineData("reply 1003 2\nerror 4 no such head", "no such head")]

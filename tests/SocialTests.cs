@@ -1024,6 +1024,21 @@ short 45
 
 	// ---- VIP ----
 
+	// The server's service pushes (PlayerPort 23) keep one entry a service: a service pushed again is
+	// updated in place, a timed one to its new end time.
+	[Fact]
+	public void aServicePushedAgainIsUpdatedInPlace()
+	{
+		using (TestGame game = new TestGame()) {
+			game.toCity();
+			int end = TimeKit.getSecondTime() + 600;
+			foreach (string service in new[] { "short 1\nshort 10", "short 1\nshort 10", "short 2\nshort 100\nint " + (end - 300), "short 2\nshort 100\nint " + end })
+				game.server.Push(TcpManager.PLAYER_PORT, Book.Encode("byte 23\nbyte 0\n" + service));
+			game.runUntil(() => (Player.self.getActivityServer(2) as TimeActivityService)?.getEndTime() == end);
+			Assert.Equal(10, Player.self.getActivityServer(1).getValue());
+		}
+	}
+
 	[Theory]
 	[InlineData(0, "Vip Recharge: 300, 1")]
 	[InlineData(9, "Vip Recharge 1")]
