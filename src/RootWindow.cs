@@ -29,8 +29,7 @@ public class RootWindow : MonoBehaviour
     private bool isDestroy;
 
     /// <summary>
-    /// Starts at 1, so onEnd reopens the window by name after it closes, unless a subclass changes
-    /// it.
+    /// Starts at 1; the close animation sets it to 0, so onEnd does not reopen the window.
     /// </summary>
     private int _state = 1;
 
@@ -414,6 +413,7 @@ public class RootWindow : MonoBehaviour
     {
         // The branches after OutBounce use plain if statements. The enum values do not overlap, so
         // only one of them runs.
+        _state = 0;
         state = GUI_state.OnOver;
         //无特效
         if (windowAnim == GUI_anim_class.NoAnim)

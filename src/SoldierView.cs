@@ -288,9 +288,9 @@ public class SoldierView : MonoBehaviour {
 	private void getAttackPositions(){
 		for(int i = 0; i < targetPositions.Length; i++){
 			if(initPos.x < 0){
-				targetPositions[i] = new Vector3(targetPositions[i].x + 90,targetPositions[i].y + attackHeight,-500);
-			}else{
 				targetPositions[i] = new Vector3(targetPositions[i].x - 90,targetPositions[i].y + attackHeight,-500);
+			}else{
+				targetPositions[i] = new Vector3(targetPositions[i].x + 90,targetPositions[i].y + attackHeight,-500);
 			}
 		}
 	}
