@@ -94,7 +94,7 @@ public class WindowMission : NGUI_windowBase , ActionListener
     public void setCurrentSprite(float values)
     {
         values = values * missions.Length / 5f;
-        if (values >= 0f && values <= 0.2f)
+        if (values <= 0.2f)
         {
             if (curIndex != 0)
             {
